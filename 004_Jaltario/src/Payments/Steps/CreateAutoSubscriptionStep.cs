@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using Jaltario.Common.Managers;
+using Jaltario.Common.Utils;
+using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
+using Jaltario.Core.Extensions;
+
+namespace Jaltario.Payments.Steps
+{
+	public class CreateAutoSubscriptionStep : BaseAutoPaymentStep
+	{
+		protected override FieldButton NextButton
+		{
+			get
+			{
+				return new FieldButton(FieldButtonType.NextStepPayment);
+			}
+		}
+
+		protected override List<FieldViewModel> DocumentToList(Document document)
+		{
+			CreateAutoSubscriptionDocument createAutoSubscriptionDocument = document.CreateAutoSubscriptionDocument;
+
+			if (createAutoSubscriptionDocument == null)
+			{
+				return null;
+			}
+
+			var fields = new List<FieldViewModel>();
+
+			if (createAutoSubscriptionDocument.Receiver == null)
+			{
+				return null;
+			}
+
+			// In this step, description and service name are visible fields, while the
+			// auto-payment step hides them.
+			this.AddField(createAutoSubscriptionDocument.Receiver.Description, fields);
+			this.AddField(createAutoSubscriptionDocument.Receiver.Name, fields);
+
+			this.AddField(createAutoSubscriptionDocument.Receiver.ServiceName, fields);
+
+			if (createAutoSubscriptionDocument.Receiver.BankDetails != null)
+			{
+				this.AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Inn, fields);
+				this.AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Account, fields);
+
+				if (createAutoSubscriptionDocument.Receiver.BankDetails.Bank == null)
+				{
+					return null;
+				}
+
+				this.AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Bank.Name, fields);
+				this.AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Bank.Bic, fields);
+				this.AddField(createAutoSubscriptionDocument.Receiver.BankDetails.Bank.CorAccount, fields);
+			}
+			
+			this.AddFieldRequired(createAutoSubscriptionDocument.FromResource, fields, f =>
+			{
+				f.Title = LocalizeStrings.Get("Счет списания");
+			});
+
+			if (createAutoSubscriptionDocument.PaymentDetails == null)
+			{
+				return null;
+			}
+
+			string autoPaymentName = null;
+
+			if (createAutoSubscriptionDocument.PaymentDetails.ExternalFields != null)
+			{
+				// The loop goes in document order and keeps only the first "requisite" value,
+				// which gives the same result as the reverse walk used for auto-payments.
+				foreach (var externalField in createAutoSubscriptionDocument.PaymentDetails.ExternalFields)
+				{
+					AddField(externalField, fields, f =>
+					{
+						if (f.Name == "requisite" && autoPaymentName == null)
+						{
+							autoPaymentName = f.Value;
+						}
+					});
+				}
+			}
+
+			// The operation code is added before the subscription parameters are checked, though a
+			// missing parameter block still returns null and drops it.
+			this.AddField(createAutoSubscriptionDocument.PaymentDetails.OperationCode, fields, f => f.Visible = false);
+			
+			var autoSubParams = createAutoSubscriptionDocument.AutoSubParameters;
+
+			if (autoSubParams == null) {
+				return null;
+			}
+
+			string type = "";
+
+			if (autoSubParams.Type == null)
+			{
+				throw new ConvertToListException(string.Format("CreateAutoSubscription {0} is null", "Type"));
+			}
+
+
+			FieldAutoPaymentSelect selectType = null;
+			if (autoSubParams.Type.Type.Value == FieldType.Select)
+			{
+				selectType = this.AddFieldRequired(autoSubParams.Type, fields, (FieldAutoPaymentSelect f) =>
+				{
+					f.Title = LocalizeStrings.Get("Тип");
+
+					if (f.AvailableValues.IsEmpty())
+					{
+						throw new ConvertToListException(string.Format("CreateAutoSubscription {0} is empty", "AvailableValues"));
+					}
+
+					type = f.Value;
+
+					// An empty selection falls back to the first available type. AvailableValues
+					// was checked just above, so index 0 exists.
+					if (string.IsNullOrEmpty(type))
+					{
+						f.Value = f.AvailableValues[0].Value;
+						type = f.Value;
+					}
+				});
+
+			}
+			else
+			{
+				// выбран один тип срабатывания
+				this.AddFieldRequired(autoSubParams.Type, fields, f =>
+				{
+					f.Editable = false;
+					f.Visible = false;
+
+					type = f.Value;
+
+					if (string.IsNullOrEmpty(type))
+					{
+						throw new ConvertToListException(string.Format("CreateAutoSubscription {0} is empty", "type"));
+					}
+
+					fields.Add(new FieldString {
+						Visible = true,
+						Editable = false,
+						Title = f.Title,
+						Value = this.ConvertAutoSubscriptionType(f.Value)
+					});
+				});
+			}
+
+
+			// The ALWAYS and INVOICE groups are keyed to the selected type, the same way the
+			// auto-payment schedule groups are.
+			if (autoSubParams.Always != null)
+			{
+				AddFieldRequired(autoSubParams.Always.EventType, fields, f => SetDataToSelectField(selectType, f, "ALWAYS", type));
+				AddField(autoSubParams.Always.NextPayDate, fields, f => SetDataToSelectField(selectType, f, "ALWAYS", type));
+				AddFieldRequired(autoSubParams.Always.Amount, fields, (FieldMoney f) => {
+					f.Title = LocalizeStrings.Get("Сумма");
+					f.SetCurrency(CurrenciesDictionary.RUB);
+					SetDataToSelectField(selectType, f, "ALWAYS", type); 
+				});
+			}
+
+			if (autoSubParams.Invoice != null)
+			{
+				this.AddFieldRequired(autoSubParams.Invoice.EventType, fields, f => SetDataToSelectField(selectType, f, "INVOICE", type));
+				this.AddFieldRequired(autoSubParams.Invoice.StartDate, fields, f => SetDataToSelectField(selectType, f, "INVOICE", type));
+				this.AddFieldRequired(autoSubParams.Invoice.Amount, fields, (FieldMoney f) => {
+					f.SetCurrency(CurrenciesDictionary.RUB);
+					 SetDataToSelectField(selectType, f, "INVOICE", type);
+				});
+			}
+
+			this.AddFieldRequired(autoSubParams.Name, fields, f => {
+				f.Title = LocalizeStrings.Get("Название автоплатежа");
+				if (autoPaymentName != null && string.IsNullOrEmpty(f.Value))
+				{
+					f.Value = autoPaymentName;
+				}
+			});
+
+			this.AddField(autoSubParams.IsWithCommission, fields, f => f.Visible = false);
+
+			// The commission currency field is hidden, but its value sets the currency of the
+			// commission amount.
+			var commissionCur = this.AddField(autoSubParams.CommissionCurrency, fields, f => f.Visible = false);
+
+			if (commissionCur != null)
+			{
+				// An empty ISO code falls back to roubles. Without a currency field, the
+				// commission is added with no currency set.
+				this.AddField(autoSubParams.Commission, fields, (FieldMoney f) => f.SetCurrency(!string.IsNullOrEmpty(commissionCur.Value) ? CurrenciesDictionary.GetByIsoCode(commissionCur.Value) : CurrenciesDictionary.RUB));
+			}
+			else
+			{
+				this.AddField(autoSubParams.Commission, fields);
+			}
+
+			return fields;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System.Xml.Serialization;
+
+namespace Jaltario.Common.Models
+{
+    /// <summary>
+    /// Only OPENED accounts go into the finance product list.
+    /// </summary>
+    public enum AccountState
+    {
+        none = 0,
+        OPENED = 1,
+        CLOSED = 2,
+        ARRESTED = 3,
+        LOST_PASSBOOK = 4
+    }
+}

@@ -1,0 +1,15 @@
+namespace Jaltario.Common.Models
+{
+    /// <summary>
+    /// None is 0, the default for a field of this type that has not been set.
+    /// </summary>
+    public enum CustomServiceType
+    {
+        /// <summary>
+        /// Names are compared or serialized as written, so keep the casing.
+        /// </summary>
+        None,
+        Itunes,
+        AnyMobile
+    }
+}

@@ -1,0 +1,18 @@
+namespace Jaltario.Common.Models
+{
+    /// <summary>
+    /// none is 0 and covers a delivery status that is missing or not set.
+    /// </summary>
+    public enum DeliveryStatusCode
+    {
+        none,
+        /// <summary>
+        /// The long uppercase names must match the status codes exactly.
+        /// </summary>
+        ERIB_IR_INPRODUCTION,
+        ERIB_IR_DELIVERING,
+        ERIB_IR_CONTACTBANK,
+        ERIB_IR_READY,
+        ERIB_IR_NOTAVAILABLE
+    }
+}

@@ -1,0 +1,32 @@
+namespace Jaltario.Common.Models
+{
+    /// <summary>
+    /// none is 0. The metals use their Latin names in lowercase.
+    /// </summary>
+    public enum Metall
+    {
+        /// <summary>
+        /// Append new metals at the end so the existing values keep their numbers.
+        /// </summary>
+        none,
+        /// <summary>
+        /// Золото
+        /// </summary>
+        aurum,
+
+        /// <summary>
+        /// Серебро
+        /// </summary>
+        argentum,
+
+        /// <summary>
+        /// Платина
+        /// </summary>
+        platinum,
+
+        /// <summary>
+        /// Палладий
+        /// </summary>
+        palladium
+    }
+}

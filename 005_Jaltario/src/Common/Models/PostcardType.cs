@@ -1,0 +1,21 @@
+namespace Jaltario.Common.Models
+{
+    /// <summary>
+    /// Виды открыток для фотобанка.
+    /// </summary>
+    public enum PostcardType
+    {
+        /// <summary>
+        /// none is 0, so an unset postcard side matches neither cover nor back.
+        /// </summary>
+        none,
+        /// <summary>
+        /// Лицевая сторона открытки
+        /// </summary>
+        cover,
+        /// <summary>
+        /// Оборотная сторона открытки
+        /// </summary>
+        back
+    }
+}

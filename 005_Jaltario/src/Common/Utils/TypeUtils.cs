@@ -1,0 +1,35 @@
+using System;
+
+namespace Jaltario.Common.Utils
+{
+    /// <summary>
+    /// None is 0 and covers a card subtype that was not recognised or not set.
+    /// </summary>
+    public enum CardSubType
+    {
+        None,
+        Mir,
+        Visa,
+        VisaSign,
+        MasterCard,
+        Pro100,
+        Maestro,
+        Uek
+    }
+
+    /// <summary>
+    /// This is a bit-flag set. Filters combine, for example Cash | Elvizo is 5.
+    /// </summary>
+    [Flags]
+    public enum FilterType
+    {
+        /// <summary>
+        /// None = 0 means no filter bits are set.
+        /// </summary>
+        None = 0,
+        Cash = 1,
+        Service = 2,
+        Elvizo = 4,
+        Repeated = 8
+    }
+}

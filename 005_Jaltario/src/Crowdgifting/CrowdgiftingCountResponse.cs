@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+using Jaltario.Common.Models;
+
+namespace Jaltario.Crowdgifting
+{
+    /// <summary>
+    /// The count comes as text and is not parsed here.
+    /// </summary>
+    public class CrowdgiftingCountResponse : EmptyResponse
+    {
+        [XmlElement("count")]
+        public string Count { get; set; }
+    }
+}

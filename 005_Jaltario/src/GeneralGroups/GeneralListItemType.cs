@@ -1,0 +1,23 @@
+namespace Jaltario.GeneralGroups
+{
+    /// <summary>
+    /// Тип элемента списка.
+    /// </summary>
+    public enum GeneralListItemType
+    {
+        /// <summary>
+        /// Загологвок группы.
+        /// </summary>
+        Header,
+
+        /// <summary>
+        /// Обычный элемент.
+        /// </summary>
+        NotClickedItem,
+
+        /// <summary>
+        /// Элемент, взаимодействие с которым нужно фиксировать статистикой.
+        /// </summary>
+        ClickedItem
+    }
+}

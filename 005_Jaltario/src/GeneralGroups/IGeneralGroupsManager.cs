@@ -1,0 +1,13 @@
+namespace Jaltario.GeneralGroups
+{
+    /// <summary>
+    /// Менеджер общей группировки.
+    /// </summary>
+    public interface IGeneralGroupsManager
+    {
+        /// <summary>
+        /// Регистрация группы.
+        /// </summary>
+        void RegistrateGroup<TType>() where TType : IGeneralGroup;
+    }
+}

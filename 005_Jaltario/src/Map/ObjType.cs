@@ -1,0 +1,16 @@
+using System;
+
+namespace Jaltario.Map
+{
+    /// <summary>
+    /// This is a bit-flag set. Object types combine, for example atm | branch is 5.
+    /// </summary>
+    [Flags]
+    public enum ObjType
+    {
+        none = 0,
+        atm = 1,
+        ipk = 2,
+        branch = 4
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+
+namespace Jaltario.MessengerNew
+{
+    /// <summary>
+    /// A web-socket connection. Incoming data arrives as text through MessageReceived.
+    /// </summary>
+    public interface IWebSocketsService
+    {
+        /// <summary>
+        /// Deactivate is the only control shown here.
+        /// </summary>
+        void Deactivate();
+
+        /// <summary>
+        /// IsConnected reports the state of the link.
+        /// </summary>
+        bool IsConnected { get; }
+
+        event EventHandler<string> MessageReceived;
+
+        event EventHandler<ConnectionAbortedEventArgs> ConnectionAborted;
+    }
+}

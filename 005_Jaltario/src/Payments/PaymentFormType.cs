@@ -1,0 +1,107 @@
+namespace Jaltario.Payments
+{
+    /// <summary>
+    /// Values are implicit and assigned by position, so inserting a member shifts every later
+    /// value.
+    /// </summary>
+    public enum PaymentFormType
+    {
+        none,
+        InternalPayment,
+        RurPayment,
+        RurPaymentOurCard,
+        RurPaymentCrowdgifting,
+        RurPaymentExternalCard,
+        RurPaymentAccount,
+        NewRurPayment,
+        BlockingCardClaim,
+        RurPayJurSB,
+        JurPayment,
+        AccountOpeningClaim,
+        AccountChangeInterestDestinationClaim,
+        AccountClosingPayment,
+        IMAOpeningClaim,
+        IMAPayment,
+        LoanPayment,
+        CreateAutoPaymentPayment,
+        EditAutoPaymentPayment,
+        RefuseAutoPaymentPayment,
+        CreateAutoSubscriptionPayment,
+        EditAutoSubscriptionPayment,
+        DelayAutoSubscriptionPayment,
+        RecoveryAutoSubscriptionPayment,
+        CloseAutoSubscriptionPayment,
+        CreateP2PAutoTransferClaim,
+        EditP2PAutoTransferClaim,
+        CloseP2PAutoTransferClaim,
+        DelayP2PAutoTransferClaim,
+        RecoveryP2PAutoTransferClaim,
+        LoanCardOffer,
+        LoanCardProduct,
+        LoanProduct,
+        LoanOffer,
+        InternalPaymentLongOffer,
+        RurPaymentLongOffer,
+        TemplatePayment,
+        RepeatPayment,
+        CreateAutoPaymentFromDocument,
+        RurPayJurSBItunes,
+        RurPayJurSBYandex,
+        RurPayJurSBBeeline,
+        RurPayJurDaldaRex,
+        CreateMoneyBoxPayment,
+        EditMoneyBoxClaim,
+        CloseMoneyBoxPayment,
+        RecoverMoneyBoxPayment,
+        RefuseMoneyBoxPayment,
+        Edit,
+        CreateInvoiceSubscriptionPayment,
+        CloseInvoiceSubscriptionClaim,
+        /// <summary>
+        /// From here on, the members mirror ExternalPaymentsSubDocumentChoiceType without its
+        /// "Document" suffix, in the same order.
+        /// </summary>
+        ArrestMeans, //отсюда экстерных операций
+        ExternalPayment,
+        InternalPaymentBack,
+        MoneyBoxPaymentIncome,
+        OtherPayment,
+        PercentIncrease,
+        SalaryPay,
+        TakingCash,
+        TakingMeans,
+        ExtCardCashIn,
+        ExtCardCashOut,
+        ExtCardLoanPayment,
+        ExtCardOtherIn,
+        ExtCardOtherOut,
+        ExtCardOwnTransfer,
+        ExtCardPayment,
+        ExtCardPaymentRefund,
+        ExtCardTransferIn,
+        ExtCardTransferOut,
+        ExtDepositCapitalization,
+        ExtDepositCashIn,
+        ExtDepositCashOut,
+        ExtDepositClose,
+        ExtDepositFee,
+        ExtDepositInterestAccrual,
+        ExtDepositOpen,
+        ExtDepositOtherCredit,
+        ExtDepositOtherDebit,
+        ExtDepositPension,
+        ExtDepositProlongation,
+        ExtDepositSalary,
+        ExtDepositTransferIn,
+        ExtDepositTransferOut,
+        /// <summary>
+        /// Members after the external block; inserting them earlier would shift the external
+        /// values.
+        /// </summary>
+        UfsDebitCardClaim,
+        UfsCreditCardClaim,
+        UfsStateServicesPensionTransfer,
+        UfsStateServicesPensionStatement,
+        UfsStateServicesRegistration
+    }
+}

@@ -1,0 +1,15 @@
+namespace Jaltario.Payments
+{
+    /// <summary>
+    /// none is first, so it is the default value, 0.
+    /// </summary>
+    public enum ServicesPaymentType
+    {
+        none,
+        category,
+        service,
+        provider,
+        recommendedProvider,
+        custom
+    }
+}

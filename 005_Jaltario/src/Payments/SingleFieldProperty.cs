@@ -1,0 +1,17 @@
+namespace Jaltario.Payments
+{
+    /// <summary>
+    /// Single-value counterparts of MultiFieldProperty.
+    /// </summary>
+    public enum SingleFieldProperty
+    {
+        dateType,
+        numberType,
+        stringType,
+        moneyType,
+        calendarType,
+        integerType,
+        booleanType,
+        agreementType
+    }
+}

@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Jaltario.Common;
+using Jaltario.Common.Configuration;
+using Jaltario.Common.Interfaces;
+using Jaltario.Common.Managers;
+using Jaltario.Common.Models;
+using Jaltario.Core.Interfaces;
+using Jaltario.CryptoApi;
+using Jaltario.Payments;
+using Jaltario.RequestManagers.Erib;
+using Jaltario.ServicePayment;
+
+namespace Jaltario.Search
+{
+	public partial class SearchManager : ISearchManager, ICleanable
+	{
+		private readonly IProfileManager _profileManager;
+		private readonly IHistoryManager _historyManager;
+		private readonly IAppConfigurations _appConfigurations;
+		private readonly IEribRequestManager _eribRequestManager;
+		private readonly IStatusMessageService _statusMessageService;
+
+		public SearchManager(IProfileManager profileManager, IHistoryManager historyManager,
+			IAppConfigurations appConfigurations, IEribRequestManager eribRequestManager,
+			IStatusMessageService statusMessageService)
+		{
+			_profileManager = profileManager;
+			_historyManager = historyManager;
+			_appConfigurations = appConfigurations;
+			_eribRequestManager = eribRequestManager;
+			_statusMessageService = statusMessageService;
+			_historyOperationsSearch = new List<LifeSearchItem<HistoryOperation>>();
+			_providersSearch = new List<LifeSearchItem<ServicePaymentElementViewModel>>();
+		}
+
+		public Task<Tuple<List<HistoryOperation>, List<ServicePaymentElementViewModel>>> Search(string searchText,
+			bool isAutoPayment, string categoryId)
+		{
+			var searchKey = searchText.ToLowerInvariant();
+			return Search(
+				_eribRequestManager.ProviderServicesSearch(searchKey, _profileManager.SelectedRegion.Id, isAutoPayment,
+					_appConfigurations.ShowUfsHistoryOperations), searchKey, isAutoPayment, categoryId);
+		}
+
+		public async Task<List<HistoryOperation>> SearchOnlyHistory(string searchText)
+		{
+			var searchKey = searchText.ToLowerInvariant();
+			var res = await  _eribRequestManager.ProviderServicesSearch(searchKey,
+				_profileManager.SelectedRegion.Id, false,
+				_appConfigurations.ShowUfsHistoryOperations);
+
+			return res.HistoryItems?.Select(x =>new HistoryOperation(x)).ToList();
+		}
+
+		/// <summary>
+		/// Each server search is folded into two growing local caches, and the answer is then read
+		/// back from the caches, so results from earlier searches for a matching key can appear
+		/// too.
+		/// </summary>
+		private async Task<Tuple<List<HistoryOperation>, List<ServicePaymentElementViewModel>>> Search(
+			Task<ProviderAndOperationsSearchResponse> searchRequest, string searchKey, bool isAutoPayment,
+			string categoryId)
+		{
+			var exResult = await searchRequest;
+			// With a category given, history items without a category id are dropped; with none
+			// given, all history items are kept.
+			var historyCacheResult = (exResult.HistoryItems ?? new List<Payments.Payment>())
+				.Where(x => string.IsNullOrEmpty(categoryId) || (!string.IsNullOrEmpty(x.Category?.Id) && x.Category.Id == categoryId))
+				.Select(x => new LifeSearchItem<HistoryOperation>(new HistoryOperation(x)))
+				.ToList();
+			var service = (exResult.Providers ?? new List<Payments.Payment>()).Select(p => new ServicePaymentElementViewModel(p)).ToList();
+			var providersCacheResult = service.Select(x => new LifeSearchItem<ServicePaymentElementViewModel>(x) { CategoryId = x.CategoryId }).ToList();
+
+			// When the server finds no provider, a fake provider is stored under this key, region
+			// and autopayment flag, so the empty answer is cached and the list still shows an
+			// entry.
+			if (providersCacheResult.Count == 0)
+			{
+				providersCacheResult.Add(new LifeSearchItem<ServicePaymentElementViewModel>(new ServicePaymentElementViewModel(Provider.GetFakeProvider(_appConfigurations)))
+				{
+					SearchKey = searchKey,
+					IsAutopayment = isAutoPayment,
+					RegionId = _profileManager.SelectedRegion.Id,
+				});
+			}
+
+			MergeToLifeSearchCache(ref _historyOperationsSearch, historyCacheResult, searchKey, isAutoPayment);
+			MergeToLifeSearchCache(ref _providersSearch, providersCacheResult, searchKey, isAutoPayment);
+
+			return LifeSearch(searchKey, isAutoPayment, categoryId);
+		}
+
+		public Tuple<List<HistoryOperation>, List<ServicePaymentElementViewModel>> LifeSearch(string searchKey,
+			bool isAutoPayment, string categoryId)
+		{
+			// Inverting the flag makes the filter "x.IsAutopayment or not an autopayment search":
+			// an ordinary search matches every item, and an autopayment search matches only items
+			// seen in an autopayment search.
+			var autoPaymentFlag = !isAutoPayment;
+			var searchHistoryResult = new List<HistoryOperation>();
+			List<ServicePaymentElementViewModel> searchProvidersResult;
+			// History is searched only without a category; with a category the history list comes
+			// back empty.
+			if (string.IsNullOrEmpty(categoryId))
+			{
+				searchHistoryResult = _historyOperationsSearch
+					.Where(x => x.SearchKey.Contains(searchKey) && x.IsAutopayment | autoPaymentFlag)
+					.Select(x => x.Source).OrderByDescending(x => x.Date.Value).ToList();
+				// SearchKey and RegionId hold §-joined lists, so Contains matches substrings: key
+				// "ga" matches an item stored under "gas", and region "1" matches a stored "12".
+				searchProvidersResult = _providersSearch.Where(x => x.SearchKey.Contains(searchKey) && x.IsAutopayment |
+					autoPaymentFlag && x.RegionId.Contains(_profileManager.SelectedRegion.Id)).Select(x => x.Source).ToList();
+			}
+			else
+			{
+				searchProvidersResult = _providersSearch.Where(x => x.SearchKey.Contains(searchKey) &&
+					x.CategoryId == categoryId && x.IsAutopayment | autoPaymentFlag
+					&& x.RegionId.Contains(_profileManager.SelectedRegion.Id)).Select(x => x.Source).ToList();
+			}
+			return new Tuple<List<HistoryOperation>, List<ServicePaymentElementViewModel>>(searchHistoryResult,
+				searchProvidersResult);
+		}
+
+		/// <summary>
+		/// Union and Intersect use LifeSearchItem equality, which compares only Source; for an item
+		/// already cached, the cached instance is kept and updated, and the metadata of the new
+		/// wrapper is discarded.
+		/// </summary>
+		private void MergeToLifeSearchCache<T>(ref List<LifeSearchItem<T>> cacheList, List<LifeSearchItem<T>> newItems,
+			string searchKey, bool isAutoPayment) where T : IScannableModel
+		{
+			cacheList = cacheList.Union(newItems).ToList();
+			var intersectItems = cacheList.Intersect(newItems);
+			foreach (var intersectItem in intersectItems)
+			{
+				// Appends rather than replaces, so one item stays findable under every key and
+				// region that ever returned it, e.g. "§gas§water" after two searches.
+				intersectItem.SearchKey += $"§{searchKey}";
+				intersectItem.IsAutopayment |= isAutoPayment;
+				intersectItem.RegionId += $"§{_profileManager.SelectedRegion.Id}";
+			}
+		}
+
+		/// <summary>
+		/// History results are cleared from Session level, while provider results last until User
+		/// level.
+		/// </summary>
+		public void Clean(CleaningState state)
+		{
+			if (state >= CleaningState.Session)
+			{
+				_historyOperationsSearch.Clear();
+			}
+			if (state >= CleaningState.User)
+			{
+				_providersSearch.Clear();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Wraps a search result with the keys, region and autopayment state under which it was found;
+	/// identity and hash come only from Source.
+	/// </summary>
+	public class LifeSearchItem<T> : IScannableModel where T : IScannableModel
+	{
+		public readonly T Source;
+		public string SearchKey;
+		public string CategoryId;
+		public bool IsAutopayment;
+		public string RegionId;
+
+		public LifeSearchItem(T source)
+		{
+			Source = source;
+		}
+
+		public override bool Equals(object obj)
+		{
+			if (obj is LifeSearchItem<T>)
+			{
+				return Source.Equals((obj as LifeSearchItem<T>).Source);
+			}
+			return false;
+		}
+
+		public override int GetHashCode()
+		{
+			return Source.GetHashCode();
+		}
+
+		public string GetScannableValue()
+		{
+			// SearchKey is non-null after any merge, so the source's own scannable value is used
+			// only for a fresh wrapper.
+			return SearchKey ?? Source.GetScannableValue();
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace Jaltario.Showcase
+{
+    /// <summary>
+    /// None is first, so it is the default value, 0.
+    /// </summary>
+    public enum ShowcaseType
+    {
+        None,
+        BankService
+    }
+}

@@ -1,0 +1,15 @@
+namespace Jaltario.Workflow
+{
+    /// <summary>
+    /// FlowName and EventForAnalytic come from the Flow attribute. Both members share the same
+    /// EventForAnalytic.
+    /// </summary>
+    public enum FlowType
+    {
+        [Flow(FlowName = "pensionTransfer", EventForAnalytic = "Gosuslugi")]
+        PensionTransfer,
+
+        [Flow(FlowName = "pensionStatement", EventForAnalytic = "Gosuslugi")]
+        PensionStatement,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Jaltario.Core
+{
+	public interface IPhone
+	{
+		string Number { get; }
+	}
+}

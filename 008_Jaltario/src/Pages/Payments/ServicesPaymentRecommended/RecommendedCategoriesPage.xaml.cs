@@ -1,0 +1,14 @@
+using Windows.UI.Xaml.Controls;
+
+namespace Jaltario.Pages.Payments.ServicesPaymentRecommended {
+    public sealed partial class RecommendedCategoriesPage : Page
+    {
+        /// <summary>
+        /// A page with no code of its own; the XAML defines no content.
+        /// </summary>
+        public RecommendedCategoriesPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
