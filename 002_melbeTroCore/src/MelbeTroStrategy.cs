@@ -154,6 +154,7 @@ namespace melbeTro.Core {
                             // resumes from the last completed page; an empty token leaves the
                             // saved one in place.
                             _store.SetValue(_melbeTroClient.PushServerUriHash, response.NextSyncToken);
+                            syncToken = response.NextSyncToken;
                         }
                         // A null response means a failure or no reply, and ends the loop;
                         // otherwise the server decides whether to continue.

@@ -15,31 +15,34 @@ namespace Jaltario.Core.Services
             _logger = logger;
         }
 
-        /// <summary>
-        /// The methods are empty, so nothing reaches the configured logger.
-        /// </summary>
         public static void Debug(string message, params object[] ps)
         {
+            _logger?.Debug(message, ps);
         }
 
         public static void Debug(string message, Exception ex = null)
         {
+            _logger?.Debug(message, ex);
         }
 
         public static void Error(string message, params object[] ps)
         {
+            _logger?.Error(message, ps);
         }
 
         public static void Error(string message, Exception ex = null)
         {
+            _logger?.Error(message, ex);
         }
 
         public static void Fatal(string message, params object[] ps)
         {
+            _logger?.Fatal(message, ps);
         }
 
         public static void Fatal(string message, Exception ex = null)
         {
+            _logger?.Fatal(message, ex);
         }
     }
 }

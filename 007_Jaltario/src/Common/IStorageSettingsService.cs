@@ -8,7 +8,13 @@ namespace Jaltario.Common
         None,
         AppSetting,
         UserSettings,
-        Demo
+        Demo,
+        Secure,
+        AppConfiguration = AppSetting,
+        LocalStorage = AppSetting,
+        UserConfiguration = UserSettings,
+        RoamingStorage = UserSettings,
+        DemoContainer = Demo
     };
     
 	/// <summary>

@@ -24,6 +24,50 @@ namespace Jaltario.Core.Interfaces
 		/// </summary>
 		Payment,
 		Auth,
-		Registration
+		Registration,
+
+		// Names callers give the levels. Payment: a payment or workflow step is over.
+		BusinessMethodFinish = Payment,
+		Exit = Payment,
+		Soft = Payment,
+		PartialCleaning = Payment,
+
+		// Auth: the session ends (log off, rejected session key, end of the demo), so everything
+		// of the user goes.
+		Session = Auth,
+		LogOut = Auth,
+		Logout = Auth,
+		LogoutCleaning = Auth,
+		SessionEnd = Auth,
+		SessionClean = Auth,
+		DemoComplete = Auth,
+		User = Auth,
+		UserSign = Auth,
+		UserSpecific = Auth,
+		Authorization = Auth,
+		Prepare = Auth,
+		NewAccount = Auth,
+		Second = Auth,
+		Hard = Auth,
+		All = Auth,
+		Closed = Auth,
+		Light = Auth,
+		Load = Auth,
+		FromMemory = Auth,
+		FromFile = Auth,
+		ClearResponse = Auth,
+		OpenSessionError = Auth,
+
+		// Registration: the app is reset or updated and starts over unregistered.
+		App = Registration,
+		AppUpdated = Registration,
+		Application = Registration,
+		Full = Registration,
+		Maximal = Registration,
+		Deep = Registration,
+		CleanPermanentCache = Registration,
+		SwitchUser = Registration,
+		FactoryReset = Registration,
+		TotalReset = Registration
 	}
 }

@@ -62,6 +62,18 @@ namespace Jaltario.Core.Interfaces
 		/// Left and Right map to leftActionLabel and rightActionLabel in ShowDialog.
 		/// </summary>
 		Left,
-		Right
+		Right,
+		// Names callers give the first (left) and the second (right) button.
+		Ok = Left,
+		OK = Left,
+		Yes = Left,
+		OkYes = Left,
+		Affirmative = Left,
+		Button1 = Left,
+		OkButton1 = Left,
+		Option1 = Left,
+		Second = Right,
+		OkButton2 = Right,
+		Option2 = Right
 	}
 }

@@ -1,0 +1,7 @@
+namespace melbeTro.Core.Interfaces
+{
+    public interface IJsonDeserializer
+    {
+        T DeserializeObject<T>(string json);
+    }
+}

@@ -1,0 +1,10 @@
+namespace melbeTro.Core.Interfaces
+{
+    public interface ILocationProvider
+    {
+        /// <summary>
+        /// Null when the location is unknown.
+        /// </summary>
+        GeoCoordinate? GetCurrentLocation();
+    }
+}

@@ -1,0 +1,23 @@
+namespace Jaltario.Core.Services
+{
+	/// <summary>
+	/// Test group a device model belongs to (see TestGroupResolver).
+	/// </summary>
+	public enum TestGroupType
+	{
+		None,
+		AlphaA,
+		AlphaB,
+		BravoA,
+		BravoB,
+		CharlieA,
+		CharlieB,
+		DeltaA,
+		DeltaB,
+		EchoA,
+		EchoB,
+		FoxtrotA,
+		FoxtrotB,
+		Yankee
+	}
+}
