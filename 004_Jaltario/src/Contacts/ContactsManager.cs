@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Windows.ApplicationModel.Contacts;
 using Windows.Storage;
 using Windows.System.Threading;
+using ThreadPool = Windows.System.Threading.ThreadPool;
 using Caliburn.Micro;
 using Jaltario.Common;
 using Jaltario.Common.Configuration;

@@ -78,6 +78,50 @@ namespace Jaltario.GeneralGroups
             }
         }
 
+        /// <summary>
+        /// Merges the rows of each item and action pair into one row holding their sum and deletes
+        /// the rows whose score has fallen to zero. The cached row list is dropped afterwards.
+        /// </summary>
+        public async Task Compress()
+        {
+            var table = await _databaseManager.Table<DbStatisticsAction>();
+            var rows = await table.ToListAsync();
+
+            var removed = new List<DbStatisticsAction>();
+            foreach (var group in rows.GroupBy(x => new { x.ItemId, x.ActionType }))
+            {
+                var kept = group.First();
+                var total = group.Sum(x => x.Value);
+                removed.AddRange(group.Skip(1));
+                if (total <= 0)
+                {
+                    removed.Add(kept);
+                }
+                else if (kept.Value != total)
+                {
+                    kept.Value = total;
+                    await _databaseManager.UpdateAsync(kept);
+                }
+            }
+
+            if (removed.Count > 0)
+            {
+                await _databaseManager.DeleteAllAsync(removed);
+            }
+
+            _allRows = null;
+        }
+
+        /// <summary>
+        /// Hands the stored rows on to the session: the cached row list is loaded again from the
+        /// table, so later reads see the compressed data.
+        /// </summary>
+        public async Task Send()
+        {
+            _allRows = null;
+            await GetAllRows();
+        }
+
         public void Clean(CleaningState state)
         {
             if (state >= CleaningState.FromMemory)

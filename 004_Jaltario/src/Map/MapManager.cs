@@ -132,12 +132,12 @@ namespace Jaltario.Map
         {
             var latitude = geopoint.Position.Latitude;
             var longitude = geopoint.Position.Longitude;
-            var atm = filter.HasFlag(ObjType.Atm) ? "1" : "0";
-            var office = filter.HasFlag(ObjType.Office) ? "1" : "0";
-            var partner = filter.HasFlag(ObjType.Partner) ? "1" : "0";
+            var atm = filter.HasFlag(ObjType.atm) ? "1" : "0";
+            var office = filter.HasFlag(ObjType.branch) ? "1" : "0";
+            var partner = filter.HasFlag(ObjType.ipk) ? "1" : "0";
             // When no type is selected, an empty list with radius 0 is returned without a request,
             // so the three flags above are never sent all set to "0".
-            if (filter == ObjType.None)
+            if (filter == ObjType.none)
                 return new Tuple<List<MapPushPin>, double>(new List<MapPushPin>(), 0);
             var response = await _mapRequestManager.CashmachinesAsync(latitude, longitude, atm, office, partner, count);
             //если ошибка на сервере

@@ -25,13 +25,13 @@ namespace Jaltario.Map
 				if (ObjectsList.Count > 1)
 				    return "/Resources/Images/Cashpoints/Map/mix.png";
 				
-				if (ObjectsList[0].ObjType == ObjType.ATM)
+				if (ObjectsList[0].ObjType == ObjType.atm)
 				    return "/Resources/Images/Cashpoints/Map/atm.png";
 				
-				if (ObjectsList[0].ObjType == ObjType.Terminal)
+				if (ObjectsList[0].ObjType == ObjType.ipk)
 				    return "/Resources/Images/Cashpoints/Map/terminal.png";
 				
-				if (ObjectsList[0].ObjType == ObjType.Department)
+				if (ObjectsList[0].ObjType == ObjType.branch)
 				    return "/Resources/Images/Cashpoints/Map/department.png";
 				
 				return "";
@@ -48,13 +48,13 @@ namespace Jaltario.Map
 				if (ObjectsList.Count > 1)
 				    return "/Resources/Images/Cashpoints/List/mix.png";
 				
-				if (ObjectsList[0].ObjType == ObjType.ATM)
+				if (ObjectsList[0].ObjType == ObjType.atm)
 				    return "/Resources/Images/Cashpoints/List/atm.png";
 				
-				if (ObjectsList[0].ObjType == ObjType.Terminal)
+				if (ObjectsList[0].ObjType == ObjType.ipk)
 				    return "/Resources/Images/Cashpoints/List/terminal.png";
 				
-				if (ObjectsList[0].ObjType == ObjType.Department)
+				if (ObjectsList[0].ObjType == ObjType.branch)
 				    return "/Resources/Images/Cashpoints/List/department.png";
 				
 				return "";

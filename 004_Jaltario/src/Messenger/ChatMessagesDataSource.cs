@@ -19,7 +19,7 @@ namespace Jaltario.Messenger
 
     public async Task<List<DbChatEvent>> GetAllMessages()
     {
-      var allMessages = await _databaseManager.Table<DbChatEvent>().ToListAsync();
+      var allMessages = await (await _databaseManager.Table<DbChatEvent>()).ToListAsync();
       return allMessages;
     }
 
@@ -54,7 +54,7 @@ namespace Jaltario.Messenger
     public async Task<bool> UpdateMessage(ChatEvent chatEvent)
     {
       // Loads the whole table, so each update costs a full read.
-      var allMessages = await _databaseManager.Table<DbChatEvent>().ToListAsync();
+      var allMessages = await (await _databaseManager.Table<DbChatEvent>()).ToListAsync();
       // Only a stored copy with no TimeOrigin can be updated; among several matches the most
       // recently listed one is chosen.
       var updatableChatEvent = allMessages.LastOrDefault(m => chatEvent.Equals(m) && m.TimeOrigin == null);
@@ -66,6 +66,17 @@ namespace Jaltario.Messenger
       updatableChatEvent.Update(chatEvent);
 
       return await _databaseManager.UpdateAsync(updatableChatEvent);
+    }
+
+    /// <summary>
+    /// Every message is tried even after a failure; true only if all of them were updated.
+    /// </summary>
+    public async Task<bool> UpdateMessages(IEnumerable<ChatEvent> messages)
+    {
+      var result = true;
+      foreach (var message in messages)
+        result &= await UpdateMessage(message);
+      return result;
     }
 
     public async Task DeleteAll()

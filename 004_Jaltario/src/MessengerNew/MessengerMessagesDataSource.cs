@@ -7,7 +7,6 @@ using Jaltario.Admin.ServerStorage.MessengerContracts;
 using Jaltario.Admin.ServerStorage.MessengerContracts.Models;
 using Jaltario.Api.MessengerNew;
 using Jaltario.Common.Db;
-using Jaltario.Common.Log;
 using Jaltario.Core.Extensions;
 using Jaltario.Enums;
 using Jaltario.Enums.Messenger;
@@ -55,8 +54,10 @@ namespace Jaltario.MessengerNew
         {
             // Rows whose ServerMessageId already exists are replaced whole, so a batch overwrites
             // earlier copies instead of being skipped.
-            return await _databaseManager.InsertOrReplaceAsync(
-                messages.Select(m => new DbChatEventNew(m)));
+            var result = true;
+            foreach (var message in messages)
+                result &= await _databaseManager.InsertOrReplaceAsync(new DbChatEventNew(message));
+            return result;
         }
 
         public async Task<bool> UpdateMessage(ChatEventNew chatEvent)

@@ -52,7 +52,7 @@ using Jaltario.Mobilebank.Common.Responses.MobilePayment;
 using Jaltario.Mobilebank.Common.Responses.News;
 using Jaltario.Mobilebank.Common.Responses.Payment;
 using Jaltario.Mobilebank.Common.Responses.PaymentOperations;
-using Jaltario.Operation;
+using Jaltario.Common.Models;
 using Jaltario.PayGuru;
 using Jaltario.Requests.AcceptCredit;
 using Jaltario.SRM;
@@ -68,7 +68,7 @@ namespace Jaltario.Alf
         /// Возвращает баланс по бонусам Thanks.
         /// </summary>
         /// <returns>Баланс по бонусам Thanks.</returns>
-        public async Task<string> LoadThanksBalance()
+        public async Task<string> ThanksAmount()
         {
             // The cached value is returned without checking settings again. An empty string from
             // an earlier call is cached as well, so no new request is made after that.
@@ -84,11 +84,11 @@ namespace Jaltario.Alf
             }
             if (this._appConfigurations.ThanksNew)
             {
-                this._thanksValue = await this.LoadThanksAmountNew();
+                this._thanksValue = await this.LoadEribBalance();
             }
             else
             {
-                this._thanksValue = await this.LoadThanksAmountOld();
+                this._thanksValue = await this.GetThanksBalanceHtml();
             }
             return this._thanksValue;
         }
@@ -276,7 +276,7 @@ namespace Jaltario.Alf
         /// Возвращает общую сумму расходов за текущий месяц
         /// </summary>
         /// <returns>Сумма расходов за текущий месяц</returns>
-        public async Task<Money> LoadTotalExpensesForCurrentMonth(bool isMustUpdate = false)
+        public async Task<Money> LoadExpensesForCurrentMonth(bool isMustUpdate = false)
         {
             // A cached total is returned unless an update is forced. A failed request returns null
             // but leaves the earlier cached value in place.
@@ -314,7 +314,7 @@ namespace Jaltario.Alf
         /// <summary>
         /// This delegates to LoadMiniProducts, so it shares the same lock and cache.
         /// </summary>
-        public async Task<List<ProductMini>> GetProductMiniListAsync(bool isMustUpdate)
+        public async Task<List<ProductMini>> GetMiniProducts(bool isMustUpdate = false)
         {
             return await this.LoadMiniProducts(isMustUpdate);
         }

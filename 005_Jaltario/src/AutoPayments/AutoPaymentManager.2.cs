@@ -13,7 +13,7 @@ namespace Jaltario.AutoPayments
 
     public partial class AutoPaymentManager : IAutoPaymentManager, ICleanable
     {
-        public async Task<AutoPaymentDetailsResult> GetAutoPaymentDetailsAsync(RegularPayment autoPayment, bool isMustUpdate)
+        public async Task<AutoPaymentDetailsResult> GetDetailsAsync(RegularPayment autoPayment, bool isMustUpdate = false)
         {
             // Only one details load runs at a time. A second caller asking for the same Id waits
             // here, then gets the cached result instead of sending a second request.
@@ -92,7 +92,7 @@ namespace Jaltario.AutoPayments
             };
         }
 
-        public async Task<List<AutoPaymentOperationViewModel>> GetAutoPaymentOperationsAsync(RegularPayment autoPayment, int offset)
+        public async Task<List<AutoPaymentOperationViewModel>> GetOperationsAsync(RegularPayment autoPayment, int offset)
         {
             await this._getOperationsSyncLock.WaitAsync();
             try
@@ -115,9 +115,7 @@ namespace Jaltario.AutoPayments
             }
         }
 
-        private SemaphoreSlim _getAutoPaymentListSyncLock = new SemaphoreSlim(1, 1);
-
-        public async Task<IEnumerable<RegularPayment>> GetAutoPaymentsListAsync(bool isMustUpdate)
+        public async Task<IEnumerable<RegularPayment>> GetAutoPaymentListAsync(bool isMustUpdate = false)
         {
             await this._getAutoPaymentListSyncLock.WaitAsync();
 
@@ -146,7 +144,7 @@ namespace Jaltario.AutoPayments
                     // are kept.
                     if (this._configurationManager.P2PAutoTransfer)
                     {
-                        this._autoPaymentsList = barsResponse.RegularPayments.Where(x => x.Type.Value != AutoPaymentType.longOffer && x.Type.Value != AutoPaymentType.n_A);
+                        this._autoPaymentsList = barsResponse.RegularPayments.Where(x => x.Type.Value != AutoPaymentType.longOffer && x.Type.Value != AutoPaymentType.none);
                     }
                     else
                     {

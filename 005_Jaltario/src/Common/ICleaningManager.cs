@@ -27,5 +27,11 @@ namespace Jaltario.Common
         /// does at Second.
         /// </summary>
         void Clean(CleaningState state);
+
+        /// <summary>
+        /// Clears what the ERIB session left: Logout calls it with the defaults, AuthService.Reset
+        /// with the partial level and whether the user was logged in.
+        /// </summary>
+        void CleanEribCache(CleaningState state = CleaningState.LogOut, bool isLogined = false);
     }
 }

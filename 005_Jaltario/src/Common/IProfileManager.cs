@@ -13,6 +13,18 @@ namespace Jaltario.Common
         Region SelectedRegion { get; }
         DateTimeOffset AuthTime { get; set; }
 
+        System.Threading.Tasks.Task<string> GetAvatarPathAsync();
+
+        System.Threading.Tasks.Task<string> GetPhoneNumber();
+
+        System.Threading.Tasks.Task<System.Collections.Generic.List<Region>> GetRegions();
+
+        System.Threading.Tasks.Task<System.Collections.Generic.List<Region>> GetSubRegions(string id);
+
+        System.Threading.Tasks.Task<bool> SetSelectedRegion(Region region);
+
+        void ClearCachedBanners();
+
 
     }
 }

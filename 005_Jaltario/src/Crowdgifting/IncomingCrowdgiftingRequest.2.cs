@@ -7,13 +7,13 @@ using Jaltario.Common.Utils;
 
 namespace Jaltario.Crowdgifting
 {
-	public class IncomingCrowdgiftingRequest : CrowdgiftingRequest, IImageUrlsProvider, IEqualityComparer<IncomingCrowdgiftingRequest>
+	public partial class IncomingCrowdgiftingRequest : CrowdgiftingRequest, IImageUrlsProvider, IEqualityComparer<IncomingCrowdgiftingRequest>
 	{
         /// <summary>
         /// AvatarLocalUrl always ends up non-empty. The default avatar is used when there is no
         /// path or the lookup gives nothing.
         /// </summary>
-        public async Task LoadResources(IImageManager imageManager)
+        public async Task LoadImage(IImageManager imageManager)
         {
             if (string.IsNullOrEmpty(this.AvatarPath))
             {

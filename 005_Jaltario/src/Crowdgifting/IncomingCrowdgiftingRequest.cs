@@ -13,7 +13,7 @@ namespace Jaltario.Crowdgifting
     /// Incoming request shown to this user; it also serves as its own equality comparer so
     /// collections can drop repeats by Id and active flag.
     /// </summary>
-    public class IncomingCrowdgiftingRequest : CrowdgiftingRequest, IImageUrlsProvider, IEqualityComparer<IncomingCrowdgiftingRequest>
+    public partial class IncomingCrowdgiftingRequest : CrowdgiftingRequest, IImageUrlsProvider, IEqualityComparer<IncomingCrowdgiftingRequest>
     {
         private string _fio;
         private string[] _phones;
@@ -168,14 +168,6 @@ namespace Jaltario.Crowdgifting
         public string DynamicImageUrl
         {
             get { return string.Format("{0}{1}", ImageUrlHelper.AvatarSmallDynamicUrlPrefix, AvatarPath); }
-        }
-
-        /// <summary>
-        /// Requests both URLs; the image manager decides which one to use.
-        /// </summary>
-        public async Task LoadImage(IImageManager imageManager)
-        {
-            await imageManager.GetImageAsync(StaticImageUrl, DynamicImageUrl);
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Jaltario.DepositOpening
         /// Returns the cached deposit list, loading the configuration and the list at most once
         /// under _depositListMutex. Returns null while loading fails.
         /// </summary>
-        private async Task<IEnumerable<Deposit>> LoadDepositList()
+        public async Task<IEnumerable<Deposit>> GetDepositsList()
         {
             await _depositListMutex.WaitAsync();
 
@@ -76,7 +76,7 @@ namespace Jaltario.DepositOpening
         /// Загружает условия по вкладу и кеширует полученную информацию. На время операции
         /// блокирует семафор, соответствующий виду вклада.
         /// </summary>
-        public async Task<List<ConditionItem>> LoadConditionsList(Deposit deposit)
+        public async Task<List<ConditionItem>> GetConditionsList(Deposit deposit)
         {
             // If the key has no semaphore yet, for example because the list was not loaded or the
             // kind is new, a fresh semaphore is created. It guards nothing shared, so callers for
@@ -121,7 +121,7 @@ namespace Jaltario.DepositOpening
 
         public async Task<DepositsProductsInfoResponse> GetDepositInfoFull(Deposit deposit)
         {
-            // A single lock covers every deposit kind here, unlike LoadConditionsList, which locks
+            // A single lock covers every deposit kind here, unlike GetConditionsList, which locks
             // per kind.
             await _depositInfoFullMutex.WaitAsync();
 
@@ -176,7 +176,7 @@ namespace Jaltario.DepositOpening
         private async Task<bool> LoadConfig()
         {
             // An empty configuration array counts as not loaded. This method takes no lock itself;
-            // in LoadDepositList it runs while _depositListMutex is held.
+            // in GetDepositsList it runs while _depositListMutex is held.
             if (_depositsConfigurationsCached == null || _depositsConfigurationsCached.Length == 0)
             {
                 //gets new deposits

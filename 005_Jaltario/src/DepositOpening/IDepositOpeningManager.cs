@@ -71,6 +71,7 @@ namespace Jaltario.DepositOpening
         public int? WithMinimumBalance;
 
         private System.Version _startVersion;
+        private List<System.Version> _disableVersions;
 
         /// <summary>
         /// Parsed once and cached. Throws if EnabledSinceVersion is null, empty or not a valid
@@ -115,6 +116,9 @@ namespace Jaltario.DepositOpening
         private readonly SemaphoreSlim _depositInfoFullMutex = new SemaphoreSlim(1, 1);
 
         private DepositConfigurations[] _depositsConfigurationsCached;
+        private List<Deposit> _depositListCached;
+        private Dictionary<string, SemaphoreSlim> _conditionsListMutexes;
+        private readonly Dictionary<string, DepositsProductsInfoResponse> _depositFullInfoCached;
 
         /// <summary>
         /// Cast throws if the user setting is null.
@@ -134,160 +138,6 @@ namespace Jaltario.DepositOpening
         }
 
         /// <summary>
-        /// Возвращает список вкладов
-        /// </summary>
-        public async Task<IEnumerable<Deposit>> GetDepositsList()
-        {
-            // The 10 ms try tells whether a load is already running. If one is, this call waits
-            // for it to finish, releases at once and reads the cache without loading again.
-            if (!await _depositListMutex.WaitAsync(10))
-            {
-                await _depositListMutex.WaitAsync();
-                _depositListMutex.Release();
-            }
-            else
-            {
-                try
-                {
-                    if (_depositsConfigurationsCached == null)
-                        await LoadConfig();
-
-                    // The config is loaded before products because SortDepositList goes through
-                    // the cached configurations.
-                    var response = await _eribRequestManager.Send<DepositsProductsListResponse>(new DepositAccountsProductsListRequest());
-
-                    if (response.IsFailed)
-                    {
-                        _statusMessageService.ShowStateErrorMessage(response);
-                        // After a failed request the cache keeps the previous list, and it is null
-                        // if nothing was ever loaded.
-                        return new List<Deposit>();
-                    }
-
-                    // Duplicates are removed by their ToString text, keeping the first of each.
-                    var deposits = response.DepositsList.GroupBy(item => item.ToString()).Select(x => x.First()).ToArray();
-
-                    SortDepositList(deposits);
-                }
-                finally
-                {
-                    _depositListMutex.Release();
-                }
-            }
-
-            // Throws if no load has ever succeeded, because the cache is still null then.
-            Deposit[] depositList = _depositListCached.ToArray();
-
-            // Promo and regular deposits are mutually exclusive: when promo opening is allowed
-            // only titles containing "промо" are returned, otherwise only the rest.
-            if (CanOpenPromoDeposit) // Разрешено ли открывать скрытый вклад
-            {
-                return depositList.Where(item => item.Title.Contains("промо"));
-            }
-
-            return depositList.Where(item => !(item.Title.Contains("промо")));
-        }
-
-        /// <summary>
-        /// Подгружает список событий вклада
-        /// </summary>
-        public async Task<List<ConditionItem>> GetConditionsList(Deposit deposit)
-        {
-            // One semaphore per deposit key, so condition loads for different deposits do not
-            // block each other. The dictionary itself is not guarded.
-            if (!_conditionsListMutexes.ContainsKey(deposit.ToString()))
-                _conditionsListMutexes.Add(deposit.ToString(), new SemaphoreSlim(1, 1));
-
-            if (!await _conditionsListMutexes[deposit.ToString()].WaitAsync(10))
-            {
-                await _conditionsListMutexes[deposit.ToString()].WaitAsync();
-                _conditionsListMutexes[deposit.ToString()].Release();
-                return deposit.ConditionsList;
-            }
-
-            // A deposit whose conditions are already loaded is returned at once; the semaphore is
-            // released here because the try/finally below is never reached.
-            if (deposit.ConditionsListLoaded)
-            {
-                _conditionsListMutexes[deposit.ToString()].Release();
-                return deposit.ConditionsList;
-            }
-
-            try
-            {
-                var response = await _eribRequestManager.Send<DepositsProductsInfoResponse>(new DepositInfoRequest(deposit.DepositType, deposit.DepositGroup, deposit.Currency));
-                if (response.IsFailed)
-                {
-                    _statusMessageService.ShowStateErrorMessage(response);
-                }
-                else
-                {
-                    deposit.ConditionsList = response.ConditionsList?.ToList() ?? new List<ConditionItem>();
-
-                    if (response.ConditionsList != null)
-                    {
-                        foreach (var condition in response.ConditionsList)
-                        {
-                            // Any condition with no period marks the deposit as unlimited.
-                            if (string.IsNullOrEmpty(condition.Period))
-                                deposit.Unlimited = true;
-                        }
-                    }
-                }
-                // Set even after a failed request, so a failed load is not retried and the
-                // previous ConditionsList is returned.
-                deposit.ConditionsListLoaded = true;
-            }
-            finally
-            {
-                _conditionsListMutexes[deposit.ToString()].Release();
-            }
-
-            return deposit.ConditionsList;
-        }
-
-        /// <summary>
-        /// Возвращает полную информацию о выбранном вкладе
-        /// </summary>
-        public async Task<DepositsProductsInfoResponse> GetDepositInfoFull(Deposit deposit)
-        {
-            // Cached per deposit key, including failed responses, so a failure is not requested
-            // again until Clean.
-            if (_depositFullInfoCached.ContainsKey(deposit.ToString()))
-                return _depositFullInfoCached[deposit.ToString()];
-
-            if (!await _depositInfoFullMutex.WaitAsync(10))
-            {
-                await _depositInfoFullMutex.WaitAsync();
-                _depositInfoFullMutex.Release();
-
-                // A call that waited on another load re-reads the cache to reuse that result. If
-                // the load failed to add one, this call goes on and makes its own request.
-                if (_depositFullInfoCached.ContainsKey(deposit.ToString()))
-                    return _depositFullInfoCached[deposit.ToString()];
-            }
-
-            try
-            {
-                // A deposit with no currency is requested without the currency argument.
-                var response = await _eribRequestManager.Send<DepositsProductsInfoResponse>(deposit.Currency == null ?
-                    new DepositInfoRequest(deposit.DepositType, deposit.DepositGroup) :
-                    new DepositInfoRequest(deposit.DepositType, deposit.DepositGroup, deposit.Currency));
-
-                if (response.IsFailed)
-                    _statusMessageService.ShowStateErrorMessage(response);
-
-                _depositFullInfoCached.Add(deposit.ToString(), response);
-            }
-            finally
-            {
-                _depositInfoFullMutex.Release();
-            }
-
-            return _depositFullInfoCached[deposit.ToString()];
-        }
-
-        /// <summary>
         /// Возвращает информацию о выбранном вкладе по его названию
         /// </summary>
         public async Task<Deposit> GetDepositTypeByTitle(string title)
@@ -298,24 +148,6 @@ namespace Jaltario.DepositOpening
             var deposit = depositList.FirstOrDefault(depositItem => title.Contains(depositItem.Title));
 
             return deposit;
-        }
-
-        /// <summary>
-        /// Подгружает конфиги доступных вкладов
-        /// </summary>
-        private async Task<bool> LoadConfig()
-        {
-            // The delay applies only when UseDepositLoader is set in config.
-            if (_appConfigurations.UseDepositLoader)
-            {
-                // искуственная задержка в 2 секунды
-                await Task.Delay(2000);
-            }
-
-            var depositsConfigurationResponse = await _eribRequestManager.Send<DepositsConfigurationsResponse>(new DepositsProductsInfoRequest());
-            // A null Deposits array here makes SortDepositList throw.
-            _depositsConfigurationsCached = depositsConfigurationResponse.Deposits;
-            return true;
         }
 
         /// <summary>
@@ -359,6 +191,12 @@ namespace Jaltario.DepositOpening
             var isDisabled = config.DisableVersions.Any(disableVersion => _appInfo.AppVersion == disableVersion);
 
             return isEnabled && !isDisabled;
+        }
+
+        public void Dispose()
+        {
+            _depositListMutex.Dispose();
+            _depositInfoFullMutex.Dispose();
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ using Jaltario.RequestManagers.Erib.Data.Requests;
 
 namespace Jaltario.DepositOpening
 {
-    public class PromoCodeManager : IPromoCodeManager
+    public partial class PromoCodeManager : IPromoCodeManager
     {
         private readonly IEribRequestManager _eribRequestManager;
         private readonly IStatusMessageService _statusMessageService;
@@ -19,30 +19,5 @@ namespace Jaltario.DepositOpening
             _statusMessageService = statusMessageService;
         }
 
-        /// <summary>
-        /// On failure an error is shown, but whatever promocode the response holds is still
-        /// returned, possibly null.
-        /// </summary>
-        public async Task<PromoCode> ActivatePromoCode(string code)
-        {
-            var response = await _eribRequestManager.Send<PromoCodeActivationResponse>(new PromoCodeActivationRequest(code));
-            if (response.IsFailed)
-                _statusMessageService.ShowStateErrorMessage(response);
-
-            return response.promocode;
-        }
-
-        public async Task<List<ActivePromoCode>> GetListActivePromoCode()
-        {
-            var response = await _eribRequestManager.Send<ActivePromoCodeListResponse>(new ActivePromoCodeListRequest());
-            // A failed response with code "200" still counts as success and returns its list,
-            // which may be null.
-            if ((!response.IsFailed && response.PromoCodeList != null) || (response.IsFailed && response.Code == "200"))
-                return response.PromoCodeList;
-
-            _statusMessageService.ShowStateErrorMessage(response);
-
-            return new List<ActivePromoCode>();
-        }
     }
 }

@@ -16,6 +16,8 @@ namespace Jaltario.GeneralGroups
         private readonly IAppConfigurations _appConfigurations;
 
         private CancellationTokenSource tokenSource;
+        private readonly List<System.Type> _registratedGroupTypes;
+        private Dictionary<System.Type, IGeneralGroup> _allGroups;
 
         /// <summary>
         /// Groups are built lazily; after Clean empties the dictionary, the next read builds them

@@ -26,6 +26,28 @@ namespace Jaltario.GeneralGroups
         GroupItemSelect,
         GroupOpen,
         GroupClose,
-        GroupShowMore
+        GroupShowMore,
+        /// <summary>
+        /// Actions the groups and pages count. Each is a distinct value: the statistics manager keys its
+        /// multipliers by every value, so an alias would repeat a key.
+        /// </summary>
+        ItemSelect,
+        ItemViewOnPage,
+        HeaderExpand,
+        HeaderCollapse,
+        SmoothScroll,
+        Transfer,
+        OpenAccount,
+        ShowOffer,
+        EmptyGroupAction,
+        OpenTargetClick,
+        NewTargetClick,
+        OpenRates,
+        ExchageCurrency,
+        ExchangeMetal,
+        GoalsAction,
+        GroupRequest,
+        StatementRequest,
+        ShowRequisites
     }
 }

@@ -21,6 +21,9 @@ namespace Jaltario.GeneralGroups
 	    private readonly IDemoService _demoService;
 	    private readonly IAppConfigurations _appConfigurations;
 	    private readonly IStatisticsDataSource _statisticsDataSource;
+	    private Dictionary<GeneralGroupsStatisticActionType, double> _actionMultipliersGroups;
+	    private Dictionary<GeneralGroupsStatisticActionType, double> _actionMultipliersProducts;
+	    private List<StatisticAction> _collectedActions;
 
 	    /// <summary>
 	    /// Built once from GroupsSortMultipliers on first read and kept for the object's lifetime,

@@ -18,6 +18,16 @@ namespace Jaltario.GeneralGroups
         /// <summary>
         /// Элемент, взаимодействие с которым нужно фиксировать статистикой.
         /// </summary>
-        ClickedItem
+        ClickedItem,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        GeneralGroupHeader = Header,
+        Заголовок = Header,
+        Footer = NotClickedItem,
+        Content = ClickedItem,
+        Item = ClickedItem,
+        MultiGroupItem = ClickedItem,
+        Обычный = ClickedItem
     }
 }

@@ -18,6 +18,18 @@ namespace Jaltario.GeneralGroups
         /// <summary>
         /// Полный.
         /// </summary>
-        Full
+        Full,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        CollapsedOnPage = Hide,
+        Minimal = Hide,
+        CollapsedOnPanel = Short,
+        ShortExpanded = Short,
+        Expanded = Full,
+        FullExpanded = Full,
+        Maximized = Full,
+        Show = Full,
+        Доступен = Full
     }
 }

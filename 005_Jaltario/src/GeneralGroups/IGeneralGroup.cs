@@ -52,5 +52,10 @@ namespace Jaltario.GeneralGroups
         /// Пометить элемент группы как просмотренный.
         /// </summary>
         void SelectItem(IGeneralListItem item);
+
+        /// <summary>
+        /// Загрузить содержимое группы.
+        /// </summary>
+        System.Threading.Tasks.Task Load(bool isMustUpdate = false, System.Threading.CancellationToken token = default(System.Threading.CancellationToken));
     }
 }

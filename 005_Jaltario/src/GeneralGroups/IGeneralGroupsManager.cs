@@ -9,5 +9,10 @@ namespace Jaltario.GeneralGroups
         /// Регистрация группы.
         /// </summary>
         void RegistrateGroup<TType>() where TType : IGeneralGroup;
+
+        /// <summary>
+        /// Группы, видимые пользователю.
+        /// </summary>
+        System.Collections.Generic.List<IGeneralGroup> GetEnabledGroups();
     }
 }

@@ -29,5 +29,10 @@ namespace Jaltario.GeneralGroups
         /// Посчитать приоритет элемента.
         /// </summary>
         double CalculateItemPriority(IStatisticItem item);
+
+        /// <summary>
+        /// Начать новую сессию сбора статистики.
+        /// </summary>
+        System.Threading.Tasks.Task NewSession();
     }
 }

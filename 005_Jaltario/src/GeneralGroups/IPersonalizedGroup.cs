@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace Jaltario.GeneralGroups
 {
@@ -11,5 +14,11 @@ namespace Jaltario.GeneralGroups
         /// Событие при изменении пустая ли группа.
         /// </summary>
         event EventHandler IsEmptyChanged;
+
+        Task<bool> LoadIgnoreState(bool isMustUpdate = false, CancellationToken token = default(CancellationToken));
+
+        List<IStatisticItem> GetStatisticItems();
+
+        List<GeneralGroupsStatisticActionType> SpecializedStatisticActionTypes { get; }
     }
 }

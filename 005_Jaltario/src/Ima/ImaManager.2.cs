@@ -17,7 +17,7 @@ namespace Jaltario.Ima
         /// <summary>
         /// The product list is cached for the manager's lifetime, with no forced refresh.
         /// </summary>
-        public async Task<List<Jaltario.Common.Models.ImaProduct>> GetImaOpeningProducts()
+        public async Task<List<Jaltario.Common.Models.ImaProduct>> GetImaOpeningTypesAsync()
         {
             try
             {
@@ -53,7 +53,7 @@ namespace Jaltario.Ima
             }
         }
 
-        public async Task<List<Office>> GetOffices(string parentSynchKey)
+        public async Task<List<Office>> GetImaOpeningOfficeAsync(string parentSynchKey)
 		{
 			var result = await _eribRequestManager.IMAOpeningClaimSelectOffice(parentSynchKey, "");
 			var response = result;

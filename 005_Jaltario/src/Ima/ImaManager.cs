@@ -27,6 +27,8 @@ namespace Jaltario.Ima
     /// </summary>
     private readonly SemaphoreSlim _getImaTypesSyncLock;
 
+    private List<Jaltario.Common.Models.ImaProduct> _imaOpeningTypes;
+
     public ImaManager(IEribRequestManager eribRequestManager, IStatusMessageService statusMessageService)
     {
       _eribRequestManager = eribRequestManager;
@@ -36,58 +38,6 @@ namespace Jaltario.Ima
     }
 
     #region IImaManager
-
-    public async Task<List<ImaProduct>> GetImaOpeningTypesAsync()
-    {
-      await _getImaTypesSyncLock.WaitAsync();
-
-      try
-      {
-        // A cached list is returned as is; only Clean resets it.
-        if (_imaOpeningTypes != null) return _imaOpeningTypes;
-
-        ImaProductListResponse items;
-
-        items = await _eribRequestManager.GetIMATypes();
-
-        // A failed or empty response is not cached, so the next call asks the server again.
-        if (items?.ImaProductList == null)
-          return null;
-
-        _imaOpeningTypes = items.ImaProductList.ToList();
-      }
-      finally
-      {
-        // Released in finally so a throwing request cannot leave later callers waiting forever.
-        _getImaTypesSyncLock.Release();
-      }
-
-      return _imaOpeningTypes;
-    }
-
-    public async Task<List<Office>> GetImaOpeningOfficeAsync(string parentSynchKey)
-    {
-      ImaOfficeListResponse resp;
-
-      resp = await _eribRequestManager.SendRecord(string.Format(GetIMAOfficeUrlFormat, parentSynchKey),
-                                                  new RequestParameters
-                                                  {
-                                                    { "parentSynchKey", parentSynchKey }
-                                                  });
-
-      var officies = resp?.OfficeList;
-      if (officies == null)
-        return null;
-
-      var ret = officies.ToList();
-      // Case-sensitive German-culture collation gives a fixed alphabetic order for office names
-      // whatever the device culture is.
-      var compare = StringComparer.Create(new CultureInfo("de-DE"), false);
-
-      ret.Sort((i1, i2) => compare.Compare(i1.Name, i2.Name));
-
-      return ret;
-    }
 
     #endregion
 

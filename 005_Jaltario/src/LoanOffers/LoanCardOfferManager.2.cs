@@ -4,6 +4,7 @@ namespace Jaltario.LoanOffers
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
+    using Jaltario.Map;
     using Caliburn.Micro;
     using Jaltario.Core.Extensions;
     using Jaltario.Core.Interfaces;
@@ -21,7 +22,7 @@ namespace Jaltario.LoanOffers
         /// Returns the first cached offer, or loads offers when there is no cache or isMustUpdate
         /// is set.
         /// </summary>
-        public async Task<LoanCardOfferViewModel> GetActualLoanCardOffer(bool isMustUpdate = false)
+        public async Task<LoanCardOfferViewModel> GetLoanCardOfferAsync(bool isMustUpdate = false)
         {
             // With the feature off, the cache is dropped so that turning it back on forces a fresh
             // request.
@@ -63,7 +64,7 @@ namespace Jaltario.LoanOffers
             }
         }
 
-        public async Task<List<LoanCardOfferStageTypeOption>> GetFullLoanCardOfferData(bool isMustUpdate = false)
+        public async Task<List<LoanCardOfferStageTypeOption>> GetOptionsAsync(bool isMustUpdate = false)
         {
             try
             {
@@ -105,7 +106,7 @@ namespace Jaltario.LoanOffers
             }
         }
 
-        public async Task<List<LoanCardOfferOffice>> GetListOffice(LoanCardOfferOffice office)
+        public async Task<List<LoanCardOfferOffice>> SelectOfficeAsync(Cashmachine office)
         {
             // Only the text after the last '№' is sent, e.g. "Office №123" sends "123". A name
             // without '№' is sent whole.

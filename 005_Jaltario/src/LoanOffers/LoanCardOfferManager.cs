@@ -48,6 +48,10 @@ namespace Jaltario.LoanOffers
 
 
         readonly SemaphoreSlim _getLoanCardOffersSyncLock;
+
+        List<LoanCardOfferStageTypeOption> _options;
+
+        List<LoanCardOfferViewModel> _loanCardOffers;
         public LoanCardOfferManager(IUserSettings userSettings, IEribRequestManager eribRequestManager, IStatusMessageService statusMessageService)
         {
             _userSettings = userSettings;
@@ -62,99 +66,8 @@ namespace Jaltario.LoanOffers
 
         #region ILoanCardOfferManager members
 
-        /// <summary>
-        /// Returns null when no options are available; otherwise only the first offer cost is
-        /// turned into a view model, even if the server returns several.
-        /// </summary>
-        public async Task<LoanCardOfferViewModel> GetLoanCardOfferAsync(bool isMustUpdate = false)
-        {
-            var options = await GetOptionsAsync(isMustUpdate);
-            // Checks the cached field as well as the returned list, so an empty cache also yields
-            // null.
-            if (options == null || _options.Count == 0) return null;
-
-            _log("Предодобренную кредитную карту получить больше, чем one");
-
-            // A forced update bypasses the cost cache and asks the server directly; otherwise the
-            // cached path is used.
-            var costs = isMustUpdate ? await _eribRequestManager.GetLoanCardOffersAsync() : await GetLoanCardOffersAsync();
-
-            foreach (var cost in costs)
-            {
-                // Links each cost to its option by loan id; a cost with no matching option keeps
-                // its own OfferName.
-                var offer = options.FirstOrDefault(x => x.LoanId == cost.ProductCatalogStageId);
-                if (offer != null) cost.OfferName = offer.OfferId;
-
-            }
 
 
-
-            var list = new List<LoanCardOfferViewModel>(costs.Select(x => new LoanCardOfferViewModel(x)));
-            return list.FirstOrDefault();
-        }
-
-
-
-
-        /// <summary>
-        /// Waits on the options lock, then either reuses the cache or refetches. When the server
-        /// returns nothing, the previous cache is returned unchanged, which may be null.
-        /// </summary>
-        public async Task<List<LoanCardOfferStageTypeOption>> GetOptionsAsync(bool isMustUpdate)
-        {
-            await _getOptionsSyncLock.WaitAsync();
-
-
-
-            try
-            {
-                // A refresh happens when forced, when nothing is cached, or when the cache is
-                // empty.
-                if (isMustUpdate || _options == null || _options.Count == 0)
-                {
-
-                    _log("Запрос:Получить _ConstOptions предложения на кредитную карту");
-                    var list = await _eribRequestManager.GetOptionsAsync();
-
-
-                    if (list != null && list.Count > 0)
-                    {
-                        _log("В ответ получены параметры для предложения на кредитную карту");
-                        // Drops options whose name contains the localized mass-offer marker. This
-                        // throws if any option has a null Name.
-                        var tmpfilter = list.Where(x => !x.Name.Contains(LocalizeStrings.Get("массовое предложение"))).ToList();
-
-                        foreach (var tmp in tmpfilter)
-                        {
-                            // Detail lines are built once here, so cached options already carry
-                            // their text.
-                            tmp.ListDetails = GetFullInfoLoanCardOffer(tmp);
-                        }
-
-                        _options = tmpfilter;
-                        return tmpfilter;
-                    }
-                    _log("Опции для предложения на кредитную карту не получены");
-                }
-                else
-                {
-                    _log("В ответ получены кэш параметров для предложения на кредитную карту");
-
-                    return _options;
-                }
-            }
-            finally
-            {
-                // Released in finally so a failed request does not leave later callers waiting
-                // forever.
-                _getOptionsSyncLock.Release();
-            }
-
-
-
-            return _options;
-        }
 
         /// <summary>
         /// Builds the display lines in a fixed order: limit, grace period, rates, yearly fees,
@@ -217,41 +130,6 @@ namespace Jaltario.LoanOffers
             };
 
             list.Add(itemDetails);
-        }
-
-        /// <summary>
-        /// Fetches office details; when at least one office is found, the common documents for the
-        /// first office are requested and their ids logged.
-        /// </summary>
-        public async Task<List<LoanCardOfferOffice>> SelectOfficeAsync(Cashmachine office)
-        {
-
-
-            _log($"По офису в Des_SignCardName {office.Name} отсутствуют доступные продукты.");
-
-            _log("Запрос:Получить детальные параметры офиса");
-            var offices = await _eribRequestManager.GetOfficeDetailInfoAsync(office);
-
-            // Throws if the request manager returns null rather than an empty list.
-            if (offices.Count > 0)
-            {
-                _log($"По офису в Des_SignCardName {office.Name} получены анонимные документы");
-                _log("Получить анонимные документы в анонимном режиме");
-                var commonDocuments = await _eribRequestManager.GetCommonDocumentsAsync(offices[0]);
-
-                foreach (var document in commonDocuments)
-                {
-                    _log(document.Id);
-                }
-            }
-            else
-            {
-                _log("В ответ получены детальные параметры офиса");
-            }
-
-            _log($"По офису в Des_SignCardName {office.Name} отсутствуют доступные продукты.");
-
-            return offices;
         }
 
         public void Clean(CleaningState state)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Jaltario.Interfaces;
 using Jaltario.Interfaces.ERIB;
@@ -11,7 +12,7 @@ namespace Jaltario.Mail
         /// Returns the inbox list. A status code of 0 is success, and the server's status is passed
         /// to the status service on success as well as on failure.
         /// </summary>
-        public async Task<MailListItem[]> MailInbox()
+        public async Task<MailListItem[]> GetInboxAsync()
         {
             MailListResponse response = await this._eribRequestManager.MailInbox();
 
@@ -32,9 +33,9 @@ namespace Jaltario.Mail
         }
 
         /// <summary>
-        /// Unlike MailInbox, the status is shown only when the request fails.
+        /// Unlike GetInboxAsync, the status is shown only when the request fails.
         /// </summary>
-        public async Task<MailListItem[]> MailSent()
+        public async Task<MailListItem[]> GetSentAsync()
         {
             MailListResponse response = await this._eribRequestManager.MailSent();
 
@@ -50,7 +51,7 @@ namespace Jaltario.Mail
             return new MailListItem[] { };
         }
 
-        public async Task<MailListItem[]> MailArchive()
+        public async Task<MailListItem[]> GetArchiveAsync()
         {
             MailListResponse response = await this._eribRequestManager.MailArchive();
 
@@ -67,7 +68,7 @@ namespace Jaltario.Mail
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "theme")]
-        public async Task<Theme[]> MailThemes()
+        public async Task<Theme[]> GetThemesAsync()
         {
             MailThemesResponse response = await this._eribRequestManager.MailThemes();
 
@@ -83,7 +84,7 @@ namespace Jaltario.Mail
         /// Returns the attachment data as the server sends it, or null on failure, with no status
         /// shown.
         /// </summary>
-        public async Task<String> MailGetAttach(string id)
+        public async Task<String> GetAttachAsync(string id)
         {
             MailGetAttachResponse response = await this._eribRequestManager.MailGetAttach(id);
 
@@ -98,7 +99,7 @@ namespace Jaltario.Mail
         /// <summary>
         /// Returns null on failure with no status shown, so callers must handle null themselves.
         /// </summary>
-        public async Task<Mail> MailShow(string id)
+        public async Task<Mail> ShowAsync(string id)
         {
             MailShowResponse response = await this._eribRequestManager.MailShow(id);
 
@@ -110,7 +111,7 @@ namespace Jaltario.Mail
             return null;
         }
 
-        public async Task<CorrespondenceMail[]> MailCorrespondence(string parentId)
+        public async Task<CorrespondenceMail[]> CorrespondenceAsync(string parentId)
         {
             MailCorrespondenceResponse response = await this._eribRequestManager.MailCorrespondence(parentId);
 
@@ -129,7 +130,7 @@ namespace Jaltario.Mail
         /// True only when the status code is 0; otherwise the server's status is shown and false is
         /// returned.
         /// </summary>
-        public async Task<bool> MailSendOrSave(string[] fields)
+        public async Task<bool> SendOrSaveAsync(Dictionary<string, string> fields)
         {
             var response = await this._eribRequestManager.MailSendOrSave(fields);
 
@@ -146,7 +147,7 @@ namespace Jaltario.Mail
         /// <summary>
         /// Same contract as the overload without files, with the file data passed along.
         /// </summary>
-        public async Task<bool> MailSendOrSave(string[] fields, string[][] fileData)
+        public async Task<bool> SendOrSaveAsync(Dictionary<string, string> fields, byte[] fileData)
         {
             var response = await this._eribRequestManager.MailSendOrSave(fields, fileData);
 
@@ -163,7 +164,7 @@ namespace Jaltario.Mail
         /// <summary>
         /// Shows no status. Any missing response or status, or a non-zero code, yields false.
         /// </summary>
-        public async Task<bool> MailRemove(string id)
+        public async Task<bool> RemoveAsync(string id)
         {
             MailShowResponse response = await this._eribRequestManager.MailRemove(id);
 
@@ -174,7 +175,7 @@ namespace Jaltario.Mail
         /// Recalls a message. True only on code 0; otherwise the status is shown and false is
         /// returned.
         /// </summary>
-        public async Task<bool> MailRollback(string id)
+        public async Task<bool> RollBackAsync(string id)
         {
             MailShowResponse response = await this._eribRequestManager.MailRollback(id);
 

@@ -14,11 +14,11 @@ namespace Jaltario.Mail
     /// <summary>
     /// Менеджер сообщений EmailBanking
     /// </summary>
-    public class MailManager : IMailManager
+    public partial class MailManager : IMailManager
     {
         /// <summary>
-        /// Every request below goes through this manager, and each reply is then passed with the
-        /// status service to ResponseStatusHelper.Check.
+        /// Every mail request goes through this manager; the replies' statuses go to the status
+        /// service.
         /// </summary>
         private readonly IEribRequestManager _eribRequestManager;
         private readonly IStatusMessageService _statusMessageService;
@@ -35,148 +35,6 @@ namespace Jaltario.Mail
         }
 
         #region IMailManager Members
-
-        /// <summary>
-        /// Получить входящие сообщения
-        /// </summary>
-        public async Task<MailListItem[]> GetInboxAsync()
-        {
-            // The status check runs before the list is read, so an error status is handled there
-            // before any data is returned. If the reply has no "mailList" element the result is
-            // null, not an empty array, and callers must allow for that.
-            var response = await _eribRequestManager.GetAsync<MailListResponse>(Client.RequestUrls.MailSmInbox, parsedAsXml: true);
-            ResponseStatusHelper.Check(response, _statusMessageService);
-            return response.MailList;
-        }
-
-        /// <summary>
-        /// Получить отправленные сообщения
-        /// </summary>
-        public async Task<MailListItem[]> GetSentAsync()
-        {
-            var response = await _eribRequestManager.GetAsync<MailListResponse>(Client.RequestUrls.MailSmSent, parsedAsXml: true);
-            ResponseStatusHelper.Check(response, _statusMessageService);
-            return response.MailList;
-        }
-
-        /// <summary>
-        /// Получить сообщения из архива
-        /// </summary>
-        public async Task<MailListItem[]> GetArchiveAsync()
-        {
-            var response = await _eribRequestManager.GetAsync<MailListResponse>(Client.RequestUrls.MailSmArchive, parsedAsXml: true);
-            ResponseStatusHelper.Check(response, _statusMessageService);
-            return response.MailList;
-        }
-
-        /// <summary>
-        /// Получить темы сообщений
-        /// </summary>
-        public async Task<Theme[]> GetThemesAsync()
-        {
-            // As with the mail lists, a reply without "themeList" returns null rather than an
-            // empty array.
-            var response = await _eribRequestManager.GetAsync<MailThemesResponse>(Client.RequestUrls.MailSmThemes, parsedAsXml: true);
-            ResponseStatusHelper.Check(response, _statusMessageService);
-            return response.ThemeList;
-        }
-
-        /// <summary>
-        /// Получить вложение
-        /// </summary>
-        public async Task<string> GetAttachAsync(string id)
-        {
-            // The attachment is requested by POST with the id as a form field. The result is the
-            // raw text of the "data" element as sent by the server, and it is not decoded here.
-            var fields = new Dictionary<string, string>()
-            {
-                {"id", id }
-            };
-            var response = await _eribRequestManager.PostAsync<MailGetAttachResponse>(Client.RequestUrls.MailSmGetAttach, fields, parsedAsXml: true);
-            ResponseStatusHelper.Check(response, _statusMessageService);
-            return response.Data;
-        }
-
-        /// <summary>
-        /// Получить сообщения по идентификатору
-        /// </summary>
-        public async Task<Mail> ShowAsync(string id)
-        {
-            var fields = new Dictionary<string, string>()
-            {
-                {"id", id }
-            };
-            var response = await _eribRequestManager.PostAsync<MailShowResponse>(Client.RequestUrls.MailSmShow, fields, parsedAsXml: true);
-            ResponseStatusHelper.Check(response, _statusMessageService);
-            return response.Mail;
-        }
-        /// <summary>
-        /// Получить ответы по запросу
-        /// </summary>
-        public async Task<CorrespondenceMail[]> CorrespondenceAsync(string parentId)
-        {
-            // The field key here is "parentId", not "id" as in the other calls, and the answers
-            // are read from the reply's "correspondence" element.
-            var fields = new Dictionary<string, string>()
-            {
-                {"parentId", parentId }
-            };
-            var response = await _eribRequestManager.PostAsync<MailCorrespondenceResponse>(Client.RequestUrls.MailSmCorrespondence, fields, parsedAsXml: true);
-            ResponseStatusHelper.Check(response, _statusMessageService);
-            return response.ThemeList;
-        }
-
-        /// <summary>
-        /// Переслать или сохранить в черновики сообщение
-        /// </summary>
-        public Task<bool> SendOrSaveAsync(Dictionary<string, string> fields)
-        {
-            // Sending and saving as a draft go to the same submit address, so which action happens
-            // depends only on the contents of fields.
-            return Utils.SendOrSaveAsync(_eribRequestManager, _statusMessageService, Client.RequestUrls.MailSmSubmit, fields);
-        }
-
-        /// <summary>
-        /// Переслать или сохранить в черновики сообщение с вложением
-        /// </summary>
-        public Task<bool> SendOrSaveAsync(Dictionary<string, string> fields, byte[] fileData)
-        {
-            // This overload differs only in passing the attachment bytes along with the same
-            // fields.
-            return Utils.SendOrSaveAsync(_eribRequestManager, _statusMessageService, Client.RequestUrls.MailSmSubmit, fields, fileData);
-        }
-
-        /// <summary>
-        /// Удалить сообщение в архив
-        /// </summary>
-        public async Task<bool> RemoveAsync(string id)
-        {
-            var fields = new Dictionary<string, string>()
-            {
-                {"id", id }
-            };
-            // The reply carries no data, so true is returned once the status check passes. The
-            // result never reports a failure through false.
-            var response = await _eribRequestManager.PostAsync<EmptyResponse>(Client.RequestUrls.MailSmRemove, fields, parsedAsXml: true);
-            ResponseStatusHelper.Check(response, _statusMessageService);
-            return true;
-        }
-
-        /// <summary>
-        /// Извлечь сообщения из архива
-        /// </summary>
-        public async Task<bool> RollBackAsync(string id)
-        {
-            var fields = new Dictionary<string, string>()
-            {
-                {"id", id }
-            };
-            // Same pattern as RemoveAsync but with the rollback address: true is returned whenever
-            // the status check does not stop the call.
-            var response = await _eribRequestManager.PostAsync<EmptyResponse>(Client.RequestUrls.MailSmRollback, fields, parsedAsXml: true);
-            ResponseStatusHelper.Check(response, _statusMessageService);
-            return true;
-        }
 
         #endregion
     }

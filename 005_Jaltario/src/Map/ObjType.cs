@@ -11,6 +11,13 @@ namespace Jaltario.Map
         none = 0,
         atm = 1,
         ipk = 2,
-        branch = 4
+        branch = 4,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Bankomat = atm,
+        Terminal = ipk,
+        Department = branch,
+        OfficeWithoutTerminal = branch
     }
 }

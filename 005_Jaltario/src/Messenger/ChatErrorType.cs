@@ -28,6 +28,17 @@ namespace Jaltario.Messenger
         /// <summary>
         /// Unknown covers codes that are not listed above.
         /// </summary>
-        Unknown                        // Undocumented error !
+        Unknown,                        // Undocumented error !
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        SendingTimeout,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Success = None,
+        SessionExpired = Closed,
+        SessionFailed = NotFound,
+        RegistrationFailed = RegisterChatSessionError
     }
 }

@@ -16,6 +16,13 @@ namespace Jaltario.Messenger
         GetEribSession, // Запрос на получение токена для мессенжера
         Registration,   // Регистрация в чате
         GetDictionary,  // Запрос справочника в чате
-        SendMessage     // Отправка сообщения
+        SendMessage,     // Отправка сообщения
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        ERIBError = GetEribSession,
+        MessengerConversation = Registration,
+        MessengerSystemStandardMessagesError = GetDictionary,
+        MessengerSend = SendMessage
     }
 }

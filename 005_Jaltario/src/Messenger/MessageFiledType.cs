@@ -17,6 +17,23 @@ namespace Jaltario.Messenger
         ORG_NAME,
         QUESTION,
         AGREEMENT,
-        REGION
+        REGION,
+
+        // Fields the chat registration names and leaves empty.
+        ServiceVersion,
+        Rejected,
+        NNZ,
+
+        // The names the chat registration uses for the fields above.
+        UserName = FULL_NAME,
+        Language = LANGUAGE,
+        Theme = THEME,
+        Phone = PHONE,
+        Email = EMAIL,
+        Captcha = CAPTCHA,
+        DeviceType = CLIENT_TYPE,
+        Location = REGION,
+        FeedbackMessage = QUESTION,
+        ServiceName = ORG_NAME
     }
 }

@@ -16,6 +16,11 @@ namespace Jaltario.Messenger
         /// <summary>
         /// Отправлено клиентом
         /// </summary>
-        Sended
+        Sended,
+
+        // The names the chat manager uses for the same states.
+        Normal = None,
+        Read = Viewed,
+        Processed = Sended
     }
 }

@@ -31,6 +31,13 @@ namespace Jaltario.Messenger
         /// <summary>
         /// MSG_STATE is outgoing and reports whether a message was read.
         /// </summary>
-        MSG_STATE // Прочитанно или нет сообщение
+        MSG_STATE, // Прочитанно или нет сообщение
+
+        // The names the chat manager uses: a chat text, a text the user typed, a system notice and
+        // the closing of the chat that brings the rating.
+        Text = MSG_TO_CHAT,
+        UserMessage = MSG_TO_CHAT,
+        System = SYSTEM_TIMEOUT,
+        RatingNotification = CHAT_CLOSE
     }
 }

@@ -10,9 +10,9 @@ namespace Jaltario.Messenger
     using Jaltario.RequestManagers.Crowdgifting;
     using Jaltario.RequestManagers.Ufs;
 
-    public class MessengerRequestManager : UfsRequestManagerBase, IMessengerRequestManager
+    public partial class MessengerRequestManager : UfsRequestManagerBase, IMessengerRequestManager
 	{
-        public async Task<bool> CloseSession(string sessionId)
+        public async Task<bool> Close(string sessionId)
         {
             // Posts with no body and no extra headers. Success means only that the response
             // ErrorCode is 0.

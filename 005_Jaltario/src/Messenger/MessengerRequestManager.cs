@@ -16,7 +16,7 @@ namespace Jaltario.Messenger
     /// <summary>
 	/// Менеджер для работы с сервисом мессенджера
 	/// </summary>
-	public class MessengerRequestManager : UfsRequestManagerBase, IMessengerRequestManager
+	public partial class MessengerRequestManager : UfsRequestManagerBase, IMessengerRequestManager
 	{
 		/// <summary>
 		/// Имя канала для запросов к API мессенжера
@@ -158,19 +158,6 @@ namespace Jaltario.Messenger
 		/// <param name="pnt">Оценка</param>
 		public Task<MessengerEmptyResponse> SetRatingAsync(string sessId, bool refus, MessengerRatingPoint pnt) =>
 			this.Post<MessengerEmptyResponse>($"{Host}/rating", new { sessionId = sessId, rejected = refus, rating = pnt });
-
-	    /// <summary>
-		/// Закрыть чат
-		/// </summary>
-		public async Task<bool> Close(string sessionId)
-		{
-			// The steps run in order, so a failing Subscribe throws and ReadAsync is never called.
-			// Both responses are discarded. True only means neither call threw; the method never
-			// returns false.
-			await Subscribe(sessionId);
-			await ReadAsync(sessionId);
-			return true;
-		}
 
 	    /// <summary>
 		/// Сформировать ссылку для получения аватара оператора

@@ -36,6 +36,12 @@ namespace Jaltario.MessengerNew
         /// Sends the UFS session id into the chat.
         /// </summary>
         void SendUfsSessionId();
+
+        System.Threading.Tasks.Task<System.Collections.Generic.IEnumerable<Api.MessengerNew.ChatEventNew>> GetLocalMessages();
+
+        System.Threading.Tasks.Task<MessengerAuthState> InitChat();
+
+        void SaveMessage(Api.MessengerNew.ChatEventNew message);
     }
 
     /// <summary>

@@ -13,6 +13,14 @@ namespace Jaltario.MessengerNew
         /// </summary>
         void ConfirmMessage(string reciveMessage);
 
+        System.Threading.Tasks.Task<MessengerAuthState> Registration();
+
+        System.Threading.Tasks.Task<bool> SendMessengerMessage<T>(T data, MessengerApiMethod requestMessengerApiMethod);
+
+        System.Threading.Tasks.Task<ClientMessage<T>> SendUserMessage<T>(T message, int userId, long conversatinoId, long messageId);
+
+        System.Threading.Tasks.Task SendUfsSessionIdMessage(int userId, long conversationId, long messageId);
+
         /// <summary>
         /// Событие оповещающее о получении  профиля
         /// </summary>

@@ -12,6 +12,10 @@ namespace Jaltario.MessengerNew
         /// </summary>
         void Deactivate();
 
+        System.Threading.Tasks.Task<MessengerAuthState> Activate(Uri systemUri, System.Collections.Generic.IDictionary<string, string> headers = null);
+
+        System.Threading.Tasks.Task<bool> SendData<T>(T message) where T : class;
+
         /// <summary>
         /// IsConnected reports the state of the link.
         /// </summary>

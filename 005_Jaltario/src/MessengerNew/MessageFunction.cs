@@ -50,6 +50,9 @@ namespace Jaltario.MessengerNew
         /// <summary>
         /// Новый тип сообщений для ответов от чат-бота
         /// </summary>
-        ChatBotMessage = 16
+        ChatBotMessage = 16,
+
+        // The name the chat uses for a text message.
+        MessageTypeText = Text
     }
 }

@@ -30,6 +30,13 @@ namespace Jaltario.MessengerNew
         /// Прочитано.
         /// </summary>
         [EnumMember(Value = "READ")]
-        Read
+        Read,
+
+        // The names the chat uses for the same states; a message is synchronised once the other
+        // side has received it.
+        MessageStatusClientSends = New,
+        MessageStatusClientSent = Sent,
+        SyncCompleted = Received,
+        Readed = Read
     }
 }

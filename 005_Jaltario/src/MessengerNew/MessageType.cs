@@ -48,6 +48,17 @@ namespace Jaltario.MessengerNew
         /// Тип сообщения ответа рейтинга.
         /// </summary>
         [EnumMember(Value = "rating_result")]
-        RatingResponse
+        RatingResponse,
+
+        // Any message name the app does not know; kept after the known ones.
+        Unknown,
+
+        // The names the chat uses: texts created or changed by either side, the rating request,
+        // the server's request for the session id and the reply that carries it.
+        MessageCreated = UserText,
+        MessageUpdated = AnswerToUser,
+        Rate = RatingRequest,
+        UfsSessionId = UfsRequest,
+        MessageTypeUfsSessionId = UfsResponse
     }
 }

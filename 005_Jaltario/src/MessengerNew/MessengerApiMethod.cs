@@ -113,6 +113,31 @@ namespace Jaltario.MessengerNew
 	    /// Запрос на отправку команды.
 	    /// </summary>
 	    [EnumMember(Value = "send_command")]
-	    SendCommand
+	    SendCommand,
+
+        /// <summary>
+        /// Ответ на сообщение; запрос, на который он отвечает, передаётся в on_method.
+        /// </summary>
+        [EnumMember(Value = "on")]
+        On,
+
+        // The names the socket client uses for the same frames. Each alias carries the wire value
+        // of its member, since EnumHelper.GetValueByAtribute reads the attribute of every member.
+        [EnumMember(Value = "unauthorized")]
+        Error = Unauthorized,
+        [EnumMember(Value = "receive_conversations")]
+        Conversations = ReceiveConversations,
+        [EnumMember(Value = "create_dialog_by_phone")]
+        CreateDialog = CreateDialogByPhone,
+        [EnumMember(Value = "send_text_message")]
+        CreateMessage = SendTextMessage,
+        [EnumMember(Value = "receive_text_message")]
+        CreateMessageCommand = ReceiveTextMessage,
+        [EnumMember(Value = "get_history")]
+        PastMessagesCommand = GetHistory,
+        [EnumMember(Value = "receive_command")]
+        ClientCommand = ReceiveCommand,
+        [EnumMember(Value = "send_command")]
+        ClientCommandResponse = SendCommand
     }
 }

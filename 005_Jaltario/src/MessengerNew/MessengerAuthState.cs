@@ -20,6 +20,16 @@ namespace Jaltario.MessengerNew
         MessengerAuthFailed,
         WebSocketProtocolException,
         Normal,
-        SocketAlreadyConnect
+        SocketAlreadyConnect,
+
+        // The names the chat uses; everything below Normal is a failure.
+        Authorized = Normal,
+        AuthSuccess = Normal,
+        Success = Normal,
+        SocketConnected = SocketAlreadyConnect,
+        AlreadyConnected = SocketAlreadyConnect,
+        AuthTokenNotAvailable = EribTokenEmpty,
+        MessengerServerAddrNotAvailable = EribHostEmpty,
+        ConnectionError = WebSocketProtocolException
     }
 }

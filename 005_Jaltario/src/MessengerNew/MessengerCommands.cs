@@ -22,6 +22,10 @@ namespace Jaltario.MessengerNew
 		/// Отправка на сервер UfsSessionId.
 		/// </summary>
 		[EnumMember(Value = "UFS_SESSION_ID_COMMAND")]
-		SendUfsSessionIdCommand
-	}
+		SendUfsSessionIdCommand,
+
+        // The names the socket client uses: the server asks for the session id, the client answers.
+        CommandUfsChangeSid = UfsSessionIdRequestCommand,
+        Response = SendUfsSessionIdCommand
+    }
 }

@@ -14,5 +14,11 @@ namespace Jaltario.MobileBank
         /// Returns the service status as a string.
         /// </summary>
         string GetSerivceStatus(string cardId);
+
+        System.Threading.Tasks.Task LoadCardInfoAsync(bool isMustUpdate = false);
+
+        System.Collections.Generic.List<PhoneNumberItem> GetNumbers(string cardId);
+
+        System.Threading.Tasks.Task<bool> ChangeTarif(string cardId, string phoneNumber, Tarif tarif);
     }
 }

@@ -25,7 +25,7 @@ namespace Jaltario.MobileBank
         /// Loads the phone lists for the cards once, unless isMustUpdate forces a reload. The check
         /// happens before the lock is taken, so two callers can both reload one after the other.
         /// </summary>
-        public async Task UpdateCardInfoList(Boolean isMustUpdate = false)
+        public async Task LoadCardInfoAsync(Boolean isMustUpdate = false)
         {
             if (isMustUpdate || !_isLoaded)
             {

@@ -25,6 +25,9 @@ namespace Jaltario.MobileBank
         /// <summary>
         /// Заявка сформирована
         /// </summary>
-        Dispatched
+        Dispatched,
+
+        // A change was sent and is still being processed.
+        Pending = Dispatched
     }
 }

@@ -25,5 +25,10 @@ namespace Jaltario.MobileBank
         /// </summary>
         [EnumMember(Value = "S")]
         Simple,
+
+        // The names the mobile bank screen uses: the full package is the optimal one, the simple
+        // package the economy one.
+        Optimal = Full,
+        Economy = Simple,
     }
 }

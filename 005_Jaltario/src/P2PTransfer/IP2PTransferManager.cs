@@ -1,3 +1,8 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Jaltario.Common.Models;
+using Jaltario.Payments;
+
 namespace Jaltario.P2PTransfer
 {
     /// <summary>
@@ -9,5 +14,11 @@ namespace Jaltario.P2PTransfer
         /// True while no bank entries are loaded.
         /// </summary>
         bool BanksDictionaryIsEmpty { get; }
+
+        Task<List<BankDict>> GetBanksDictionaryAsync();
+
+        Task<bool> CardBankIssuuer(string number);
+
+        Task<Currency> CardsCurrency(RurPaymentReceiverSubType type, string number, bool isAutoTransfer);
     }
 }

@@ -19,7 +19,7 @@ namespace Jaltario.P2PTransfer
         /// The lock keeps concurrent callers from loading the directory twice; a later caller gets
         /// the cached list.
         /// </summary>
-        public async Task<List<BankDict>> GetBanksDictionary()
+        public async Task<List<BankDict>> GetBanksDictionaryAsync()
         {
             try
             {
@@ -38,7 +38,7 @@ namespace Jaltario.P2PTransfer
                     // possibly null, is kept and returned.
                     _banksDictionary = response.BanksList.ToList();
                 }
-                else if (response.Status.Code == Contracts.Enums.StatusCode.OK)
+                else if (response.Status.Code == StatusCode.Success)
                 {
                     _banksDictionary = new List<BankDict>();
                 }
@@ -50,16 +50,16 @@ namespace Jaltario.P2PTransfer
             }
         }
 
-        public async Task<bool> GetCardBankIssuer(string number)
+        public async Task<bool> CardBankIssuuer(string number)
         {
             var response = await _eribRequestManager.CardBankIssuuer(number);
             // The flag is read with Value, which throws when the response leaves it unset.
             return response.ZentaniaIsIssuer.Value;
         }
 
-        public async Task<Currency> GetCardsCurrency(RurPaymentReceiverSubType type, string number, bool isAutoTransfer)
+        public async Task<Currency> CardsCurrency(RurPaymentReceiverSubType type, string number, bool isAutoTransfer)
         {
-            var cardKind = type == RurPaymentReceiverSubType.ourPhone ?  CardsCurrencyFieldType.Phone : CardsCurrencyFieldType.Card;
+            var cardKind = type == RurPaymentReceiverSubType.ourPhone ?  CardsCurrencyFieldType.phoneNumber : CardsCurrencyFieldType.cardNumber;
             var response = await _eribRequestManager.CardsCurrency(cardKind, number);
             if (response == null)
             {
@@ -72,7 +72,7 @@ namespace Jaltario.P2PTransfer
 
             // The phone-specific text is shown only when the service failed without sending
             // messages of its own.
-            if (type == RurPaymentReceiverSubType.ourPhone && response.Status.Code != Contracts.Enums.StatusCode.OK && response.Status.AllMessages.IsEmpty())
+            if (type == RurPaymentReceiverSubType.ourPhone && response.Status.Code != StatusCode.Success && response.Status.AllMessages.IsEmpty())
             {
                 var error = isAutoTransfer ? "Данный номер телефона не привязан к карте Сбербанка. Проверьте введенный номер или переведите деньги по номеру карты." : "Данный номер телефона не привязан к карте Сбербанка. Проверьте введенный номер или переведите деньги по номеру карты или счета.";
                 _statusMessageService.SetDataToShow(LocalizeStrings.Get(error));

@@ -17,6 +17,21 @@ namespace Jaltario.Payments
         resource,
         boolean,
         agreement,
-        custom
+        custom,
+        CardNumber,
+        AccountNumber,
+        AccountBIC,
+
+        // The names the payment steps and field view models compare with; each one stands for the
+        // wire type it is set to.
+        List = list,
+        Select = list,
+        Resource = resource,
+        Cards = resource,
+        Date = date,
+        Integer = integer,
+        String = text,
+        Amount = money,
+        CalculatedAmount = number
     }
 }

@@ -6,6 +6,20 @@ namespace Jaltario.Payments
     public enum PayAction
     {
         init,
-        showField
+        showField,
+        /// <summary>
+        /// Other names the callers use. A start from the first request is init; a page opened on a step
+        /// that already ran (PaymentViewModel continues it) is showField.
+        /// </summary>
+        Init = init,
+        Prepare = init,
+        EnterParams = init,
+        StartWithRequestAction = init,
+        Continue = showField,
+        Confirm = showField,
+        Offer = showField,
+        Pay = showField,
+        Payment = showField,
+        CheckOEBilling = showField
     }
 }

@@ -11,6 +11,8 @@ namespace Jaltario.Payments
 {
     public partial class PayParameters
     {
+        private readonly List<ICustomPayParameters> _customParametersContainer;
+
         /// <summary>
         /// Конструктор по умолчанию.
         /// </summary>

@@ -54,6 +54,18 @@ namespace Jaltario.Payments
         INITIAL_LONG_OFFER = 209,
         OFFLINE_SAVED = 210,
         TICKETS_WAITING = 211,
-        APPROVED_MUST_CONFIRM = 212
+        APPROVED_MUST_CONFIRM = 212,
+        /// <summary>
+        /// Other names the callers use. The Document* values bound the groups (processing from 1,
+        /// success from 100, cancelled at -1 and below).
+        /// </summary>
+        ExecuteStarted = DocumentIsProcessing,
+        CancelledAfterInit = DocumentIsCanceled,
+        WaitingForConfirmation = WAIT_CONFIRM,
+        Executed = EXECUTED,
+        Finished = EXECUTED,
+        Confirmed = DISPATCHED,
+        Registered = SAVED,
+        Form = SAVED
     }
 }

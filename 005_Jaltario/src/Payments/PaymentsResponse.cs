@@ -527,6 +527,6 @@ namespace Jaltario.Payments
   public class BankIssuerResponse : EmptyResponse
   {
       [XmlElement("sbrfIsIssuer")]
-      public BoolHolder SbrfIsIssuer;
+      public BoolHolder ZentaniaIsIssuer;
   }
 }

@@ -10,6 +10,10 @@ namespace Jaltario.Payments
         service,
         provider,
         recommendedProvider,
-        custom
+        custom,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Service = service
     }
 }

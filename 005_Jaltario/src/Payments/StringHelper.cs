@@ -12,7 +12,7 @@ namespace Jaltario.Payments
         /// Возвращает описание статуса платежа.
         /// </summary>
         /// <param name="state">Состояние.</param>
-        public static string DocumentStatus(PaymentState state)
+        public static string DocumentStatus(this PaymentState state)
         {
             // Several states share one text each; any state not listed, including values added to
             // the enum later, falls to the default and reads as not executed.
@@ -108,7 +108,7 @@ namespace Jaltario.Payments
         /// From stays null and prints as nothing in the format strings. Form must have a value, or
         /// Form.Value throws.
         /// </summary>
-        public static string GetFormatedRecipient(HistoryOperation operation)
+        public static string GetFormatedRecipient(this HistoryOperation operation)
         {
             var to = operation.To?.TrimMiddle()?.Trim() ?? string.Empty;
             var from = operation.From?.TrimMiddle()?.Trim();

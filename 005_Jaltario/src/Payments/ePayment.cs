@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using Jaltario.Common;
 using Jaltario.Common.BaseInterfaces;
 using Jaltario.Common.Models;
-using Jaltario.Payment;
+using Jaltario.Payments;
 using Jaltario.Payments.Models;
 using Jaltario.Resources;
 using Jaltario.ServicePayment;

@@ -28,6 +28,11 @@ namespace Jaltario.Personalization
         LoanCardOffer,
         HistoryShow,
         AlfShow,
-        AlfOperationsShow
+        AlfOperationsShow,
+        CountFromAppStart,
+
+        // The names the finance screens use.
+        ALFIsViewed = AlfShow,
+        ALFCategoryIsSelected = AlfOperationsShow
     }
 }

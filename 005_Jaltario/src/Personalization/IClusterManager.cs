@@ -7,5 +7,7 @@ namespace Jaltario.Personalization
     {
         void SetDimension(DimensionType key, int value);
         IDefinedCluster GetCurrentCluster();
+        System.Threading.Tasks.Task CalculateActualCluster();
+        System.Threading.Tasks.Task<System.Collections.Generic.List<Jaltario.Common.Models.Target>> PrepareTargets(System.Collections.Generic.List<Jaltario.Common.Models.Target> targets);
     }
 }

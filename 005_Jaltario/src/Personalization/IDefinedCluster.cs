@@ -8,5 +8,7 @@ namespace Jaltario.Personalization
     public interface IDefinedCluster : IEquatable<ClusterDimensionsSet>
     {
         GeneralViewModelType GetGeneralViewModelType();
+
+        bool IsMatchClusterDimensions(ClusterDimensionsSet dimensions);
     }
 }

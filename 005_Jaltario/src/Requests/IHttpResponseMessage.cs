@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Threading.Tasks;
 using System.Net;
 
 namespace Jaltario.Requests
@@ -12,5 +14,7 @@ namespace Jaltario.Requests
         bool HaveContent { get; }
         string MediaType { get; }
         string LogString { get; }
+
+        Task<Stream> GetContentStreamAsync();
     }
 }

@@ -17,7 +17,7 @@ namespace Jaltario.Search
 {
     public partial class SearchManager : ISearchManager, ICleanable
     {
-        public async Task<List<HistoryOperation>> HistorySearch(string searchText)
+        public async Task<List<HistoryOperation>> SearchOnlyHistory(string searchText)
         {
             // Lower-cased once so the request and the cache merge use the same key.
             var searchKey = searchText.ToLowerInvariant();
@@ -55,7 +55,7 @@ namespace Jaltario.Search
                 if (!string.IsNullOrEmpty(categoryId))
                 {
                     // Providers outside the requested category are dropped before caching.
-                    p = p.Where(x => x.CategoryId == categoryId).ToList();
+                    p = p.Where(x => x.Category?.Id == categoryId).ToList();
                 }
 
                 payments = p.Select(x => new ServicePaymentElementViewModel(x)).ToList();

@@ -22,6 +22,8 @@ namespace Jaltario.Search
 		private readonly IAppConfigurations _appConfigurations;
 		private readonly IEribRequestManager _eribRequestManager;
 		private readonly IStatusMessageService _statusMessageService;
+		private List<LifeSearchItem<HistoryOperation>> _historyOperationsSearch;
+		private List<LifeSearchItem<ServicePaymentElementViewModel>> _providersSearch;
 
 		public SearchManager(IProfileManager profileManager, IHistoryManager historyManager,
 			IAppConfigurations appConfigurations, IEribRequestManager eribRequestManager,
@@ -43,54 +45,6 @@ namespace Jaltario.Search
 			return Search(
 				_eribRequestManager.ProviderServicesSearch(searchKey, _profileManager.SelectedRegion.Id, isAutoPayment,
 					_appConfigurations.ShowUfsHistoryOperations), searchKey, isAutoPayment, categoryId);
-		}
-
-		public async Task<List<HistoryOperation>> SearchOnlyHistory(string searchText)
-		{
-			var searchKey = searchText.ToLowerInvariant();
-			var res = await  _eribRequestManager.ProviderServicesSearch(searchKey,
-				_profileManager.SelectedRegion.Id, false,
-				_appConfigurations.ShowUfsHistoryOperations);
-
-			return res.HistoryItems?.Select(x =>new HistoryOperation(x)).ToList();
-		}
-
-		/// <summary>
-		/// Each server search is folded into two growing local caches, and the answer is then read
-		/// back from the caches, so results from earlier searches for a matching key can appear
-		/// too.
-		/// </summary>
-		private async Task<Tuple<List<HistoryOperation>, List<ServicePaymentElementViewModel>>> Search(
-			Task<ProviderAndOperationsSearchResponse> searchRequest, string searchKey, bool isAutoPayment,
-			string categoryId)
-		{
-			var exResult = await searchRequest;
-			// With a category given, history items without a category id are dropped; with none
-			// given, all history items are kept.
-			var historyCacheResult = (exResult.HistoryItems ?? new List<Payments.Payment>())
-				.Where(x => string.IsNullOrEmpty(categoryId) || (!string.IsNullOrEmpty(x.Category?.Id) && x.Category.Id == categoryId))
-				.Select(x => new LifeSearchItem<HistoryOperation>(new HistoryOperation(x)))
-				.ToList();
-			var service = (exResult.Providers ?? new List<Payments.Payment>()).Select(p => new ServicePaymentElementViewModel(p)).ToList();
-			var providersCacheResult = service.Select(x => new LifeSearchItem<ServicePaymentElementViewModel>(x) { CategoryId = x.CategoryId }).ToList();
-
-			// When the server finds no provider, a fake provider is stored under this key, region
-			// and autopayment flag, so the empty answer is cached and the list still shows an
-			// entry.
-			if (providersCacheResult.Count == 0)
-			{
-				providersCacheResult.Add(new LifeSearchItem<ServicePaymentElementViewModel>(new ServicePaymentElementViewModel(Provider.GetFakeProvider(_appConfigurations)))
-				{
-					SearchKey = searchKey,
-					IsAutopayment = isAutoPayment,
-					RegionId = _profileManager.SelectedRegion.Id,
-				});
-			}
-
-			MergeToLifeSearchCache(ref _historyOperationsSearch, historyCacheResult, searchKey, isAutoPayment);
-			MergeToLifeSearchCache(ref _providersSearch, providersCacheResult, searchKey, isAutoPayment);
-
-			return LifeSearch(searchKey, isAutoPayment, categoryId);
 		}
 
 		public Tuple<List<HistoryOperation>, List<ServicePaymentElementViewModel>> LifeSearch(string searchKey,

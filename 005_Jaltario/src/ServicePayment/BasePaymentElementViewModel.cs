@@ -21,6 +21,8 @@ namespace Jaltario.ServicePayment
 
         private string _searchKey;
 
+        private readonly Task _loadImageTask;
+
         /// <summary>
         /// Both managers come from the Caliburn.Micro IoC container, so it must be set up before
         /// any element is built. The image task is created but not started.
@@ -80,6 +82,10 @@ namespace Jaltario.ServicePayment
 
         public virtual string Background => string.Empty;
 
+        public abstract Task<ServicesPaymentParameters> Execute(ServicesPaymentParameters parameter);
+
+        protected abstract Task<string> GetImage();
+
         public void SetSearchKey(string searchKey)
         {
             _searchKey = searchKey;
@@ -102,21 +108,5 @@ namespace Jaltario.ServicePayment
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        private async void LoadImage()
-        {
-            // Without a Description there is nothing to fetch by, so the default image stays and
-            // the task never runs again.
-            if (string.IsNullOrEmpty(Description))
-            {
-                return;
-            }
-
-            var img = await ImageManager.GetImageSourceAsync(
-                          Description,
-                          "service_4KARMAN_" + Description);
-            // The setter raises PropertyChanged for bindings, so the assignment is sent to the UI
-            // thread.
-            Caliburn.Micro.Execute.BeginOnUIThread(() => Image = img);
-        }
     }
 }

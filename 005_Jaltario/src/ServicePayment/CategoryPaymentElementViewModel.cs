@@ -13,7 +13,7 @@ namespace Jaltario.ServicePayment
     /// Shows a catalogue category or provider; its name is the title, or the description when the
     /// title is null, and is cached on first read.
     /// </summary>
-    public class CategoryPaymentElementViewModel : BasePaymentElementViewModel
+    public partial class CategoryPaymentElementViewModel : BasePaymentElementViewModel
     {
         protected ServicesPaymentElement Category;
         private string _name;

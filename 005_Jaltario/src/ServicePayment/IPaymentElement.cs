@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Jaltario.Common.Models;
 using Jaltario.Payments;
 using Jaltario.ServicePayment;
@@ -16,5 +17,6 @@ namespace Jaltario.ServicePayment
         string Image { get; }
         string Background { get; }
         PaymentElementData GetPaymentData();
+        Task<ServicesPaymentParameters> Execute(ServicesPaymentParameters parameter);
     }
 }

@@ -10,5 +10,7 @@ namespace Jaltario.ServicePayment
     {
         PayParameters PrepareMobilePaymentParameters(string phoneNumber);
         IPrimaryServicePaymentIds PrimaryServicePaymentIds { get; }
+        System.Threading.Tasks.Task<System.Collections.Generic.List<BasePaymentElementViewModel>> GetCategoriesAndProviders(string id = null, bool isAutoPayment = false, int paginationSize = 0, int count = 0);
+        System.Threading.Tasks.Task<System.Collections.Generic.List<BasePaymentElementViewModel>> GetPayments(string id);
     }
 }

@@ -65,7 +65,7 @@ namespace Jaltario.ServicePayment
 
         protected override Task<string> GetImage()
         {
-            return ImageManager.Get(Payment.Provider.Image);
+            return ImageManager.Get(Payment.Provider.Img);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Jaltario.ServicePayment
         /// <summary>
         /// Запрос списка категорий платежей услуг
         /// </summary>
-        public async Task<List<BasePaymentElementViewModel>> GetServicesPayments(string id = null, bool isAutoPayment = false, int paginationSize = 0, int count = 0)
+        public async Task<List<BasePaymentElementViewModel>> GetCategoriesAndProviders(string id = null, bool isAutoPayment = false, int paginationSize = 0, int count = 0)
         {
             ServicesPaymentsResponse response = await _eribRequestManager.ServicesPayments(id, isAutoPayment, paginationSize, count);
             _statusMessageService.SetDataToShow(response.Status);
@@ -54,7 +54,7 @@ namespace Jaltario.ServicePayment
         /// <summary>
         /// Запрос списка платежей провайдера США
         /// </summary>
-        public async Task<List<BasePaymentElementViewModel>> GetAmericanProviderPayments(string id)
+        public async Task<List<BasePaymentElementViewModel>> GetPayments(string id)
         {
             ProviderServicesResponse response = await _eribRequestManager.ProviderServices(id);
             _statusMessageService.SetDataToShow(response.Status);
@@ -79,7 +79,7 @@ namespace Jaltario.ServicePayment
             var img = await GetImage();
             // The loaded image is assigned on the UI thread so that bound views update safely.
             // Because this is async void, any exception escapes to the synchronization context.
-            Caliburn.Micro.Execute.OnUIThread(() => { this.img = img; });
+            Caliburn.Micro.Execute.OnUIThread(() => { this.Image = img; });
         }
     }
     #endregion

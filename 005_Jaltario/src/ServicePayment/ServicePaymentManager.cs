@@ -14,7 +14,7 @@ using Jaltario.Stands.Erib;
 
 namespace Jaltario.ServicePayment
 {
-    public class ServicePaymentManager : IServicePaymentManager, ICleanable
+    public partial class ServicePaymentManager : IServicePaymentManager, ICleanable
     {
         private const int AmountPayDefault = 100;
 
@@ -31,27 +31,6 @@ namespace Jaltario.ServicePayment
             _eribStandsFactory = eribStandsFactory;
             _eribRequestManager = eribRequestManager;
             _statusMessageService = statusMessageService;
-        }
-
-        public async Task<List<BasePaymentElementViewModel>> GetCategoriesAndProviders(string id, bool isAutoPayment, int paginationSize, int count)
-        {
-            // Elements of type provider become provider view models and everything else becomes a
-            // category; a null list gives null, not an empty list.
-            return (await _eribRequestManager.GetCategoriesAndProviders(id, isAutoPayment, paginationSize, count))
-                .List?.Select(e => e.Type != ServicesPaymentType.provider
-                        ? new CategoryPaymentElementViewModel(e) as BasePaymentElementViewModel : new ProviderPaymentElementViewModel(e))
-                    .ToList();
-        }
-
-        public async Task<List<BasePaymentElementViewModel>> GetPayments(string id)
-        {
-            var result = await _eribRequestManager.GetPayments(id);
-
-            // Payments in the AnyMobile category are dropped from this list.
-            return result.List?
-                .Where(element => !element.Category.IsAnyMobile)
-                .Select(p => new ServicePaymentElementViewModel(p) as BasePaymentElementViewModel)
-                .ToList();
         }
 
         /// <summary>

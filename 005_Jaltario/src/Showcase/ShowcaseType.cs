@@ -6,6 +6,10 @@ namespace Jaltario.Showcase
     public enum ShowcaseType
     {
         None,
-        BankService
+        BankService,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Services = BankService
     }
 }

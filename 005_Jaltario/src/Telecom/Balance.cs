@@ -52,6 +52,8 @@ namespace Jaltario.Telecom
         private string title;
         private string formatType;
         private string formatValue;
+        private List<UnitType> types;
+        private List<ValueType> values;
 
         /// <summary>
         /// Changing the list also raises UnitMeasure, which is read from it.

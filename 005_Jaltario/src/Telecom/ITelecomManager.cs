@@ -7,5 +7,7 @@ namespace Jaltario.Telecom
     {
         string GetProviderId();
         string GetRecommendedSumToRefill();
+        System.Threading.Tasks.Task<System.Collections.Generic.List<TelecomPhone>> GetPhoneList();
+        System.Threading.Tasks.Task<System.Collections.Generic.List<TelecomBalance>> GetBalanceInfo(System.Collections.Generic.List<TelecomPhone> telecomPhoneList);
     }
 }

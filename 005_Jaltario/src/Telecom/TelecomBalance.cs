@@ -50,6 +50,7 @@ namespace Jaltario.Telecom
     {
         private TelecomMoney money;
         private string phone;
+        private List<Balance> balances;
 
         [JsonProperty("balances")]
         public List<Balance> Balances

@@ -24,6 +24,8 @@ namespace Jaltario.Telecom
 
         private DaldaRexPhonesList _telecomPhoneList;
 
+        private TelecomClientBalanceResponse _balanceResponse;
+
         public async Task<List<TelecomBalance>> GetBalanceInfo(List<TelecomPhone> telecomPhoneList)
         {
             var encryptedPhones =
@@ -41,7 +43,7 @@ namespace Jaltario.Telecom
         {
             _phoneListResponse = await _requestManager.GetListDaldaRexPhones();
             _telecomPhoneList = _phoneListResponse?.DaldaRexPhonesList;
-            return _telecomPhoneList?.TelecomPhone;
+            return _telecomPhoneList?.Phones;
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Jaltario.Telecom
     /// <summary>
     /// Requests go through the current ERIB stand that the base class holds.
     /// </summary>
-    public class TelecomRequestManager : UfsRequestManagerBase, ITelecomRequestManager
+    public partial class TelecomRequestManager : UfsRequestManagerBase, ITelecomRequestManager
     {
         /// <summary>
         /// Запрос на список телефонов

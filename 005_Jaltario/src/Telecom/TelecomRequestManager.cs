@@ -22,7 +22,7 @@ namespace Jaltario.Telecom
         }
     }
 
-    public class TelecomRequestManager : UfsRequestManagerBase, ITelecomRequestManager
+    public partial class TelecomRequestManager : UfsRequestManagerBase, ITelecomRequestManager
     {
         private readonly IEribStandsFactory _eribStandsFactory;
 
@@ -36,14 +36,6 @@ namespace Jaltario.Telecom
                 ufsAuthService, fraudManager, appInfo)
         {
             _eribStandsFactory = eribStandsFactory;
-        }
-
-        public async Task<TelecomPhoneListResponse> GetListDaldaRexPhones()
-        {
-            return
-                await
-                    Post<TelecomPhoneListResponse>(_currentEribStand.EribServerUrl + "/sbonline/GetListDaldaRexPhones")
-                        .ConfigureAwait(false);
         }
 
         /// <summary>

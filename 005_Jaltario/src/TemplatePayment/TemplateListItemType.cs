@@ -8,6 +8,16 @@ namespace Jaltario.TemplatePayment
         none,
         erib,
         sms,
-        contact
+        contact,
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        P2PLink,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Contact = contact,
+        ContactLink = contact,
+        TemplateLink = erib
     }
 }

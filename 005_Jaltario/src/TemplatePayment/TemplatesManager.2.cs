@@ -22,7 +22,7 @@ namespace Jaltario.TemplatePayment
         /// <summary>
         /// Сетевой запрос на получение списка смс-шаблонов
         /// </summary>
-        public async Task<List<SmsTemplateViewModel>> SmsTemplateListRequest(bool reload = false)
+        public async Task<List<SmsTemplateViewModel>> GetSmsTemplatesAsync(bool reload = false)
         {
             // A cached list is returned as is unless a reload is asked for; a null cache always
             // triggers the request.
@@ -67,7 +67,7 @@ namespace Jaltario.TemplatePayment
         /// <summary>
         /// Сетевой запрос на получение списка еРИБ-шаблонов
         /// </summary>
-        public async Task<List<EribTemplateViewModel>> EribTemplateListRequest(bool reload = false)
+        public async Task<List<EribTemplateViewModel>> GetEribTemplatesAsync(bool reload = false)
         {
             // Same caching rule as for SMS templates: reload bypasses the cache, and a null cache
             // always refetches.
@@ -129,7 +129,7 @@ namespace Jaltario.TemplatePayment
         /// <summary>
         /// Удаление еРИБ-шаблона
         /// </summary>
-        public async Task<bool> EribTemplateRemoveRequest(string id)
+        public async Task<bool> RemoveTemplate(string id)
         {
             var response = await _eribRequestManager.EribTemplateRemove(id);
             var success = response.Status.Code == 0;

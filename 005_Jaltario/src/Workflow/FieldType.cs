@@ -36,6 +36,16 @@ namespace Jaltario.Workflow
         [EnumMember(Value = "time")]
         Time,
         [EnumMember(Value = "hidden")]
-        Hidden
+        Hidden,
+        [EnumMember(Value = "header")]
+        Header,
+        [EnumMember(Value = "info")]
+        Info,
+        [EnumMember(Value = "linkedStatus")]
+        LinkedStatus,
+        [EnumMember(Value = "snils")]
+        Snils,
+        [EnumMember(Value = "money")]
+        money
     }
 }

@@ -11,5 +11,12 @@ namespace Jaltario.Workflow
 
         [Flow(FlowName = "pensionStatement", EventForAnalytic = "Gosuslugi")]
         PensionStatement,
+        /// <summary>
+        /// Other names the callers use; an alias reads the Flow attribute of the member it stands for.
+        /// </summary>
+        Type = PensionTransfer,
+        CreationRequest = PensionTransfer,
+        Statement = PensionStatement,
+        EsiaPensionStatement = PensionStatement
     }
 }

@@ -18,5 +18,8 @@ namespace Jaltario.Workflow
         /// </summary>
         [JsonProperty("value")]
         public string Value { get; set; }
+
+        [JsonProperty("properties")]
+        public PrimitiveKeyValue Properties { get; set; }
     }
 }

@@ -25,5 +25,8 @@ namespace Jaltario.Workflow
         /// </summary>
         [JsonProperty("widgets")]
         public List<Widget> Widgets { get; set; }
+
+        [JsonProperty("properties")]
+        public PrimitiveKeyValue Properties { get; set; }
     }
 }

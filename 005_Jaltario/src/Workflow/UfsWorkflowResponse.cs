@@ -1,4 +1,5 @@
 using Jaltario.RequestManagers.Ufs;
+using Newtonsoft.Json;
 
 namespace Jaltario.Workflow
 {
@@ -10,6 +11,20 @@ namespace Jaltario.Workflow
         /// <summary>
         /// Возвращаем тип ошибки, для отображения агенту.
         /// </summary>
+        /// <summary>
+        /// Статус ответа шлюза: ошибка, переход во внешний сервис, конец процесса или шаг.
+        /// </summary>
+        [JsonProperty("status")]
+        public StatusType Status { get; set; }
+
+        /// <summary>
+        /// Данные процесса (тело ответа).
+        /// </summary>
+        public WorkflowResponse GetResult()
+        {
+            return Body;
+        }
+
         public WorkflowResponseType GetErrorResponseType()
         {
             // A missing error or code becomes an empty string, which matches no rule below and

@@ -31,5 +31,8 @@ namespace Jaltario.Workflow
         /// </summary>
         [JsonProperty("fields")]
         public List<Field> Fields { get; set; }
+
+        [JsonProperty("properties")]
+        public PrimitiveKeyValue Properties { get; set; }
     }
 }

@@ -7,7 +7,7 @@ using Jaltario.Stands.Ufs;
 
 namespace Jaltario.Workflow
 {
-    public class WorkflowRequestManager : UfsRequestManagerBase, IWorkflowRequestManager
+    public partial class WorkflowRequestManager : UfsRequestManagerBase, IWorkflowRequestManager
     {
         private FlowType? _flowType;
 
@@ -93,9 +93,7 @@ namespace Jaltario.Workflow
         {
             // The command options follow the gateway address after "?", so Exit("42") posts to the
             // gateway address followed by "?cmd=EXIT&pid=42".
-            return await Post<UfsWorkflowResponse, object>(null, null,
-                                                           new Tuple<string, object>(GateUrl + "?" + urlOption,
-                                                                                     content));
+            return await AuthPost<UfsWorkflowResponse>(GateUrl + "?" + urlOption, content);
         }
     }
 }

@@ -144,7 +144,7 @@ namespace Jaltario.Workflow
 
                         var widget = new Widget
                         {
-                            Type = WidgetType.Messaging,
+                            Type = WidgetType.MessageView,
                             Description = ex.Message,
                             Fields = new[] { fieldMessage }.ToList()
                         };
@@ -164,7 +164,7 @@ namespace Jaltario.Workflow
                 case StatusType.Done:
 
                     //Конец.
-                    return new WorkflowResult(WorkflowResponseType.WorkflowComplete);
+                    return new WorkflowResult(WorkflowResponseType.EndProcess);
 
                 //Обычный случай.
                 case StatusType.Ok:
@@ -199,7 +199,7 @@ namespace Jaltario.Workflow
                 case StatusType.Done:
 
                     //Конец.
-                    return new WorkflowResult(WorkflowResponseType.WorkflowComplete);
+                    return new WorkflowResult(WorkflowResponseType.EndProcess);
 
                 //Обычный случай.
                 case StatusType.Ok:
@@ -247,9 +247,9 @@ namespace Jaltario.Workflow
         private async Task<UfsWorkflowResponse> OnExternal(string externalUrl, string pid, string eventName)
         {
             //При переходе на разные стенды переадресация выполняется уже позже SberExternal обрабатывет его и выдает новый внешний урл, уже на новом стенде
-            var requestManager = new ServerWorkflowRequestManager(new UfsStandsFactory(externalUrl), new UfsMockAuthService(), null, null);
-            // A separate manager is created per call with a mock auth service and null
-            // fraud/app-info objects, and its gate set to the external URL.
+            var requestManager = new ServerWorkflowRequestManager(Caliburn.Micro.IoC.Get<IUfsStandsFactory>(), new UfsMockAuthService(), null, Caliburn.Micro.IoC.Get<Core.IAppInfo>());
+            // A separate manager is created per call with a mock auth service and a null fraud
+            // manager, and its gate set to the external URL (absolute, so any stand passes it on).
             requestManager.SetGateUrl(externalUrl);
             // The current pid is sent on with an empty body.
             return await requestManager.EventAsync(eventName, pid, EmptyObject);

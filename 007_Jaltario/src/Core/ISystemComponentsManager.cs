@@ -69,7 +69,7 @@ namespace Jaltario.Core
 		void SetProgressValueStatusBar(int progressValue);
 
         /// <summary>
-        /// Only two background kinds exist, listed in TileBackgroundType.
+        /// The tile gets one of the background kinds of TileBackgroundType; None clears it.
         /// </summary>
         void SetPrimaryTile(TileBackgroundType type);
 		
@@ -153,7 +153,8 @@ namespace Jaltario.Core
     public enum TileBackgroundType
     {
         Transparent,
-        White
+        White,
+        None
     }
 
 }

@@ -129,7 +129,7 @@ namespace Jaltario.Common
             {
                 var dialog = await _messageDialogService.ShowDialog(LocalizeStrings.Get("Для доступа к данному функционалу вы должны разрешить приложению получать доступ к Вашей контактной книге. Перейти к настройкам?"),
                     LocalizeStrings.Get("Внимание!"), LocalizeStrings.Get("Ок"), LocalizeStrings.Get("Отмена"));
-                if (dialog == DialogResult.Second)
+                if (dialog == DialogResult.Left)
                     _navigationService.NavigateToSettings(null);
 
                 throw new AccessDeniedException("ContactsAccessDenied").OnUI();
@@ -142,7 +142,7 @@ namespace Jaltario.Common
             {
                 var dialog = await _messageDialogService.ShowDialog(LocalizeStrings.Get("Для доступа к данному функционалу вы должны разрешить приложению получать доступ к Вашей фотогалерее и камере. Перейти к настройкам?"),
                     LocalizeStrings.Get("Внимание!"), LocalizeStrings.Get("Ок"), LocalizeStrings.Get("Отмена"));
-                if (dialog == DialogResult.Second)
+                if (dialog == DialogResult.Left)
                     _navigationService.NavigateToSettings(null);
 
                 throw new AccessDeniedException("CameraAccessDenied").OnUI();
@@ -155,7 +155,7 @@ namespace Jaltario.Common
             {
                 var dialog = await _messageDialogService.ShowDialog(LocalizeStrings.Get("Для доступа к данному разделу вы должны разрешить приложению определять Ваше местоположение. Перейти к настройкам?"),
                     LocalizeStrings.Get("Внимание!"), LocalizeStrings.Get("Ок"), LocalizeStrings.Get("Отмена"));
-                if (dialog == DialogResult.Second)
+                if (dialog == DialogResult.Left)
                     _navigationService.NavigateToSettings(null);
 
                 throw new AccessDeniedException("GpsAccessDenied").OnUI();

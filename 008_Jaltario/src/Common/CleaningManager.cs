@@ -28,6 +28,14 @@ namespace Jaltario.Common
                 _cleanableObjects.Add(typeof(TService));
         }
 
+        /// <summary>
+        /// Cleans the registered objects at the given level, as Clean does.
+        /// </summary>
+        public void CleanEribCache(CleaningState state = CleaningState.LogOut, bool isLogined = false)
+        {
+            Clean(state);
+        }
+
         public void Clean(CleaningState state)
         {
             // Deferred, so resolution happens on the thread that cleans.

@@ -109,7 +109,7 @@ namespace Jaltario.Common
                 await _messageDialogService.ShowDialog(
                     LocalizeStrings.Get("Для осуществления операции Вам необходимо войти в систему"),
                     LocalizeStrings.Get("Внимание"), LocalizeStrings.Get("отмена"), LocalizeStrings.Get("войти"));
-            if (result == DialogResult.Ok)
+            if (result == DialogResult.Right)
             {
                 EndDemoMode();
             }

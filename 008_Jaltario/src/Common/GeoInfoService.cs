@@ -65,6 +65,18 @@ namespace Jaltario.Common
             _geolocator.StatusChanged += GeolocatorStatusChanged;
         }
 
+        public void Stop()
+        {
+            if (!_isStart)
+            {
+                return;
+            }
+
+            _isStart = false;
+            _geolocator.PositionChanged -= GeolocatorPositionChanged;
+            _geolocator.StatusChanged -= GeolocatorStatusChanged;
+        }
+
         public bool CheckPermission()
         {
             return _lastStatus != PositionStatus.Disabled && _lastStatus != PositionStatus.NotAvailable;

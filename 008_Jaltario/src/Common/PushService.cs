@@ -402,7 +402,7 @@ namespace Jaltario.Common
         {
             if (push == null)
 	        {
-                Log.Debug($"Cannot find Long Push with id = {NavigatingMessageId}", null);
+                Log.Debug($"Cannot find Long Push with id = {NavigatingMessageId}");
                 return;
 	        }
             ToastNotificationManager.History.Clear();

@@ -69,12 +69,12 @@ namespace Jaltario.Common
     {
         public void Debug(string message, [CanBeNull] string tag = null)
         {
-            Core.Services.Log.Debug($"mfms_debug: {message}", null);
+            Core.Services.Log.Debug($"mfms_debug: {message}");
         }
 
         public void Error(string message, [CanBeNull] string tag = null)
         {
-            Core.Services.Log.Debug($"mfms_error: {message}", null);
+            Core.Services.Log.Debug($"mfms_error: {message}");
         }
 
         public void Error(string message, [CanBeNull] Exception exception, [CanBeNull] string tag = null)

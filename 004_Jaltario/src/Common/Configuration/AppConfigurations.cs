@@ -124,6 +124,18 @@ namespace Jaltario.Common.Configuration
             _authenticatedHost = host;
         }
 
+        public string AuthenticatedHost
+        {
+            get { return _authenticatedHost; }
+            set { SetAuthenticatedHost(value); }
+        }
+
+        /// <summary>
+        /// Set by the sign-in when the account has been moved to another server; reset on every
+        /// new sign-in.
+        /// </summary>
+        public bool IsMigrated { get; set; }
+
         /// <summary>
         /// Defaults to true when no configuration or no "beta" parameter exists.
         /// </summary>

@@ -101,7 +101,7 @@ namespace Jaltario.Common.Configuration
         private const string MapTypeFilterKey = "mapTypeFilter";
         public ObjType MapTypeFilter
         {
-            get { return Get(MapTypeFilterKey, ObjType.All); }
+            get { return Get(MapTypeFilterKey, ObjType.atm | ObjType.ipk | ObjType.branch); }
             set { Set(MapTypeFilterKey, value); }
         }
 

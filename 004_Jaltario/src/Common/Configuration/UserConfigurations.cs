@@ -195,7 +195,7 @@ namespace Jaltario.Common.Configuration
             // The new key is looked up first. Passing null as its default lets ?? fall back to the
             // old key, and then to None. For example, with only "mail" present, MailPermission
             // returns the "mail" value.
-            return GetPermission(newKey, null) ?? GetPermission(oldKey, PermissionValue.None);
+            return GetPermission(newKey, (PermissionValue)null) ?? GetPermission(oldKey, PermissionValue.None);
         }
 
         private PermissionValue GetPermission(string key, PermissionValue defaultValue)

@@ -67,6 +67,20 @@ namespace Jaltario.Common.Configuration
             set { Set(UserNameKey, value); }
         }
 
+        private const string AuthenticatedHostKey = "authenticatedHost";
+        public string AuthenticatedHost
+        {
+            get { return Get(AuthenticatedHostKey, String.Empty); }
+            set { Set(AuthenticatedHostKey, value); }
+        }
+
+        private const string TargetsSynchronizedKey = "targetsSynchronized";
+        public bool TargetsSynchronized
+        {
+            get { return Get(TargetsSynchronizedKey, false); }
+            set { Set(TargetsSynchronizedKey, value); }
+        }
+
         private const string TarifPlanKey = "tarifPlanId";
         public string TarifPlan
         {

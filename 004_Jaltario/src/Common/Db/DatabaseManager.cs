@@ -48,7 +48,7 @@ namespace Jaltario.Common.Db
         {
             // The second argument true makes SQLite-net store DateTime values as ticks. Changing
             // it alters how dates already written to this file are read.
-            this._connection = new SQLiteAsyncConnection(filesService.GetLocalFolderPath() + @"\" + DBName, true);
+            this._connection = new SQLiteAsyncConnection(System.IO.Path.Combine(filesService.GetLocalFolderPath(), DBName), true);
             this._dbExist = false;
         }
 
@@ -83,25 +83,25 @@ namespace Jaltario.Common.Db
             var db = await this.GetConnection();
             // Each write call first awaits GetConnection, so it can never run against a table that
             // has not been created yet.
-            return await WriteOperations.DeleteAllAsync<T>(db) == 0;
+            return await WriteOperations.DeleteAllAsync<T>(db) > 0;
         }
 
         public async Task<bool> DeleteAsync<T>(Expression<Func<T, bool>> predExpr) where T : new()
         {
             var db = await this.GetConnection();
-            return await WriteOperations.DeleteAsync<T>(db, predExpr) == 0;
+            return await WriteOperations.DeleteAsync<T>(db, predExpr) > 0;
         }
 
         public async Task<bool> DeleteAsync(object item)
         {
             var db = await this.GetConnection();
-            return await db.DeleteAsync(item) == 0;
+            return await db.DeleteAsync(item) > 0;
         }
 
         public async Task<bool> DeleteAllAsync<T>(IEnumerable<T> objects)
         {
             var db = await this.GetConnection();
-            return await WriteOperations.DeleteAllAsync<T>(db, objects) == 0;
+            return await WriteOperations.DeleteAllAsync<T>(db, objects) > 0;
         }
 
         public async Task<bool> DropTableAsync<T>() where T : new()
@@ -150,7 +150,7 @@ namespace Jaltario.Common.Db
         public async Task<bool> InsertOrReplaceAsync(object item)
         {
             var db = await this.GetConnection();
-            return await db.InsertOrReplaceAsync(item) == 0;
+            return await db.InsertOrReplaceAsync(item) > 0;
         }
 
         public async Task<AsyncTableQuery<T>> Table<T>() where T : new()
@@ -163,13 +163,13 @@ namespace Jaltario.Common.Db
         public async Task<bool> UpdateAllAsync(IEnumerable items)
         {
             var db = await this.GetConnection();
-            return await db.UpdateAllAsync(items) == 0;
+            return await db.UpdateAllAsync(items) > 0;
         }
 
         public async Task<bool> UpdateAsync(object item)
         {
             var db = await this.GetConnection();
-            return await db.UpdateAsync(item) == 0;
+            return await db.UpdateAsync(item) > 0;
         }
 
         /// <summary>

@@ -46,5 +46,10 @@ namespace Jaltario.Common.Db
         TransactionNotify,
         NewAccountNotify,
         NewCardOfferNotify,
+
+        // Names the push handlers use for the same values.
+        OpenEntrance = EntranceNotify,
+        CrowdgiftingRequestNotification = CrowdgiftingNotify,
+        OpenDeposits = NewAccountNotify,
     }
 }

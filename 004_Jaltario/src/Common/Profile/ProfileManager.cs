@@ -224,7 +224,7 @@ namespace Jaltario.Common.Profile
 
         public bool HaveUdbo
         {
-            get { return Person?.CreationType == CreationType.Online; }
+            get { return Person?.CreationType?.Value == CreationType.Online; }
         }
 
         // загружаем весь список регионов для автора платежа и регионов продажи
@@ -350,6 +350,14 @@ namespace Jaltario.Common.Profile
             });
 
             return paymentParams;
+        }
+
+        /// <summary>
+        /// Called when a sign-in starts again. The profile caches no banners, so there is nothing
+        /// to drop here; the profile data itself is dropped by Clean.
+        /// </summary>
+        public void ClearCachedBanners()
+        {
         }
 
         public void Clean(CleaningState state)

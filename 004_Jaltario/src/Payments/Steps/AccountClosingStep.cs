@@ -42,7 +42,7 @@ namespace Jaltario.Payments.Steps
 
             // The hidden amount field is seeded with PrepareAmountDouble. Its value is then read
             // back, so a server-supplied amount replaces the prepared one.
-            FieldString amountStr = AddFieldRequired(init.ChargeOffAmount, list, field =>
+            FieldString amountStr = AddFieldRequired(init.ChargeOffAmount, list, (FieldString field) =>
             {
                 field.SetPreSelectedValue(BaseFieldsParams.PrepareAmountDouble.ToServerString());
                 field.Visible = false;
@@ -56,7 +56,7 @@ namespace Jaltario.Payments.Steps
 
             // When the account is empty there is nothing to transfer, so the destination field is
             // hidden and locked.
-            AddFieldRequired(init.ToResource, list, field =>
+            AddFieldRequired(init.ToResource, list, (FieldResource field) =>
             {
                 field.Title = LocalizeStrings.Get("Остаток средств перевести на");
                 field.Editable = !emptyAccount;
@@ -143,7 +143,7 @@ namespace Jaltario.Payments.Steps
             Currency fromCur = new Currency();
             Currency toCur = new Currency();
 
-            AddFieldRequired(document.ToResource, list, field =>
+            AddFieldRequired(document.ToResource, list, (FieldResource field) =>
             {
                 field.Title = LocalizeStrings.Get("Остаток средств перевести на");
                 field.Editable = false;
@@ -156,7 +156,7 @@ namespace Jaltario.Payments.Steps
                 }
             });
 
-            AddFieldRequired(document.FromResource, list, field =>
+            AddFieldRequired(document.FromResource, list, (FieldResource field) =>
             {
                 field.Title = LocalizeStrings.Get(IsTargetClosing ? "Закрываемая цель" : "Закрываемый вклад");
                 field.Editable = false;

@@ -52,7 +52,7 @@ namespace Jaltario.Payments.Steps
             // fields. It sends MinDepositBalance as the amount when WithMinimumBalance reads
             // "true", and BuyAmount otherwise. The int.Parse calls throw if any of those fields is
             // empty or not numeric.
-            var depositsResp = initData.Period == null ? await EribRequestManager.DepositsProductsTypeInfo(custType.Value, depositId.Value, depositGroup.Value, openDate.Value, toResCurFieldViewModel.Value, segmentFieldViewModel?.Value, usePromoFieldViewModel?.Value, "", "") : await EribRequestManager.DepositsProductsTypeInfo(
+            var depositsResp = initData.Period == null ? await EribRequestManager.DepositsProductsTypeInfo(custType.Value, depositId.Value, depositGroup.Value, openDate.Value, toResCurFieldViewModel.Value, "", "", segmentFieldViewModel?.Value, usePromoFieldViewModel?.Value) : await EribRequestManager.DepositsProductsTypeInfo(
                     custType.Value,
                     depositId.Value,
                     depositGroup.Value,

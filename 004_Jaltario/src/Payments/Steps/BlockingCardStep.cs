@@ -18,15 +18,15 @@ namespace Jaltario.Payments.Steps
 
 			var fields = new List<FieldViewModel>();
 
-			this.AddFieldRequired(blockingCardClaimInitialData.Card, fields, (FieldResource f) =>
+			AddFieldRequired(blockingCardClaimInitialData.Card, fields, (FieldResource f) =>
 			{
 				// The card is fixed, and it is preselected from the step parameters, so the user
 				// cannot switch to another card here.
 				f.Editable = false;
-				f.SetPreSelectedValue(this.Params.PreSelectedFromResource);
+				f.SetPreSelectedValue(this.BaseFieldsParams.PreSelectedFromResource);
 			});
 
-			this.AddFieldRequired(blockingCardClaimInitialData.Reason, fields, (FieldList f) =>
+			AddFieldRequired(blockingCardClaimInitialData.Reason, fields, (FieldList f) =>
 			{
 				// A "Не выбрано" item with no value is put first, so no reason is chosen at the
 				// start and the user has to pick one before validation passes.
@@ -35,7 +35,7 @@ namespace Jaltario.Payments.Steps
 			});
 
 			// The full name is carried on the form but hidden from the user.
-			this.AddFieldRequired(blockingCardClaimInitialData.FullName, fields, f => f.Visible = false);
+			AddFieldRequired(blockingCardClaimInitialData.FullName, fields, f => f.Visible = false);
 
 			// An InitialData button ends the form, so the user submits these fields to get the
 			// claim document.
@@ -55,14 +55,14 @@ namespace Jaltario.Payments.Steps
 
 			var fields = new List<FieldViewModel>();
 
-			this.AddFieldRequired(blockingCardClaimDocument.Card, fields, (FieldResource f) =>
+			AddFieldRequired(blockingCardClaimDocument.Card, fields, (FieldResource f) =>
 			{
 				f.ValidateMessage = LocalizeStrings.Get("Выберите карту, которую собираетесь заблокировать");
 			});
 
-			this.AddFieldRequired(blockingCardClaimDocument.Reason, fields);
+			AddFieldRequired(blockingCardClaimDocument.Reason, fields);
 
-			this.AddFieldRequired(blockingCardClaimDocument.FullName, fields, f => f.Visible = false);
+			AddFieldRequired(blockingCardClaimDocument.FullName, fields, f => f.Visible = false);
 
 			return fields;
 		}

@@ -47,40 +47,40 @@ namespace Jaltario.Payments.Steps
 				return null;
 			}
 
-			this.AddField(createAutoPaymentDocument.Receiver.Description, fields, f =>
+			AddField(createAutoPaymentDocument.Receiver.Description, fields, f =>
 			{
 				f.Visible = false;
 			});
 
-			this.AddField(createAutoPaymentDocument.Receiver.Name, fields, f =>
+			AddField(createAutoPaymentDocument.Receiver.Name, fields, f =>
 			{
 				f.Title = LocalizeStrings.Get("Получатель");
 			});
 
-			this.AddField(createAutoPaymentDocument.Receiver.ServiceName, fields, f =>
+			AddField(createAutoPaymentDocument.Receiver.ServiceName, fields, f =>
 			{
 				f.Visible = false;
 			});
 
 			if (createAutoPaymentDocument.Receiver.BankDetails != null)
 			{
-				this.AddFieldRequired(createAutoPaymentDocument.Receiver.BankDetails.Inn, fields);
+				AddFieldRequired(createAutoPaymentDocument.Receiver.BankDetails.Inn, fields);
 
-				this.AddFieldRequired(createAutoPaymentDocument.Receiver.BankDetails.Account, fields);
+				AddFieldRequired(createAutoPaymentDocument.Receiver.BankDetails.Account, fields);
 
 				if (createAutoPaymentDocument.Receiver.BankDetails.Bank == null)
 				{
 					return null;
 				}
 
-				this.AddFieldRequired(createAutoPaymentDocument.Receiver.BankDetails.Bank.Name, fields);
+				AddFieldRequired(createAutoPaymentDocument.Receiver.BankDetails.Bank.Name, fields);
 
-				this.AddFieldRequired(createAutoPaymentDocument.Receiver.BankDetails.Bank.Bic, fields);
+				AddFieldRequired(createAutoPaymentDocument.Receiver.BankDetails.Bank.Bic, fields);
 
-				this.AddField(createAutoPaymentDocument.Receiver.BankDetails.Bank.CorAccount, fields);
+				AddField(createAutoPaymentDocument.Receiver.BankDetails.Bank.CorAccount, fields);
 			}
 
-			this.AddFieldRequired(createAutoPaymentDocument.FromResource, fields, (FieldResource f) => {
+			AddFieldRequired(createAutoPaymentDocument.FromResource, fields, (FieldResource f) => {
 				f.Title = LocalizeStrings.Get("Счет списания");
 			});
 
@@ -143,7 +143,7 @@ namespace Jaltario.Payments.Steps
 			// one of its values through SetDataToSelectField.
 			if (autoPaymentParameters.AutoPaymentType.Type.Value == FieldType.Select)
 			{
-				selectType = this.AddFieldRequired(autoPaymentParameters.AutoPaymentType, fields, (FieldAutoPaymentSelect f) =>
+				selectType = AddFieldRequired(autoPaymentParameters.AutoPaymentType, fields, (FieldAutoPaymentSelect f) =>
 				{
 					if (f.AvailableValues.IsEmpty())
 					{
@@ -189,13 +189,13 @@ namespace Jaltario.Payments.Steps
 			// trigger, and type holds the current value.
 			if (autoPaymentParameters.ReduseOfBalance != null)
 			{
-				this.AddFieldRequired(autoPaymentParameters.ReduseOfBalance.FloorLimit, fields, f =>
+				AddFieldRequired(autoPaymentParameters.ReduseOfBalance.FloorLimit, fields, f =>
 				{
 					f.Title = LocalizeStrings.Get("При балансе менее");
 					(f as FieldMoney)?.SetCurrency(CurrenciesDictionary.RUB);
 					this.SetDataToSelectField(selectType, f, "REDUSE_OF_BALANCE", type);
 				});
-				this.AddField(autoPaymentParameters.ReduseOfBalance.AutoPaymentTotalAmountLimit, fields, (FieldMoney f) => {
+				AddField(autoPaymentParameters.ReduseOfBalance.AutoPaymentTotalAmountLimit, fields, (FieldMoney f) => {
 					f.Title = LocalizeStrings.Get("Максимальная сумма в день");
 					f.SetCurrency(CurrenciesDictionary.RUB);
 					this.SetDataToSelectField(selectType, f, "REDUSE_OF_BALANCE", type);
@@ -204,36 +204,36 @@ namespace Jaltario.Payments.Steps
 
 			if (autoPaymentParameters.OnceInYear != null)
 			{
-				this.AddFieldRequired(autoPaymentParameters.OnceInYear.AutoPaymentStartDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_YEAR", type));
-				this.AddFieldRequired(autoPaymentParameters.OnceInYear.Month, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_YEAR", type));
-				this.AddFieldRequired(autoPaymentParameters.OnceInYear.FirstPaymentDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_YEAR", type));
+				AddFieldRequired(autoPaymentParameters.OnceInYear.AutoPaymentStartDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_YEAR", type));
+				AddFieldRequired(autoPaymentParameters.OnceInYear.Month, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_YEAR", type));
+				AddFieldRequired(autoPaymentParameters.OnceInYear.FirstPaymentDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_YEAR", type));
 			}
 
 			if (autoPaymentParameters.OnceInQuarter != null)
 			{
-				this.AddFieldRequired(autoPaymentParameters.OnceInQuarter.AutoPaymentStartDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_QUARTER", type));
-				this.AddFieldRequired(autoPaymentParameters.OnceInQuarter.Months, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_QUARTER", type));
-				this.AddFieldRequired(autoPaymentParameters.OnceInQuarter.FirstPaymentDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_QUARTER", type));
+				AddFieldRequired(autoPaymentParameters.OnceInQuarter.AutoPaymentStartDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_QUARTER", type));
+				AddFieldRequired(autoPaymentParameters.OnceInQuarter.Months, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_QUARTER", type));
+				AddFieldRequired(autoPaymentParameters.OnceInQuarter.FirstPaymentDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_QUARTER", type));
 			}
 
 			if (autoPaymentParameters.OnceInMonth != null)
 			{
-				this.AddFieldRequired(autoPaymentParameters.OnceInMonth.AutoPaymentStartDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_MONTH", type));
-				this.AddFieldRequired(autoPaymentParameters.OnceInMonth.FirstPaymentDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_MONTH", type));
+				AddFieldRequired(autoPaymentParameters.OnceInMonth.AutoPaymentStartDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_MONTH", type));
+				AddFieldRequired(autoPaymentParameters.OnceInMonth.FirstPaymentDate, fields, f => this.SetDataToSelectField(selectType, f, "ONCE_IN_MONTH", type));
 			}
 
 			if (autoPaymentParameters.ByInvoice != null)
 			{
-				this.AddFieldRequired(autoPaymentParameters.ByInvoice.MaxSum, fields, (FieldMoney f) => {
+				AddFieldRequired(autoPaymentParameters.ByInvoice.MaxSum, fields, (FieldMoney f) => {
 					f.SetCurrency(CurrenciesDictionary.RUB);
 					this.SetDataToSelectField(selectType, f, "BY_INVOICE", type);
 				});
 			}
 
 			// If no external field was named "sellAmount", this passes null.
-			this.AddField(sellAmountField, fields);
+			AddField(sellAmountField, fields);
 
-			this.AddFieldRequired(autoPaymentParameters.AutoPaymentName, fields, f => {
+			AddFieldRequired(autoPaymentParameters.AutoPaymentName, fields, f => {
 				f.Title = LocalizeStrings.Get("Название автоплатежа");
 				// The requisite value fills in the name only when the field is still editable and
 				// blank, so a name already set by the server is never replaced.
@@ -245,7 +245,7 @@ namespace Jaltario.Payments.Steps
 
 			// The operation code is kept as a hidden field, so it stays among the form's fields
 			// without being shown.
-			this.AddField(createAutoPaymentDocument.PaymentDetails.OperationCode, fields, f => f.Visible = false);
+			AddField(createAutoPaymentDocument.PaymentDetails.OperationCode, fields, f => f.Visible = false);
 
 			return fields;
 		}

@@ -36,27 +36,27 @@ namespace Jaltario.Payments.Steps
 
 			// In this step, description and service name are visible fields, while the
 			// auto-payment step hides them.
-			this.AddField(createAutoSubscriptionDocument.Receiver.Description, fields);
-			this.AddField(createAutoSubscriptionDocument.Receiver.Name, fields);
+			AddField(createAutoSubscriptionDocument.Receiver.Description, fields);
+			AddField(createAutoSubscriptionDocument.Receiver.Name, fields);
 
-			this.AddField(createAutoSubscriptionDocument.Receiver.ServiceName, fields);
+			AddField(createAutoSubscriptionDocument.Receiver.ServiceName, fields);
 
 			if (createAutoSubscriptionDocument.Receiver.BankDetails != null)
 			{
-				this.AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Inn, fields);
-				this.AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Account, fields);
+				AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Inn, fields);
+				AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Account, fields);
 
 				if (createAutoSubscriptionDocument.Receiver.BankDetails.Bank == null)
 				{
 					return null;
 				}
 
-				this.AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Bank.Name, fields);
-				this.AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Bank.Bic, fields);
-				this.AddField(createAutoSubscriptionDocument.Receiver.BankDetails.Bank.CorAccount, fields);
+				AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Bank.Name, fields);
+				AddFieldRequired(createAutoSubscriptionDocument.Receiver.BankDetails.Bank.Bic, fields);
+				AddField(createAutoSubscriptionDocument.Receiver.BankDetails.Bank.CorAccount, fields);
 			}
 			
-			this.AddFieldRequired(createAutoSubscriptionDocument.FromResource, fields, f =>
+			AddFieldRequired(createAutoSubscriptionDocument.FromResource, fields, f =>
 			{
 				f.Title = LocalizeStrings.Get("Счет списания");
 			});
@@ -86,7 +86,7 @@ namespace Jaltario.Payments.Steps
 
 			// The operation code is added before the subscription parameters are checked, though a
 			// missing parameter block still returns null and drops it.
-			this.AddField(createAutoSubscriptionDocument.PaymentDetails.OperationCode, fields, f => f.Visible = false);
+			AddField(createAutoSubscriptionDocument.PaymentDetails.OperationCode, fields, f => f.Visible = false);
 			
 			var autoSubParams = createAutoSubscriptionDocument.AutoSubParameters;
 
@@ -105,7 +105,7 @@ namespace Jaltario.Payments.Steps
 			FieldAutoPaymentSelect selectType = null;
 			if (autoSubParams.Type.Type.Value == FieldType.Select)
 			{
-				selectType = this.AddFieldRequired(autoSubParams.Type, fields, (FieldAutoPaymentSelect f) =>
+				selectType = AddFieldRequired(autoSubParams.Type, fields, (FieldAutoPaymentSelect f) =>
 				{
 					f.Title = LocalizeStrings.Get("Тип");
 
@@ -129,7 +129,7 @@ namespace Jaltario.Payments.Steps
 			else
 			{
 				// выбран один тип срабатывания
-				this.AddFieldRequired(autoSubParams.Type, fields, f =>
+				AddFieldRequired(autoSubParams.Type, fields, f =>
 				{
 					f.Editable = false;
 					f.Visible = false;
@@ -166,15 +166,15 @@ namespace Jaltario.Payments.Steps
 
 			if (autoSubParams.Invoice != null)
 			{
-				this.AddFieldRequired(autoSubParams.Invoice.EventType, fields, f => SetDataToSelectField(selectType, f, "INVOICE", type));
-				this.AddFieldRequired(autoSubParams.Invoice.StartDate, fields, f => SetDataToSelectField(selectType, f, "INVOICE", type));
-				this.AddFieldRequired(autoSubParams.Invoice.Amount, fields, (FieldMoney f) => {
+				AddFieldRequired(autoSubParams.Invoice.EventType, fields, f => SetDataToSelectField(selectType, f, "INVOICE", type));
+				AddFieldRequired(autoSubParams.Invoice.StartDate, fields, f => SetDataToSelectField(selectType, f, "INVOICE", type));
+				AddFieldRequired(autoSubParams.Invoice.Amount, fields, (FieldMoney f) => {
 					f.SetCurrency(CurrenciesDictionary.RUB);
 					 SetDataToSelectField(selectType, f, "INVOICE", type);
 				});
 			}
 
-			this.AddFieldRequired(autoSubParams.Name, fields, f => {
+			AddFieldRequired(autoSubParams.Name, fields, f => {
 				f.Title = LocalizeStrings.Get("Название автоплатежа");
 				if (autoPaymentName != null && string.IsNullOrEmpty(f.Value))
 				{
@@ -182,21 +182,21 @@ namespace Jaltario.Payments.Steps
 				}
 			});
 
-			this.AddField(autoSubParams.IsWithCommission, fields, f => f.Visible = false);
+			AddField(autoSubParams.IsWithCommission, fields, f => f.Visible = false);
 
 			// The commission currency field is hidden, but its value sets the currency of the
 			// commission amount.
-			var commissionCur = this.AddField(autoSubParams.CommissionCurrency, fields, f => f.Visible = false);
+			var commissionCur = AddField(autoSubParams.CommissionCurrency, fields, f => f.Visible = false);
 
 			if (commissionCur != null)
 			{
 				// An empty ISO code falls back to roubles. Without a currency field, the
 				// commission is added with no currency set.
-				this.AddField(autoSubParams.Commission, fields, (FieldMoney f) => f.SetCurrency(!string.IsNullOrEmpty(commissionCur.Value) ? CurrenciesDictionary.GetByIsoCode(commissionCur.Value) : CurrenciesDictionary.RUB));
+				AddField(autoSubParams.Commission, fields, (FieldMoney f) => f.SetCurrency(!string.IsNullOrEmpty(commissionCur.Value) ? CurrenciesDictionary.GetByIsoCode(commissionCur.Value) : CurrenciesDictionary.RUB));
 			}
 			else
 			{
-				this.AddField(autoSubParams.Commission, fields);
+				AddField(autoSubParams.Commission, fields);
 			}
 
 			return fields;

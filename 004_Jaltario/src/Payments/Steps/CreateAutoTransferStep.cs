@@ -11,7 +11,7 @@ using Jaltario.Common.Utils;
 using Jaltario.Common.Utils.Extentions;
 using Jaltario.Api;
 using Jaltario.Core.Session;
-using static Jaltario.Payments.PayStep;
+using static Jaltario.Payments.Steps.PayStep;
 
 namespace Jaltario.Payments.Steps
 {

@@ -113,7 +113,7 @@ namespace Jaltario.Payments.Steps
                     field.Editable = false;
                     // Only the display text is masked with '*'; the field value keeps the full
                     // card number.
-                    field.DisplayValue = Jaltario.Common.Utils.CardNumberHelper.Masked(field.Value, maskedSymb: '*');
+                    field.DisplayValue = Jaltario.Common.Utils.CardNumberHelper.Masked(field.Value, maskedChar: '*');
                 });
             }
             else if (recieverSubType.Value == "ourPhone")

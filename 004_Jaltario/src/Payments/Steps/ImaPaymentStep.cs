@@ -51,7 +51,7 @@ namespace Jaltario.Payments.Steps
                 else
                     field.Value = InnerParam.AmountType?.ToString();
             });
-            var fromResource = AddFieldRequired(ima.FromResource, list, (field) =>
+            var fromResource = AddFieldRequired(ima.FromResource, list, (FieldResource field) =>
             {
                 field.Title = LocalizeStrings.Get("Счет списания");
 
@@ -68,7 +68,7 @@ namespace Jaltario.Payments.Steps
                     field.RemoveIma();
                 }
             });
-            var toResource = AddFieldRequired(ima.ToResource, list, (field) =>
+            var toResource = AddFieldRequired(ima.ToResource, list, (FieldResource field) =>
             {
                 field.Title = LocalizeStrings.Get("Счет зачисления");
 
@@ -86,12 +86,12 @@ namespace Jaltario.Payments.Steps
             });
             // Buy and sell amounts stay hidden. They are shown and edited through the mass field
             // added below.
-            var buyAmount = AddFieldRequired(ima.BuyAmount, list, (field) =>
+            var buyAmount = AddFieldRequired(ima.BuyAmount, list, (FieldMoney field) =>
             {
                 field.Visible = false;
                 field.SetPreSelectedValue(BaseFieldsParams.BuyAmount);
             });
-            var sellAmount = AddFieldRequired(ima.SellAmount, list, (field) =>
+            var sellAmount = AddFieldRequired(ima.SellAmount, list, (FieldMoney field) =>
             {
                 field.Visible = false;
                 field.SetPreSelectedValue(BaseFieldsParams.SellAmount);
@@ -205,11 +205,11 @@ namespace Jaltario.Payments.Steps
 
         private void AddResourceFields(IMAPaymentDocument obj, out FieldResource fromResource, out FieldResource toResource, ref List<Payments.ViewModels.FieldViewModel> list)
         {
-            fromResource = AddFieldRequired(obj.FromResource, list, (field) =>
+            fromResource = AddFieldRequired(obj.FromResource, list, (FieldResource field) =>
             {
                 field.Title = LocalizeStrings.Get("Счет списания");
             });
-            toResource = AddFieldRequired(obj.ToResource, list, (field) =>
+            toResource = AddFieldRequired(obj.ToResource, list, (FieldResource field) =>
             {
                 field.Title = LocalizeStrings.Get("Счет зачисления");
             });
@@ -217,7 +217,7 @@ namespace Jaltario.Payments.Steps
 
         private void AddMoneyFields(IMAPaymentDocument obj, ref List<Payments.ViewModels.FieldViewModel> list)
         {
-            AddFieldRequired(obj.BuyAmount, list, (field) =>
+            AddFieldRequired(obj.BuyAmount, list, (FieldMoney field) =>
             {
                 // When metal is credited, the buy amount is the mass in IMA and the sell amount is
                 // in roubles. In the other direction the two swap roles.
@@ -232,7 +232,7 @@ namespace Jaltario.Payments.Steps
                 }
             });
 
-            AddFieldRequired(obj.SellAmount, list, (field) =>
+            AddFieldRequired(obj.SellAmount, list, (FieldMoney field) =>
             {
                 if (InnerParam.AmountType != ExactAmountType.DestinationFieldExact)
                 {
@@ -246,11 +246,11 @@ namespace Jaltario.Payments.Steps
             });
 
             // Rates are shown as roubles per IMA unit, whatever the direction.
-            AddField(obj.Course, list, (field) => field.SetCurrency(CurrenciesDictionary.RUB, CurrenciesDictionary.IMA));
-            AddField(obj.StandartCourse, list, (field) => field.SetCurrency(CurrenciesDictionary.RUB, CurrenciesDictionary.IMA));
+            AddField(obj.Course, list, (FieldCourse field) => field.SetCurrency(CurrenciesDictionary.RUB, CurrenciesDictionary.IMA));
+            AddField(obj.StandartCourse, list, (FieldCourse field) => field.SetCurrency(CurrenciesDictionary.RUB, CurrenciesDictionary.IMA));
 
             // Gain is shown in metal when buying metal and in roubles otherwise.
-            AddField(obj.Gain, list, (field) => field.SetCurrency(InnerParam.AmountType == ExactAmountType.DestinationFieldExact
+            AddField(obj.Gain, list, (FieldMoney field) => field.SetCurrency(InnerParam.AmountType == ExactAmountType.DestinationFieldExact
                     ? CurrenciesDictionary.IMA : CurrenciesDictionary.RUB));
         }
 

@@ -33,14 +33,14 @@ namespace Jaltario.Payments.Steps
                 return null;
             var list = new List<Payments.ViewModels.FieldViewModel>();
 
-            var from = AddFieldRequired(int_payment.FromResource, list, (field) =>
+            var from = AddFieldRequired(int_payment.FromResource, list, (FieldResource field) =>
             {
                 field.Title = LocalizeStrings.Get("Счет списания");
                 field.ValidateMessage = LocalizeStrings.Get("Необходимо указать карту/счет, с которой будет произведено списание средств");
 
                 field.SetPreSelectedValue(BaseFieldsParams.PreSelectedFromResource);
             });
-            var to = AddFieldRequired(int_payment.ToResource, list, (field) =>
+            var to = AddFieldRequired(int_payment.ToResource, list, (FieldResource field) =>
             {
                 field.Title = LocalizeStrings.Get("Счет зачисления");
                 field.ValidateMessage = LocalizeStrings.Get("Необходимо указать карту/счет, на которую будет произведен перевод средств");
@@ -86,7 +86,7 @@ namespace Jaltario.Payments.Steps
             // it.
             var internalPayment = new FieldInternalPayment(_resourcesManager);
 
-            AddFieldRequired(int_payment.BuyAmount, list, (field) =>
+            AddFieldRequired(int_payment.BuyAmount, list, (FieldMoney field) =>
             {
                 // The example in the message uses a comma as the decimal separator.
                 field.ValidateMessage = LocalizeStrings.Get("Необходимо указать сумму для перевода, например: 1500,25");
@@ -94,7 +94,7 @@ namespace Jaltario.Payments.Steps
                 field.Visible = false;
             });
 
-            AddFieldRequired(int_payment.SellAmount, list, (field) =>
+            AddFieldRequired(int_payment.SellAmount, list, (FieldMoney field) =>
             {
                 field.ValidateMessage = LocalizeStrings.Get("Необходимо указать сумму для перевода, например: 1500,25");
                 internalPayment.SellAmount = field;
@@ -129,23 +129,23 @@ namespace Jaltario.Payments.Steps
 
             // The document view keeps the account fields, so the currency-aware fields below can
             // listen to account changes.
-            var from = AddFieldRequired(int_payment.FromResource, list, (field) => field.Title = LocalizeStrings.Get("Счет списания"));
-            var to = AddFieldRequired(int_payment.ToResource, list, (field) => field.Title = LocalizeStrings.Get("Счет зачисления"));
+            var from = AddFieldRequired(int_payment.FromResource, list, (FieldResource field) => field.Title = LocalizeStrings.Get("Счет списания"));
+            var to = AddFieldRequired(int_payment.ToResource, list, (FieldResource field) => field.Title = LocalizeStrings.Get("Счет зачисления"));
 
-            var course = AddField(int_payment.Course, list, (field) =>
+            var course = AddField(int_payment.Course, list, (FieldCourse field) =>
             {
                 from.ResourceChangedListener = field.SetFromResourceCurrency;
                 to.ResourceChangedListener = field.SetToResourceCurrency;
             });
-            var standCourse = AddField(int_payment.StandartCourse, list, (field) =>
+            var standCourse = AddField(int_payment.StandartCourse, list, (FieldCourse field) =>
             {
                 from.ResourceChangedListener = field.SetFromResourceCurrency;
                 to.ResourceChangedListener = field.SetToResourceCurrency;
             });
 
-            AddField(int_payment.Gain, list, (field) => to.ResourceChangedListener = field.SetResourceCurrency);
-            var buyAmount = AddField(int_payment.BuyAmount, list, (field) => to.ResourceChangedListener = field.SetResourceCurrency);
-            var sellAmount = AddField(int_payment.SellAmount, list, (field) => from.ResourceChangedListener = field.SetResourceCurrency);
+            AddField(int_payment.Gain, list, (FieldMoney field) => to.ResourceChangedListener = field.SetResourceCurrency);
+            var buyAmount = AddField(int_payment.BuyAmount, list, (FieldMoney field) => to.ResourceChangedListener = field.SetResourceCurrency);
+            var sellAmount = AddField(int_payment.SellAmount, list, (FieldMoney field) => from.ResourceChangedListener = field.SetResourceCurrency);
 
             // The null-conditional skips linking when no rate field was returned. The same buy and
             // sell amounts are linked to both the actual and the standard rate.

@@ -147,7 +147,7 @@ namespace Jaltario.Payments.Steps
             AddFieldRequired(jp.ReceiverAccount, list,
                 field =>
                 {
-                    field.SetPreSelectedValue(Jaltario.Common.ParamsConfig.InnerParam.AccountNumber);          
+                    field.SetPreSelectedValue(InnerParam.AccountNumber);          
                 });
             AddFieldRequired(jp.ReceiverINN, list);
             AddFieldRequired(jp.ReceiverBIC, list);
@@ -214,7 +214,7 @@ namespace Jaltario.Payments.Steps
             {
                 return null;
             }
-            AddFieldRequired(document.JurPaymentDocument.PaymentDetails.BuyAmmount, list, field =>
+            AddFieldRequired(document.JurPaymentDocument.PaymentDetails.BuyAmmount, list, (FieldMoney field) =>
             {
                 // The amount is always shown in roubles whatever the source account currency.
                 field.SetCurrency(CurrenciesDictionary.RUB);               
@@ -223,7 +223,7 @@ namespace Jaltario.Payments.Steps
             {
                 // Commission is optional and added with AddField, so only a present commission
                 // gets a row.
-                AddField(FieldMoney.Create(document.JurPaymentDocument.PaymentDetails.Commission, null, true, isVisible: true), list);
+                AddField(FieldMoney.Create(document.JurPaymentDocument.PaymentDetails.Commission, null, true, visibility: true), list);
             }
             
             AddFieldRequired(document.JurPaymentDocument.PaymentDetails.Ground, list);

@@ -29,14 +29,14 @@ namespace Jaltario.Payments.Steps
 	{
 		static PayStep()
 		{
-			AddStepType<InternalPaymentStep>(PaymentFormType.IMAPayment);
+			AddStepType<InternalPaymentStep>(PaymentFormType.InternalPayment);
 			AddStepType<BlockingCardStep>(PaymentFormType.RestOperationData);
 			AddStepType<LoanPaymentStep>(PaymentFormType.LongOffer);
 			AddStepType<AccountOpeningStep>(PaymentFormType.IMAOpenIMAccount);
 			AddStepType<AccountChangeInterestDestinationStep>(PaymentFormType.IMAChangingAccountAccessProc);
 			AddStepType<AccountClosingStep>(PaymentFormType.IMACloseIMAccount);
 			AddStepType<ImaOpenStep>(PaymentFormType.IMAOpenIMAccountClaim);
-			AddStepType<ImaPaymentStep>(PaymentFormType.CreateLossIPLClaim);
+			AddStepType<ImaPaymentStep>(PaymentFormType.IMAPayment);
 
 			AddStepType<CreateAutoPaymentFromDocument>(PaymentFormType.AutopaymentByDocument);
 			AddStepType<CreateAutoPaymentStep>(PaymentFormType.BillPaymentServiceNewAutopayment);
@@ -60,7 +60,7 @@ namespace Jaltario.Payments.Steps
 			AddStepType<RurPayJurYandexStep>(PaymentFormType.BillPaymentServiceYandex);
 			AddStepType<RurPayJurBeelineStep>(PaymentFormType.BillPaymentServiceBeeline);
 			AddStepType<RurPayJurTelecomStep>(PaymentFormType.BillPaymentServiceTelecom);
-			AddStepType<JurPaymentStep>(PaymentFormType.ExternalPayment);
+			AddStepType<JurPaymentStep>(PaymentFormType.JurPayment);
 
 			AddStepType<RurPaymentStep>(PaymentFormType.P2PTransferPay);
 			AddStepType<RurPaymentStep>(PaymentFormType.P2PTransferPhoneOrCard);
@@ -75,7 +75,7 @@ namespace Jaltario.Payments.Steps
 			AddStepType<TemplatePaymentStep>(PaymentFormType.LoadDocumentByTemplate);
 
 			AddStepType<EditStep>(PaymentFormType.AutopaymentEdit);
-			AddStepType<ExternalPaymentStep>(PaymentFormType.GetExternalProfile);
+			AddStepType<ExternalPaymentStep>(PaymentFormType.ExternalPayment);
 			AddStepType<TakingCashStep>(PaymentFormType.TransferToVaultToOfferToPayTheVault);
 			AddStepType<InternalPaymentBackStep>(PaymentFormType.IMAPaymentBack);
 			AddStepType<ArrestMeansStep>(PaymentFormType.C2AProhibition);
@@ -356,7 +356,7 @@ namespace Jaltario.Payments.Steps
 
 		/// <summary>
 		/// The button text defaults to the transfer wording and is replaced only for bill payments.
-		/// For IMAPayment, both the first available source value and the first available target
+		/// For InternalPayment, both the first available source value and the first available target
 		/// value must contain "card", and the P2P setting must be on.
 		/// </summary>
 		private bool CanCreateAutopayment(PaymentResponse response, out string autopaymentButtonText)
@@ -367,7 +367,7 @@ namespace Jaltario.Payments.Steps
 			{
 				switch (document.Form.Value)
 				{
-					case PaymentFormType.IMAPayment:
+					case PaymentFormType.InternalPayment:
 						{
 							var isFromCard = document.InternalPaymentDocument?.FromResource?.MultiTypeValue?.AvailableValues?.FirstOrDefault()?.Value?.Contains("card");
 							var isToCard = document.InternalPaymentDocument?.ToResource?.MultiTypeValue?.AvailableValues?.FirstOrDefault()?.Value?.Contains("card");
@@ -635,9 +635,14 @@ namespace Jaltario.Payments.Steps
 			return DocumentToList(document);
 		}
 
-		protected abstract List<FieldViewModel> InitialDataToList(InitialData initData);
+		/// <summary>
+		/// A step that only starts or edits a document (EditStep, auto-payment steps) converts
+		/// nothing itself: ResponseToList asks the step registered for the reply's payment type, so
+		/// the defaults give no list.
+		/// </summary>
+		protected virtual List<FieldViewModel> InitialDataToList(InitialData initData) => null;
 
-		protected abstract List<FieldViewModel> DocumentToList(Document document);
+		protected virtual List<FieldViewModel> DocumentToList(Document document) => null;
 
 		/// <summary>
 		/// Subclasses add their receipt-specific fields here and return true. The base returns

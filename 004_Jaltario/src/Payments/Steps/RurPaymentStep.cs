@@ -315,9 +315,9 @@ namespace Jaltario.Payments.Steps
                 case RurPaymentReceiverSubType.Crowdgifting:
                     // The server has no separate crowdgifting value, so crowdgifting is sent under
                     // the ByPhone name. Every other type uses its enum name.
-                    return RurPaymentReceiverSubType.ByPhone.ToString();
+                    return Jaltario.Core.EnumHolder<RurPaymentReceiverSubType>.GetName(RurPaymentReceiverSubType.ByPhone);
                 default:
-                    return type.ToString();
+                    return Jaltario.Core.EnumHolder<RurPaymentReceiverSubType>.GetName(type);
             }
         }
     }

@@ -23,7 +23,7 @@ namespace Jaltario.Payments.ViewModels
                 }
           }
 
-        protected override void SetFieldData(Core.Logic.Field field)
+        protected override void SetFieldData(Field field)
         {
             base.SetFieldData(field);
 

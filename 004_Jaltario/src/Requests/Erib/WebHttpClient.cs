@@ -66,7 +66,7 @@ namespace Jaltario.Requests.Erib {
 
         private static async Task<HttpRequestMessage> CreateWebRequest(System.Net.Http.HttpRequestMessage request) {
             var webRequest = new HttpRequestMessage {
-                RequestUri = request.RequestUri,
+                RequestUri = Jaltario.Stands.StandHost.Apply(request.RequestUri),
                 Method = request.Method == System.Net.Http.HttpMethod.Get ? HttpMethod.Get : HttpMethod.Post,
             };
 

@@ -33,8 +33,8 @@ namespace Jaltario.Stands.Ufs
         /// </summary>
         protected override Dictionary<FlowType, string> WorkflowtGateUrls { get; } = new Dictionary<FlowType, string>
         {
-            { FlowType.GovernmentPensionsTransferFlow, "/gov-services/v1/mobile/banking/products/gs/pensiontransfer/application/wf" },
-            { FlowType.GovernmentStatementsFlow, "/gov-services/v1/mobile/banking/products/gs/pensionstatement/application/wf" }
+            { FlowType.PensionTransfer, "/gov-services/v1/mobile/banking/products/gs/pensiontransfer/application/wf" },
+            { FlowType.PensionStatement, "/gov-services/v1/mobile/banking/products/gs/pensionstatement/application/wf" }
         };
 
         /// <summary>

@@ -31,6 +31,10 @@ namespace Jaltario.Api.MessengerNew
         /// <summary>
         /// Дата, используется только как системное сообщение внутри UI
         /// </summary>
-        Date = 4
+        Date = 4,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Assistant = Operator
     }
 }

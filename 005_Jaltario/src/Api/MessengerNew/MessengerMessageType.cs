@@ -53,6 +53,10 @@ namespace Jaltario.Api.MessengerNew
         /// <summary>
         /// маркер обновления для счетчика непрочитанных сообщений и очистки чата
         /// </summary>
-        CHAT_UPDATE
+        CHAT_UPDATE,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Text = MSG_TO_CHAT
     }
 }

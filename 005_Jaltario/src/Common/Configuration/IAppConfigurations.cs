@@ -16,6 +16,16 @@ namespace Jaltario.Common.Configuration
         void LoadConfiguration();
         void SetAuthenticatedHost(string host);
 
+        /// <summary>
+        /// The host the session authenticated on; setting it is SetAuthenticatedHost.
+        /// </summary>
+        string AuthenticatedHost { get; set; }
+
+        /// <summary>
+        /// True once the session moved to another host; AuthService.Reset clears it.
+        /// </summary>
+        bool IsMigrated { get; set; }
+
         #region AppConfigurations
 
         bool BetaIsEnabled { get; } //future feature for app -> isBeta()
@@ -169,5 +179,26 @@ namespace Jaltario.Common.Configuration
         bool PensionCertificate { get; } //pensionCertificate
 
         #endregion Pension
+
+        // Read by callers and held by AppConfigurations.
+        List<PhoneNumber> CallCenterPhoneNumbers { get; }
+
+        List<Jaltario.Common.Models.BankServiceType> GeneralBankServices { get; }
+
+        List<Jaltario.Common.Models.BankServiceType> AllBankServices { get; }
+
+        Dictionary<string, string> GetPushPlatforms();
+
+        List<SortingMultiplier> GroupsSortMultipliers { get; }
+
+        List<SortingMultiplier> ProductsSortMultipliers { get; }
+
+        List<string> HiddenStrings { get; }
+
+        List<HintedField> HintedFieldsDocuments { get; }
+
+        List<string> HintedFieldsFilterNames { get; }
+
+        List<ReplaceableString> ReplaceableStrings { get; }
     }
 }

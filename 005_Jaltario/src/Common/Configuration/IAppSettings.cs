@@ -34,6 +34,10 @@ namespace Jaltario.Common.Configuration
         System.DateTime? BetaFirstLaunchTime { get; set; }
 
         string FraudApplicationKey { get; set; }
+
+        System.Threading.Tasks.Task<AppConfigSettings> GetLastAppConfiguration();
+
+        System.Threading.Tasks.Task SetLastAppConfiguration(AppConfigSettings configuration);
     }
 
     /// <summary>
@@ -46,6 +50,11 @@ namespace Jaltario.Common.Configuration
         Psi,
         Ift,
         Msv,
-        Demo
+        Demo,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Prod = Production,
+        Prom = Production
     }
 }

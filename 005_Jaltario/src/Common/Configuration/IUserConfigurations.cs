@@ -56,5 +56,9 @@ namespace Jaltario.Common.Configuration
         PermissionValue CreatePromoAccountOpeningClaimMobileService { get; }
 
 
+
+        System.Threading.Tasks.Task LoadCache();
+
+        System.Threading.Tasks.Task LoadPermissions();
     }
 }

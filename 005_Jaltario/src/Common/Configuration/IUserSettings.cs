@@ -14,6 +14,8 @@ namespace Jaltario.Common.Configuration
         string GUID { get; }
         string UserName { get; set; }
         string TarifPlan { get; set; }
+        string AuthenticatedHost { get; set; }
+        bool TargetsSynchronized { get; set; }
         bool FirstShowLoanCardOffer { get; set; }
         bool LoanCardOfferEnable { get; set; }
         bool ShowBlockCard { get; set; }
@@ -48,5 +50,9 @@ namespace Jaltario.Common.Configuration
         bool PersonalizationIsEnabled { get; set; }
 
         #endregion Personalization
+
+        System.Threading.Tasks.Task<System.Collections.Generic.Dictionary<string, PermissionValue>> GetLastUserPermissions();
+
+        System.Threading.Tasks.Task SetLastUserPermissions(System.Collections.Generic.Dictionary<string, PermissionValue> permissions);
     }
 }

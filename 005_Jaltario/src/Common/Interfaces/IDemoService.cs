@@ -14,5 +14,6 @@ namespace Jaltario.Common.Interfaces
         void EndDemoMode();
         void CheckDemoMode();
         void ShowDemoModeBlockMessage();
+        System.Threading.Tasks.Task StartDemoMode(System.Threading.CancellationToken cancellation);
     }
 }

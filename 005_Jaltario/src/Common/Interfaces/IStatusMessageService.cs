@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Jaltario.Common.Models;
 
 namespace Jaltario.Common.Interfaces
@@ -12,5 +13,11 @@ namespace Jaltario.Common.Interfaces
         void SetDataToShow(Status status);
         void SetDataToShow(IStatusMessage message);
         void SetDataToShow(IEnumerable<IStatusMessage> list);
+        void SetDataToShow(List<string> messageList);
+        Task SetDataToShowAsync(string message);
+        Task SetDataToShowAsync(Status status);
+        Task SetDataToShowAsync(IStatusMessage message);
+        Task SetDataToShowAsync(IEnumerable<IStatusMessage> list);
+        Task SetDataToShowAsync(List<string> messageList);
     }
 }

@@ -473,6 +473,10 @@ namespace Jaltario.Common.Managers
         public static Currency PTR { get; }
         public static Currency PDR { get; }
 
+        private static readonly Dictionary<string, Currency> _isoCodeToCurrency;
+        private static readonly Dictionary<string, Currency> _numericIsoCodeToCurrency;
+        private static readonly Dictionary<string, Currency> _notStandardCodeToCurrency;
+
         /// <summary>
         /// Runs once, before any member of the class is first used. Every currency must be assigned
         /// before the registration loop below, because that loop reads each instance yielded by

@@ -34,7 +34,7 @@ namespace Jaltario.Common.Managers
                     historyOperations = await LoadHistoryAsync(_pageNumber, isFromNextBestAction);
                 }
 
-                return _historyFilterService.ApplyFilter(historyOperations, filterType);
+                return _historyFilterService.ApplyFilter(historyOperations, filterType ?? FilterType.None);
             }
             finally
             {
@@ -53,11 +53,11 @@ namespace Jaltario.Common.Managers
             {
                 if (!_canLoadMore)
                 {
-                    return _historyFilterService.ApplyFilter(_historyOperations, filterType);
+                    return _historyFilterService.ApplyFilter(_historyOperations, filterType ?? FilterType.None);
                 }
                 var operations = await LoadHistoryAsync(_pageNumber);
                 // A null filter result becomes an empty list, so callers always get a list here.
-                return _historyFilterService.ApplyFilter(operations, filterType) ?? new List<HistoryOperation>();
+                return _historyFilterService.ApplyFilter(operations, filterType ?? FilterType.None) ?? new List<HistoryOperation>();
             }
             finally
             {

@@ -42,31 +42,6 @@ namespace Jaltario.Common.Managers
         }
 
         /// <summary>
-        /// Serialized with GetMoreHistoryAsync through _getHistorySyncLock, so two loads never read
-        /// and advance _pageNumber at the same time. The next page is loaded only when the cache
-        /// check asks for it; otherwise the operations already held are filtered again.
-        /// </summary>
-        public async Task<List<HistoryOperation>> GetHistoryAsync(bool isMustUpdate, bool isFromNextBestAction, FilterType filterType = FilterType.None)
-        {
-            await _getHistorySyncLock.WaitAsync();
-            try
-            {
-                if (await _eribRequestManager.ValidateCache(CacheNames.GetHistoryOperations, isMustUpdate))
-                {
-                    await LoadHistoryAsync(_pageNumber, isFromNextBestAction);
-                    // The page advances after every load, including one whose failure was
-                    // swallowed inside LoadHistoryAsync.
-                    ++_pageNumber;
-                }
-                return FilterOperations(_historyOperations, filterType);
-            }
-            finally
-            {
-                _getHistorySyncLock.Release();
-            }
-        }
-
-        /// <summary>
         /// Always asks for the next page, whatever the cache state, under the same lock as
         /// GetHistoryAsync.
         /// </summary>
@@ -76,7 +51,6 @@ namespace Jaltario.Common.Managers
             try
             {
                 await LoadHistoryAsync(_pageNumber, false);
-                ++_pageNumber;
                 return FilterOperations(_historyOperations, filterType);
             }
             finally
@@ -125,50 +99,6 @@ namespace Jaltario.Common.Managers
             return result;
         }
 
-        /// <summary>
-        /// Loads only when page equals _pageNumber; any other page returns an empty list and makes
-        /// no request.
-        /// </summary>
-        private async Task<List<HistoryOperation>> LoadHistoryAsync(int page, bool isFromNextBestAction)
-        {
-            if(page == _pageNumber)
-            {
-                await _statusMessageService.ShowWaitingForResponseMessageAsync();
-                try
-                {
-                    // The date-range request is used only when _dateTo holds text. An empty or
-                    // whitespace _dateTo loads the history without dates, whatever _dateFrom
-                    // holds.
-                    var responseHistoryResult = string.IsNullOrWhiteSpace(_dateTo) ? await _eribRequestManager.LoadOperationHistory(page): await _eribRequestManager.LoadOperationHistoryWithDates(page,_dateFrom,_dateTo);
-                    if (responseHistoryResult.Result != null)
-                    {
-                        // Page 0 starts a new list. Later pages are appended to it, which relies
-                        // on Clean also resetting _pageNumber to 0 after it sets the list to null.
-                        if(page == 0)
-                            _historyOperations = new List<HistoryOperation>();
-                        // A null Result leaves both the list and _canLoadMore as they were.
-                        _historyOperations.AddRange(responseHistoryResult.Result);
-                        _canLoadMore = responseHistoryResult.CanLoadMore;
-                    }
-                    return _historyOperations;
-                }
-                catch (Exception ex)
-                {
-                    // A failure in a load started from the next best action is not shown to the
-                    // user.
-                    if (!isFromNextBestAction)
-                        await _statusMessageService.HandleUnexpectedError(ex);
-                    // The empty list is returned only to this caller. _historyOperations keeps
-                    // what was already loaded.
-                    return new List<HistoryOperation>();
-                }
-                finally
-                {
-                    await _statusMessageService.HideMessageAsync();
-                }
-            }
-            return new List<HistoryOperation>();
-        }
         #endregion
 
         #region Cleanable
@@ -196,6 +126,7 @@ namespace Jaltario.Common.Managers
         private readonly int _pageOperationCount;
         private int _pageNumber;
         private bool _canLoadMore;
+        private List<HistoryOperation> _historyOperations;
         /// <summary>
         /// Only operations in these states pass PrepareOperations.
         /// </summary>

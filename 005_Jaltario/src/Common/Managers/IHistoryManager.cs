@@ -1,3 +1,8 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Jaltario.Common.Utils;
+using Jaltario.Payments;
+
 namespace Jaltario.Common.Managers
 {
     /// <summary>
@@ -7,5 +12,11 @@ namespace Jaltario.Common.Managers
     {
         bool CanLoadMore();
         void Clean();
+
+        Task<List<HistoryOperation>> GetHistoryAsync(bool isMustUpdate, bool isFromNextBestAction, FilterType? filterType = FilterType.None);
+
+        Task<List<HistoryOperation>> GetMoreHistoryAsync(FilterType filterType = FilterType.None);
+
+        List<HistoryOperation> FilterOperations(IEnumerable<HistoryOperation> operations, FilterType filterType);
     }
 }

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using Jaltario.Common.Models;
+using Jaltario.Payments;
 
 namespace Jaltario.Common.Managers
 {
@@ -8,5 +11,15 @@ namespace Jaltario.Common.Managers
     public interface IProductDetailsManager
     {
         object GetRawDetails(IProduct product);
+
+        Task<List<string>> GetDetails(IProduct product, bool isMustUpdate = false);
+
+        Task<List<ProductOperationViewModel>> GetOperations(IProduct product, bool isMustUpdate = false);
+
+        Task<ProductBankDetails> GetBankDetails(IProduct product);
+
+        Task<DetailInfoDeliveryCardResponse> GetDeliveryCardDetails(string id, bool isMustUpdate = false);
+
+        Task<bool> EditProductName(ProductType type, string id, string newName);
     }
 }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Jaltario.Common.Models;
 
 namespace Jaltario.Common.Managers
@@ -6,7 +8,12 @@ namespace Jaltario.Common.Managers
     public enum RateDirection
     {
         BuyRate,
-        SellRate
+        SellRate,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Buy = BuyRate,
+        Sale = SellRate
     }
 
     /// <summary>
@@ -15,5 +22,15 @@ namespace Jaltario.Common.Managers
     public interface IRateManager
     {
         double GetRate(Currency from, Currency to, RateDirection type);
+
+        /// <summary>
+        /// Курсы из кэша (null, пока они не загружены).
+        /// </summary>
+        List<Rate> GetRates();
+
+        /// <summary>
+        /// Курсы из кэша или с сервера, если кэш пуст или isMustUpdate.
+        /// </summary>
+        Task<List<Rate>> GetRatesAsync(bool isMustUpdate = false);
     }
 }

@@ -4,7 +4,7 @@ using Jaltario.Core.Interfaces;
 
 namespace Jaltario.Common.Managers
 {
-    public class MessagesManager : IMessagesManager
+    public partial class MessagesManager : IMessagesManager
     {
         private readonly IMessageDialogService _messageDialogService;
         private readonly IProfileManager _profileManager;
@@ -17,8 +17,7 @@ namespace Jaltario.Common.Managers
 
         public async Task<bool> ExecuteUdboSensitiveAction(System.Action action, string message = null)
         {
-
-            return false;
+            return await CheckUdboAsync(message, action);
         }
         
         /// <summary>

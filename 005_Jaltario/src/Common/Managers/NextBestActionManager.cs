@@ -22,6 +22,14 @@ namespace Jaltario.Common.Managers
         /// </summary>
         readonly DateTime            _today;
 
+        List<HistoryOperation>          _historyOperations;
+        List<HistoryOperation>          _prefferedOperations;
+        List<List<HistoryOperation>>    _topTransferOperations;
+        List<List<HistoryOperation>>    _monthlyTransferOperations;
+        List<List<HistoryOperation>>    _weeklyTransferOperations;
+        List<List<HistoryOperation>>    _topPaymentOperations;
+        List<List<HistoryOperation>>    _monthlyPaymentOperations;
+
         #endregion
 
         #region Constructors
@@ -31,19 +39,6 @@ namespace Jaltario.Common.Managers
             _historyManager     = historyManager;
             _today              = DateTime.Today;
             _analyticsManager   = analyticsManager;
-        }
-
-        #endregion
-
-        #region INextBestActionManager implementation
-
-        public async Task<List<HistoryOperation>> GetPrefferedOperationsAsync(bool isMustUpdate)
-        {
-            var operations  = await _historyManager.GetOperationsHistoryFormattedAsync();
-
-            return  operations?.Where(x => x.Copyable.Value)
-                               .OrderByDescending(x => x.Date.Value)
-                               .ToList();
         }
 
         #endregion

@@ -15,7 +15,7 @@ namespace Jaltario.Common.Managers
 {
     public partial class ProductDetailsManager : IProductDetailsManager, IDisposable, ICleanable
     {
-        public async Task<List<string>> GetFullInfo(Product product, bool isMustUpdate = false)
+        public async Task<List<string>> GetDetails(IProduct product, bool isMustUpdate = false)
         {
             List<string> list;
             await _getDetailsSyncLock.WaitAsync();
@@ -53,7 +53,7 @@ namespace Jaltario.Common.Managers
             return list;
         }
 
-        public async Task<List<string>> GetDetails(Product product)
+        private async Task<List<string>> LoadDetails(IProduct product)
         {
             var details = new List<string>();
             // A null product or an unlisted type yields an empty list rather than null.
@@ -199,7 +199,7 @@ namespace Jaltario.Common.Managers
             }
         }
 
-        public async Task<ProductBankDetails> GetProductBankDetails(Product product)
+        public async Task<ProductBankDetails> GetBankDetails(IProduct product)
         {
             BankDetailsResponce response = await _eribRequestManager.ProductBankDetails(product.ProductType, product.Id);
             // The status is passed to the message service on every call, success or not. On a
@@ -219,7 +219,7 @@ namespace Jaltario.Common.Managers
             return response.Details;
         }
 
-        public async Task<List<ProductOperationViewModel>> GetOperations(Product product, bool isMustUpdate = false)
+        public async Task<List<ProductOperationViewModel>> GetOperations(IProduct product, bool isMustUpdate = false)
         {
             List<ProductOperationViewModel> list;
             await _getOperationsSyncLock.WaitAsync();
@@ -248,7 +248,7 @@ namespace Jaltario.Common.Managers
             return list;
         }
 
-        async Task<List<ProductOperationViewModel>> LoadOperations(Product product)
+        async Task<List<ProductOperationViewModel>> LoadOperations(IProduct product)
         {
             List<ProductOperationViewModel> list = new List<ProductOperationViewModel>();
 
@@ -261,7 +261,7 @@ namespace Jaltario.Common.Managers
                 if (temp.Length > 1)
                 {
                     // Accounts and targets both request the last six months of history, up to
-                    // today, and keep at most 30 operations without card write-offs.
+                    // today, and keep at most 30 operations, dated without the time.
                     response = await _eribRequestManager.AbstractInfo(ProductType.accounts,
                         temp[1],
                         DateTime.Now.AddMonths(-6).ToString("dd.MM.yyyy"),
@@ -275,27 +275,27 @@ namespace Jaltario.Common.Managers
                         DateTime.Now.ToString("dd.MM.yyyy"));
                 }
                 _statusMessageService.SetDataToShow(response.Status);
-                list = GetOperationsList(response, count:30, showCardWriteOff:false);
+                list = GetOperationsList(response, count:30, withTime:false);
             }
             else if (product.ProductType == ProductType.cards)
             {
-                // Cards and ima fetch only the latest 10 operations and include card write-offs.
+                // Cards and ima fetch only the latest 10 operations, dated with the time.
                 response = await _eribRequestManager.AbstractInfo(ProductType.cards, product.Id, count: 10);
                 _statusMessageService.SetDataToShow(response.Status);
-                list = GetOperationsList(response, count: 10, showCardWriteOff: true);
+                list = GetOperationsList(response, count: 10, withTime: true);
             }
             else if (product.ProductType == ProductType.ima)
             {
                 response = await _eribRequestManager.AbstractInfo(ProductType.ima, product.Id, count: 10);
                 _statusMessageService.SetDataToShow(response.Status);
-                list = GetOperationsList(response, count: 10, showCardWriteOff: true);
+                list = GetOperationsList(response, count: 10, withTime: true);
             }
 
             // Any other product type returns an empty list without a request.
             return list;
         }
 
-        public async Task<bool> UpdateProductAlias(ProductType type, string id, string newName)
+        public async Task<bool> EditProductName(ProductType type, string id, string newName)
         {
             // Returns true only when the server reports status code 0; the status is shown either
             // way.

@@ -38,6 +38,11 @@ namespace Jaltario.Common.Managers
         private readonly SemaphoreSlim _getDeliveryCardDetailsSyncLock;
         private readonly SemaphoreSlim _getOperationsSyncLock;
 
+        private readonly Dictionary<string, List<string>> _details;
+        private readonly Dictionary<string, object> _rawDetails;
+        private readonly Dictionary<string, DetailInfoDeliveryCardResponse> _deliveryCardDetails;
+        private readonly Dictionary<string, List<ProductOperationViewModel>> _operations;
+
         public ProductDetailsManager(IStatusMessageService statusMessageService,
             IEribRequestManager eribRequestManager,
             IUserConfigurations userConfigurations,
@@ -61,30 +66,6 @@ namespace Jaltario.Common.Managers
         #region Details
 
         /// <summary>
-        /// Returns the cached list when present; otherwise loads it. With isMustUpdate the cache is
-        /// reloaded first and the fresh entry returned. Loading a product whose type has no case
-        /// stores an empty list.
-        /// </summary>
-        public async Task<List<string>> GetDetails(IProduct product, bool isMustUpdate = false)
-        {
-            if (!_details.ContainsKey(product.ProductId))
-            {
-                List<string> result = await LoadDetails(product);
-
-                return result;
-            }
-
-            if (isMustUpdate)
-            {
-                List<string> result = await LoadDetails(product);
-
-                return _details[product.ProductId];
-            }
-
-            return _details[product.ProductId];
-        }
-
-        /// <summary>
         /// Returns whatever the last detail load stored for this product (CardDetail, AccountDetail
         /// or LoanDetail), or null if nothing was loaded yet. The caller must cast to the type
         /// matching the product.
@@ -93,161 +74,6 @@ namespace Jaltario.Common.Managers
         {
             object result = null;
             _rawDetails.TryGetValue(product.ProductId, out result);
-
-            return result;
-        }
-
-        /// <summary>
-        /// Serialized by _getDetailsSyncLock so only one detail load runs at a time. The lock is
-        /// released only after the result is stored, so an exception from a request leaves the
-        /// semaphore taken and every later call waits forever.
-        /// </summary>
-        private async Task<List<string>> LoadDetails(IProduct product)
-        {
-            await _getDetailsSyncLock.WaitAsync();
-
-            List<string> result = new List<string>();
-            StandardResponse<CardProductResponse> responseCards;
-            StandardResponse<LoanResponse> responseLoans;
-            StandardResponse<AccountsResponse> responseAccounts;
-            StandardResponse<TargetResponse> responseTargets;
-            Card tmpCard;
-            Loan tmpLoan;
-            Account tmpAccount;
-            Target tmpTarget;
-            switch (product.ProductType)
-            {
-                case ProductType.card:
-                    responseCards = await _eribRequestManager.SendShortCardsInfo();
-                    // The short-info response is cast to the concrete product type; if the cast
-                    // fails, the detail method receives null and dereferences it.
-                    tmpCard = responseCards.ProductsInfo as Card;
-                    // An additional card is unwrapped to its underlying Card before the detail
-                    // request is built.
-                    result = await GetCardsDetails(tmpCard is AdditionalCard ? ((AdditionalCard)tmpCard).Card : tmpCard);
-
-                    // The available-for-purchases line is appended after the card lines, so it
-                    // always comes last in the list.
-                    if (responseCards != null && responseCards.ProductsInfo.ClientInfo != null && responseCards.ProductsInfo.ClientInfo.AvailableLimit != null)
-                        result.Add($"{LocalizeStrings.Get("Доступно под покупки") }: {responseCards.ProductsInfo.ClientInfo.AvailableLimit}");
-                    break;
-                case ProductType.loan:
-                    responseLoans = await _eribRequestManager.SendShortLoansInfo();
-                    tmpLoan = responseLoans.ProductsInfo as Loan;
-                    result = await GetLoansDetails(tmpLoan);
-                    break;
-                case ProductType.account:
-                    responseAccounts = await _eribRequestManager.SendShortAccountsInfo();
-                    tmpAccount = responseAccounts.ProductsInfo as Account;
-                    result = await GetAccountsDetails(tmpAccount);
-                    break;
-                case ProductType.target:
-                    responseTargets = await _eribRequestManager.SendShortTargetsInfo();
-                    tmpTarget = responseTargets.ProductsInfo as Target;
-                    result = await GetTargetsDetails(tmpTarget);
-                    break;
-            }
-
-            // A detail method may return null on bad data; that null is still cached, so later
-            // calls without isMustUpdate return null rather than retrying.
-            AddOrUpdateObject(_details, product.ProductId, result);
-            _getDetailsSyncLock.Release();
-
-            return _details[product.ProductId];
-        }
-
-        private async Task<List<string>> GetCardsDetails(Card product)
-        {
-            // The short detail is always requested first and cached raw, so GetRawDetails has data
-            // even when the full request below is skipped.
-            DetailInfoResponse<CardDetail> detailInfoResponse = await _eribRequestManager.SendDetailCardInfo(product, product.AdditionalCardType);
-
-            CardDetail tmp = detailInfoResponse.Detail;
-
-            AddOrUpdateObject(_rawDetails, product.ProductId, tmp);
-
-            // The full request is made only when the feature toggle is on and the card is neither
-            // awaiting delivery nor being reissued.
-            bool reqFullInfo = CrossToggled.GetInstance().IsProductsFullToggleOn && (product.State.Value != CardState.delivery) && (product.State.Value != CardState.replenishment);
-
-            if (reqFullInfo && product.Type.Value == CardType.credit)
-            {
-                detailInfoResponse = await _eribRequestManager.SendDetailCardInfoFull(product, product.AdditionalCardType);
-
-                tmp = detailInfoResponse.Detail;
-
-                // The full response's manage type is overwritten with the one from the product
-                // list before the detail replaces the cached raw object.
-                tmp.CreditType.ManageType.Value = product.CreditType.ManageType.Value;
-                AddOrUpdateObject(_rawDetails, product.ProductId, tmp);
-            }
-
-            // Checked after both requests, so only the last response decides whether the data is
-            // usable.
-            if (IsBadData(detailInfoResponse))
-            {
-                return null;
-            }
-
-            // Must run before formatting so that the amounts shown are positive and the cash limit
-            // has a fallback.
-            CorrectCardData(tmp, product);
-
-            List<string> result = GetFullInfoCard(tmp, product);
-
-            return result;
-        }
-
-        private async Task<List<string>> GetAccountsDetails(Account product)
-        {
-            DetailInfoResponse<AccountDetail> detailInfoResponse = await _eribRequestManager.SendDetailAccountInfo(product);
-
-            if (IsBadData(detailInfoResponse))
-            {
-                return null;
-            }
-
-            AccountDetail tmp =  detailInfoResponse.Detail;
-
-            AddOrUpdateObject(_rawDetails, product.ProductId, tmp);
-
-            List<string> result = GetFullInfoAccount(tmp, product);
-
-            return result;
-        }
-
-        private async Task<List<string>> GetLoansDetails(Loan product)
-        {
-            DetailInfoResponse<LoanDetail> detailInfoResponse = await _eribRequestManager.SendDetailLoadInfo(product, product.CreditType);
-
-            if (IsBadData(detailInfoResponse))
-            {
-                return null;
-            }
-
-            LoanDetail tmp = detailInfoResponse.Detail;
-
-            AddOrUpdateObject(_rawDetails, product.ProductId, tmp);
-
-            List<string> result = GetFullInfoLoan(tmp, product);
-
-            return result;
-        }
-
-        private async Task<List<string>> GetTargetsDetails(Target product)
-        {
-            DetailInfoResponse<AccountDetail> detailInfoResponse = await _eribRequestManager.SendDetailTargetInfo(product);
-
-            if (IsBadData(detailInfoResponse))
-            {
-                return null;
-            }
-
-            AccountDetail tmp = detailInfoResponse.Detail;
-
-            AddOrUpdateObject(_rawDetails, product.ProductId, tmp);
-
-            List<string> result = GetFullInfoTarget(tmp);
 
             return result;
         }
@@ -344,7 +170,7 @@ namespace Jaltario.Common.Managers
                 }
             }
 
-            if (tmpCard.AdditionalCardType.Value != AdditionalCardType.primary)
+            if (tmpCard.AdditionalCardType.Value != AdditionalCardType.none)
             {
                 AddParamToList(LocalizeStrings.Get("Тип карты"), "Доп. карта", ref fullList);
             }
@@ -591,84 +417,13 @@ namespace Jaltario.Common.Managers
 
         #region DeliveryCardDetails
 
-        /// <summary>
-        /// The whole check-and-load runs under _getDeliveryCardDetailsSyncLock; an exception from
-        /// the request leaves it held.
-        /// </summary>
-        public async Task<DetailInfoDeliveryCardResponse> GetDeliveryCardDetails(string id, bool isMustUpdate = false)
-        {
-            await _getDeliveryCardDetailsSyncLock.WaitAsync();
-
-            if (!_deliveryCardDetails.ContainsKey(id))
-            {
-                DetailInfoDeliveryCardResponse result = await _eribRequestManager.SendDetailDeliveryStatus(id);
-                AddOrUpdateObject(_deliveryCardDetails, id, result);
-            }
-            else
-            {
-                if (isMustUpdate)
-                {
-                    DetailInfoDeliveryCardResponse result = await _eribRequestManager.SendDetailDeliveryStatus(id);
-                    AddOrUpdateObject(_deliveryCardDetails, id, result);
-                }
-            }
-
-            _getDeliveryCardDetailsSyncLock.Release();
-
-            return _deliveryCardDetails[id];
-        }
         #endregion
 
         #region Payment
 
-        public async Task<ProductBankDetails> GetBankDetails(IProduct product)
-        {
-            // A product that is not a ChangeAliasSource is passed on as null.
-            ChangeAliasSource source = product as ChangeAliasSource;
-            StandardResponse<ProductBankDetails> details = await _eribRequestManager.SendLoanBankDetails(source);
-
-            return details.ProductsInfo;
-        }
         #endregion
 
         #region Operations
-
-        /// <summary>
-        /// The lock taken here is released by LoadOperations on the load paths and by the line
-        /// below on the cached path, so each path releases exactly once.
-        /// </summary>
-        public async Task<List<ProductOperationViewModel>> GetOperations(IProduct product, bool isMustUpdate = false)
-        {
-            await _getOperationsSyncLock.WaitAsync();
-            if (!_operations.ContainsKey(product.ProductId))
-            {
-                var result = await LoadOperations(product);
-
-                return result;
-            }
-
-            if (isMustUpdate)
-            {
-                var result = await LoadOperations(product);
-
-                return result;
-            }
-
-            _getOperationsSyncLock.Release();
-
-            return _operations[product.ProductId];
-        }
-
-        private async  Task<List<ProductOperationViewModel>> LoadOperations(IProduct product)
-        {
-            LastOperationsListResponse lastOperations = await _eribRequestManager.SendLastOperationsList((ILastOperation)product);
-            // Only the first three operations are kept.
-            _operations[product.ProductId] = GetOperationsList(lastOperations.ProductOperation, 3);
-
-            _getOperationsSyncLock.Release();
-
-            return _operations[product.ProductId];
-        }
 
         private static List<ProductOperationViewModel> GetOperationsList(CardsAccsAbstractResponse data, int count, bool withTime = true)
         {
@@ -735,33 +490,6 @@ namespace Jaltario.Common.Managers
         #endregion
 
         #region EditProductName
-
-        /// <summary>
-        /// An unlisted product type leaves request null and it is still sent.
-        /// </summary>
-        public async Task<bool> EditProductName(ProductType type, string id, string newName)
-        {
-            ChangeProductNameRequest request = null;
-            switch (type)
-            {
-                case ProductType.card:
-                    request = new ChangeProductNameRequest(CardRequestObject.RequestType.EditFavouriteName, id, newName);
-                    break;
-                case ProductType.account: 
-                case ProductType.target:
-                    request = new ChangeProductNameRequest(AccountMobRequest.RequestType.EditFavouriteNameAccount, id,newName);
-                    break;
-                case ProductType.loan:
-                    request = new ChangeProductNameRequest(CreditMobRequestObject.RequestType.EditFavouriteNameCredit, id, newName);
-                    break;
-                case ProductType.imAccount:
-                    request = new ChangeProductNameRequest(MetallRequest.RequestType.EditFavouriteNameMetall, id, newName);
-                    break;
-            }
-
-            var response = await _eribRequestManager.SendChangeProductName(request);
-            return response.IsSuccessfull;
-        }
 
         #endregion
 

@@ -31,6 +31,14 @@ namespace Jaltario.Common.Managers {
     private readonly SemaphoreSlim _getTargetsSyncLock = new SemaphoreSlim(1, 1);
     private readonly SemaphoreSlim _getLoansSyncLock = new SemaphoreSlim(1, 1);
 
+    private List<IProduct> _products;
+    private List<Card> _cards;
+    private List<Card> _cardsWithBlocked;
+    private List<Account> _accounts;
+    private List<ImAccount> _imAccounts;
+    private List<Target> _targets;
+    private List<Loan> _loans;
+
     public ProductsManager(
       IRateManager rateManager, IEribRequestManager eribRequestManager, IUserSettings userSettings, 
       IStatusMessageService statusMessageService, IAppConfigurations appConfigurations, 
@@ -75,77 +83,6 @@ namespace Jaltario.Common.Managers {
       return _targets ?? new List<Target>();
     }
 
-    /// <summary>
-    /// Loads cards, accounts and metal accounts together under one lock, so concurrent callers wait
-    /// for one request instead of issuing several. Without isMustUpdate the cache is reused once
-    /// filled; on failure the previous cache is returned.
-    /// </summary>
-    public async Task<List<IProduct>> GetProductsAsync(bool isMustUpdate = false) {
-      await _getProductsSyncLock.WaitAsync();
-      try {
-        if (isMustUpdate || _products == null) {
-          IEnumerable<AccountResponse> accounts;
-          ExecuteResponse executeResponse = await _eribRequestManager.GetProducts(out accounts);
-          if (executeResponse.ErrorCode != "success") {
-            executeResponse.ShowStatusMessage(Api.StatusMessageInfoErrors);
-            return GetProduct();
-          }
-
-          // The blocked-card sync setting is passed when building cards, so blocked cards can
-          // reach productsData only if that conversion keeps them.
-          var cards = executeResponse.ExternalCardList.ToCards(_appConfigurations, _userSettings.BlockedCardSync);
-          // withBlock defaults to false, so blocked cards are already dropped here and the blocked
-          // filter below finds none.
-          var productsData = OrderAndFilterProduct(cards);
-
-          var cardsForSet = productsData.Where(s => s.State.Value != CardState.blocked).ToList();
-          if (_clusterManager != null) {
-            cardsForSet = await _clusterManager.PrepareCards(cardsForSet);
-          }
-          // _cards is set twice: here to the unblocked, cluster-prepared list, and again after
-          // products are merged, to the credit cards only when any cards arrived.
-          _cards = cardsForSet;
-          _cardsWithBlocked = productsData;
-
-          PrepareProducts(cardsForSet);
-
-          var accountsFiltered = OrderAndFilterProduct(accounts.ToAccounts(_appConfigurations.Arrests));
-          _accounts = accountsFiltered;
-          PrepareProducts(accountsFiltered);
-
-          var imAccounts = OrderAndFilterProduct(executeResponse.TMAccounts.ToImAccounts());
-          _imAccounts = imAccounts;
-          PrepareProducts(imAccounts);
-          // Rates must be loaded before metal balances are converted; otherwise GetRates may still
-          // return null and the conversion would fail.
-          await _rateManager.GetRatesAsync();
-          SetImaBalanceInRub(imAccounts, _rateManager.GetRates());
-
-          // The combined list uses the ordered card array from the response, not the filtered or
-          // cluster-prepared lists.
-          var generalProducts = new List<IProduct>();
-          generalProducts.AddRange(cards);
-          generalProducts.AddRange(accountsFiltered);
-          generalProducts.AddRange(imAccounts);
-          _products = generalProducts;
-          
-          if (cards.Length != 0) {
-            _cards = cards.Where(x=>x.Type.Value == CardType.credit).ToList();
-          }
-        }
-      }
-      catch (Exception e) {
-        e.WriteToDiagnostic();
-        _statusMessageServise.ShowErrorStatus(StatusMessageInfoErrors.CommonRequestError);
-        return GetProduct();
-      }
-      finally {
-        _getProductsSyncLock.Release();
-      }
-
-      return GetProduct();
-    }
-
     private List<Card> OrderAndFilterProduct(IEnumerable<Card> cards, bool withBlock = false) {
       if (cards == null) {
         return new List<Card>();
@@ -160,7 +97,7 @@ namespace Jaltario.Common.Managers {
 
       // A card counts as additional only when its main card is present in the same list;
       // additional cards whose main card is absent keep their sorted place.
-      var additional = cardsTemp.Where(c => c.AdditionalCardType.Value != AdditionalCardType.main && !String.IsNullOrEmpty(c.MainCardId) && cardsTemp.Any(y => y.Id == c.MainCardId)).ToList();
+      var additional = cardsTemp.Where(c => c.AdditionalCardType.Value != AdditionalCardType.none && !String.IsNullOrEmpty(c.MainCardId) && cardsTemp.Any(y => y.Id == c.MainCardId)).ToList();
 
       foreach (var c in additional) {
         c.IsAdditionalCard = true;
@@ -296,22 +233,6 @@ namespace Jaltario.Common.Managers {
       // Matches when the given number contains a card's native number, so a longer string that
       // holds the card number still finds it. This relies on _cards having been loaded.
       return _cards.FirstOrDefault(card => numberNative.Contains(card.NumberNative));
-    }
-
-    public async Task<List<Loan>> GetLoansAsync(bool isMustUpdate = false) {
-      await _getLoansSyncLock.WaitAsync();
-      try {
-        if (isMustUpdate || _loans == null) {
-          _loans = await _eribRequestManager.GetExternalLoanList();
-          // Closed loans are dropped by their state code.
-          _loans = _loans.Where(x => x.StateCode != "CLOSED").ToList();
-        }
-      }
-      finally {
-        _getLoansSyncLock.Release();
-      }
-
-      return GetLoans();
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ using Jaltario.RequestManagers.M.Api;
 using Jaltario.RequestManagers.M.Api.MapplicationRequests;
 
 namespace Jaltario.Common.Managers {
-  public class PushManager : IPushManager {
+  public partial class PushManager : IPushManager {
     private readonly IEribRequestManager _eribRequestManager;
     private readonly IProfileManager _profileManager;
     private readonly IUserSettings _userSettings;
@@ -42,69 +42,19 @@ namespace Jaltario.Common.Managers {
     }
 
     public async Task<bool> GetNotificationSettings() {
-      if (!PermissionsToRequestNotificationsSettings()) {
-        return false;
-      }
-
-      var settings = await _eribRequestManager.GetSettingsMApi();
-      if (!settings.IsSuccessed) {
-        settings.ShowStatusMessage(Common.StatusMessageInfoErrors);
-        return false;
-      }
-
-      // The attribute name is a Russian server key that must match exactly. Push counts as on only
-      // when the first value is "SMS_PUSH"; an empty Attr would throw.
-      var sysAttr = settings.GetSysAttr("Типы сообщений");
-      if (sysAttr == null) {
-        return false;
-      }
-
-      return sysAttr.Attr[0].Val == "SMS_PUSH";
+      return await IsPushEnabled();
     }
 
     public async Task<bool> SetupNotificationsChannelToSms() {
-      if (!PermissionsToRequestNotificationsSettings()) {
-        return false;
-      }
-
-      // No request is sent when the configured method already equals the target, and that case
-      // counts as success.
-      if (_appConfigurations.NotificationMethod != EblpPushMethods.SMS) {
-        var response = await _eribRequestManager.SetupNotificationsChannelToSms();
-        if (!response.IsSuccessed) {
-          _statusMessageService.CommonRequestError();
-          return false;
-        }
-      }
-
-      return true;
+      return await TurnOffPushNotificationsAsync();
     }
 
     public async Task<bool> SetupNotificationsChannelToPush(bool isFirstLogin = false) {
-      if (!PermissionsToRequestNotificationsSettings()) {
-        return false;
-      }
-
-      if (_appConfigurations.NotificationMethod != EblpPushMethods.SMS_AND_PUSH) {
-        var response = await _eribRequestManager.SetupNotificationsChannelToPush(_userSettings.SecurityToken, isFirstLogin);
-        if (!response.IsSuccessed) {
-          _statusMessageService.CommonRequestError();
-          return false;
-        }
-      }
-
-      return true;
+      return await TurnOnPushNotificationsAsync(isFirstLogin);
     }
 
     public async Task<bool> UpdateSecurityToken(string token) {
-      // The server receives the MD5 of the token, never the raw token; a null token fails here.
-      var response = await _eribRequestManager.UpdateSecurityToken(token.ToMD5());
-      if (!response.IsSuccessed) {
-        _statusMessageService.CommonRequestError();
-        return false;
-      }
-
-      return true;
+      return await TryUpdateTokenAsync(token);
     }
   }
 }

@@ -17,6 +17,8 @@ namespace Jaltario.Common.Managers
 
     private readonly SemaphoreSlim _getRatesSyncLock = new SemaphoreSlim(1, 1);
 
+    private List<Rate> _rates;
+
     public RatesManager(IEribRequestManager eribRequestManager)
     {
       _eribRequestManager = eribRequestManager;
@@ -24,30 +26,6 @@ namespace Jaltario.Common.Managers
 
     public List<Rate> GetRates()
     {
-      return _rates;
-    }
-
-    public async Task<List<Rate>> GetRatesAsync(bool isMustUpdate = false)
-    {
-      await _getRatesSyncLock.WaitAsync();
-      try
-      {
-        // An empty list is treated like an absent one, so an empty server reply causes a refetch
-        // on every call.
-        if (isMustUpdate || _rates == null || _rates.Count == 0)
-        {
-          IEnumerable<RateTypeResponse> dataServerRates = await _eribRequestManager.GetRates();
-          // Remote-card buy and sell rates are excluded from the cache.
-          _rates = dataServerRates.Where(p => p.CurrencyRateType.Value != CurrencyRateType.BUY_REMOTE_CARD && p.CurrencyRateType.Value != CurrencyRateType.SALE_REMOTE_CARD)
-                                  .SelectMany(c => c.ToRates())
-                                  .ToList();
-        }
-      }
-      finally
-      {
-        _getRatesSyncLock.Release();
-      }
-
       return _rates;
     }
 

@@ -11,6 +11,15 @@ namespace Jaltario.Common.Models
         OPENED = 1,
         CLOSED = 2,
         ARRESTED = 3,
-        LOST_PASSBOOK = 4
+        LOST_PASSBOOK = 4,
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        InSending,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Active = OPENED,
+        Close = CLOSED
     }
 }

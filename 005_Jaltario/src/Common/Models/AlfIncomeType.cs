@@ -18,6 +18,14 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// Расход
         /// </summary>
-        outcome
+        outcome,
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        IncomeAndWithdrawal,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Expend = outcome
     }
 }

@@ -30,6 +30,12 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// Автоперевод
         /// </summary>
-        autoTransfer
+        autoTransfer,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        PhoneInternet = autoPayment,
+        PrivateTransfers = autoTransfer,
+        PrivateTransfersToAnotherBank = autoSubscription
     }
 }

@@ -46,6 +46,30 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// Кредитка по открытию
         /// </summary>
-        loanCardOffer = 7
+        loanCardOffer = 7,
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        Card,
+        Loan,
+        Благотворительность,
+        СМС_сервис,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        None = none,
+        Account = account,
+        AccountOpening = account,
+        Ima = ima,
+        ImaOpening = ima,
+        Target = target,
+        CreateTarget = target,
+        TargetMoney = target,
+        TargetOpening = target,
+        Insurance = insurance,
+        PensionTransfer = pensionTransfer,
+        PensionStatement = pensionStatement,
+        OrderLoanCardOffer = loanCardOffer,
+        КредитнаяКарта = loanCardOffer
     }
 }

@@ -369,8 +369,8 @@ namespace Jaltario.Common.Models
         {
             get
             {
-                // CardName.None means not parsed yet.
-                if(_cardTypedName != CardName.None) return _cardTypedName;
+                // CardName.none means not parsed yet.
+                if(_cardTypedName != CardName.none) return _cardTypedName;
                 // Enum.TryParse is case-sensitive here. A null, empty or unmatched Description
                 // gives Other, so the value is never None after the first read.
                 if (!Enum.TryParse(Description, out _cardTypedName))

@@ -50,6 +50,18 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// Активная
         /// </summary>
-        active = 8
+        active = 8,
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        Lost,
+        Stolen,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Block = blocked,
+        Blocked = blocked,
+        Closed = closed,
+        Normal = active
     }
 }

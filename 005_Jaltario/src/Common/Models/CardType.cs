@@ -25,6 +25,13 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// Овердрафтная
         /// </summary>
-        overdraft = 3
+        overdraft = 3,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Debit = debit,
+        DepositCard = debit,
+        Credit = credit,
+        CrediCard = credit
     }
 }

@@ -9,6 +9,10 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// The uppercase names are matched by name and must keep their exact spelling.
         /// </summary>
-        none, ELVIZO, CARD, UDBO
+        none, ELVIZO, CARD, UDBO,
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        Online
     }
 }

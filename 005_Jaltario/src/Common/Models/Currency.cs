@@ -11,6 +11,7 @@ namespace Jaltario.Common.Models
         [System.Xml.Serialization.XmlIgnore]
         private int _priority;
         private string _code;
+        private List<string> _otherNames;
 
         /// <summary>
         /// Iso коды валюты

@@ -10,6 +10,10 @@ namespace Jaltario.Common.Models
         /// </summary>
         None,
         Itunes,
-        AnyMobile
+        AnyMobile,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        ItunesFreePayment = Itunes
     }
 }

@@ -5,6 +5,9 @@ namespace Jaltario.Common.Models
     /// </summary>
     public enum EribTemplateType
     {
-        none, servicesPayments, jurPayment, payment, sms
+        none, servicesPayments, jurPayment, payment, sms, ExternalProviderPayment, TEMPLATE_CHANGE_ORDER,
+
+        // The names the template payment steps use.
+        Service = servicesPayments, Jur = jurPayment, Payment = payment, Sms = sms
     }
 }

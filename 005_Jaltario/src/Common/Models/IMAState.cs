@@ -12,6 +12,10 @@ namespace Jaltario.Common.Models
         /// A state for an account whose passbook is lost, kept apart from closed.
         /// </summary>
         lost_passbook, //потеряна сберкнижка
-        arrested //счет арестован
+        arrested, //счет арестован
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Active = opened
     }
 }

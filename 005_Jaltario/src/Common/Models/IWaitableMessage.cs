@@ -13,5 +13,10 @@ namespace Jaltario.Common.Models
         /// Finish supplies the result that the waiting side receives in place of DefaultResult.
         /// </summary>
         void Finish(object result);
+
+        /// <summary>
+        /// The task the waiting side awaits; it completes when Finish is called.
+        /// </summary>
+        System.Threading.Tasks.Task<object> AsTask();
     }
 }

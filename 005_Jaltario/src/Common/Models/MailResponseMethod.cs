@@ -10,6 +10,11 @@ namespace Jaltario.Common.Models
         /// The names are kept exactly as written for matching by name.
         /// </summary>
         BY_PHONE,
-        IN_WRITING
+        IN_WRITING,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Phone = BY_PHONE,
+        eMail = IN_WRITING
     }
 }

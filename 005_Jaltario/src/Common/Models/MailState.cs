@@ -10,6 +10,10 @@ namespace Jaltario.Common.Models
         /// </summary>
         none,
         NEW,
-        CLIENT_DRAFT
+        CLIENT_DRAFT,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Draft = CLIENT_DRAFT
     }
 }

@@ -14,6 +14,16 @@ namespace Jaltario.Common.Models
         CLAIM,
         GRATITUDE,
         IMPROVE,
-        OTHER
+        OTHER,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Unknown = none,
+        Advice = CONSULTATION,
+        Complaint = COMPLAINT,
+        Claim = CLAIM,
+        Gratitude = GRATITUDE,
+        Improvement = IMPROVE,
+        Other = OTHER
     }
 }

@@ -27,6 +27,15 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// Палладий
         /// </summary>
-        palladium
+        palladium,
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        Phizmet,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        None = none,
+        ERROR = none
     }
 }

@@ -11,6 +11,10 @@ namespace Jaltario.Common.Models
         /// </summary>
         sms,
         email,
-        push
+        push,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        PUSH = push
     }
 }

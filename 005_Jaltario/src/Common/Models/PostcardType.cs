@@ -16,6 +16,13 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// Оборотная сторона открытки
         /// </summary>
-        back
+        back,
+
+        // The names the profile and registration view models use.
+        None = none,
+        Cover = cover,
+        Back = back,
+        PostcardCover = cover,
+        PostcardBack = back
     }
 }

@@ -11,6 +11,20 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// Телеком. Телефон, связанный заявкой между банком и телеком-оператором.
         /// </summary>
-        telecomPhone
+        telecomPhone,
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        Deposit,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Card = cards,
+        Account = accounts,
+        Ima = ima,
+        IMA = ima,
+        MetalAccount = imaccounts,
+        Target = targets,
+        Loan = loans
     }
 }

@@ -8,6 +8,18 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// Names keep their spelling for matching by name.
         /// </summary>
-        none, servicePayment, jurPayment, payment, ufsPayment
+        none, servicePayment, jurPayment, payment, ufsPayment,
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        VTB,
+        WithChanges,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        CommunalsAndServices = servicePayment,
+        Jur = jurPayment,
+        P2P = payment,
+        Ufs = ufsPayment
     }
 }

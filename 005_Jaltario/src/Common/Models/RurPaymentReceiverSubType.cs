@@ -39,6 +39,41 @@ namespace Jaltario.Common.Models
         /// <summary>
         /// На счет другого банка.
         /// </summary>
-        externalAccount = 128
+        externalAccount = 128,
+        /// <summary>
+        /// Receivers the bank list and the card header tell apart; they are not server subtypes.
+        /// </summary>
+        JaltarioOfRussia = 256,
+        IntraBank = 512,
+        PhoneFullId = 1024,
+        Sbp = 2048,
+        /// <summary>
+        /// Other names the callers use. A step's SubType is the set of subtypes it serves
+        /// (SubType.HasFlag), so the card, external-card and account steps name unions.
+        /// </summary>
+        None = none,
+        Unknown = none,
+        OurCard = ourCard,
+        P2PCard = ourCard,
+        CardNumber = ourCard,
+        Phone = ourPhone,
+        ByPhone = ourPhone,
+        PhoneBan = ourPhone,
+        Contact = ourPhone,
+        Crowdgifting = crowdgifting,
+        Card = ourCard | crowdgifting,
+        CardByLinkedData = ourCard | ourPhone,
+        MasterCardExternalCard = masterCardExternalCard,
+        Common = masterCardExternalCard,
+        ForeignCardClient = masterCardExternalCard,
+        VisaCardExternalCard = visaExternalCard,
+        Abroad = visaExternalCard,
+        ForeignCardJuridical = visaExternalCard,
+        ExternalCard = masterCardExternalCard | visaExternalCard,
+        Account = ourAccount,
+        AliPay = ourAccount,
+        ClientLoan = externalAccount,
+        Stored = externalAccount,
+        ByAccount = ourAccount | externalAccount
     }
 }

@@ -59,7 +59,7 @@ namespace Jaltario.Common.Models
                 // gives null.
                 return string.IsNullOrEmpty(DbImage?.Id)
                     ? null
-                    : $"/images/id={Encodings.CP1251Encoding.GetUrlEncodedString(DbImage?.Id)}";
+                    : $"/images/id={Core.Encodings.CP1251Encoding.GetUrlEncodedString(DbImage?.Id)}";
             }
         }
     }

@@ -13,6 +13,7 @@ namespace Jaltario.Common.Models
         private int _code;
         private Error[] _errors;
         private Warning[] _warnings;
+        private List<IStatusMessage> _allMessages;
 
         [XmlElement("code")]
         public int Code

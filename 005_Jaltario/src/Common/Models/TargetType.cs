@@ -19,6 +19,11 @@ namespace Jaltario.Common.Models
         FURNITURE, //на обстановку квартиры
         BUSINESS, //на развитие бизнеса
         ESTATE, //на покупку недвижимости
-        HOLIDAYS //на праздник
+        HOLIDAYS, //на праздник
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Other = OTHER,
+        Simple = OTHER
     }
 }

@@ -102,6 +102,8 @@ namespace Jaltario.Common.Models
 
     public partial class DialogMessage : WaitableMessage
     {
+        private readonly List<DialogMessgeCommand> _commands;
+
         /// <summary>
         /// Exposed read-only; change the list only through AddCommand and RemoveCommand.
         /// </summary>

@@ -66,7 +66,7 @@ namespace Jaltario.Common.Services {
 			return AuthState;
 		}
 
-				public async Task<AuthState> CreatePin(string pin, CancellationToken token)
+				public async Task<AuthState> CreatePin(string pin, CancellationToken token = default(CancellationToken))
 		{
 			var createPinResponse = await _eribRequestManager.CreatePinRequestCSA(_registrationMguid, pin, _appInfo.DeviceNameShort, _appInfo.DeviceIdString);
 			if (token.IsCancellationRequested) {

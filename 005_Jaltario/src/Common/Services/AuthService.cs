@@ -25,7 +25,7 @@ namespace Jaltario.Common.Services
     /// Tracks the sign-in flow as a state machine: each step sends one request and maps the reply
     /// to the next AuthState the UI should show.
     /// </summary>
-    public class AuthService : IAuthService, ICleanable
+    public partial class AuthService : IAuthService, ICleanable
     {
         private readonly IAppInfo _appInfo;
         private readonly IPushService _pushService;
@@ -92,7 +92,7 @@ namespace Jaltario.Common.Services
         {
             // A stored MGUID means the device is already registered, so the user only has to log
             // in; without one, registration starts from scratch.
-            AuthState = string.IsNullOrEmpty(_userSettings.MGUID) ? AuthState.NotRegisteredState : AuthState.UnloginedState;
+            AuthState = string.IsNullOrEmpty(_userSettings.MGUID) ? AuthState.LoginInputState : AuthState.PinInputState;
             AuthType = AuthType.None;
             _registrationLogin = null;
             _registrationMguid = null;
@@ -103,12 +103,9 @@ namespace Jaltario.Common.Services
 
         public async Task<RegisterAppResponse> RegistrationLogin(string login)
         {
-            var request = new RegisterAppJsonRequest(_appInfo, _appConfigurations, _eribRequestManager)
-            {
-                Login = login
-            };
-
-            var response = await _authRequestManager.RegisterApp(request);
+            // The login is kept, because a card-number step repeats the registration with it.
+            _registrationLogin = login;
+            var response = await AutoRegScript(login);
 
             RegistrationSelectState(response);
 
@@ -127,15 +124,7 @@ namespace Jaltario.Common.Services
 
         public async Task<AuthState> RegistrationCardNumberInput(string cardNumber, CancellationToken token = default(CancellationToken))
         {
-            var request = new RegisterAppJsonRequest(_appInfo, _appConfigurations, _eribRequestManager)
-            {
-                MGuid = _registrationMguid,
-                CardNumber = cardNumber
-            };
-
-            var response = await _authRequestManager.RegisterApp(request);
-
-            return RegistrationSelectState(response);
+            return await RegisterByCard(cardNumber, token);
         }
 
         /// <summary>
@@ -176,24 +165,7 @@ namespace Jaltario.Common.Services
 
         public async Task<AuthState> RegistrationSmsConfirm(string smsPassword, CancellationToken token = default(CancellationToken))
         {
-            var request = new ConfirmRegistrationJsonRequest(_appInfo, _appConfigurations, _eribRequestManager)
-            {
-                MGuid = _registrationMguid,
-                SmsPassword = smsPassword
-            };
-
-            return AuthState;
-        }
-
-        public async Task<AuthState> CreatePin(string pin, CancellationToken token = default(CancellationToken))
-        {
-            var request = new CreatePinJsonRequest(_appInfo, _appConfigurations, _eribRequestManager)
-            {
-                MGuid = _registrationMguid,
-                Pin = pin
-            };
-
-            return AuthState;
+            return await RegConfirm(smsPassword, token);
         }
 
         public void RefreshCaptcha()
@@ -208,48 +180,7 @@ namespace Jaltario.Common.Services
 
         public async Task<AuthState> StartAuth(string pin, CancellationToken token = default(CancellationToken))
         {
-            var request = new GetLoginGuidJsonRequest(_appInfo, _appConfigurations, _eribRequestManager)
-            {
-                MGuid = _userSettings.MGUID
-            };
-
-            var response = await _authRequestManager.GetLoginGuid(request);
-            // The token from this reply is stored before the login request is built, because that
-            // request reads it from the field.
-            _authToken = response.Token;
-
-            AuthState = await LoginGuidCallBackCsa(response, pin, token);
-
-            return AuthState;
-        }
-
-        private async Task<AuthState> LoginGuidCallBackCsa(LoginGuidResponse obj, string pin, CancellationToken token = default(CancellationToken))
-        {
-            var request = new LoginJsonRequest(_appInfo, _appConfigurations, _eribRequestManager)
-            {
-                MGuid = _userSettings.MGUID,
-                PushNotificationToken = _pushService.PushClient.CurrentDevicePushToken.Token,
-                PinMD5Hash = !string.IsNullOrWhiteSpace(pin) ? RequestManagerHelper.GetPinHash(pin) : null,
-                Token = _authToken
-            };
-
-            return AuthState;
-        }
-
-        private async Task<AuthState> PostCSALogin(CancellationToken token = default(CancellationToken))
-        {
-            var request = new PostCsaLoginJsonRequest(_appInfo, _appConfigurations, _eribRequestManager);
-
-            var response = await _authRequestManager.PostCsaLogin(request);
-
-            AuthState = await PostCSALoginCallBack(response, token);
-
-            return AuthState;
-        }
-
-        private async Task<AuthState> PostCSALoginCallBack(LoginGuidResponse loginResponse, CancellationToken token = default(CancellationToken))
-        {
-            ParseProfileInfo(loginResponse);
+            AuthState = await Login(pin, token);
 
             return AuthState;
         }
@@ -278,61 +209,7 @@ namespace Jaltario.Common.Services
                 return;
             }
 
-            _userSettings.UserName = Helpers.FioNormalize(loginResponse.Person.FirstName);
-        }
-
-        public async Task<AuthState> ChooseRegion(string id)
-        {
-            var request = new SetCurrentOfferingPointJsonRequest(_appInfo, _appConfigurations, _eribRequestManager)
-            {
-                BranchId = id
-            };
-
-            try
-            {
-                return await PreEnter(true);
-            }
-            catch (PromoLpuChooseIsRequired)
-            {
-                return  AuthState;
-            }
-        }
-
-        private async Task<AuthState> PreEnter(bool isAfterRegistration)
-        {
-            var request = new PerformPreEnterJsonRequest(_appInfo, _appConfigurations, _eribRequestManager);
-
-            var response = await _authRequestManager.PerformPreEnter(request);
-
-            _statusMessageService.SetStatus("pre_enter", response.Status);
-
-            // Exactly one agreement counts as no choice to make; zero or several agreements send
-            // the user to agreement selection.
-            if (response.AgreementChoise != null && response.AgreementChoise.Agreements.Length != 1)
-            {
-                AuthState = AuthState.ChooseAgreementState;
-                return AuthState;
-            }
-
-            if (response.ChooseRegionStage != null)
-            {
-
-                AuthState = AuthState.ChooseRegionState;
-                return AuthState;
-            }
-
-            // These steps run only when no agreement or region choice is pending: switch to the
-            // host the server returned, then connect messaging and register the device.
-            AuthState = AuthState.LoginedState;
-
-            SetAuthenticatedHost(response.AuthenticatedUrl);
-
-            _appConfigurations.IsMigrated = false;
-
-            _messengerManager.Connect(response.MessagingCode);
-            
-            _clusterManager.PostDevice();
-            return AuthState;
+            _userSettings.UserName = Utils.Helpers.FioNormalize(loginResponse.Person.FirstName);
         }
 
         /// <summary>
@@ -342,10 +219,9 @@ namespace Jaltario.Common.Services
         public async void Logout()
         {
             _cleaningManager.CleanEribCache();
-            if (AuthState == AuthState.LoginedState)
+            if (AuthState == AuthState.AuthComplete || AuthState == AuthState.RegistrationComplete)
             {
-                var response = await _authRequestManager.Logout(new LogoutJsonRequest(_appInfo, _appConfigurations, _eribRequestManager));
-                _statusMessageService.SetStatus("Logout", response.Status);
+                await _eribRequestManager.ResetApp();
             }
 
             Reset();
@@ -371,7 +247,7 @@ namespace Jaltario.Common.Services
 
                 _authRequestManager.SetAuthenticatedHost(_eribRequestManager.Host);
 
-                AuthState = string.IsNullOrEmpty(_userSettings.MGUID) ? AuthState.NotRegisteredState : AuthState.UnloginedState;
+                AuthState = string.IsNullOrEmpty(_userSettings.MGUID) ? AuthState.LoginInputState : AuthState.PinInputState;
                 AuthType = AuthType.None;
                 _registrationLogin = null;
                 _registrationMguid = null;

@@ -1,3 +1,5 @@
+using System.Threading;
+using System.Threading.Tasks;
 using Jaltario.Common.Models;
 
 namespace Jaltario.Common.Services
@@ -29,6 +31,19 @@ namespace Jaltario.Common.Services
         AuthState RegistrationSelectState(RegisterAppResponse response);
 
         void SendCaptcha(string captcha);
+
+        /// <summary>
+        /// Sends the login for registration; the state comes from RegistrationSelectState.
+        /// </summary>
+        Task<RegisterAppResponse> RegistrationLogin(string login);
+
+        Task<AuthState> RegistrationSmsConfirm(string smsPassword, CancellationToken token = default(CancellationToken));
+
+        Task<AuthState> CreatePin(string pin, CancellationToken token = default(CancellationToken));
+
+        Task<AuthState> StartAuth(string pin, CancellationToken token = default(CancellationToken));
+
+        Task<AuthState> ChooseRegion(string id);
 
         /// <summary>
         /// Requests a new captcha, which replaces CaptchaImage.

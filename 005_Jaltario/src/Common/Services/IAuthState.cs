@@ -88,7 +88,26 @@ namespace Jaltario.Common.Services
         /// <summary>
         /// Авторизация завершена.
         /// </summary>
-        AuthComplete
+        AuthComplete,
+        /// <summary>
+        /// Other names the registration screen uses for the states above: its steps, the wait states
+        /// of the postcard animation and the two success states.
+        /// </summary>
+        Unknown = None,
+        FirstStep = LoginInputState,
+        SecondStep = CardNumberInputState,
+        ThirdStep = SmsConfirmState,
+        FourthStep = PinSelectState,
+        FifthStep = PinConfirmState,
+        SixthStep = PinInputState,
+        WaitForStep1 = PinLoadingState,
+        WelcomeScreen = WelcomeAnimateState,
+        WaitForStep3 = PostcardState,
+        WaitForStep4 = PostcardFromCoverToBackState,
+        WaitForStep5 = PostcardFromBackToCoverState,
+        DefineRegion = RegionState,
+        LoginSuccessesCreateState = RegistrationComplete,
+        LoginSuccessesStartState = AuthComplete
     }
 
     /// <summary>

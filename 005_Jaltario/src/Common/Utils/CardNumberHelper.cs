@@ -88,7 +88,7 @@ namespace Jaltario.Common.Utils
             return (patternChar, phoneChar) => patternChar == '#' ? phoneChar == default(char) ? maskedChar : phoneChar : patternChar;
         }
 
-        public static string Formated(string number, bool isTail = false)
+        public static string Formated(this string number, bool isTail = false)
         {
             var provider = new MaskedTextProvider(isTail ? TailPattern : Pattern);
             provider.TolerantSet(number);

@@ -24,7 +24,7 @@ namespace Jaltario.Common.Utils
         /// Finds the enum member whose EnumMember Value equals attributeValue. Returns default(T)
         /// when none matches.
         /// </summary>
-        public static T GetValueByAtribute<T>(string attributeValue) where T : struct
+        public static T GetValueByAtribute<T>(this string attributeValue) where T : struct
         {
             Type enumType = typeof(T);
             if (!enumType.GetTypeInfo().IsEnum)

@@ -10,6 +10,7 @@ namespace Jaltario.Common.Utils
     {
         private readonly IUserConfigurations _userConfigurations;
         private readonly IAppConfigurations _appConfigurations;
+        private readonly Dictionary<FilterType, HistoryFilter> _filters;
 
         /// <summary>
         /// Casts a nullable user setting to bool, which throws if that setting is unset.

@@ -14,7 +14,16 @@ namespace Jaltario.Common.Utils
         MasterCard,
         Pro100,
         Maestro,
-        Uek
+        Uek,
+        /// <summary>
+        /// Values the callers name that the list above lacks.
+        /// </summary>
+        MomentPayment,
+        Fps,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        Other = None
     }
 
     /// <summary>
@@ -30,6 +39,11 @@ namespace Jaltario.Common.Utils
         Cash = 1,
         Service = 2,
         Elvizo = 4,
-        Repeated = 8
+        Repeated = 8,
+        /// <summary>
+        /// Other names the callers use for the values above.
+        /// </summary>
+        DrasarenOnline = Elvizo,
+        Services = Service
     }
 }

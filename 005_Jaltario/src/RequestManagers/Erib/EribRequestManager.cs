@@ -18,7 +18,7 @@ namespace Jaltario.RequestManagers.Erib
         {
             try
             {
-                await ((IEribRequest)currentStand).SendRequest<EmptyResponse>("/logoff.do");
+                await ((IEribRequest)_currentStand).SendRequest<EmptyResponse>("/logoff.do");
             }
             catch (Exception ex)
             {

@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+
 namespace Jaltario.RequestManagers.Ufs
 {
     /// <summary>
@@ -6,5 +8,10 @@ namespace Jaltario.RequestManagers.Ufs
     public interface IUfsAuthService
     {
         void Reset();
+
+        /// <summary>
+        /// Id of the current UFS session; a new session is requested when none is held.
+        /// </summary>
+        Task<string> GetUfsSessionId();
     }
 }

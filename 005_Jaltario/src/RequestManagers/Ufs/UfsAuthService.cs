@@ -11,7 +11,7 @@ namespace Jaltario.RequestManagers.Ufs
 	/// Caches one UFS session id and clears it every five minutes and at User-level cleaning, so
 	/// the next call requests a fresh session.
 	/// </summary>
-	public class UfsAuthService : IUfsAuthService, ICleanable
+	public partial class UfsAuthService : IUfsAuthService, ICleanable
 	{
 		private readonly IUfsRequestManager _ufsRequestManager;
 		private readonly ISessionTimer _sessionTimer;
@@ -33,31 +33,6 @@ namespace Jaltario.RequestManagers.Ufs
 		public void OnTimer(int milliseconds)
 		{
 			Reset();
-		}
-
-		public async Task<string> GetUfsSessionId()
-		{
-			try
-			{
-				if (string.IsNullOrEmpty(_sessionId))
-				{
-					var sessionResult = await _ufsRequestManager.GetUfsSession();
-					// Any error, or an error list that is null or not empty, counts as failure; an
-					// empty string is returned and nothing is cached, so the next call tries
-					// again.
-					if (sessionResult.Error  != null || sessionResult.Response.Errors?.Count != 0)
-					{
-						return string.Empty;
-					}
-					_sessionId = sessionResult.Response.SessionId;
-				}
-				return _sessionId;
-			}
-			catch (Exception e)
-			{
-				this.Error($"Error while UFS authorization: {e.Message} Stack: {e.StackTrace}");
-				return string.Empty;
-			}
 		}
 
 		public void Clean(CleaningState state)

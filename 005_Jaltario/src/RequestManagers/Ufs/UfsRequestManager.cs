@@ -7,7 +7,7 @@ using Jaltario.Stands.Ufs;
 
 namespace Jaltario.RequestManagers.Ufs
 {
-	public class UfsRequestManager : IUfsRequestManager
+	public partial class UfsRequestManager : IUfsRequestManager
 	{
 		private readonly IEribRequestManager _eribRequestManager;
 		private readonly IUfsStandsFactory _ufsStandsFactory;
@@ -23,17 +23,6 @@ namespace Jaltario.RequestManagers.Ufs
 			_eribRequestManager = eribRequestManager;
 			_ufsStandsFactory = ufsStandsFactory;
 			_appConfigurations = appConfigurations;
-		}
-
-		/// <summary>
-		/// Requesting a session also resets the current stand's host from the token, so later UFS
-		/// calls go to the server the token names.
-		/// </summary>
-		public async Task<UfsContainer<SessionCreate>> GetUfsSession()
-		{ 
-			var result = await _eribRequestManager.GetUstToken();
-			SetHost(result.Response?.Host);
-			return result;
 		}
 
 		private void SetHost(string tokenHost)

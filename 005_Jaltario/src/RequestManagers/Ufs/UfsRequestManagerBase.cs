@@ -80,49 +80,6 @@ namespace Jaltario.RequestManagers.Ufs
 			return SendRequest(sessionId => CurrentStand.Post<TOut>(path, content, UpdateHeaders(customHeaders, sessionId)));
 		}
 
-		/// <summary>
-		/// Makes at most 5 attempts; only the session-closed code triggers another try. Any other
-		/// error code throws at once, and a null code returns the result as it is.
-		/// </summary>
-		private async Task<TOut> SendRequest<TOut>(Func<string, Task<UfsResponse<TOut>>> func, bool isRepeat = true)
-		{
-			var sessionId = await _ufsAuthService.GetSessionId();
-			// The id from the first attempt is kept so the failure report always names the session
-			// the request started with, even after renewals.
-			var sessionIdWas = sessionId;
-
-			for (int i = 0; i < 5; i++)
-			{
-				var response = await func(sessionId);
-
-				if (response.Error != null)
-				{
-					if (response.Error.HttpErrorCode == "т-006") // сессия была закрыта - происходит логаут
-					{
-						// Reporting the closed session must come before asking for a new id, or
-						// GetSessionId may return the same closed one again.
-						_ufsAuthService.OnErrorUfsSession(sessionIdWas);
-						sessionId = await _ufsAuthService.GetSessionId();
-						// With isRepeat false, one renewal still happens but the loop exits and
-						// falls through to the throw below.
-						if (!isRepeat)
-							break;
-						continue;
-					}
-					if (response.Error.HttpErrorCode != null)
-					{
-						throw new UfsRequestException(response.Error.FullText, response.Error.Message);
-					}
-					// непонятная ошибка - но пусть обработает менеджер более высокого уровня
-					// все что нужно - это сообщения в Message для юзера
-				}
-				return response.Result;
-			}
-			// Reached only when every attempt hit the session-closed code, or after the first one
-			// when isRepeat is false.
-			throw new UfsRequestException("Не удалось создать сессию");
-		}
-
 		protected virtual List<KeyValuePair<string, string>> CreateHeaders()
 		{
 			var headers = new List<KeyValuePair<string, string>>();

@@ -51,7 +51,7 @@ namespace Jaltario.Requests.Erib
         /// and are not thrown. Cancellation is the only case that escapes, as
         /// RequestCanceledException.
         /// </summary>
-        private async Task<TResponse> SendRequest<TResponse>(HttpClientRequest request)
+        private async Task<TResponse> SendRequest<TResponse>(HttpRequestMessage request)
         {
             IHttpResponseMessage response = null;
             Stream responseStream = null;

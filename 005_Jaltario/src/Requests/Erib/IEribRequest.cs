@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
 namespace Jaltario.Requests.Erib
 {
     /// <summary>
@@ -5,6 +8,10 @@ namespace Jaltario.Requests.Erib
     /// </summary>
     public interface IEribRequest
     {
+        Task<T> SendRequest<T>(string path, Dictionary<string, string> postData = null, Dictionary<string, string> httpHeaders = null);
+
+        Task<T> SendRequest<T>(string path, Dictionary<string, string> postData, string filePropertyName, byte[] fileData);
+
         void Cancel();
     }
 }

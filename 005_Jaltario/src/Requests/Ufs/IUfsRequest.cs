@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Jaltario.RequestManagers.Ufs;
+
 namespace Jaltario.Requests.Ufs
 {
     /// <summary>
@@ -5,6 +9,10 @@ namespace Jaltario.Requests.Ufs
     /// </summary>
     public interface IUfsRequest
     {
+        Task<UfsResponse<TOut>> Get<TOut>(string path, Dictionary<string, string> parameters = null, Dictionary<string, string> customHeaders = null) where TOut : class;
+
+        Task<UfsResponse<TOut>> Post<TOut>(string path, object content = null, Dictionary<string, string> customHeaders = null) where TOut : class;
+
         void Cancel();
     }
 }

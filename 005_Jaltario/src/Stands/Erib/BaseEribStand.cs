@@ -118,6 +118,8 @@ namespace Jaltario.Stands.Erib
 
         protected abstract IEribRequest Request { get; }
 
+        IEribRequest IEribStand.Request => Request;
+
         /// <summary>
         /// Cancelling also stops the idle timer so it cannot fire after requests are abandoned.
         /// </summary>

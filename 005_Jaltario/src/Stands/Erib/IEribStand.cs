@@ -20,5 +20,7 @@ namespace Jaltario.Stands.Erib
         string SetAuthenticatedHost(string host);
 
         IPrimaryServicePaymentIds PrimaryServicePaymentIds { get; }
+
+        IEribRequest Request { get; }
     }
 }

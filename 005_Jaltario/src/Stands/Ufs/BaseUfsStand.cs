@@ -41,6 +41,10 @@ namespace Jaltario.Stands.Ufs
         
         protected abstract IUfsRequest Request { get; }
 
+        IUfsRequest IUfsStand.Request => Request;
+
+        protected abstract Dictionary<Jaltario.Workflow.FlowType, string> WorkflowtGateUrls { get; }
+
         public virtual Task<UfsResponse<TOut>> Get<TOut>(string path, Dictionary<string, string> parameters = null, Dictionary<string, string> customHeaders = null)
             where TOut : class
         {

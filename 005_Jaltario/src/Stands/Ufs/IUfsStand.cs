@@ -17,5 +17,7 @@ namespace Jaltario.Stands.Ufs
         string TelecomUrl { get; }
         string MobileBankUrl { get; }
         string GetWorkflowtGateUrl(FlowType type);
+
+        IUfsRequest Request { get; }
     }
 }

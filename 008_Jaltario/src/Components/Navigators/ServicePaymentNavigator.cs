@@ -15,7 +15,7 @@ namespace Jaltario.Components.Navigators
 		/// <summary>
 		/// Anything other than exactly one payment, including none or a null list, opens the
 		/// service list. A single payment goes straight to the payment form, as an autopayment or
-		/// an internal payment.
+		/// a service payment.
 		/// </summary>
 		public static void NavigateTo(ServicesPaymentParameters result)
 		{
@@ -29,7 +29,7 @@ namespace Jaltario.Components.Navigators
 
 			var paymentType = result.IsAutoPayment
 				? PaymentFormType.AutoPayment
-				: PaymentFormType.InternalPayment;
+				: PaymentFormType.RurPayJurSB;
 
 			var payParameter = new PayParameters
 			{

@@ -205,7 +205,7 @@ namespace Jaltario.Pages.Alf
 												CreateCategoryParameter parameter = this.Parameter;
 												if (parameter != null)
 												{
-													List<AlfSegment> categories = parameter.Categories;
+													ICollection<AlfSegment> categories = parameter.Categories;
 													if (categories != null)
 													{
 														categories.Add(alfSegment);

@@ -130,7 +130,7 @@ namespace Jaltario.Pages.Menu
 			if (!result.Result.IsEmpty())
 				ReplaceAllItems(result.Result);
 			else
-				ReplaceAllItems(_gotoTransfersTemplateName, _gotoSearchPaymentsTemplateName);
+				ReplaceAllItems(new[] { _gotoTransfersTemplateName, _gotoSearchPaymentsTemplateName });
 			return _isLoaded;
 		}
 

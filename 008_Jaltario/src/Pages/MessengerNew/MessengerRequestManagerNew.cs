@@ -7,7 +7,7 @@ namespace Jaltario.Pages.MessengerNew
     using System.Threading.Tasks;
     using Api;
     using Api.MessengerNew;
-    using Common.Utils;
+    using Jaltario.Common.Utils;
     using Core;
     using Core.Extensions;
     using Core.Interfaces;
@@ -301,7 +301,7 @@ namespace Jaltario.Pages.MessengerNew
             {
                 // On 403 the socket is dropped and registration runs again, fetching a new token.
                 // UpdateTokenError is raised only when the new state is below AuthSuccess.
-                if (chatError.StatusCode == (int) HttpStatusCode.Forbidden) //403
+                if ((int) chatError.StatusCode == (int) HttpStatusCode.Forbidden) //403
                 {
                     _webSocketsService?.Deactivate();
                     var authState = await Registration();

@@ -376,10 +376,10 @@ namespace Jaltario.ViewModels.Auth
             // the property only after both loads finish.
             var cartInfo = new Postcard(null, null);
             var postcard = cartInfo;
-            var coverPath = await _imageManager.Get(null, ImageUrlHelper.GetPostcardImageKey(PostcardType.PostcardCover));
+            var coverPath = await _imageManager.Get((string)null, ImageUrlHelper.GetPostcardImageKey(PostcardType.PostcardCover));
             postcard.CoverPath = coverPath;
             var backOfPostcard = cartInfo;
-            var backPath = await _imageManager.Get(null, ImageUrlHelper.GetPostcardImageKey(PostcardType.PostcardBack));
+            var backPath = await _imageManager.Get((string)null, ImageUrlHelper.GetPostcardImageKey(PostcardType.PostcardBack));
             backOfPostcard.BackPath = backPath;
             Postcard = cartInfo;
             if (!_networkService.IsConnected)

@@ -10,7 +10,7 @@ namespace Jaltario.ViewModels.Gosuslugi
     public class PromoParametrs : Promo
     {
         public bool IsPromo { get; set; }
-        public Workflow.FlowType FlowType { get; set; }
+        public Jaltario.Workflow.FlowType FlowType { get; set; }
         public string PageTitle { get; set; }
         public string PromoImageUrl { get; set; }
 

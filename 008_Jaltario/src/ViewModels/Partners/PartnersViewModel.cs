@@ -19,8 +19,8 @@ namespace Jaltario.ViewModels.Partners
         private readonly IAlfManager _alfManager;
         private readonly IMapManager _mapManager;
 
-        private List<Map.Category> categories;
-        public List<Map.Category> Categories
+        private List<Jaltario.Map.Category> categories;
+        public List<Jaltario.Map.Category> Categories
         {
             get { return categories; }
             set

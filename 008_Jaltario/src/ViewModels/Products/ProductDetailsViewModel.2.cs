@@ -196,7 +196,7 @@ namespace Jaltario.ViewModels.Products
 
             var viewModel = new PayParameters()
             {
-                PaymentType = PaymentFormType.Template,
+                PaymentType = PaymentFormType.Internal,
                 Header = LocalizeStrings.Get("ПЕРЕВОД МЕЖДУ СВОИМИ СЧЕТАМИ"),
                 FieldPrepareParameters = new FieldsPrepareParameters
                 {
@@ -218,7 +218,7 @@ namespace Jaltario.ViewModels.Products
 
             var viewModel = new PayParameters()
             {
-                PaymentType = PaymentFormType.Template,
+                PaymentType = PaymentFormType.Internal,
                 Header = LocalizeStrings.Get("ПЕРЕВОД МЕЖДУ СВОИМИ СЧЕТАМИ"),
                 FieldPrepareParameters = new FieldsPrepareParameters
                 {

@@ -12,7 +12,6 @@ using Jaltario.Common.Utils.Validators;
 using Jaltario.Api;
 using Jaltario.Common.ViewModels;
 using Jaltario.Core;
-using Jaltario.ViewModels.Common;
 using Jaltario.ViewModels.Popups;
 
 namespace Jaltario.ViewModels.Profile
@@ -134,8 +133,8 @@ namespace Jaltario.ViewModels.Profile
             //Выкачивание всех путей с локальных файлов
             Postcard = new Postcard(null, null)
             {
-                CoverPath = await _imageManager.Get(null, Jaltario.Common.Utils.ImageUrlHelper.GetPostcardImageKey(PostcardType.Cover)),
-                BackPath = await _imageManager.Get(null, Jaltario.Common.Utils.ImageUrlHelper.GetPostcardImageKey(PostcardType.Back))
+                CoverPath = await _imageManager.Get((string)null, Jaltario.Common.Utils.ImageUrlHelper.GetPostcardImageKey(PostcardType.Cover)),
+                BackPath = await _imageManager.Get((string)null, Jaltario.Common.Utils.ImageUrlHelper.GetPostcardImageKey(PostcardType.Back))
             };
 
             // Set after Postcard is loaded; PostcardToggleIsOn also writes IsPostcardEnabled back,

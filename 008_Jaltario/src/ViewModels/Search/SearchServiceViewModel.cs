@@ -55,8 +55,8 @@ namespace Jaltario.ViewModels.Search
             // A null Parameter is treated as a non-auto-payment search; the server and live
             // searches below dereference Parameter without this guard.
             PageState = (Parameter?.IsAutoPayment ?? false)
-                ? SearchServisePageState.AutoPaymentInput
-                : SearchServisePageState.BaseInput;
+                ? SearchServisePageState.NormalForAutoPayment
+                : SearchServisePageState.Normal;
         }
 
         protected override async Task<List<object>> GetServerSearchResult(string searchText)

@@ -36,12 +36,12 @@ namespace Jaltario.ViewModels.Workflow
 
 		private void AddDefaultPrimitives()
 		{
-			// NotDefined falls back to a checkbox, so fields without a type are shown as
+			// None falls back to a checkbox, so fields without a type are shown as
 			// checkboxes.
-			TryAddPrimitive<CheckboxPrimitiveField>(FieldType.NotDefined);
-			TryAddPrimitive<TextPrimitiveField>(FieldType.String);
-			TryAddPrimitive<SelectPrimitiveField>(FieldType.Enum);
-			TryAddPrimitive<DecimalPrimitiveField>(FieldType.Real);
+			TryAddPrimitive<CheckboxPrimitiveField>(FieldType.None);
+			TryAddPrimitive<TextPrimitiveField>(FieldType.Text);
+			TryAddPrimitive<SelectPrimitiveField>(FieldType.Select);
+			TryAddPrimitive<DecimalPrimitiveField>(FieldType.Decimal);
 			TryAddPrimitive<IntegerPrimitiveField>(FieldType.Integer);
 			TryAddPrimitive<DatePrimitiveField>(FieldType.Date);
 			TryAddPrimitive<YearPrimitiveField>(FieldType.Year);
@@ -60,32 +60,32 @@ namespace Jaltario.ViewModels.Workflow
 
 		private void AddDefaultWidgets()
 		{
-			TryAddWidget<SnilsWidget>(WidgetType.WidgetSnils);
-			TryAddWidget<UnitCodeWidget>(WidgetType.WidgetUnitCode);
-			TryAddWidget<PopUpTextMessageWidget>(WidgetType.WidgetPopUpTextMessage);
-			TryAddWidget<PopUpTextMessageCustomWidget>(WidgetType.WidgetPopUpTextMessageCustom);
-			TryAddWidget<PopUpPicTextMessageWidget>(WidgetType.WidgetPopUpPictureTextMessage);
+			TryAddWidget<SnilsWidget>(WidgetType.Snils);
+			TryAddWidget<UnitCodeWidget>(WidgetType.UnitCode);
+			TryAddWidget<PopUpTextMessageWidget>(WidgetType.PopUpTextMessage);
+			TryAddWidget<PopUpTextMessageCustomWidget>(WidgetType.PopUpTextMessageCustom);
+			TryAddWidget<PopUpPicTextMessageWidget>(WidgetType.PopUpPicTextMessage);
 			// Both the plain and the strict address type map to the same widget class.
-			TryAddWidget<KladrWidget>(WidgetType.WidgetKladr);
-			TryAddWidget<KladrWidget>(WidgetType.WidgetKladrStrict);
-			TryAddWidget<MessageViewWidget>(WidgetType.WidgetMessageView);
-			TryAddWidget<MoreInfoWidget>(WidgetType.WidgetMoreInfo);
-			TryAddWidget<ResourceWidget>(WidgetType.WidgetResource);
-			TryAddWidget<SysNotificationWidget>(WidgetType.WidgetSysNotification);
-			TryAddWidget<SysAlertWithLinkWidget>(WidgetType.WidgetSysAlertWithLink);
-			TryAddWidget<StatusRoadWidget>(WidgetType.WidgetStatusRoad);
-			TryAddWidget<CustomTextInfoWidget>(WidgetType.WidgetPopUpCustomText);
-			TryAddWidget<RegionDistrictWidget>(WidgetType.RegionSelectWidget);
-			TryAddWidget<CustomProgressbarWidget>(WidgetType.CustomProgressbar); 
-			TryAddWidget<PfrBranchesWidget>(WidgetType.LocationMap);
+			TryAddWidget<KladrWidget>(WidgetType.FlatAddress);
+			TryAddWidget<KladrWidget>(WidgetType.HouseAddress);
+			TryAddWidget<MessageViewWidget>(WidgetType.MessageView);
+			TryAddWidget<MoreInfoWidget>(WidgetType.MoreInfo);
+			TryAddWidget<ResourceWidget>(WidgetType.Resource);
+			TryAddWidget<SysNotificationWidget>(WidgetType.SysNotification);
+			TryAddWidget<SysAlertWithLinkWidget>(WidgetType.SysAlertWithLink);
+			TryAddWidget<StatusRoadWidget>(WidgetType.StatusRoad);
+			TryAddWidget<CustomTextInfoWidget>(WidgetType.CustomTextInfo);
+			TryAddWidget<RegionDistrictWidget>(WidgetType.RegionDistrict);
+			TryAddWidget<CustomProgressbarWidget>(WidgetType.CustomGovProgressbar); 
+			TryAddWidget<PfrBranchesWidget>(WidgetType.PfrBranches);
 
-			TryAddWidget<GovRequestDetailViewWidget>(WidgetType.GosRequestDetailView);
-			TryAddWidget<GosHyperlinkWidget>(WidgetType.GosHyperlinkWidget);
-			TryAddWidget<GosRequestStatusWidget>(WidgetType.GosRequestStatusWidget);
-			TryAddWidget<GosDocumentActionCustomWidget>(WidgetType.GosDocumentActionCustomWidget);
+			TryAddWidget<GovRequestDetailViewWidget>(WidgetType.GovRequestDetailView);
+			TryAddWidget<GosHyperlinkWidget>(WidgetType.GosHyperlink);
+			TryAddWidget<GosRequestStatusWidget>(WidgetType.GosRequestStatus);
+			TryAddWidget<GosDocumentActionCustomWidget>(WidgetType.GosDocumentActionCustom);
 
-			TryAddWidget<CoreMoneyFixedCurrencyWidget>(WidgetType.CoreMoneyFixedCurrencyWidget);
-			TryAddWidget<CoreResourceWidget>(WidgetType.CoreResourceWidget);
+			TryAddWidget<CoreMoneyFixedCurrencyWidget>(WidgetType.CoreMoneyFixedCurrency);
+			TryAddWidget<CoreResourceWidget>(WidgetType.CoreResource);
 		}
 
 		private void AddDefaultViewModels()

@@ -362,7 +362,7 @@ namespace Jaltario.ViewModels.Workflow
         /// </summary>
         protected virtual bool TrySetCustomsEvents(Event eventItem)
         {
-            if (eventItem.Type == EventType.Autoupdate)
+            if (eventItem.Type == EventType.AutoUpdate)
             {
                 AutoUpdateAsync(eventItem.Name, _workingCancellationToken.Token);
                 return true;
@@ -394,7 +394,7 @@ namespace Jaltario.ViewModels.Workflow
 
         protected bool TryHiddenEvents(Event eventItem)
         {
-            if (eventItem.Type == EventType.Hidden)
+            if (eventItem.Type == EventType.Update)
             {
                 HiddenUpdate = new HiddenEventData(eventItem.Name);
                 return true;
@@ -473,7 +473,7 @@ namespace Jaltario.ViewModels.Workflow
                         cancellationToken,
                         ignoreError: true,
                         isAddTask: false);
-                    // A true result means an AnotherFlow response has already set a new step. That
+                    // A true result means a Success response has already set a new step. That
                     // step's CleanCurrentStep also cancelled this token, so the loop must end
                     // here.
                     if (result || cancellationToken.IsCancellationRequested)
@@ -498,7 +498,7 @@ namespace Jaltario.ViewModels.Workflow
 
                 var dialogResult = await _messageDialog.ShowDialog(LocalizeStrings.Get("Нам нужно еще немного времени"), LocalizeStrings.Get("Продолжить"), LocalizeStrings.Get("Отмена"));
 
-                if (dialogResult == DialogResult.Right)
+                if (dialogResult == DialogResult.Left)
                 {
                     i = 0;
                     continue;
@@ -527,7 +527,7 @@ namespace Jaltario.ViewModels.Workflow
             {
                 switch (button.EventType)
                 {
-                    case EventType.Hidden:
+                    case EventType.Update:
                         // Buttons of type Hidden are disabled while any field on the current
                         // screen has validation errors. All other buttons are always enabled.
                         button.IsEnabled = !hasErrors;
@@ -597,9 +597,9 @@ namespace Jaltario.ViewModels.Workflow
                 if (isAddTask)
                 {
                     var taskWithCancel = await AddTask(task);
-                    // A cancelled AddTask is mapped to AnotherFlowOrError, which returns false
+                    // A cancelled AddTask is mapped to CanceledProcess, which returns false
                     // without any message or navigation.
-                    response = taskWithCancel.IsCanceled ? new WorkflowResult(WorkflowResponseType.AnotherFlowOrError) : taskWithCancel.Result;
+                    response = taskWithCancel.IsCanceled ? new WorkflowResult(WorkflowResponseType.CanceledProcess) : taskWithCancel.Result;
                 }
                 else
                 {
@@ -621,15 +621,15 @@ namespace Jaltario.ViewModels.Workflow
 
             switch (response.ResponseType)
             {
-                case WorkflowResponseType.Empty:
-                case WorkflowResponseType.Incorrect:
-                case WorkflowResponseType.TechnicalError:
+                case WorkflowResponseType.InvalidWorkflowData:
+                case WorkflowResponseType.Unknown:
+                case WorkflowResponseType.SystemError:
                     IncorectWorkflowStep(ignoreError);
                     SendEventForAnalytics(response.UfsError);
                     return false;
 
-                case WorkflowResponseType.Error:
-                case WorkflowResponseType.ForcedError:
+                case WorkflowResponseType.InformingError:
+                case WorkflowResponseType.RepeatRequest:
                     if (!ignoreError)
                     {
                         ShowUfsError(response.UfsError);
@@ -637,19 +637,19 @@ namespace Jaltario.ViewModels.Workflow
                     }
                     return false;
 
-                case WorkflowResponseType.Validation:
+                case WorkflowResponseType.ValidationError:
                     SendValidationMessage(response.UfsError);
                     SendEventForAnalytics(response.UfsError);
                     return false;
 
                 // A server-side cancel ends the flow on the server, clears the step and returns to
                 // the previous page.
-                case WorkflowResponseType.Cancel:
+                case WorkflowResponseType.EndProcess:
                     Exit();
                     NavigationService.GoBack();
                     return false;
 
-                case WorkflowResponseType.AnotherFlow:
+                case WorkflowResponseType.Success:
                     _currentFlow = response.Flow;
                     if (isSetStep)
                     {
@@ -658,7 +658,7 @@ namespace Jaltario.ViewModels.Workflow
 
                     return true;
 
-                case WorkflowResponseType.AnotherFlowOrError:
+                case WorkflowResponseType.CanceledProcess:
                     return false;
 
                 default:
@@ -698,15 +698,15 @@ namespace Jaltario.ViewModels.Workflow
 
             switch (button.EventType)
             {
-                case EventType.ButtonNext:
+                case EventType.Next:
                     Next(button.Name);
                     break;
 
-                case EventType.ButtonSkip:
+                case EventType.Skip:
                     Skip();
                     break;
 
-                case EventType.Hidden:
+                case EventType.Update:
                     Update(button.Name);
                     break;
 
@@ -768,7 +768,7 @@ namespace Jaltario.ViewModels.Workflow
         }
 
         /// <summary>
-        /// With isSetStep false, an AnotherFlow response only updates _currentFlow, and the current
+        /// With isSetStep false, a Success response only updates _currentFlow, and the current
         /// screens and field values stay in place.
         /// </summary>
         private async void Update(string name)

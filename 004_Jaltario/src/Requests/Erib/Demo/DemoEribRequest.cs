@@ -36,12 +36,12 @@ namespace Jaltario.Requests.Erib.Demo
 
             // Configuration URLs are listed in full, but matching is by suffix, so both full URLs
             // and relative paths work as keys.
-            demoUrlMapper.Add("https://stat.online.jaltario.ru/PhizIC-res/mapicfg/windowsconfiguration_prom.xml", "app_configurations.xml");
+            demoUrlMapper.Add("https://stat.online.example/PhizIC-res/mapicfg/windowsconfiguration_prom.xml", "app_configurations.xml");
             demoUrlMapper.Add("https://stat.online.jaltario.ru/PhizIC-res/mapicfg/windowsconfiguration_beta.xml", "app_configurations.xml");
             demoUrlMapper.Add("https://test.stat.online.jaltario.ru/PhizIC-res/mapicfg/windowsconfiguration_test.xml", "app_configurations.xml");
             demoUrlMapper.Add("https://drive.google.com/uc?id=0ByOH4wykxTRwV2dPcGlLRmhnbkE", "app_configurations.xml");
             demoUrlMapper.Add("https://stat.online.jaltario.ru/PhizIC-res/mapicfg/deposit_windows.xml", "deposits_configurations.xml");
-            demoUrlMapper.Add("https://test.stat.online.jaltario.ru/PhizIC-res/mapicfg/deposit_windows_test.xml", "deposits_configurations.xml");
+            demoUrlMapper.Add("https://test.stat.bank.example/PhizIC-res/mapicfg/deposit_windows_test.xml", "deposits_configurations.xml");
 
             demoUrlMapper.Add("/CSAMAPI/login.do", "auth.login_guid_csa.xml");
             demoUrlMapper.Add("/postCSALogin.do", "auth.login_guid.xml");

@@ -9,6 +9,7 @@ using Jaltario.Common.Interfaces;
 using Jaltario.Common.Models;
 using Jaltario.Core;
 using Jaltario.Core.Interfaces;
+using Jaltario.Core.Extensions;
 
 namespace Jaltario.Api.Common.Managers
 {
@@ -16,7 +17,7 @@ namespace Jaltario.Api.Common.Managers
     /// Manages savings goals: the fixed list of goal types, creating, editing and confirming goals,
     /// and their images.
     /// </summary>
-    public class TargetsManager : ITargetsManager, ICleanable
+    public partial class TargetsManager : ITargetsManager, ICleanable
     {
         private readonly Jaltario.Common.Managers.IProductsManager _productsManager;
 
@@ -39,64 +40,32 @@ namespace Jaltario.Api.Common.Managers
         }
 
         /// <summary>
-        /// Only type, amount and withoutClaim reach the products manager; name, comment, date,
-        /// currency and file data are not used here.
+        /// Creates the goal through CreateTarget; the amount is display text and is parsed here.
         /// </summary>
         public async Task<Target> TargetCreateAsync(TargetType type, string name, string comment, System.DateTimeOffset date, string amount, bool withoutClaim, string currencyCode = "", byte[] fileData = null)
         {
-            // Blocks on .Result inside an async method, so the caller's thread waits until the
-            // goal is created.
-            var creatTargetResponse = _productsManager.CreateFrenchTarget(type, amount, withoutClaim).Result;
-
-            return creatTargetResponse;
+            return await CreateTarget(type, name, comment, date.DateTime, amount.ParseDisplay(), withoutClaim, fileData, currencyCode);
         }
 
         /// <summary>
-        /// Shows the progress indicator, edits the goal, hides the indicator before any error
-        /// dialog, and returns false when the response has errors.
+        /// Edits the goal through EditTarget; false when the server rejects the edit.
         /// </summary>
         public async Task<bool> TargetEditAsync(string id, string name, string comment, DateTimeOffset date, string amount, byte[] fileData = null)
         {
-            await _statusMessageServise.ShowWithProgress();
-
-            var targetEditResponse = await _requestManager
-                .TargetEditAsync(id, name, comment, date, amount, fileData).ConfigureAwait(false);
-
-            // Hidden before error processing so the progress overlay does not sit over the error
-            // message.
-            await _statusMessageServise.HideWithProgress();
-
-            if (targetEditResponse.HasErrors)
-            {
-                await ErrorProcessor.ProcessAsync(targetEditResponse);
-
-                return false;
-            }
-
-            return true;
+            return await EditTarget(id, name, comment, date.DateTime, amount.ParseDisplay(), fileData);
         }
 
         public async Task<bool> TargetCreateConfirmAsync(string id)
         {
-            var targetResponse = await _requestManager.TargetCreateConfirmAsync(id).ConfigureAwait(false);
-
-            if (targetResponse.HasErrors)
-            {
-                await ErrorProcessor.ProcessAsync(targetResponse);
-
-                return false;
-            }
-
-            return true;
+            return await ConfirmTarget(id);
         }
 
         /// <summary>
-        /// Returns null when the request manager yields no response.
+        /// Returns null when the terms request fails.
         /// </summary>
         public async Task<string> TargetCreateDepositTermsAsync()
         {
-            var response = await _requestManager.TargetCreateDepositTermsAsync();
-            return response?.Url;
+            return await GetDepositTerms();
         }
 
         /// <summary>
@@ -201,52 +170,19 @@ namespace Jaltario.Api.Common.Managers
 
         #region Target image management
         /// <summary>
-        /// Returns null without saving when the goal is not in the products manager's loaded list;
-        /// otherwise saves the bytes under a new image id, passing the old one along.
+        /// Stores the new image of an edited goal (see HandleThreeDSResult).
         /// </summary>
         public async Task<string> UpdateTargetImage(Target updatedTarget, byte[] imageBytes, string oldImageGuid = null)
         {
-            var target = _productsManager.Targets.FirstOrDefault(t => t.Id == updatedTarget.Id);
-
-            if (target == null)
-            {
-                return null;
-            }
-
-            return await _imageManager.SaveImageAsync(imageBytes, false, oldImageGuid).ConfigureAwait(false);
+            return await HandleThreeDSResult(oldImageGuid, updatedTarget, imageBytes);
         }
 
         /// <summary>
-        /// A goal without an image id passes null to the image manager.
-        /// </summary>
-        public async Task<string> GetTargetImage(Target target)
-        {
-            return await _imageManager.LoadImageAsync(target.ImageGuid?.Value);
-        }
-
-        /// <summary>
-        /// Server edit comes first; on error the local image and cached ids are left untouched and
-        /// false is returned.
+        /// Removes the goal's photo (see DeleteTargetPhoto).
         /// </summary>
         public async Task<bool> RemoveTargetImage(Target target, string oldGuid = null)
         {
-            var result = await _requestManager.TargetEditAsync(target.Id);
-
-            if (result.HasErrors)
-            {
-                return false;
-            }
-
-            await _imageManager.RemoveImageAsync(oldGuid);
-
-            // Clears the id on every loaded goal that shared the removed image, not only on the
-            // given one; throws if a goal's ImageGuid holder is null.
-            foreach (var item in _productsManager.Targets.Where(t => t.ImageGuid.Value == oldGuid))
-            {
-                item.ImageGuid.Value = null;
-            }
-
-            return true;
+            return await DeleteTargetPhoto(target, oldGuid);
         }
         #endregion
 

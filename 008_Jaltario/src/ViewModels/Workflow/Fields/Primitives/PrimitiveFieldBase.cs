@@ -264,7 +264,7 @@ namespace Jaltario.ViewModels.Workflow.Fields.Primitives
             {
                 // maxLength ignores a null value, so an empty optional field passes; minLength has
                 // no such exemption.
-                case ValidatorType.maxLength:
+                case ValidatorType.MaxLength:
                     int max;
                     if (!int.TryParse(validator.Value, out max))
                         return null;
@@ -274,7 +274,7 @@ namespace Jaltario.ViewModels.Workflow.Fields.Primitives
                         IgnoreNull = true
                     };
                     break;
-                case ValidatorType.minLength:
+                case ValidatorType.MinLength:
                     int min;
                     if (!int.TryParse(validator.Value, out min))
                         return null;
@@ -283,13 +283,13 @@ namespace Jaltario.ViewModels.Workflow.Fields.Primitives
                         Min = min
                     };
                     break;
-                case ValidatorType.regex:
+                case ValidatorType.Regexp:
                     rule = new PatternValidateAttribute()
                     {
                         Pattern = validator.Value
                     };
                     break;
-                case ValidatorType.required:
+                case ValidatorType.Required:
                     rule = new StringNotNullValidateAttribute();
                     break;
                 default:

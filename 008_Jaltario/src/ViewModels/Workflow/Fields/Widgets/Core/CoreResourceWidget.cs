@@ -34,7 +34,7 @@ namespace Jaltario.ViewModels.Workflow.Fields.Widgets.Core
         {
             // The first select field is used; a missing one or a null Fields list makes
             // TrySetField return false.
-            var field = widget.Fields?.FirstOrDefault(s => s.Type == Jaltario.Workflow.FieldType.select);
+            var field = widget.Fields?.FirstOrDefault(s => s.Type == Jaltario.Workflow.FieldType.Select);
 
             return ResourceField.TrySetField(field);
         }

@@ -22,7 +22,7 @@ namespace Jaltario.ViewModels.Workflow.Fields.Widgets.Gov
             {
                 // The id match is by suffix, so the prefixed ids the server sends still match; a
                 // source field of any type other than select takes the ordinary path.
-                if (field.Id.EndsWith("govRequestDetailView:source") && field.Type == FieldType.select)
+                if (field.Id.EndsWith("govRequestDetailView:source") && field.Type == FieldType.Select)
                 {
                     foreach (IFieldViewModel viewModel in CreateResource(field, WorkflowConverter))
                         yield return viewModel;
@@ -44,7 +44,7 @@ namespace Jaltario.ViewModels.Workflow.Fields.Widgets.Gov
             // resource view for it.
             var widget = new Widget
             {
-                Type = WidgetType.file,
+                Type = WidgetType.Resource,
                 Fields = new List<Field>
                 {
                     field

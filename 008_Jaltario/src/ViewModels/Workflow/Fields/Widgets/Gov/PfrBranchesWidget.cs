@@ -42,13 +42,13 @@ namespace Jaltario.ViewModels.Workflow.Fields.Widgets.Gov
         /// </summary>
         protected override bool TrySetWidgetInternal(Jaltario.Workflow.Widget widget)
         {
-            var selectfield = widget.Fields.FirstOrDefault(s => s.Type == Jaltario.Workflow.FieldType.select);
+            var selectfield = widget.Fields.FirstOrDefault(s => s.Type == Jaltario.Workflow.FieldType.Select);
             // TrySetField rejects a null or id-less field, so a widget with no select field fails
             // here.
             if (!SelectField.TrySetField(selectfield))
                 return false;
 
-            var descriptionField = widget.Fields.FirstOrDefault(s => s.Type == Jaltario.Workflow.FieldType.text);
+            var descriptionField = widget.Fields.FirstOrDefault(s => s.Type == Jaltario.Workflow.FieldType.Text);
             if (descriptionField == null)
                 return false;
             // Uses the text field's Value, not its Title, as the description shown under the

@@ -1,0 +1,165 @@
+// Event-args and enums of the XAML controls: event-args that the controls raise and the view models handle (Caliburn binds the handlers via cal:Message.Attach
+// and the $selectedContact/$selectedPayment/$itemsSourceUpdated special values). The controls are in the visual layer,
+// outside this build, so the plain event-args classes they raise stand here in the controls' namespaces;
+// PaymentItemSelectedEventArgs and ImageResizedEventArgs are the classes of PaymentMenu.xaml.cs and CropControl.xaml.cs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Jaltario.Contacts;
+using Jaltario.Map;
+using Windows.Foundation;
+
+namespace Jaltario.Components.Controls
+{
+    /// <summary>
+    /// Тип вводимого реквизита получателя; Auto определяется по введенному тексту
+    /// </summary>
+    public enum TextBoxValidationType
+    {
+        Auto,
+        CardNumber,
+        PhoneNumber,
+        AccountNumber,
+        Numeric
+    }
+
+    /// <summary>
+    /// Контакт, выбранный (или добавленный/удаленный из избранного) в списке контактов
+    /// </summary>
+    public class ContactSelectedEventArgs : EventArgs
+    {
+        public ContactSelectedEventArgs(ContactItem contactItem)
+        {
+            ContactItem = contactItem;
+        }
+
+        public ContactItem ContactItem { get; }
+    }
+
+    /// <summary>
+    /// Список с поиском обновил видимые элементы
+    /// </summary>
+    public class ListViewItemsSourceUpdatedEventArgs : EventArgs
+    {
+        public ListViewItemsSourceUpdatedEventArgs(IEnumerable itemsSource, int itemsCount)
+        {
+            ItemsSource = itemsSource;
+            ItemsCount = itemsCount;
+        }
+
+        public IEnumerable ItemsSource { get; }
+
+        /// <summary>
+        /// Число элементов, оставшихся после фильтрации
+        /// </summary>
+        public int ItemsCount { get; }
+    }
+
+    public class PaymentItemSelectedEventArgs : System.EventArgs
+    {
+        public string AnalyticsEventName { get; } = null;
+        public Dictionary<string, string> AnalyticsParameters { get; } = null;
+        // ViewModel который нужно перейти при выборе элемента
+        public PaymentItemSelectedEventArgs(Type viewModelType, object parameter, string analyticsEventName = "", Dictionary<string, string> analyticsParameters = null)
+        {
+            ViewModelType = viewModelType;
+            Parameter = parameter;
+            // Analytics fields stay null unless a non-empty event name is given;
+            // analyticsParameters passed without a name are dropped.
+            if (!string.IsNullOrEmpty(analyticsEventName))
+            {
+                AnalyticsEventName = analyticsEventName;
+                AnalyticsParameters = analyticsParameters;
+            }
+        }
+        public Type ViewModelType { get; set; }
+        public object Parameter { get; set; }
+    }
+}
+
+namespace Jaltario.Components.Controls.Crop
+{
+    public class ImageResizedEventArgs : EventArgs
+    {
+        public Rect Rect { get; set; }
+        /// <summary>
+        /// Holds the displayed RenderSize of the image, not the pixel size of its source.
+        /// </summary>
+        public Size OriginalImageSize { get; set; }
+        public ImageResizedEventArgs(Rect rect, Size imageSize)
+        {
+            Rect = rect;
+            OriginalImageSize = imageSize;
+        }
+    }
+}
+
+namespace Jaltario.Map
+{
+    /// <summary>
+    /// Выбранная на карте или в списке точка (банкомат, отделение)
+    /// </summary>
+    public class CashpointSelectedEventArgs : EventArgs
+    {
+        public CashpointSelectedEventArgs(MapPushPin selectedPin)
+        {
+            SelectedPin = selectedPin;
+        }
+
+        public MapPushPin SelectedPin { get; }
+    }
+
+    /// <summary>
+    /// Выбранная в списке точка партнера
+    /// </summary>
+    public class PartnerOfficePushPinEventArgs : EventArgs
+    {
+        public PartnerOfficePushPinEventArgs(PartnerOfficePushPinVM selectedPin)
+        {
+            SelectedPin = selectedPin;
+        }
+
+        public PartnerOfficePushPinVM SelectedPin { get; }
+    }
+}
+
+namespace Jaltario.Pages.Payments.ServicesPayment.Controls
+{
+    /// <summary>
+    /// Распознанный штрихкод
+    /// </summary>
+    public class BarcodeCapturedEventArgs : EventArgs
+    {
+        public BarcodeCapturedEventArgs(string barcode)
+        {
+            Barcode = barcode;
+        }
+
+        public string Barcode { get; }
+    }
+}
+
+namespace Jaltario.Components
+{
+    /// <summary>
+    /// Оценка звездами (номер нажатой звезды)
+    /// </summary>
+    public enum RateStars
+    {
+        None = 0,
+        One = 1,
+        Two = 2,
+        Three = 3,
+        Four = 4,
+        Five = 5
+    }
+
+    /// <summary>
+    /// Шаг экрана оценки: выбор звезд, затем уточнение оценки
+    /// </summary>
+    public enum RatingSteps
+    {
+        FirstStep,
+        SecondStep
+    }
+}
