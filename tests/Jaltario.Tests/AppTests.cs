@@ -2,9 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Caliburn.Micro;
+using Jaltario.Core;
 using Jaltario.Pages;
 using Jaltario.Pages.Auth;
 using Jaltario.Utils;
@@ -27,6 +30,8 @@ namespace Jaltario.Tests
             // the test does not wait for it to end.
             SynchronizationContext.SetSynchronizationContext(null);
 
+            // As the app's start does; another test may have left its own dispatcher.
+            PlatformDispatcher.Configure(new XamlDispatcher());
             var container = ContainerHelper.Create();
             container.ConfigureSingletons();
             container.ConfigurePages();
@@ -149,6 +154,33 @@ namespace Jaltario.Tests
 
             Assert.Equal(typeof(MainPage), navigation.CurrentSourcePageType);
             Assert.False(navigation.CanGoBack);
+        }
+    }
+
+    /// <summary>
+    /// Every test run keeps the app's data (settings, database) in a folder of its own, so no
+    /// test reads what an earlier run or the app itself left in the user's data folder.
+    /// </summary>
+    internal static class TestAppData
+    {
+        [ModuleInitializer]
+        internal static void UseAFreshDataFolder()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "jaltario-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("JALTARIO_DATA", folder);
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) =>
+            {
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
+            };
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
@@ -10,76 +11,109 @@ namespace Jaltario.Tests
 {
     public class ServicesTests
     {
-        [Fact]
-        public void SessionTimerFiresAfterItsTimeout()
+        /// <summary>
+        /// The timer's loop is an async void, as on the phone: without a context it runs on the
+        /// thread pool, so it needs no free test worker and the test does not wait for it. Each
+        /// test clears its timer, which ends the loop.
+        /// </summary>
+        private static SessionTimer NewTimer()
         {
-            var timer = new SessionTimer();
-            var fired = new ManualResetEventSlim();
+            SynchronizationContext.SetSynchronizationContext(null);
+            return new SessionTimer();
+        }
+
+        [Fact]
+        public void SessionTimerFiresTheSoonerTimerFirstAfterItsTimeout_AndSkipsRemovedOnes()
+        {
+            var timer = NewTimer();
+            var calls = new ConcurrentQueue<string>();
+            var shortFired = new ManualResetEventSlim();
             var elapsed = 0;
             var watch = Stopwatch.StartNew();
 
-            timer.AddTimer(200, ms =>
+            try
             {
-                elapsed = ms;
-                fired.Set();
-            });
+                timer.AddTimer(10000, ms => calls.Enqueue("long"));
+                timer.AddTimer(200, ms =>
+                {
+                    elapsed = ms;
+                    shortFired.Set();
+                });
+                var periodic = timer.AddPeriodicTimer(50, ms => calls.Enqueue("periodic"));
+                timer.RemoveTimer(periodic);
 
-            Assert.True(fired.Wait(5000));
-            Assert.True(watch.ElapsedMilliseconds >= 190);
-            Assert.True(elapsed >= 200);
+                // The short timer must not wait for the long one already being waited on.
+                Assert.True(shortFired.Wait(5000));
+                Assert.True(watch.ElapsedMilliseconds < 5000);
+                Assert.True(watch.ElapsedMilliseconds >= 190);
+                Assert.True(elapsed >= 200);
+                Thread.Sleep(100);
+                Assert.Empty(calls);
+            }
+            finally
+            {
+                timer.Clear();
+            }
         }
 
         [Fact]
-        public void SessionTimerResetPostponesTheCallback()
+        public void SessionTimerResetCountsTheTimeoutAgainFromTheReset()
         {
-            var timer = new SessionTimer();
+            var timer = NewTimer();
             var fired = new ManualResetEventSlim();
-            SessionTimerCallback callback = ms => fired.Set();
+            var sinceReset = new Stopwatch();
+            SessionTimerCallback callback = ms =>
+            {
+                sinceReset.Stop();
+                fired.Set();
+            };
 
-            timer.AddTimer(600, callback);
-            Thread.Sleep(400);
-            timer.ResetTimer(callback);
+            try
+            {
+                timer.AddTimer(500, callback);
+                Thread.Sleep(150);
+                Assert.False(fired.IsSet);
+                sinceReset.Start();
+                timer.ResetTimer(callback);
 
-            Assert.False(fired.Wait(400));
-            Assert.True(fired.Wait(5000));
+                Assert.True(fired.Wait(5000));
+                Assert.True(sinceReset.ElapsedMilliseconds >= 450, sinceReset.ElapsedMilliseconds + " ms");
+            }
+            finally
+            {
+                timer.Clear();
+            }
         }
 
-        [Fact]
-        public void SessionTimerFiresSoonerTimerFirstAndStopsRemovedOnes()
-        {
-            var timer = new SessionTimer();
-            var calls = new List<string>();
-            var shortFired = new ManualResetEventSlim();
-            var watch = Stopwatch.StartNew();
-
-            timer.AddTimer(10000, ms => calls.Add("long"));
-            timer.AddTimer(100, ms => shortFired.Set());
-            var periodic = timer.AddPeriodicTimer(50, ms => calls.Add("periodic"));
-            timer.RemoveTimer(periodic);
-
-            // The short timer must not wait for the long one already being waited on.
-            Assert.True(shortFired.Wait(5000));
-            Assert.True(watch.ElapsedMilliseconds < 5000);
-            Thread.Sleep(200);
-            Assert.Empty(calls);
-            timer.Clear();
-        }
-
+        /// <summary>
+        /// Keeps the lines logged on the thread that created it, so logging of tests running
+        /// beside this one does not mix in.
+        /// </summary>
         private class RecordingLog : ILog
         {
+            private readonly int _threadId = Environment.CurrentManagedThreadId;
+
             public List<string> Lines { get; } = new List<string>();
 
-            public void Debug(string message, params object[] ps) => Lines.Add("D " + string.Format(message, ps));
+            private void Add(string line)
+            {
+                if (Environment.CurrentManagedThreadId == _threadId)
+                {
+                    Lines.Add(line);
+                }
+            }
 
-            public void Debug(string message, Exception ex = null) => Lines.Add("D " + message + " " + ex?.Message);
+            public void Debug(string message, params object[] ps) => Add("D " + string.Format(message, ps));
 
-            public void Error(string message, params object[] ps) => Lines.Add("E " + string.Format(message, ps));
+            public void Debug(string message, Exception ex = null) => Add("D " + message + " " + ex?.Message);
 
-            public void Error(string message, Exception ex = null) => Lines.Add("E " + message + " " + ex?.Message);
+            public void Error(string message, params object[] ps) => Add("E " + string.Format(message, ps));
 
-            public void Fatal(string message, params object[] ps) => Lines.Add("F " + string.Format(message, ps));
+            public void Error(string message, Exception ex = null) => Add("E " + message + " " + ex?.Message);
 
-            public void Fatal(string message, Exception ex = null) => Lines.Add("F " + message + " " + ex?.Message);
+            public void Fatal(string message, params object[] ps) => Add("F " + string.Format(message, ps));
+
+            public void Fatal(string message, Exception ex = null) => Add("F " + message + " " + ex?.Message);
         }
 
         [Fact]
@@ -88,9 +122,16 @@ namespace Jaltario.Tests
             var log = new RecordingLog();
             Log.Configure(log);
 
-            Log.Debug("step {0}", 1);
-            Log.Error("failed", new InvalidOperationException("boom"));
-            Log.Fatal("fatal {0}", "x");
+            try
+            {
+                Log.Debug("step {0}", 1);
+                Log.Error("failed", new InvalidOperationException("boom"));
+                Log.Fatal("fatal {0}", "x");
+            }
+            finally
+            {
+                Log.Configure(null);
+            }
 
             Assert.Equal(new[] { "D step 1", "E failed boom", "F fatal x" }, log.Lines);
         }

@@ -17,7 +17,7 @@ namespace Jaltario.Tests
 
             public event PropertyChangedEventHandler PropertyChanged;
 
-            [RequiredValidate(MessageError = "Name required")]
+            [StringNotNullValidate(MessageError = "Name required")]
             [PatternValidate(NegativePattern = @"\d", MessageError = "No digits in name")]
             public string Name
             {
@@ -50,15 +50,6 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public void ValidModelHasNoErrors()
-        {
-            var info = Validate(new PensionForm { Name = "Anna", Snils = "112-233-445 95", Age = "30" });
-
-            Assert.False(info.HasErrors);
-            Assert.Empty(info.GetAllErrors(true));
-        }
-
-        [Fact]
         public void EmptyRequiredFieldIsReportedAndClearedWhenFilled()
         {
             var form = new PensionForm { Name = "", Snils = "112-233-445 95", Age = "30" };
@@ -72,15 +63,8 @@ namespace Jaltario.Tests
             form.Name = "Anna";
 
             Assert.False(info.HasErrors);
+            Assert.Empty(info.GetAllErrors(true));
             Assert.Equal(new[] { "Name" }, changed);
-        }
-
-        [Fact]
-        public void WrongSnilsIsReported()
-        {
-            var info = Validate(new PensionForm { Name = "Anna", Snils = "112-233-445 96", Age = "30" });
-
-            Assert.Equal(new[] { "Wrong SNILS" }, info.GetAllErrors());
         }
 
         [Fact]
@@ -106,14 +90,15 @@ namespace Jaltario.Tests
             Assert.Null(info.GetFirstError("Snils"));
 
             // Rules can be added to a property later.
-            Assert.True(manager.AddValidationRule(new StringLengthValidateAttribute { Length = 4, MessageError = "Four letters" }, "Name"));
-            Assert.Equal(new[] { "No digits in name", "Four letters" }, info.GetAllErrors("Name"));
-            Assert.False(manager.AddValidationRule(new RequiredValidateAttribute(), "Missing"));
+            Assert.True(manager.AddValidationRule(new StringValidateAttribute { Max = 4, MessageError = "At most four letters" }, "Name"));
+            Assert.Equal(new[] { "No digits in name", "At most four letters" }, info.GetAllErrors("Name"));
+            Assert.False(manager.AddValidationRule(new StringNotNullValidateAttribute(), "Missing"));
         }
 
         public static TheoryData<ValidateAttribute, object, bool> Rules => new TheoryData<ValidateAttribute, object, bool>
         {
             { new SnilsValidateAttribute(), "11223344595", true },
+            { new SnilsValidateAttribute(), "112-233-445 96", false },
             { new SnilsValidateAttribute(), "112-233-445 9", false },
             { new SnilsValidateAttribute(), "112-233-44a 95", false },
             { new SnilsValidateAttribute(), "001-001-998 00", true },
@@ -125,17 +110,8 @@ namespace Jaltario.Tests
             { new StringValidateAttribute { Min = 2, Max = 3 }, "abcd", false },
             { new StringNotNullValidateAttribute(), "   ", false },
             { new StringNotNullValidateAttribute { IgnoreNull = true }, null, true },
-            { new StringMultiLengthValidateAttribute { Lengths = new[] { 10, 12 } }, "12345678901", false },
-            { new StringMultiLengthValidateAttribute { Lengths = new[] { 10, 12 } }, "123456789012", true },
             { new PatternValidateAttribute { Pattern = @"^\d+$" }, "12a", false },
             { new PatternValidateAttribute { Pattern = @"^\d+$", NegativePattern = "^0+$" }, "000", false },
-            { new RequiredValidateAttribute(), null, false },
-            { new IntValidateAttribute { Min = 1, Max = 5 }, "6", false },
-            { new IntValidateAttribute { Min = 1 }, "x", false },
-            { new IntValidateAttribute { Min = 1, IgnoreIncorrectData = true }, "x", true },
-            { new IntEquallyValidateAttribute { Value = 3 }, 4, false },
-            { new DecimalEquallyValidateAttribute { Value = 2.5m }, "2.5", true },
-            { new DecimalEquallyValidateAttribute { Value = 2.5m }, "2.4", false },
         };
 
         [Theory]

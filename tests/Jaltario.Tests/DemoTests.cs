@@ -1,0 +1,142 @@
+using Caliburn.Micro;
+using Jaltario.Common.Interfaces;
+using Jaltario.Core;
+using Jaltario.Common.Managers;
+using Jaltario.Common.Models;
+using Jaltario.MobileBank;
+using Jaltario.RequestManagers.Erib;
+using Jaltario.RequestManagers.Ufs;
+using Jaltario.Requests.Erib.Exceptions;
+using Jaltario.Utils;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Xunit;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// The demo mode as the app joins it: the composition root's managers, the demo sign-in of
+    /// IDemoService, and the demo stands answering from the samples embedded in the assembly.
+    /// </summary>
+    [Collection("IoC")]
+    public class DemoTests
+    {
+        private static async Task<SimpleContainer> StartDemo()
+        {
+            var container = ContainerHelper.Create();
+            container.ConfigureSingletons();
+            container.ConfigurePages();
+            PlatformDispatcher.Configure(new XamlDispatcher());
+            // The app's start shows its root frame in the window; the demo marker is set on it.
+            var rootFrame = new Frame();
+            Window.Current.Content = rootFrame;
+            ContainerHelper.RegistrateNavigationService(container, rootFrame);
+
+            IoC.GetInstance = container.GetInstance;
+            IoC.GetAllInstances = service => container.GetAllInstances(service);
+            IoC.BuildUp = container.BuildUp;
+
+            await container.GetInstance<IDemoService>().StartDemoMode(CancellationToken.None);
+            return container;
+        }
+
+        [Fact]
+        public async Task Demo_SignsInTheDemoClient_AndListsItsCardsAccountsAndLoans()
+        {
+            var container = await StartDemo();
+            Assert.True(container.GetInstance<IDemoService>().IsDemo);
+
+            var productsManager = container.GetInstance<IProductsManager>();
+            var products = await productsManager.GetProductsAsync(false);
+            var cards = products.OfType<Card>().ToList();
+            var accounts = products.OfType<Account>().ToList();
+
+            var main = cards.Single(c => c.Id == "1");
+            Assert.Equal(45230.50, main.Balance.Amount);
+            Assert.Equal("RUB", main.Balance.Currency.Code);
+            Assert.Equal(CardType.credit, cards.Single(c => c.Id == "4").Type.Value);
+            Assert.Equal(new[] { "5", "6", "7", "8" }, accounts.Select(a => a.Id).OrderBy(id => id));
+            Assert.Equal(2500.00, accounts.Single(a => a.Id == "6").Balance.Amount);
+            Assert.Equal("USD", accounts.Single(a => a.Id == "6").Balance.Currency.Code);
+
+            var loans = await productsManager.GetLoansAsync(false);
+            Assert.Equal(new[] { "9", "10" }, loans.Select(l => l.Id));
+            Assert.Equal(300000.00, loans[0].Amount.Amount);
+            Assert.Equal(11250.00, loans[0].NextPayAmount.Amount);
+            Assert.Equal(new DateTime(2027, 1, 15), loans[0].NextPayDate.Value);
+        }
+
+        [Fact]
+        public async Task Demo_CardDetailsAndOperations_AreThoseOfTheChosenCard()
+        {
+            var container = await StartDemo();
+            var products = await container.GetInstance<IProductsManager>().GetProductsAsync(false);
+            var card = products.OfType<Card>().Single(c => c.Id == "1");
+            var detailsManager = container.GetInstance<IProductDetailsManager>();
+
+            var details = await detailsManager.GetDetails(card);
+            Assert.Contains(details, d => d.Contains("40817810038001234567"));
+
+            // Card 1's statement is its own sample (cards.operations3), not card 2's.
+            var operations = await detailsManager.GetOperations(card);
+            Assert.Equal(10, operations.Count);
+            Assert.Equal("Перекресток", operations[0].Description);
+            Assert.True(string.IsNullOrEmpty(operations[0].SumPlus));
+            Assert.False(string.IsNullOrEmpty(operations[0].SumMinus));
+        }
+
+        [Fact]
+        public async Task Demo_History_HasFourPages_ThenEnds()
+        {
+            var container = await StartDemo();
+            var historyManager = container.GetInstance<IHistoryManager>();
+
+            var counts = new List<int> { (await historyManager.GetHistoryAsync(true, false)).Count };
+            while (historyManager.CanLoadMore())
+            {
+                counts.Add((await historyManager.GetMoreHistoryAsync()).Count);
+            }
+
+            // Three full pages of the configured size (50), then a short fourth one ends the paging
+            // before the demo's empty page is asked for.
+            Assert.Equal(new[] { 50, 100, 150, 170 }, counts);
+            Assert.False(historyManager.CanLoadMore());
+        }
+
+        [Fact]
+        public async Task Demo_Rates_KeepTheRemoteRates_AndGiveThePairRate()
+        {
+            var container = await StartDemo();
+            var rateManager = container.GetInstance<IRateManager>();
+
+            var rates = await rateManager.GetRatesAsync(true);
+
+            // The card rates of USD and EUR are dropped; USD, EUR, gold and silver keep buy and sell.
+            Assert.Equal(8, rates.Count);
+            Assert.DoesNotContain(rates, r => r.CurrencyRateType.Value == CurrencyRateType.BUY_REMOTE_CARD);
+            Assert.Equal(76.10, rateManager.GetRate(CurrenciesDictionary.USD, CurrenciesDictionary.RUB, RateDirection.SellRate));
+            Assert.Equal(79.45, rateManager.GetRate(CurrenciesDictionary.RUB, CurrenciesDictionary.USD, RateDirection.BuyRate));
+        }
+
+        [Fact]
+        public async Task Demo_RefusesWhatItHasNoSampleFor()
+        {
+            var container = await StartDemo();
+            var eribRequestManager = container.GetInstance<IEribRequestManager>();
+
+            await Assert.ThrowsAsync<DemoAccessDeniedException>(() => eribRequestManager.PaymentConfirm("1", "token"));
+        }
+
+        [Fact]
+        public async Task Demo_UfsSession_AndMobileBankNumbers_ComeFromTheDemoUfsStand()
+        {
+            var container = await StartDemo();
+
+            var session = await container.GetInstance<IUfsRequestManager>().GetUfsSession();
+            Assert.Equal("demo-ufs-session", session.Body.SessionId);
+
+            var list = await container.GetInstance<IMobileBankRequestManager>().GetPhoneList();
+            Assert.Equal(new[] { Tarif.Full, Tarif.Simple }, list.Body.PaymentCards.PaymentCardInfo.Select(c => c.Phones[0].Tarif));
+        }
+    }
+}
