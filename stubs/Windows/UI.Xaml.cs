@@ -213,8 +213,12 @@ namespace Windows.UI.Xaml
 
         public bool Visible { get; private set; }
 
+        /// <summary>
+        /// Shows the window; the calling thread becomes the UI thread (see CoreDispatcher).
+        /// </summary>
         public void Activate()
         {
+            CoreWindow.GetForCurrentThread().Dispatcher.BindToCurrentThread();
             Visible = true;
         }
 

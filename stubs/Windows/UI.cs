@@ -1,8 +1,8 @@
 // Stand-in for the WinRT Windows.UI (Color, Colors), Windows.UI.Core (CoreWindow, CoreDispatcher),
 // Windows.UI.ViewManagement (StatusBar, InputPane), Windows.UI.Notifications (tiles and toasts),
 // Windows.UI.Popups (MessageDialog), Windows.Graphics.Display and Windows.Phone.UI.Input. The dispatcher
-// hands on to the SynchronizationContext of the thread that made it (or runs at once when there is
-// none); the status bar, input pane, tiles, toasts and dialogs are plain stand-ins that keep state only.
+// hands on to the SynchronizationContext of the thread that activated the window (or runs work at once
+// when none did); the status bar, input pane, tiles, toasts and dialogs are plain stand-ins.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,16 +52,24 @@ namespace Windows.UI.Core
     public delegate void DispatchedHandler();
 
     /// <summary>
-    /// The dispatcher of a UI thread: work goes to the SynchronizationContext of the thread that
-    /// made it. A thread with no such context has no message loop, so any thread may act for it and
-    /// work runs at once.
+    /// The dispatcher of the UI thread. The UI thread is the one that activates the window
+    /// (Window.Current.Activate) while it runs a SynchronizationContext; work from other threads
+    /// is then posted to that context. Until then (a host without a message loop, tests) there is
+    /// no UI thread: every thread may act for it and work runs at once on the caller.
     /// </summary>
     public sealed class CoreDispatcher
     {
-        private readonly SynchronizationContext _context;
-        private readonly int _threadId;
+        private SynchronizationContext _context;
+        private int _threadId;
 
         internal CoreDispatcher()
+        {
+        }
+
+        /// <summary>
+        /// Makes the calling thread the UI thread when it has a SynchronizationContext.
+        /// </summary>
+        internal void BindToCurrentThread()
         {
             _context = SynchronizationContext.Current;
             _threadId = Environment.CurrentManagedThreadId;
@@ -101,7 +109,7 @@ namespace Windows.UI.Core
     }
 
     /// <summary>
-    /// The app's window; one per program, made by the first thread that asks for it.
+    /// The app's window; one per program, whichever thread asks for it.
     /// </summary>
     public sealed class CoreWindow
     {
@@ -527,6 +535,11 @@ namespace Windows.UI.Popups
 
         public uint CancelCommandIndex { get; set; } = uint.MaxValue;
 
+        /// <summary>
+        /// Raised by ShowAsync with the dialog and the command it closed with, for the host to show.
+        /// </summary>
+        public static event Action<MessageDialog, IUICommand> Shown;
+
         public IAsyncOperation<IUICommand> ShowAsync()
         {
             IUICommand chosen;
@@ -536,6 +549,7 @@ namespace Windows.UI.Popups
                 chosen = Commands[(int)DefaultCommandIndex];
             else
                 chosen = Commands[0];
+            Shown?.Invoke(this, chosen);
             chosen.Invoked?.Invoke(chosen);
             return AsyncOps.Result(chosen);
         }

@@ -108,6 +108,14 @@ namespace Jaltario.Common
             get { return _dialogs.Count > 0; }
         }
 
+        /// <summary>
+        /// The open dialogs, oldest first, for the host that shows them.
+        /// </summary>
+        public IList<object> Dialogs
+        {
+            get { return _dialogs.Select(x => x.Key).ToList(); }
+        }
+
         public void Close<TViewModel>(TViewModel viewModel)
         {
             var dialog = Find(viewModel);

@@ -198,7 +198,7 @@ namespace Jaltario.ViewModels.Messenger
             if (result.IsCanceled)
             {
                 await _messageDialogService.ShowMessage(LocalizeStrings.Get("Не удалось открыть форму"));
-                Log.Debug("Неудалось открыть страницу задания рейтингов оператору", (Exception)null);
+                Log.Debug("Неудалось открыть страницу задания рейтингов оператору");
                 _windowManager.Close(this);
                 return;
             }
