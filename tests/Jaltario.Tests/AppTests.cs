@@ -7,11 +7,15 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Caliburn.Micro;
+using Jaltario.Common.Configuration;
 using Jaltario.Core;
+using Jaltario.Map;
 using Jaltario.Pages;
 using Jaltario.Pages.Auth;
+using Jaltario.Pages.Map;
 using Jaltario.Utils;
 using Jaltario.ViewModels;
+using Jaltario.ViewModels.Map;
 using Jaltario.ViewModels.Profile;
 using Windows.UI.Xaml.Controls;
 using Xunit;
@@ -141,6 +145,22 @@ namespace Jaltario.Tests
             Assert.True(navigation.AuthComplete());
             Assert.IsType<LoginedSettingsViewModel>(navigation.CurrentViewModel());
             Assert.False(navigation.CanGoBack);
+        }
+
+        [Fact]
+        public void ScreenOpensOnItsPageAsTheFrameAdapterShowsIt()
+        {
+            var container = CreateAppContainer();
+            var navigation = container.GetInstance<IAdvancedNavigationService>();
+            // With no object type chosen the map loads its (empty) pins without asking a server.
+            container.GetInstance<IAppSettings>().MapTypeFilter = ObjType.none;
+
+            // The map adds its pins to the map control of its page on first activation.
+            Assert.True(navigation.NavigateToViewModel<MapViewModel>());
+
+            var map = Assert.IsType<MapViewModel>(navigation.CurrentViewModel());
+            Assert.IsType<MapPage>(map.GetView());
+            Assert.NotNull(map.Pushpins);
         }
 
         [Fact]

@@ -119,6 +119,17 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Demo_MyFinances_ReadTheBalancesOfTheMiniProducts()
+        {
+            var container = await StartDemo();
+
+            // The total of the finances dashboard is the sum of these, read in the Russian format.
+            var products = await container.GetInstance<Jaltario.Alf.IAlfManager>().GetMiniProducts();
+            Assert.Equal(45230.50, products.Single(p => p.ProductId == "card:1").BalanceInDouble);
+            Assert.Equal(150000.00, products.Single(p => p.ProductId == "account:5").BalanceInDouble);
+        }
+
+        [Fact]
         public async Task Demo_RefusesWhatItHasNoSampleFor()
         {
             var container = await StartDemo();

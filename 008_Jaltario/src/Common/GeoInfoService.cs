@@ -89,6 +89,8 @@ namespace Jaltario.Common
         /// </summary>
         public async Task<InnerGeopoint> GetPosition()
         {
+            // The position events are what fill the cached point, so they must be listened to.
+            Start();
             try
             {
                 var geopositionTask = _geolocator.GetGeopositionAsync().AsTask();

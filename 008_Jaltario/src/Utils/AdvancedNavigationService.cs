@@ -26,7 +26,7 @@ namespace Jaltario.Utils
     {
         private readonly NavigationSettings _settings;
 
-        // The host's root frame; screens have no pages in this build, so it is kept but not navigated.
+        // The host's root frame; the pages of screens are plain stand-ins, so it is kept but not navigated.
         private readonly Frame _frame;
 
         private readonly List<PageStackEntry> _backStack = new List<PageStackEntry>();
@@ -408,7 +408,25 @@ namespace Jaltario.Utils
                 SetDataToMenuViewModel(viewModel);
             }
 
+            AttachPage(entry.SourcePageType, viewModel);
             ScreenExtensions.TryActivate(viewModel);
+        }
+
+        /// <summary>
+        /// As a Caliburn frame adapter does: the page of the screen is created, with the elements it
+        /// renders, and attached before activation; a view model returned to keeps its page.
+        /// </summary>
+        private static void AttachPage(Type pageType, object viewModel)
+        {
+            var viewAware = viewModel as IViewAware;
+            if (viewAware == null || viewAware.GetView() != null || pageType == viewModel.GetType())
+            {
+                return;
+            }
+
+            var constructor = pageType.GetConstructors().First();
+            var elements = constructor.GetParameters().Select(x => Activator.CreateInstance(x.ParameterType)).ToArray();
+            viewAware.AttachView(constructor.Invoke(elements));
         }
 
         private void TrimBackStackAbove(PageStackEntry pageEntry)
