@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
@@ -10,7 +11,10 @@ using Jaltario.Common.Db;
 using Jaltario.Common.Interfaces;
 using Jaltario.Common.Tutorial;
 using Jaltario.Core;
+using Jaltario.Core.Interfaces;
 using Jaltario.Core.Services;
+using Jaltario.GeneralGroups;
+using Jaltario.Messenger;
 using Jaltario.Requests.Erib.Demo;
 using Jaltario.Requests.Erib.Exceptions;
 using Jaltario.Stands;
@@ -50,6 +54,30 @@ namespace Jaltario.Tests
             public Task<string> SaveFileAsync(string text, string path) => throw new NotSupportedException();
             public Task DeleteFileAsync(string path) => throw new NotSupportedException();
             public Task<string> ReadTextFileAsync(string path) => throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Runs what async void methods post and keeps their failures; Idle once the last of them has ended.
+        /// </summary>
+        private class AsyncVoidContext : SynchronizationContext
+        {
+            private int _running;
+            public readonly List<Exception> Errors = new List<Exception>();
+            public bool Idle => Volatile.Read(ref _running) == 0;
+            public override void OperationStarted() => Interlocked.Increment(ref _running);
+            public override void OperationCompleted() => Interlocked.Decrement(ref _running);
+
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                Interlocked.Increment(ref _running);
+                ThreadPool.QueueUserWorkItem(_ =>
+                {
+                    SetSynchronizationContext(this);
+                    try { callback(state); }
+                    catch (Exception ex) { lock (Errors) Errors.Add(ex); }
+                    finally { Interlocked.Decrement(ref _running); }
+                });
+            }
         }
 
         /// <summary>
@@ -156,6 +184,36 @@ namespace Jaltario.Tests
             Assert.Equal(new Version(1, 2, 3, 4), stored.AppVersion);
 
             Assert.True(File.Exists(Path.Combine(folder.Path, "DATABASENAME.db")));
+        }
+
+        [Fact]
+        public async Task LogoutCleanDropsTablesWhileAnotherDataSourceReads()
+        {
+            var database = new DatabaseManager(new TempFolder());
+            var statistics = new StatisticsDataSource(database);
+            var messages = new ChatMessagesDataSource(database);
+            await statistics.Increment("card", "Click");
+            await messages.InsertMessages(Enumerable.Range(0, 5000).Select(i => new ChatEvent { Message = "m" + i }));
+
+            // Logout cleans every part at once, so the drops meet reads of the same database.
+            var context = new AsyncVoidContext();
+            var done = false;
+            var reading = Task.Run(async () => { while (!Volatile.Read(ref done)) await messages.GetAllMessages(); });
+            await Task.Delay(50);
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(context);
+            database.Clean(CleaningState.Logout);
+            SynchronizationContext.SetSynchronizationContext(previous);
+            while (!context.Idle)
+            {
+                await Task.Delay(10);
+            }
+            Volatile.Write(ref done, true);
+            await reading;
+
+            Assert.Empty(context.Errors);
+            Assert.Empty(await statistics.GetAllActions());
+            Assert.Equal(5000, (await messages.GetAllMessages()).Count);
         }
     }
 }

@@ -46,9 +46,11 @@ namespace Jaltario.Common.Db
 
         public DatabaseManager(IFilesService filesService)
         {
-            // The second argument true makes SQLite-net store DateTime values as ticks. Changing
-            // it alters how dates already written to this file are read.
-            this._connection = new SQLiteAsyncConnection(System.IO.Path.Combine(filesService.GetLocalFolderPath(), DBName), true);
+            // Opened without FullMutex, so SQLite-net takes its lock around every call and a drop in
+            // Clean never runs while another call still steps a query. The last argument true makes
+            // SQLite-net store DateTime values as ticks. Changing it alters how dates already
+            // written to this file are read.
+            this._connection = new SQLiteAsyncConnection(System.IO.Path.Combine(filesService.GetLocalFolderPath(), DBName), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true);
             this._dbExist = false;
         }
 
