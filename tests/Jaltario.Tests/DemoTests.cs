@@ -86,6 +86,25 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Demo_LoanDetails_ShowTheRate_AndTheBalanceAreaHasTheAmountAndNextPayment()
+        {
+            var container = await StartDemo();
+            var loan = (await container.GetInstance<IProductsManager>().GetLoansAsync(false)).Single(l => l.Id == "9");
+            var detailsManager = container.GetInstance<IProductDetailsManager>();
+
+            var details = await detailsManager.GetDetails(loan);
+
+            Assert.Contains(details, d => d.EndsWith(": 14.90%"));
+            Assert.Contains(details, d => d.EndsWith(": 95412-2025"));
+            // The loan screen's balance area shows the raw detail, with the loan's amount written in.
+            var detail = Assert.IsType<LoanDetail>(detailsManager.GetRawDetails(loan));
+            Assert.Equal(300000.00, detail.Amount.Amount);
+            Assert.Equal(184520.37, detail.BalanceAmount.Amount);
+            Assert.Equal(11250.00, detail.NextPayAmount.Amount);
+            Assert.Equal(new DateTime(2027, 1, 15), detail.NextPayDate.Value);
+        }
+
+        [Fact]
         public async Task Demo_History_HasFourPages_ThenEnds()
         {
             var container = await StartDemo();

@@ -9,6 +9,7 @@ using Jaltario.Common.Services;
 using Jaltario.Common.Utils;
 using Jaltario.Core;
 using Jaltario.GeneralGroups;
+using Jaltario.Mail;
 using Jaltario.Messenger;
 using Jaltario.Payments;
 using Jaltario.Personalization;
@@ -102,6 +103,28 @@ namespace Jaltario.Tests
             Assert.Equal("Visa classic", productsManager.GetCards()[0].Name);
             // The products list asks for cards, accounts and metal accounts at once.
             Assert.Equal("cards,accounts,imaccounts", stand.Requests.Single(r => r.Path.EndsWith("products/list.do")).Fields["showProductType"]);
+        }
+
+        #endregion
+
+        #region Mail
+
+        [Fact]
+        public async Task Mail_InboxListsTheLettersSubjects_AndMarksTheUnreadOne()
+        {
+            var stand = new XmlEribStand().Answer("/private/mail/inbox.do",
+                "<response>" + Ok + "<mailList>" +
+                "<mail><id>11</id><num>7</num><subject>Card reissue</subject><dateTime>05.03.2024T12:30:00</dateTime><recipientState>NEW</recipientState><state>NEW</state><type>CONSULTATION</type><direction>ADMIN</direction></mail>" +
+                "<mail><id>12</id><num>8</num><subject>Your claim</subject><dateTime>01.03.2024T09:00:00</dateTime><recipientState>READ</recipientState><state>NEW</state><type>CLAIM</type><direction>ADMIN</direction></mail>" +
+                "</mailList></response>");
+            IMailManager mailManager = new MailManager(new EribRequestManager(new StandsFactory(stand)), Fake.Of<IStatusMessageService>());
+
+            var inbox = await mailManager.GetInboxAsync();
+
+            Assert.Equal(new[] { "Card reissue", "Your claim" }, inbox.Select(m => m.Subject));
+            Assert.Equal(new[] { "Visible", "Collapsed" }, inbox.Select(m => m.RectVisible));
+            Assert.Equal("05.03.2024 12:30", inbox[0].DateTimeFull);
+            Assert.EndsWith("/private/mail/inbox.do", stand.Requests.Single().Path);
         }
 
         #endregion
@@ -233,6 +256,34 @@ namespace Jaltario.Tests
             Assert.Equal("1000.00", fields["amount"]);
             Assert.Equal("01.07.2025", fields["date"]);
             Assert.Equal("RUB", fields["currency"]);
+        }
+
+        #endregion
+
+        #region Chat
+
+        [Fact]
+        public async Task Chat_MessageGoesToTheChatSession_AndIsKeptInTheChatAsSent()
+        {
+            var ufsStand = new UfsStand();
+            ufsStand.Answers.Enqueue(new MessengerEmptyResponse());
+            var messengerRequestManager = new MessengerRequestManager(new UfsStandsFactoryStub(ufsStand), Fake.Of<IUfsAuthService>(), null,
+                Fake.Of<IAppInfo>(("get_AppVersion", _ => new Version(1, 0, 0))));
+            var userSettings = Fake.Of<IUserSettings>(("get_CurrentChatSessionId", _ => "chat-1"));
+            IMessengerManager messengerManager = new MessengerManager(messengerRequestManager, Fake.Of<Caliburn.Micro.IEventAggregator>(), Fake.Of<IEribRequestManager>(),
+                new ChatMessagesDataSource(new DatabaseManager(new PhoneTests.TempFolder())), userSettings, Fake.Of<Jaltario.Core.Interfaces.IMessageDialogService>(),
+                Fake.Of<IImageManager>(), Fake.Of<Jaltario.Core.Services.ISessionTimer>(), Fake.Of<IPushService>(), Fake.Of<IMessengerAnalytics>());
+
+            var result = await messengerManager.SendMessage("Hello, bank");
+
+            Assert.Equal(ChatErrorType.Success, result.Error);
+            Assert.Equal(MessageState.Processed, result.SendingEvent.ServerState);
+            var post = Assert.Single(ufsStand.Posts);
+            Assert.Equal("/messager/sessions/chat-1/send", post.Path);
+            Assert.Equal("Hello, bank", (string)Newtonsoft.Json.Linq.JObject.FromObject(post.Content)["content"]);
+            var stored = Assert.Single(await messengerManager.GetMessages());
+            Assert.Equal("Hello, bank", stored.Message);
+            Assert.Equal(MessageOwnerType.Client, stored.OwnerType);
         }
 
         #endregion

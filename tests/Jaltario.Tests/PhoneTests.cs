@@ -44,7 +44,7 @@ namespace Jaltario.Tests
         /// <summary>
         /// The local folder of the app, pointed at a temporary directory.
         /// </summary>
-        private class TempFolder : IFilesService
+        internal class TempFolder : IFilesService
         {
             public string Path { get; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "phone-tests-" + Guid.NewGuid().ToString("N"));
 
