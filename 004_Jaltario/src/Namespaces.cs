@@ -14,6 +14,7 @@ namespace Jaltario.Core.Logic { }
 namespace Jaltario.Core.Logic.Messages { }
 namespace Jaltario.Core.Security.Messages { }
 namespace Jaltario.Core.Serialization { }
+namespace Jaltario.Core.Serialization.Attributes { }
 namespace Jaltario.Core.Session { }
 namespace Jaltario.Core.Utils { }
 namespace Jaltario.Description { }

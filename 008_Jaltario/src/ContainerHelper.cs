@@ -574,7 +574,7 @@ namespace Jaltario
                 return container.GetInstance<IAdvancedNavigationService>();
             }
             // The final argument is passed as false to the adapter's constructor.
-            var extenstion = new Utils.AdvancedNavigationService(rootFrame, new NavigationSettings
+            var extenstion = new Utils.CachingFrameAdapterExtention(rootFrame, new NavigationSettings
             {
                 MainPage = typeof(Jaltario.Pages.MainPage),
                 RegistrationPage = typeof(Jaltario.Pages.Auth.RegistrationPage),

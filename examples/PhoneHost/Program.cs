@@ -1,9 +1,11 @@
-// PhoneHost: the host's part of the app's start. On the phone, Windows Phone and Caliburn.Micro's WinRT bootstrapper
-// start App (008_Jaltario/src/App.xaml.cs), which stays out of the build with the visual layer; this program does what
-// they and App do on a cold start (App(), OnLaunched, Configure, PrepareViewFirst, DisplayRootView<MainPage>), through
-// the app's own classes and in the same order, then shows the screens as text and taps their buttons for the user.
+// PhoneHost: the host's part of the app's start, as Windows Phone does it. It runs one UI thread with its message loop
+// (the window's dispatcher posts to it), sets the phone's ru-RU culture, creates the app's own App (008_Jaltario/
+// src/App.xaml.cs) and raises its launch, then the back button, suspend and resume; an exception that reaches the UI
+// thread goes to App's UnhandledException handler as the phone's runtime routes it, and ends the program only when App
+// does not handle it. It shows the screens as text and taps their buttons for the user.
 //
-// Start:  dotnet run --project examples/PhoneHost
+// Start:  dotnet run --project examples/PhoneHost [launch argument]
+//   The launch argument is what a toast hands the app when tapped (a LocalPush in JSON); none is a start from the tile.
 // Settings (environment variables, read where the app reads its settings):
 //   JALTARIO_DATA        the app's local data folder (settings, databases, files; Windows.Storage stand-in),
 //                        default ~/.jaltario.
@@ -14,113 +16,60 @@
 //   arguments after it, e.g. `DemoClick`, `Demo`, `ContinueOnClick`, `GeneralViewModel.SelectItem 3`. An argument that
 //   is no plain value is the number of an item listed on the screen ([3]). `SelectedIndex=1` sets a bound property
 //   (a pivot swipe). An open dialog is the shown screen: `close` closes it as its close button does; message boxes
-//   get their first button. `quit` (or the end of the input) ends it.
+//   get their first button. `back` presses the phone's Back button, `suspend` and `resume` suspend and resume the app.
+//   `quit` (or the end of the input) ends it.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using Jaltario;
 using Jaltario.Common;
-using Jaltario.Common.Interfaces;
-using Jaltario.Common.Utils;
-using Jaltario.Components.Navigators;
-using Jaltario.Core;
-using Jaltario.Core.Crypto;
-using Jaltario.Core.Interfaces;
-using Jaltario.Core.Services;
-using Jaltario.Pages;
-using Jaltario.Strings;
-using Jaltario.Utils;
 using Jaltario.ViewModels;
-using Windows.UI;
+using Windows.ApplicationModel.Activation;
 using Windows.UI.Popups;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Data;
-using Windows.UI.Xaml.Media;
 
 internal static class Program
 {
     private static readonly List<object> Items = new List<object>();
     private static readonly HashSet<object> Loaded = new HashSet<object>();
+    private static readonly UiThread Ui = new UiThread();
     private static object _screen;
     private static WindowManager _windowManager;
+    private static App _app;
 
-    private static async Task Main()
+    private static void Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
 
-        // App(): InitializeComponent loads App.xaml, whose merged dictionaries hold the colours and brushes the app reads.
-        var colours = new Dictionary<string, uint>
-        {
-            ["Green"] = 0xFF21A038, ["Or"] = 0xFFF5A623, ["Red"] = 0xFFE53935, ["Gray0"] = 0xFFF2F2F2,
-            ["Gray2"] = 0xFF9E9E9E, ["Black3"] = 0xFF333333, ["Failed"] = 0xFFD0021B, ["New"] = 0xFF1E88E5
-        };
-        foreach (var pair in colours)
-        {
-            var colour = Color.FromArgb((byte)(pair.Value >> 24), (byte)(pair.Value >> 16), (byte)(pair.Value >> 8), (byte)pair.Value);
-            Application.Current.Resources["sbColor" + pair.Key] = colour;
-            Application.Current.Resources["sbBrush" + pair.Key] = new SolidColorBrush(colour);
-        }
+        // The phone's regional settings.
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("ru-RU");
 
         // The phone's message boxes: shown here, answered with the button the stand-in chooses (the first).
         MessageDialog.Shown += (dialog, command) =>
             Console.WriteLine($"[message] {dialog.Title}: {dialog.Content} [{string.Join(" | ", dialog.Commands.Select(c => c.Label))}] -> {command.Label}");
 
-        // OnLaunched, cold start (PreviousExecutionState NotRunning): the free space check, then Initialize.
-        await DiskSpaceHelper.CheckFreeSpace();
-
-        // Initialize -> Configure.
-        Log.Configure(new LoggerService());
-        LocalizeStrings.Configure(new WindowsPhoneResourceManager());
-        PlatformDispatcher.Configure(new XamlDispatcher());
-        MD5Helper.Configure(new WP81MD5Helper());
-
-        var configuration = new TypeMappingConfiguration
+        // Application.Start: the app is made on the UI thread and launched there (a toast's argument, if any).
+        Ui.Invoke(() =>
         {
-            DefaultSubNamespaceForViewModels = "ViewModels",
-            DefaultSubNamespaceForViews = "Pages",
-            ViewModelSuffix = "ViewModel",
-            ViewSuffixList = { "View", "Page" },
-            IncludeViewSuffixInViewModelNames = false
-        };
-        ViewLocator.ConfigureTypeMappings(configuration);
-        ViewModelLocator.ConfigureTypeMappings(configuration);
+            _app = new App();
+            ApplicationHost.Launch(_app, new LaunchActivatedEventArgs(args.FirstOrDefault(), ApplicationExecutionState.NotRunning));
+            return true;
+        });
 
-        var container = ContainerHelper.Create();
-        ContainerHelper.ConfigureSingletons(container);
-        ContainerHelper.ConfigurePages(container);
-
-        // PrepareViewFirst: the root frame (CreateApplicationFrame; its template is visual) and the navigation service.
-        var rootFrame = new Frame();
-        var navigationService = (AdvancedNavigationService)ContainerHelper.RegistrateNavigationService(container, rootFrame);
-        ContainerHelper.RegistrateBlockKeyboardTransformService(container, rootFrame);
-
-        ContainerHelper.ConfigureTutorials(container);
-        ContainerHelper.ConfigureGeneralGroups(container);
-        OperationHistoryNavigator.Init(container.CreateChildContainer());
-        _ = container.GetInstance<IStorageFilesService>()?.DeleteDirectoryAsync("Temp");
-
-        // After Configure the bootstrapper points IoC at App's GetInstance/GetAllInstances/BuildUp.
-        IoC.GetInstance = (service, key) => container.GetInstance(service, key) ?? throw new Exception("Could not locate any instances.");
-        IoC.GetAllInstances = service => container.GetAllInstances(service);
-        IoC.BuildUp = container.BuildUp;
-
-        // Back in OnLaunched: capabilities, then DisplayRootView<MainPage> (the frame adapter activates its view model).
-        await container.GetInstance<ICapabilitiesService>().SetupSystemCapabilities();
-        navigationService.Navigate(typeof(MainPage));
-        Window.Current.Content = rootFrame;
-        Window.Current.Activate();
-
-        _windowManager = (WindowManager)container.GetInstance<IWindowManager>();
         while (true)
         {
-            Console.WriteLine(await Settle(() => _windowManager.Dialogs.LastOrDefault() ?? navigationService.CurrentViewModel));
+            Console.WriteLine(Settle(() => _windowManager?.Dialogs.LastOrDefault() ?? ((Window.Current.Content as Frame)?.Content as FrameworkElement)?.DataContext));
             Console.Write("> ");
             var line = Console.ReadLine()?.Trim();
             if (line == null || line == "quit")
@@ -133,43 +82,138 @@ internal static class Program
                 Console.WriteLine(line);
             }
 
-            if (line == "close")
+            switch (line)
             {
-                // A dialog's close button (in its XAML view) closes it through the window manager.
-                _windowManager.Close(_screen);
-            }
-            else if (line.Length > 0)
-            {
-                Tap(line);
+                case "close":
+                    // A dialog's close button (in its XAML view) closes it through the window manager.
+                    Ui.Post(() => _windowManager.Close(_screen));
+                    break;
+                case "back":
+                    Ui.Post(() =>
+                    {
+                        if (!ApplicationHost.PressBack())
+                        {
+                            _app.Exit();
+                        }
+                    });
+                    break;
+                case "suspend":
+                    Ui.Post(() => ApplicationHost.Suspend(_app));
+                    break;
+                case "resume":
+                    Ui.Post(() => ApplicationHost.Resume(_app));
+                    break;
+                default:
+                    if (line.Length > 0)
+                    {
+                        Ui.Post(() => Tap(line));
+                    }
+
+                    break;
             }
         }
     }
 
     /// <summary>
-    /// The screen as text once it stops changing (loads and navigations done), or after 30 s.
+    /// The phone's UI thread: one thread that runs what is posted to it, in order. An exception that escapes posted
+    /// work goes to the application's UnhandledException; when the app leaves it unhandled (or asks to exit), the
+    /// program ends, as the phone ends the app.
     /// </summary>
-    private static async Task<string> Settle(Func<object> shown)
+    private sealed class UiThread : SynchronizationContext
+    {
+        private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
+
+        public UiThread()
+        {
+            var thread = new Thread(Run) { IsBackground = true, Name = "UI" };
+            thread.Start();
+        }
+
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            _queue.Add(() => d(state));
+        }
+
+        public void Post(Action action)
+        {
+            _queue.Add(action);
+        }
+
+        /// <summary>
+        /// Runs the function on the UI thread and waits for its result (its exception is the caller's).
+        /// </summary>
+        public T Invoke<T>(Func<T> function)
+        {
+            var done = new TaskCompletionSource<T>();
+            _queue.Add(() =>
+            {
+                try
+                {
+                    done.SetResult(function());
+                }
+                catch (Exception e)
+                {
+                    done.SetException(e);
+                }
+            });
+            return done.Task.GetAwaiter().GetResult();
+        }
+
+        private void Run()
+        {
+            SetSynchronizationContext(this);
+            foreach (var work in _queue.GetConsumingEnumerable())
+            {
+                try
+                {
+                    work();
+                }
+                catch (Exception e)
+                {
+                    if (_app == null || !ApplicationHost.HandleException(_app, e))
+                    {
+                        Console.WriteLine($"[crash] {e.GetType().Name}: {e.Message}");
+                        Environment.Exit(1);
+                    }
+                }
+
+                if (_app != null && _app.IsExiting)
+                {
+                    Console.WriteLine("[exit]");
+                    Environment.Exit(0);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The screen as text once it stops changing (loads and navigations done), or after 30 s. It is read on the UI
+    /// thread, between the app's own work.
+    /// </summary>
+    private static string Settle(Func<object> shown)
     {
         string text = null;
         for (int still = 0, tries = 0; still < 5 && tries < 150; tries++)
         {
-            await Task.Delay(200);
-            string next;
-            try
+            Thread.Sleep(200);
+            var next = Ui.Invoke(() =>
             {
-                Items.Clear();
-                _screen = shown();
-                var loading = new List<bool>();
-                next = Render(_screen, "", new HashSet<object>(), loading);
-                still = next == text && !loading.Contains(true) ? still + 1 : 0;
-            }
-            catch (Exception e)
-            {
-                next = e.Message;
-                still = 0;
-            }
-
-            text = next;
+                try
+                {
+                    Items.Clear();
+                    _windowManager = _windowManager ?? IoC.Get<IWindowManager>() as WindowManager;
+                    _screen = shown();
+                    var loading = new List<bool>();
+                    var screen = _screen == null ? "(no screen)\n" : Render(_screen, "", new HashSet<object>(), loading);
+                    return (screen, loading.Contains(true));
+                }
+                catch (Exception e)
+                {
+                    return (e.Message, true);
+                }
+            });
+            still = next.Item1 == text && !next.Item2 ? still + 1 : 0;
+            text = next.Item1;
         }
 
         return text;
@@ -294,6 +338,8 @@ internal static class Program
         }
 
         var args = words.Skip(1).ToArray();
+        MethodInfo method;
+        object[] values;
         try
         {
             var property = line.Contains('=') ? target?.GetType().GetProperty(path.Last()) : null;
@@ -313,13 +359,25 @@ internal static class Program
                 return;
             }
 
-            var values = named[0].GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-            var task = named[0].Invoke(target, values) as Task;
-            task?.ContinueWith(t => Console.WriteLine("[failed] " + t.Exception.GetBaseException().Message), TaskContinuationOptions.OnlyOnFaulted);
+            values = named[0].GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+            method = named[0];
         }
         catch (Exception e)
         {
             Console.WriteLine("[failed] " + (e.InnerException ?? e).Message);
+            return;
+        }
+
+        // What the action throws goes to the UI thread's loop, as a button's handler would; a task it returns
+        // runs on as a Caliburn coroutine, whose failure is only logged.
+        try
+        {
+            var task = method.Invoke(target, values) as Task;
+            task?.ContinueWith(t => Console.WriteLine("[failed] " + t.Exception.GetBaseException().Message), TaskContinuationOptions.OnlyOnFaulted);
+        }
+        catch (TargetInvocationException e)
+        {
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
         }
     }
 

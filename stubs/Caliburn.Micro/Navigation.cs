@@ -1,6 +1,6 @@
 // Stand-in for Caliburn.Micro's WinRT navigation contract: INavigationService, NavigationExtensions
 // (NavigateToViewModel, For) and NavigateHelper<TViewModel>. Frame handling is left to the implementer of
-// INavigationService; a view-model type is navigated to through its view type, or itself where no view exists.
+// INavigationService (FrameAdapter); a view-model type is navigated to through its view type.
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
@@ -40,11 +40,11 @@ namespace Caliburn.Micro
     public static class NavigationExtensions
     {
         /// <summary>
-        /// Navigates to the view of the view-model type (the view-model type itself where it has no view).
+        /// Navigates to the view of the view-model type.
         /// </summary>
         public static bool NavigateToViewModel(this INavigationService navigationService, Type viewModelType, object parameter = null)
         {
-            var viewType = ViewLocator.LocateTypeForModelType(viewModelType, null, null) ?? viewModelType;
+            var viewType = ViewLocator.LocateTypeForModelType(viewModelType, null, null);
             return navigationService.Navigate(viewType, parameter);
         }
 

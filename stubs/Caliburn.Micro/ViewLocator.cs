@@ -2,7 +2,8 @@
 // ViewModelLocator.LocateTypeForViewType and ConventionManager.GetPropertyCaseInsensitive. A view model
 // "A.ViewModels.B.CViewModel" maps to the views "A.Pages.B.CView"/"A.Pages.B.CPage" (sub-namespaces and
 // suffixes as configured) and to "A.ViewModels.B.CView"/"...CPage" in its own namespace; a view maps back the
-// same way. Types are looked up by full name in the loaded assemblies; null when none exists.
+// same way. Types are looked up by full name in the loaded assemblies; a view model with no view gets the plain
+// ViewModelPage<TViewModel> (the app's XAML pages are not here).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -128,8 +129,17 @@ namespace Caliburn.Micro
                 }
             }
 
-            return null;
+            // The app's pages are XAML, not in the first commit: a screen without a page stand-in gets a plain page.
+            return modelType.IsGenericTypeDefinition ? null : typeof(ViewModelPage<>).MakeGenericType(modelType);
         };
+    }
+
+    /// <summary>
+    /// Plain stand-in for the XAML page of the view model TViewModel where no page of its name is built: it holds
+    /// nothing, so the frame can show the screen and bind it to its view model.
+    /// </summary>
+    public sealed class ViewModelPage<TViewModel> : Windows.UI.Xaml.Controls.Page
+    {
     }
 
     public static class ViewModelLocator
@@ -144,6 +154,12 @@ namespace Caliburn.Micro
         /// </summary>
         public static Func<Type, bool, Type> LocateTypeForViewType = (viewType, searchForInterface) =>
         {
+            if (viewType.IsGenericType && viewType.GetGenericTypeDefinition() == typeof(ViewModelPage<>))
+            {
+                var modelType = viewType.GetGenericArguments()[0];
+                return modelType.IsInterface == searchForInterface ? modelType : null;
+            }
+
             var config = TypeMappings.Configuration;
             var name = TypeMappings.StripGenericArity(viewType.Name);
             var names = new List<string>();
@@ -171,6 +187,22 @@ namespace Caliburn.Micro
 
             return null;
         };
+
+        /// <summary>
+        /// The view model of a view: its data context, else one from IoC by the view's type (the interface "I...ViewModel"
+        /// where no class is found).
+        /// </summary>
+        public static object LocateForView(object view)
+        {
+            var context = (view as FrameworkElement)?.DataContext;
+            if (context != null || view == null)
+            {
+                return context;
+            }
+
+            var viewModelType = LocateTypeForViewType(view.GetType(), false) ?? LocateTypeForViewType(view.GetType(), true);
+            return viewModelType == null ? null : IoC.GetInstance(viewModelType, null);
+        }
     }
 
     public static class ConventionManager

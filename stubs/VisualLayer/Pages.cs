@@ -7,14 +7,14 @@ namespace Jaltario.Pages
     /// <summary>
     /// Page of MainViewModel (start screen before login).
     /// </summary>
-    public sealed class MainPage
+    public sealed class MainPage : Windows.UI.Xaml.Controls.Page
     {
     }
 
     /// <summary>
     /// Page of MenuViewModel (main menu after login).
     /// </summary>
-    public sealed class MenuPage
+    public sealed class MenuPage : Windows.UI.Xaml.Controls.Page
     {
     }
 }
@@ -24,7 +24,7 @@ namespace Jaltario.Pages.Auth
     /// <summary>
     /// Page of RegistrationViewModel (login).
     /// </summary>
-    public sealed class RegistrationPage
+    public sealed class RegistrationPage : Windows.UI.Xaml.Controls.Page
     {
     }
 }

@@ -11,7 +11,7 @@ namespace Jaltario.Pages.Alf
     /// <summary>
     /// Page of AlfOperationsViewModel: the category button and amount box of the divide panel.
     /// </summary>
-    public sealed class AlfOperationsPage
+    public sealed class AlfOperationsPage : Windows.UI.Xaml.Controls.Page
     {
         public AlfOperationsPage(Button divideCategoryButton, TextBox divideAmountTextBox)
         {
@@ -40,7 +40,7 @@ namespace Jaltario.Pages.Products
     /// <summary>
     /// Page of the product detail view models: its title element anchors the call menu.
     /// </summary>
-    public sealed class ProductDetailsPage
+    public sealed class ProductDetailsPage : Windows.UI.Xaml.Controls.Page
     {
         public ProductDetailsPage(FrameworkElement title)
         {
@@ -53,7 +53,7 @@ namespace Jaltario.Pages.Products
     /// <summary>
     /// Page of BankDetailsViewModel: the element rendered into the saved picture.
     /// </summary>
-    public sealed class BankDetailsPage
+    public sealed class BankDetailsPage : Windows.UI.Xaml.Controls.Page
     {
         private readonly UIElement _capturedElement;
 
@@ -74,7 +74,7 @@ namespace Jaltario.Pages.Payments.Bill
     /// <summary>
     /// Page of PaymentBillViewModel: the receipt element rendered into the saved picture.
     /// </summary>
-    public sealed class PaymentBillPage
+    public sealed class PaymentBillPage : Windows.UI.Xaml.Controls.Page
     {
         private readonly UIElement _capturedElement;
 
@@ -95,7 +95,7 @@ namespace Jaltario.Pages.Map
     /// <summary>
     /// Page of MapViewModel: the map control.
     /// </summary>
-    public sealed class MapPage
+    public sealed class MapPage : Windows.UI.Xaml.Controls.Page
     {
         private readonly MapControl _mapControl;
 
@@ -116,7 +116,7 @@ namespace Jaltario.Pages.Partners
     /// <summary>
     /// Page of PartnerMapViewModel: the map control.
     /// </summary>
-    public sealed class PartnerMapPage
+    public sealed class PartnerMapPage : Windows.UI.Xaml.Controls.Page
     {
         private readonly MapControl _mapControl;
 

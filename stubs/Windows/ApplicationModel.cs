@@ -100,6 +100,16 @@ namespace Windows.ApplicationModel
     }
 }
 
+namespace Windows.ApplicationModel
+{
+    /// <summary>
+    /// The app is being suspended (the host raises it; nothing is deferred here).
+    /// </summary>
+    public sealed class SuspendingEventArgs
+    {
+    }
+}
+
 namespace Windows.ApplicationModel.Resources
 {
     /// <summary>
@@ -525,7 +535,30 @@ namespace Windows.ApplicationModel.Activation
         ApplicationExecutionState PreviousExecutionState { get; }
     }
 
-    public sealed class FileOpenPickerContinuationEventArgs : IActivatedEventArgs
+    public interface IContinuationActivatedEventArgs : IActivatedEventArgs
+    {
+        Windows.Foundation.Collections.IPropertySet ContinuationData { get; }
+    }
+
+    /// <summary>
+    /// A launch of the app: from its tile (no arguments) or a toast (the toast's launch string).
+    /// </summary>
+    public sealed class LaunchActivatedEventArgs : IActivatedEventArgs
+    {
+        public LaunchActivatedEventArgs(string arguments, ApplicationExecutionState previousExecutionState)
+        {
+            Arguments = arguments ?? string.Empty;
+            PreviousExecutionState = previousExecutionState;
+        }
+
+        public string Arguments { get; }
+
+        public ActivationKind Kind => ActivationKind.Launch;
+
+        public ApplicationExecutionState PreviousExecutionState { get; }
+    }
+
+    public sealed class FileOpenPickerContinuationEventArgs : IContinuationActivatedEventArgs
     {
         public FileOpenPickerContinuationEventArgs(IReadOnlyList<StorageFile> files)
         {

@@ -6,6 +6,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Windows.ApplicationModel;
+using Windows.ApplicationModel.Activation;
 using Windows.Foundation;
 using Windows.UI.Core;
 using Windows.UI.Xaml.Media;
@@ -229,7 +231,9 @@ namespace Windows.UI.Xaml
     }
 
     /// <summary>
-    /// The running application: the last one made, or a plain one made on first use.
+    /// The running application: the last one made, or a plain one made on first use. The host raises its
+    /// lifecycle (launch, activation, suspend, resume) and hands it the UI thread's unhandled exceptions
+    /// through ApplicationHost, as the phone's runtime does.
     /// </summary>
     public class Application
     {
@@ -246,12 +250,153 @@ namespace Windows.UI.Xaml
 
         public event EventHandler<object> Resuming;
 
-        public event EventHandler<object> Suspending;
+        public event SuspendingEventHandler Suspending;
+
+        public event UnhandledExceptionEventHandler UnhandledException;
+
+        /// <summary>
+        /// Set once the app asked to end; the host then ends the process.
+        /// </summary>
+        public bool IsExiting { get; private set; }
 
         public void Exit()
         {
+            IsExiting = true;
+        }
+
+        protected internal virtual void OnLaunched(LaunchActivatedEventArgs args)
+        {
+        }
+
+        protected internal virtual void OnActivated(IActivatedEventArgs args)
+        {
+        }
+
+        /// <summary>
+        /// Loads the XAML markup of a component (ms-appx:///App.xaml: an embedded resource of the component's
+        /// assembly named by the path). Only the resource dictionary of an Application is read here: each
+        /// keyed Color, SolidColorBrush and ControlTemplate goes into Resources; nothing else is loaded.
+        /// </summary>
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+            var name = resourceLocator.AbsolutePath.TrimStart('/');
+            using (var stream = component.GetType().Assembly.GetManifestResourceStream(name))
+            {
+                if (stream == null)
+                    throw new ArgumentException("No component markup at " + resourceLocator, nameof(resourceLocator));
+                var application = component as Application;
+                var x = global::System.Xml.Linq.XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml");
+                var root = global::System.Xml.Linq.XDocument.Load(stream).Root;
+                var dictionaries = root.Elements().Where(e => e.Name.LocalName.EndsWith(".Resources", StringComparison.Ordinal))
+                    .SelectMany(e => e.Elements()).Where(e => e.Name.LocalName == "ResourceDictionary");
+                foreach (var element in dictionaries.SelectMany(d => d.Elements()))
+                {
+                    var key = (string)element.Attribute(x + "Key");
+                    if (key == null || application == null)
+                        continue;
+                    switch (element.Name.LocalName)
+                    {
+                        case "Color":
+                            application.Resources[key] = ParseColor(element.Value);
+                            break;
+                        case "SolidColorBrush":
+                            application.Resources[key] = new SolidColorBrush(ParseColor((string)element.Attribute("Color")));
+                            break;
+                        case "ControlTemplate":
+                            application.Resources[key] = new Controls.ControlTemplate { TargetType = (string)element.Attribute("TargetType") };
+                            break;
+                    }
+                }
+            }
+        }
+
+        private static Color ParseColor(string text)
+        {
+            var value = Convert.ToUInt32(text.Trim().TrimStart('#'), 16);
+            return Color.FromArgb((byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value);
+        }
+
+        internal void RaiseSuspending()
+        {
+            Suspending?.Invoke(this, new SuspendingEventArgs());
+        }
+
+        internal void RaiseResuming()
+        {
+            Resuming?.Invoke(this, null);
+        }
+
+        internal bool RaiseUnhandledException(Exception exception)
+        {
+            var args = new UnhandledExceptionEventArgs(exception);
+            UnhandledException?.Invoke(this, args);
+            return args.Handled;
         }
     }
+
+    /// <summary>
+    /// The host's side of the application's lifecycle (the phone's runtime, which has no such class in the
+    /// app's reach): it raises launch, activation, suspend and resume, and routes an exception that reached
+    /// the UI thread's loop to Application.UnhandledException (true when the app handled it).
+    /// </summary>
+    public static class ApplicationHost
+    {
+        /// <summary>
+        /// Launch runs on the UI thread: the thread that calls it (with its SynchronizationContext) is
+        /// the one the window's dispatcher posts to.
+        /// </summary>
+        public static void Launch(Application application, LaunchActivatedEventArgs args)
+        {
+            CoreWindow.GetForCurrentThread().Dispatcher.BindToCurrentThread();
+            application.OnLaunched(args);
+        }
+
+        public static void Activate(Application application, IActivatedEventArgs args)
+        {
+            application.OnActivated(args);
+        }
+
+        public static void Suspend(Application application)
+        {
+            application.RaiseSuspending();
+        }
+
+        public static void Resume(Application application)
+        {
+            application.RaiseResuming();
+        }
+
+        /// <summary>
+        /// The hardware Back button; true when the app took it (otherwise the phone leaves the app).
+        /// </summary>
+        public static bool PressBack()
+        {
+            return global::Windows.Phone.UI.Input.HardwareButtons.Press();
+        }
+
+        public static bool HandleException(Application application, Exception exception)
+        {
+            return application.RaiseUnhandledException(exception);
+        }
+    }
+
+    public sealed class UnhandledExceptionEventArgs
+    {
+        public UnhandledExceptionEventArgs(Exception exception)
+        {
+            Exception = exception;
+        }
+
+        public Exception Exception { get; }
+
+        public string Message => Exception?.Message;
+
+        public bool Handled { get; set; }
+    }
+
+    public delegate void UnhandledExceptionEventHandler(object sender, UnhandledExceptionEventArgs e);
+
+    public delegate void SuspendingEventHandler(object sender, SuspendingEventArgs e);
 }
 
 namespace Windows.UI.Xaml.Media
@@ -487,6 +632,10 @@ namespace Windows.UI.Xaml.Controls
 
         public bool IsTabStop { get; set; } = true;
 
+        public ControlTemplate Template { get; set; }
+
+        public bool IsTextScaleFactorEnabled { get; set; } = true;
+
         /// <summary>
         /// Takes focus when enabled and visible.
         /// </summary>
@@ -497,6 +646,14 @@ namespace Windows.UI.Xaml.Controls
             FocusState = value;
             return true;
         }
+    }
+
+    /// <summary>
+    /// A control template from XAML markup: only its target type is kept, as nothing is drawn here.
+    /// </summary>
+    public sealed class ControlTemplate : DependencyObject
+    {
+        public string TargetType { get; set; }
     }
 
     public class ContentControl : Control
@@ -568,8 +725,8 @@ namespace Windows.UI.Xaml.Controls
     }
 
     /// <summary>
-    /// Navigates between pages: each navigation makes the page with its parameterless constructor
-    /// (a type without one gives no content) and keeps the back and forward stacks.
+    /// Navigates between pages: each navigation makes a new page (pages are not cached here) and keeps
+    /// the back and forward stacks.
     /// </summary>
     public class Frame : ContentControl
     {
@@ -633,6 +790,16 @@ namespace Windows.UI.Xaml.Controls
             Go(entry.SourcePageType, entry.Parameter, NavigationMode.Forward);
         }
 
+        /// <summary>
+        /// The page by its constructor; a plain page stand-in takes the elements it names as
+        /// parameters, and each is made new, as the page's markup would make them.
+        /// </summary>
+        private static object CreatePage(Type type)
+        {
+            var constructor = type.GetConstructors().OrderBy(c => c.GetParameters().Length).FirstOrDefault();
+            return constructor?.Invoke(constructor.GetParameters().Select(p => Activator.CreateInstance(p.ParameterType)).ToArray());
+        }
+
         private bool Go(Type type, object parameter, NavigationMode mode)
         {
             var navigating = new NavigatingCancelEventArgs(mode, type, parameter);
@@ -647,7 +814,7 @@ namespace Windows.UI.Xaml.Controls
             object page;
             try
             {
-                page = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null;
+                page = CreatePage(type);
             }
             catch (Exception ex)
             {

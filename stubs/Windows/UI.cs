@@ -92,16 +92,17 @@ namespace Windows.UI.Core
                 }
             }
             var completion = new TaskCompletionSource<bool>();
+            // As on the phone, an exception of the work is not the caller's: it stays on the UI thread,
+            // whose loop hands it to Application.UnhandledException.
             _context.Post(_ =>
             {
                 try
                 {
                     agileCallback();
-                    completion.TrySetResult(true);
                 }
-                catch (Exception ex)
+                finally
                 {
-                    completion.TrySetException(ex);
+                    completion.TrySetResult(true);
                 }
             }, null);
             return AsyncOps.Action(completion.Task);
@@ -590,5 +591,15 @@ namespace Windows.Phone.UI.Input
     public static class HardwareButtons
     {
         public static event EventHandler<BackPressedEventArgs> BackPressed;
+
+        /// <summary>
+        /// The host's press of the Back button; true when a handler took it.
+        /// </summary>
+        internal static bool Press()
+        {
+            var args = new BackPressedEventArgs();
+            BackPressed?.Invoke(null, args);
+            return args.Handled;
+        }
     }
 }

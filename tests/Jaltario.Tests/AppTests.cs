@@ -1,13 +1,19 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 using Caliburn.Micro;
+using Jaltario.Common;
 using Jaltario.Common.Configuration;
+using Jaltario.Common.Interfaces;
+using Jaltario.Common.Models;
+using Jaltario.Common.Utils;
 using Jaltario.Core;
 using Jaltario.Map;
 using Jaltario.Pages;
@@ -15,36 +21,172 @@ using Jaltario.Pages.Auth;
 using Jaltario.Pages.Map;
 using Jaltario.Utils;
 using Jaltario.ViewModels;
+using Jaltario.ViewModels.Auth;
 using Jaltario.ViewModels.Map;
+using Jaltario.ViewModels.Menu;
+using Jaltario.ViewModels.Products;
 using Jaltario.ViewModels.Profile;
+using Windows.ApplicationModel.Activation;
+using Windows.Phone.UI.Input;
+using Windows.UI.Popups;
+using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Xunit;
 
 namespace Jaltario.Tests
 {
     /// <summary>
-    /// The composition root and the navigation service, set up as the app's start does.
+    /// The app's own start (App over Caliburn's bootstrapper) and its navigation (CachingFrameAdapterExtention), run
+    /// as the phone runs them: one UI thread, App made and launched on it, exceptions of the UI thread handed to App.
     /// </summary>
     [Collection("IoC")]
     public class AppTests
     {
-        private static SimpleContainer CreateAppContainer()
+        /// <summary>
+        /// The phone's UI thread with the app started on it. Work posted to it runs in order; an exception that
+        /// escapes it goes to the app's UnhandledException, and is kept when the app leaves it unhandled.
+        /// </summary>
+        private sealed class Phone : SynchronizationContext
         {
-            // The session timer ticks in an endless async loop, as on the phone; without a context
-            // the test does not wait for it to end.
-            SynchronizationContext.SetSynchronizationContext(null);
+            // Caliburn's special values as a process starts, before App's Configure adds its own.
+            private static readonly Dictionary<string, Func<ActionExecutionContext, object>> SpecialValues =
+                new Dictionary<string, Func<ActionExecutionContext, object>>(MessageBinder.SpecialValues);
 
-            // As the app's start does; another test may have left its own dispatcher.
-            PlatformDispatcher.Configure(new XamlDispatcher());
-            var container = ContainerHelper.Create();
-            container.ConfigureSingletons();
-            container.ConfigurePages();
-            ContainerHelper.RegistrateNavigationService(container, new Frame());
+            private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
 
-            IoC.GetInstance = container.GetInstance;
-            IoC.GetAllInstances = service => container.GetAllInstances(service);
-            IoC.BuildUp = container.BuildUp;
-            return container;
+            public App App { get; private set; }
+
+            public Frame RootFrame { get; private set; }
+
+            public Exception Unhandled { get; private set; }
+
+            public List<string> Messages { get; } = new List<string>();
+
+            private Phone()
+            {
+                var thread = new Thread(() =>
+                {
+                    SetSynchronizationContext(this);
+                    foreach (var work in _queue.GetConsumingEnumerable())
+                    {
+                        try
+                        {
+                            work();
+                        }
+                        catch (Exception e)
+                        {
+                            if (!ApplicationHost.HandleException(App, e))
+                            {
+                                Unhandled = Unhandled ?? e;
+                            }
+                        }
+                    }
+                });
+                thread.IsBackground = true;
+                thread.Start();
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                _queue.Add(() => d(state));
+            }
+
+            /// <summary>
+            /// A cold start from the tile, or from a toast with its launch argument, until the first screen shows.
+            /// </summary>
+            public static Phone Start(string launchArgument = null)
+            {
+                // The phone starts the app's process with an empty window and nobody listening to the Back button.
+                MessageBinder.SpecialValues.Clear();
+                foreach (var pair in SpecialValues)
+                {
+                    MessageBinder.SpecialValues.Add(pair.Key, pair.Value);
+                }
+
+                typeof(HardwareButtons).GetField("BackPressed", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                Window.Current.Content = null;
+
+                var phone = new Phone();
+                MessageDialog.Shown += (dialog, command) => phone.Messages.Add(dialog.Content);
+                phone.Run(() =>
+                {
+                    phone.App = new App();
+                    ApplicationHost.Launch(phone.App, new LaunchActivatedEventArgs(launchArgument, ApplicationExecutionState.NotRunning));
+                });
+                phone.Until(() => Window.Current.Content is Frame frame && frame.Content != null);
+                phone.RootFrame = (Frame)Window.Current.Content;
+                return phone;
+            }
+
+            /// <summary>
+            /// The view model of the page the root frame shows (read on the UI thread).
+            /// </summary>
+            public object Screen => Get(() => Shown);
+
+            private object Shown => (RootFrame?.Content as FrameworkElement)?.DataContext;
+
+            public T Get<T>(Func<T> read)
+            {
+                var result = default(T);
+                Run(() => result = read());
+                return result;
+            }
+
+            public void Run(Action action)
+            {
+                var done = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                _queue.Add(() =>
+                {
+                    try
+                    {
+                        action();
+                        done.SetResult(true);
+                    }
+                    catch (Exception e)
+                    {
+                        done.SetException(e);
+                    }
+                });
+                Assert.True(done.Task.Wait(TimeSpan.FromSeconds(60)), "the UI thread did not finish");
+            }
+
+            public void Until(Func<bool> condition)
+            {
+                for (var waited = 0; !Get(condition); waited += 50)
+                {
+                    Assert.Null(Unhandled);
+                    Assert.True(waited < 30000, "the app did not get there");
+                    Thread.Sleep(50);
+                }
+            }
+
+            public T Show<T>()
+            {
+                Until(() => Shown is T);
+                return (T)Screen;
+            }
+
+            public IAdvancedNavigationService Navigation => Get(() => IoC.Get<IAdvancedNavigationService>());
+
+            /// <summary>
+            /// The demo client signed in by the main screen's Demo button and the demo description's Continue; the menu
+            /// shows the client's products.
+            /// </summary>
+            public MenuViewModel StartDemo()
+            {
+                Run(() => ((MainViewModel)Shown).DemoClick());
+                Until(() => ((WindowManager)IoC.Get<IWindowManager>()).Dialogs.LastOrDefault() is DemoViewModel);
+                Run(() => ((DemoViewModel)((WindowManager)IoC.Get<IWindowManager>()).Dialogs.Last()).ContinueOnClick());
+                var menu = Show<MenuViewModel>();
+                Until(() => menu.GeneralViewModel?.Items?.Any(i => i.Content is Card) == true);
+                return menu;
+            }
+
+            public CardDetailsViewModel OpenFirstCard(MenuViewModel menu)
+            {
+                Run(() => menu.GeneralViewModel.SelectItem(menu.GeneralViewModel.Items.First(i => i.Content is Card)));
+                return Show<CardDetailsViewModel>();
+            }
         }
 
         private static IEnumerable<KeyValuePair<Type, string>> Registrations(SimpleContainer container)
@@ -63,9 +205,11 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public void EveryRegisteredServiceAndScreenResolvesWithAllItsDependencies()
+        public void EveryServiceAndScreenAppConfiguresResolvesWithAllItsDependencies()
         {
-            var container = CreateAppContainer();
+            var phone = Phone.Start();
+            Assert.IsType<MainViewModel>(phone.Screen);
+            var container = (SimpleContainer)typeof(App).GetField("_container", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(phone.App);
             var failures = new List<string>();
 
             foreach (var registration in Registrations(container).ToList())
@@ -73,7 +217,7 @@ namespace Jaltario.Tests
                 object instance;
                 try
                 {
-                    instance = container.GetInstance(registration.Key, registration.Value);
+                    instance = phone.Get(() => container.GetInstance(registration.Key, registration.Value));
                 }
                 catch (Exception ex)
                 {
@@ -105,60 +249,74 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public void NavigationGoesForwardAndBackKeepingTheScreenLeft()
+        public void ToastTappedWhileTheAppRunsOpensThePushList()
         {
-            var container = CreateAppContainer();
-            var navigation = container.GetInstance<IAdvancedNavigationService>();
+            var phone = Phone.Start();
+            phone.StartDemo();
 
-            Assert.True(navigation.NavigateToViewModel<AboutViewModel>());
-            var about = navigation.CurrentViewModel();
-            Assert.IsType<AboutViewModel>(about);
-            Assert.True(((IActivate)about).IsActive);
+            // A toast's launch argument is the LocalPush it was built from, in JSON.
+            var toast = Newtonsoft.Json.JsonConvert.SerializeObject(new Jaltario.Common.LocalPush(Jaltario.Common.LocalPushType.MfmPush));
+            phone.Run(() => ApplicationHost.Launch(phone.App, new LaunchActivatedEventArgs(toast, ApplicationExecutionState.Running)));
 
-            // Before login the settings open in their pre-login form.
-            navigation.NavigateToSettings();
-            Assert.IsType<BeforLoginedSettingsViewModel>(navigation.CurrentViewModel());
-            Assert.False(((IActivate)about).IsActive);
-            Assert.True(navigation.CanGoBack);
-            Assert.Single(navigation.BackStack);
+            phone.Show<PushListViewModel>();
+        }
 
-            navigation.GoBack();
+        [Fact]
+        public void ExceptionAppHandlesShowsItsMessageAndTheAppGoesOn()
+        {
+            var phone = Phone.Start();
+            var card = phone.OpenFirstCard(phone.StartDemo());
 
-            Assert.Same(about, navigation.CurrentViewModel());
-            Assert.True(((IActivate)about).IsActive);
-            Assert.False(navigation.CanGoBack);
-            Assert.True(navigation.CanGoForward);
+            // Renaming is closed to the demo: the button's handler throws, and App tells the user to sign in.
+            phone.Run(() => card.AppBarButtonEditClick());
+
+            phone.Until(() => phone.Messages.Contains(LocalizeStrings.Get("Для осуществления операции Вам необходимо войти в систему")));
+            Assert.Null(phone.Unhandled);
+            Assert.Same(card, phone.Screen);
+        }
+
+        [Fact]
+        public void BackButtonReturnsToThePreviousScreen()
+        {
+            var phone = Phone.Start();
+            var menu = phone.StartDemo();
+            var card = phone.OpenFirstCard(menu);
+
+            Assert.True(phone.Get(() => ApplicationHost.PressBack()));
+
+            Assert.Same(menu, phone.Show<MenuViewModel>());
+            Assert.True(((IActivate)menu).IsActive);
+            Assert.False(((IActivate)card).IsActive);
         }
 
         [Fact]
         public void ScreenNeedingLoginWaitsBehindRegistrationUntilAuthComplete()
         {
-            var container = CreateAppContainer();
-            var navigation = container.GetInstance<IAdvancedNavigationService>();
+            var phone = Phone.Start();
+            var navigation = phone.Navigation;
 
-            Assert.True(navigation.NavigateToViewModel<AboutViewModel>());
-            navigation.NavigateToViewModel<LoginedSettingsViewModel>();
-
-            Assert.Equal(typeof(RegistrationPage), navigation.CurrentSourcePageType);
+            phone.Run(() => navigation.NavigateToViewModel<AboutViewModel>());
+            phone.Run(() => navigation.NavigateToViewModel<LoginedSettingsViewModel>());
+            phone.Show<RegistrationViewModel>();
 
             // Login resumes the deferred screen and drops the login pages from history.
-            Assert.True(navigation.AuthComplete());
-            Assert.IsType<LoginedSettingsViewModel>(navigation.CurrentViewModel());
+            Assert.True(phone.Get(() => navigation.AuthComplete()));
+            phone.Show<LoginedSettingsViewModel>();
             Assert.False(navigation.CanGoBack);
         }
 
         [Fact]
         public void ScreenOpensOnItsPageAsTheFrameAdapterShowsIt()
         {
-            var container = CreateAppContainer();
-            var navigation = container.GetInstance<IAdvancedNavigationService>();
+            var phone = Phone.Start();
+            var navigation = phone.Navigation;
             // With no object type chosen the map loads its (empty) pins without asking a server.
-            container.GetInstance<IAppSettings>().MapTypeFilter = ObjType.none;
+            phone.Run(() => IoC.Get<IAppSettings>().MapTypeFilter = ObjType.none);
 
             // The map adds its pins to the map control of its page on first activation.
-            Assert.True(navigation.NavigateToViewModel<MapViewModel>());
+            Assert.True(phone.Get(() => navigation.NavigateToViewModel<MapViewModel>()));
 
-            var map = Assert.IsType<MapViewModel>(navigation.CurrentViewModel());
+            var map = phone.Show<MapViewModel>();
             Assert.IsType<MapPage>(map.GetView());
             Assert.NotNull(map.Pushpins);
         }
@@ -166,11 +324,11 @@ namespace Jaltario.Tests
         [Fact]
         public void MenuOrMainFollowsLoginState()
         {
-            var container = CreateAppContainer();
-            var navigation = container.GetInstance<IAdvancedNavigationService>();
+            var phone = Phone.Start();
+            var navigation = phone.Navigation;
 
-            navigation.NavigateToViewModel<AboutViewModel>();
-            navigation.NavigateToMenuOrMain();
+            phone.Run(() => navigation.NavigateToViewModel<AboutViewModel>());
+            phone.Run(() => navigation.NavigateToMenuOrMain());
 
             Assert.Equal(typeof(MainPage), navigation.CurrentSourcePageType);
             Assert.False(navigation.CanGoBack);
@@ -208,7 +366,8 @@ namespace Jaltario.Tests
     {
         public static object CurrentViewModel(this IAdvancedNavigationService navigation)
         {
-            return ((AdvancedNavigationService)navigation).CurrentViewModel;
+            // The page the root frame shows is bound to its view model.
+            return ((Window.Current.Content as Frame)?.Content as FrameworkElement)?.DataContext;
         }
     }
 }

@@ -6,11 +6,11 @@ namespace Jaltario.Core
     public static class ExceptionExtensions
     {
         /// <summary>
-        /// The chain of inner exceptions, outermost first, without the exception itself.
+        /// The exception and the chain of its inner exceptions, outermost first.
         /// </summary>
         public static IEnumerable<Exception> InnerExceptions(this Exception exception)
         {
-            for (var inner = exception?.InnerException; inner != null; inner = inner.InnerException)
+            for (var inner = exception; inner != null; inner = inner.InnerException)
             {
                 yield return inner;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 
 namespace Jaltario.Core.Extensions
@@ -11,6 +12,14 @@ namespace Jaltario.Core.Extensions
         public static T GetAttribute<T>(this PropertyInfo property) where T : Attribute
         {
             return property.GetCustomAttribute<T>();
+        }
+
+        /// <summary>
+        /// The type's first attribute of type T, or null when it has none.
+        /// </summary>
+        public static T GetAttribute<T>(this Type type) where T : Attribute
+        {
+            return type.GetTypeInfo().GetCustomAttributes<T>(true).FirstOrDefault();
         }
     }
 }
