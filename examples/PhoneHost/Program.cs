@@ -379,6 +379,11 @@ internal static class Program
         {
             ExceptionDispatchInfo.Capture(e.InnerException).Throw();
         }
+        catch (ArgumentException e)
+        {
+            // An argument of the wrong kind: the tap did not reach the action.
+            Console.WriteLine("[failed] " + e.Message);
+        }
     }
 
     private static object Convert(string text, Type type)
