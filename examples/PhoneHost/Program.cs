@@ -16,8 +16,9 @@
 //   arguments after it, e.g. `DemoClick`, `Demo`, `ContinueOnClick`, `GeneralViewModel.SelectItem 3`. An argument that
 //   is no plain value is the number of an item listed on the screen ([3]). `SelectedIndex=1` sets a bound property
 //   (a pivot swipe). An open dialog is the shown screen: `close` closes it as its close button does; message boxes
-//   get their first button. `back` presses the phone's Back button, `suspend` and `resume` suspend and resume the app.
-//   `quit` (or the end of the input) ends it.
+//   get their first button. `back` presses the phone's Back button, `suspend` and `resume` suspend and resume the app,
+//   `pick <file>` answers the file picker the app opened (`pick` alone cancels it). `quit` (or the end of the input)
+//   ends it.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -34,6 +35,7 @@ using Jaltario;
 using Jaltario.Common;
 using Jaltario.ViewModels;
 using Windows.ApplicationModel.Activation;
+using Windows.Storage;
 using Windows.UI.Popups;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
@@ -104,7 +106,15 @@ internal static class Program
                     Ui.Post(() => ApplicationHost.Resume(_app));
                     break;
                 default:
-                    if (line.Length > 0)
+                    if (line == "pick" || line.StartsWith("pick ", StringComparison.Ordinal))
+                    {
+                        // The system file picker the app opened hands back the chosen file (none: cancelled) by
+                        // activating the app with a continuation.
+                        var path = line.Substring(4).Trim();
+                        var files = path.Length == 0 ? new List<StorageFile>() : new List<StorageFile> { StorageFile.GetFileFromPathAsync(path).AsTask().GetAwaiter().GetResult() };
+                        Ui.Post(() => ApplicationHost.Activate(_app, new FileOpenPickerContinuationEventArgs(files)));
+                    }
+                    else if (line.Length > 0)
                     {
                         Ui.Post(() => Tap(line));
                     }
