@@ -105,24 +105,6 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task Demo_History_HasFourPages_ThenEnds()
-        {
-            var container = await StartDemo();
-            var historyManager = container.GetInstance<IHistoryManager>();
-
-            var counts = new List<int> { (await historyManager.GetHistoryAsync(true, false)).Count };
-            while (historyManager.CanLoadMore())
-            {
-                counts.Add((await historyManager.GetMoreHistoryAsync()).Count);
-            }
-
-            // Three full pages of the configured size (50), then a short fourth one ends the paging
-            // before the demo's empty page is asked for.
-            Assert.Equal(new[] { 50, 100, 150, 170 }, counts);
-            Assert.False(historyManager.CanLoadMore());
-        }
-
-        [Fact]
         public async Task Demo_Rates_KeepTheRemoteRates_AndGiveThePairRate()
         {
             var container = await StartDemo();

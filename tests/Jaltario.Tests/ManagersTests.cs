@@ -145,8 +145,8 @@ namespace Jaltario.Tests
             Assert.Equal(new[] { "2", "1" }, firstPage.Select(o => o.Id));
             Assert.True(historyManager.CanLoadMore());
 
-            var all = await historyManager.GetMoreHistoryAsync();
-            Assert.Equal(new[] { "3", "2", "1" }, all.Select(o => o.Id));
+            var nextPage = await historyManager.GetMoreHistoryAsync();
+            Assert.Equal(new[] { "3" }, nextPage.Select(o => o.Id));
             Assert.False(historyManager.CanLoadMore());
 
             Assert.Equal(new[] { "0", "2" }, stand.Requests.Select(r => r.Fields["paginationOffset"]));

@@ -32,7 +32,7 @@ namespace Jaltario.Tests
     [Collection("IoC")]
     public class ViewModelTests
     {
-        private static async Task<SimpleContainer> StartDemo()
+        internal static async Task<SimpleContainer> StartDemo()
         {
             var container = ContainerHelper.Create();
             container.ConfigureSingletons();
@@ -79,7 +79,7 @@ namespace Jaltario.Tests
             return context;
         });
 
-        private static void OnUiThread(Func<Task> test)
+        internal static void OnUiThread(Func<Task> test)
         {
             var context = UiThread.Value;
             var done = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -141,14 +141,14 @@ namespace Jaltario.Tests
             }
         }
 
-        private static T Open<T>(SimpleContainer container, object parameter = null)
+        internal static T Open<T>(SimpleContainer container, object parameter = null)
         {
             var navigation = container.GetInstance<IAdvancedNavigationService>();
             Assert.True(navigation.NavigateToViewModel<T>(parameter));
             return Assert.IsType<T>(navigation.CurrentViewModel());
         }
 
-        private static string Text(string key)
+        internal static string Text(string key)
         {
             return Jaltario.Common.Utils.LocalizeStrings.Get(key);
         }
@@ -156,7 +156,7 @@ namespace Jaltario.Tests
         /// <summary>
         /// Activation handlers are async void; this waits until the screen shows what it loaded.
         /// </summary>
-        private static async Task Until(Func<bool> condition)
+        internal static async Task Until(Func<bool> condition)
         {
             for (var i = 0; i < 200 && !condition(); i++)
             {

@@ -43,15 +43,15 @@ namespace Jaltario.Common.Managers
 
         /// <summary>
         /// Always asks for the next page, whatever the cache state, under the same lock as
-        /// GetHistoryAsync.
+        /// GetHistoryAsync. Only that page's operations are returned, for the caller to append.
         /// </summary>
         public async Task<List<HistoryOperation>> GetMoreHistoryAsync(FilterType filterType = FilterType.None)
         {
             await _getHistorySyncLock.WaitAsync();
             try
             {
-                await LoadHistoryAsync(_pageNumber, false);
-                return FilterOperations(_historyOperations, filterType);
+                var operations = await LoadHistoryAsync(_pageNumber, false);
+                return _historyFilterService.ApplyFilter(operations, filterType);
             }
             finally
             {

@@ -1,0 +1,53 @@
+using Caliburn.Micro;
+using Jaltario.Common;
+using Jaltario.Common.Managers;
+using Jaltario.Common.Models;
+using Jaltario.Core;
+using Jaltario.Payments;
+using Jaltario.Utils;
+using Jaltario.ViewModels;
+using Jaltario.ViewModels.Alf;
+using Jaltario.ViewModels.Auth;
+using Jaltario.ViewModels.Other;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Xunit;
+using static Jaltario.Tests.ViewModelTests;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// The values a user reads on the demo client's screens, and the message of a sign-in that
+    /// reaches no server.
+    /// </summary>
+    [Collection("IoC")]
+    public class DemoValuesTests
+    {
+        private static string Roubles(double amount)
+        {
+            return new Money { Amount = amount, Currency = CurrenciesDictionary.RUB }.ToString();
+        }
+
+        [Fact]
+        public void History_LoadingMore_AddsEachPageOnce_AndEndsAfterTheLast()
+        {
+            OnUiThread(async () =>
+            {
+                var container = await StartDemo();
+                var history = new HistoryIncrementalLoadingCollection(container.GetInstance<IHistoryManager>(), container.GetInstance<IAnalyticsManager>(), false);
+
+                // As the list control does while the user scrolls down.
+                var loads = 0;
+                while (history.HasMoreItems && loads++ < 10)
+                {
+                    await history.LoadMoreItemsAsync(50).AsTask();
+                }
+
+                var operations = history.OfType<HistoryOperation>().ToList();
+                Assert.Equal(4, loads);
+                Assert.Equal(170, operations.Count);
+                Assert.Equal(170, operations.Select(o => o.Id).Distinct().Count());
+            });
+        }
+    }
+}
