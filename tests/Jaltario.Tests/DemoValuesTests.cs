@@ -49,5 +49,20 @@ namespace Jaltario.Tests
                 Assert.Equal(170, operations.Select(o => o.Id).Distinct().Count());
             });
         }
+
+        [Fact]
+        public void Rates_ShowTheMetalRates()
+        {
+            OnUiThread(async () =>
+            {
+                var container = await StartDemo();
+
+                var screen = Open<RatesViewModel>(container);
+                await Until(() => !string.IsNullOrEmpty(screen.Metalls[0].Buy));
+
+                Assert.Equal(new[] { "5380,00", "5460,00" }, new[] { screen.Metalls[0].Buy, screen.Metalls[0].Sell });
+                Assert.Equal(new[] { "66,90", "70,10" }, new[] { screen.Metalls[1].Buy, screen.Metalls[1].Sell });
+            });
+        }
     }
 }
