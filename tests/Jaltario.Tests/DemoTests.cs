@@ -55,7 +55,7 @@ namespace Jaltario.Tests
             Assert.Equal(45230.50, main.Balance.Amount);
             Assert.Equal("RUB", main.Balance.Currency.Code);
             Assert.Equal(CardType.credit, cards.Single(c => c.Id == "4").Type.Value);
-            Assert.Equal(new[] { "5", "6", "7", "8" }, accounts.Select(a => a.Id).OrderBy(id => id));
+            Assert.Equal(new[] { "5", "6", "8" }, accounts.Select(a => a.Id).OrderBy(id => id));
             Assert.Equal(2500.00, accounts.Single(a => a.Id == "6").Balance.Amount);
             Assert.Equal("USD", accounts.Single(a => a.Id == "6").Balance.Currency.Code);
 

@@ -64,5 +64,37 @@ namespace Jaltario.Tests
                 Assert.Equal(new[] { "66,90", "70,10" }, new[] { screen.Metalls[1].Buy, screen.Metalls[1].Sell });
             });
         }
+
+        [Fact]
+        public void Alf_Dashboard_ShowsTheMonthsSpendingWithoutIncome_AndTheTotalInRoubles()
+        {
+            OnUiThread(async () =>
+            {
+                var container = await StartDemo();
+
+                var screen = Open<DashboardViewModel>(container);
+                await Until(() => screen.ExpensesForMonthSum != null && screen.AllFinancesSum != null);
+
+                Assert.Equal(Roubles(32601.05), screen.ExpensesForMonthSum);
+                // Cards 1, 2 and 7 (the credit card hidden), the goal's account 7, and accounts 5, 6
+                // and 8 with their dollars and euros in roubles.
+                Assert.Equal(Roubles(634511.00), screen.AllFinancesSum);
+            });
+        }
+
+        [Fact]
+        public void MyFinances_ListEachProductOnce()
+        {
+            OnUiThread(async () =>
+            {
+                var container = await StartDemo();
+
+                var screen = Open<MyFinancesViewModel>(container);
+                await Until(() => screen.MiniProducts != null);
+
+                Assert.Equal(new[] { "card:1", "card:2", "card:4", "card:7", "account:7", "account:5", "account:6", "account:8" },
+                    screen.MiniProducts.Select(p => p.ProductId));
+            });
+        }
     }
 }
