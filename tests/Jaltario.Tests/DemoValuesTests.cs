@@ -96,5 +96,39 @@ namespace Jaltario.Tests
                     screen.MiniProducts.Select(p => p.ProductId));
             });
         }
+
+        [Fact]
+        public void SignIn_WithNoServer_TellsTheUserTheServerDidNotAnswer()
+        {
+            OnUiThread(async () =>
+            {
+                Environment.SetEnvironmentVariable("JALTARIO_STAND_HOST", "http://127.0.0.1:9");
+                try
+                {
+                    var container = ContainerHelper.Create();
+                    container.ConfigureSingletons();
+                    container.ConfigurePages();
+                    PlatformDispatcher.Configure(new XamlDispatcher());
+                    var rootFrame = new Frame();
+                    Window.Current.Content = rootFrame;
+                    ContainerHelper.RegistrateNavigationService(container, rootFrame);
+                    IoC.GetInstance = container.GetInstance;
+                    IoC.GetAllInstances = service => container.GetAllInstances(service);
+                    IoC.BuildUp = container.BuildUp;
+
+                    var screen = Open<RegistrationViewModel>(container);
+                    screen.StartRegistration("client01");
+                    var windowManager = (WindowManager)container.GetInstance<IWindowManager>();
+                    await Until(() => windowManager.Dialogs.OfType<StatusMessageViewModel>().Any());
+
+                    var dialog = windowManager.Dialogs.OfType<StatusMessageViewModel>().Single();
+                    Assert.Equal(Text("Не удалось получить ответ от сервера."), dialog.StatusMessages.Single().Text);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("JALTARIO_STAND_HOST", null);
+                }
+            });
+        }
     }
 }

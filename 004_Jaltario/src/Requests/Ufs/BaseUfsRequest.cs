@@ -120,7 +120,8 @@ namespace Jaltario.Requests.Ufs
             }
             catch (HttpRequestException)
             {
-                return new UfsResponse<TOut> { Error = UfsResponseError.ServiceNotRespond };
+                // No connection to the server: the request managers raise ServiceUnavailableUfsException.
+                return new UfsResponse<TOut> { Error = UfsResponseError.ServiceUnavailable };
             }
             catch (Exception)
             {

@@ -142,8 +142,9 @@ namespace Jaltario.Requests.Erib
         public const System.Net.HttpStatusCode OK = System.Net.HttpStatusCode.OK;
 
         /// <summary>
-        /// Код статуса ответа, собранного вместо недоступного или пустого ответа сервера.
+        /// Код статуса ответа, собранного вместо недоступного или пустого ответа сервера: для него
+        /// StatusMessageService показывает, что нет соединения с Интернет или ответа от сервера.
         /// </summary>
-        public const int HttpStatusInvalid = -1;
+        public const int HttpStatusInvalid = -4;
     }
 }
