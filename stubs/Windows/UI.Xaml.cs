@@ -1,7 +1,8 @@
 // Stand-in for the parts of the WinRT XAML framework (Windows.UI.Xaml and its Controls, Controls.Maps,
 // Data, Input, Media, Media.Imaging, Navigation, Shapes) that non-visual code reads: value types and
-// enums, event args, Window/Application state, a navigating Frame, and plain element classes that only
-// hold their properties. Nothing is drawn; rendering and image decoding are plain stand-ins.
+// enums, event args, Window, the Application with its lifecycle and App.xaml-loaded resources, a
+// navigating Frame, and plain element classes that only hold their properties. Nothing is drawn;
+// rendering and image decoding are plain stand-ins.
 using System;
 using System.Collections.Generic;
 using System.Linq;
