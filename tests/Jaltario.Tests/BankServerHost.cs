@@ -1,0 +1,66 @@
+using BankServer;
+using Caliburn.Micro;
+using Jaltario.Core;
+using Jaltario.Stands;
+using Jaltario.Utils;
+using Microsoft.AspNetCore.Builder;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// The replacement bank server (stubs/BankServer) started in this process on a free loopback
+    /// port, with the app's stands pointed at it (JALTARIO_STAND_HOST), and the app's container
+    /// joined as the app joins it.
+    /// </summary>
+    internal sealed class BankServerHost : IAsyncDisposable
+    {
+        private readonly WebApplication _app;
+
+        private BankServerHost(WebApplication app, Bank bank)
+        {
+            _app = app;
+            Bank = bank;
+        }
+
+        /// <summary>The server's state, seeded from its data file.</summary>
+        public Bank Bank { get; }
+
+        public string Url => _app.Urls.First();
+
+        public static async Task<BankServerHost> Start()
+        {
+            var bank = Bank.Load();
+            var app = BankHost.Create(Array.Empty<string>(), "http://127.0.0.1:0", bank);
+            await app.StartAsync();
+            var host = new BankServerHost(app, bank);
+            Environment.SetEnvironmentVariable(StandHost.VariableName, host.Url);
+            return host;
+        }
+
+        /// <summary>The app's container, configured as the app's start configures it.</summary>
+        public SimpleContainer CreateApp()
+        {
+            var container = ContainerHelper.Create();
+            container.ConfigureSingletons();
+            container.ConfigurePages();
+            PlatformDispatcher.Configure(new XamlDispatcher());
+            var rootFrame = new Frame();
+            Window.Current.Content = rootFrame;
+            ContainerHelper.RegistrateNavigationService(container, rootFrame);
+
+            IoC.GetInstance = container.GetInstance;
+            IoC.GetAllInstances = service => container.GetAllInstances(service);
+            IoC.BuildUp = container.BuildUp;
+            return container;
+        }
+
+        public async ValueTask DisposeAsync()
+        {
+            Environment.SetEnvironmentVariable(StandHost.VariableName, null);
+            await _app.StopAsync();
+            await _app.DisposeAsync();
+        }
+    }
+}
