@@ -43,7 +43,7 @@ namespace BankServer
                     Counterpart = seed.Counterpart,
                     Description = seed.Description,
                     Category = seed.Category,
-                    Form = seed.Form ?? "RurPayJurSB",
+                    Form = seed.Form ?? (seed.To == null ? "RurPayJurSB" : seed.From == null ? "ExternalPayment" : "InternalPayment"),
                 };
                 operation.Amount = seed.Amount;
                 operation.Currency = (operation.From ?? operation.To).Currency;
@@ -245,7 +245,8 @@ namespace BankServer
         public string Currency = "RUB";
         /// <summary>Money on it; for a loan, the debt left; for a goal, the money saved.</summary>
         public decimal Balance;
-        public string State = "active";
+        /// <summary>The app's state name for the kind (active, OPENED, opened, open...); empty for the usual one.</summary>
+        public string State;
         public DateTime? OpenDate;
         public DateTime? CloseDate;
         /// <summary>Cards: debit or credit, the account behind it, main card, expiry (MM/yyyy).</summary>

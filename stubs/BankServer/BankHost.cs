@@ -26,6 +26,8 @@ namespace BankServer
             Csa.Csa.Map(app, bank);
             SessionArea.Map(app, bank);
             Payments.Map(app, bank);
+            Config.Configuration.Map(app, bank);
+            Products.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>

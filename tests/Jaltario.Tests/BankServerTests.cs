@@ -1,5 +1,8 @@
 using BankServer.Csa;
 using Caliburn.Micro;
+using Jaltario.Common.Configuration;
+using Jaltario.Common.Managers;
+using Jaltario.Common.Models;
 using Jaltario.Common.Services;
 using Xunit;
 
@@ -17,6 +20,29 @@ namespace Jaltario.Tests
             return server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode;
         }
 
+        /// <summary>The app registered with the server's customer and signed in, as a user does.</summary>
+        private static async Task<SimpleContainer> SignedIn(BankServerHost server)
+        {
+            var container = server.CreateApp();
+            var auth = container.GetInstance<IAuthService>();
+            await auth.RegistrationLogin(server.Bank.Customer.Login);
+            await auth.RegistrationSmsConfirm(SmsCode(server));
+            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
+            return container;
+        }
+
+        /// <summary>The configuration, downloaded as the menu downloads it (the call does not wait).</summary>
+        private static async Task<IAppConfigurations> Configuration(SimpleContainer container)
+        {
+            var configurations = container.GetInstance<IAppConfigurations>();
+            configurations.LoadConfiguration();
+            for (var i = 0; i < 100 && configurations.GetPushPlatforms().Count == 0; i++)
+            {
+                await Task.Delay(50);
+            }
+            return configurations;
+        }
+
         [Fact]
         public async Task SignIn_RegistersWithTheSmsCodeAndAPin_ThenLogsInWithThePin()
         {
@@ -29,6 +55,74 @@ namespace Jaltario.Tests
 
             auth.Logout();
             Assert.Equal(AuthState.AuthComplete, await auth.StartAuth("13579"));
+        }
+    
+
+        [Fact]
+        public async Task SignIn_AWrongSmsCodeOrPin_IsRefused()
+        {
+            await using var server = await BankServerHost.Start();
+            var auth = server.CreateApp().GetInstance<IAuthService>();
+
+            await auth.RegistrationLogin("ivanov75");
+            var wrong = SmsCode(server) == "11111" ? "22222" : "11111";
+            Assert.Equal(AuthState.SmsConfirmState, await auth.RegistrationSmsConfirm(wrong));
+            Assert.Equal(2, auth.ConfirmInfo.Smsp.AttemptsRemain);
+            Assert.Equal(AuthState.PinSelectState, await auth.RegistrationSmsConfirm(SmsCode(server)));
+            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("13579"));
+
+            auth.Logout();
+            Assert.NotEqual(AuthState.AuthComplete, await auth.StartAuth("97531"));
+        }
+
+        [Fact]
+        public async Task Products_AreTheDataFilesWithTheirBalances_AndARenamedCardIsListedUnderItsNewName()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var productsManager = container.GetInstance<IProductsManager>();
+
+            var products = await productsManager.GetProductsAsync(true);
+            var cards = products.OfType<Card>().ToList();
+            Assert.Equal(new[] { "1", "2", "3" }, cards.Select(c => c.Id));
+            Assert.Equal(48750.35, cards[0].Balance.Amount);
+            Assert.Equal("4276 **** **** 1234", cards[0].NumberNative);
+            Assert.Equal(2500.00, products.OfType<Account>().Single(a => a.Id == "5").Balance.Amount);
+            Assert.Equal(300000.00, (await productsManager.GetLoansAsync(true)).Single().Amount.Amount);
+
+            Assert.True(await container.GetInstance<IProductDetailsManager>().EditProductName(ProductType.cards, "2", "Для покупок"));
+            products = await productsManager.GetProductsAsync(true);
+            Assert.Equal("Для покупок", products.OfType<Card>().Single(c => c.Id == "2").Name);
+        }
+
+        [Fact]
+        public async Task Configuration_NamesThisServerAsTheUfsHostAndThePushServer()
+        {
+            await using var server = await BankServerHost.Start();
+            var configurations = await Configuration(await SignedIn(server));
+
+            Assert.Equal(new Uri(server.Url).Authority, configurations.UFSHost);
+            Assert.Equal(server.Url + "/push", configurations.GetPushPlatforms()["1"]);
+        }
+
+        [Fact]
+        public async Task History_ListsTheSeededOperationsPageByPage_ThenEnds()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            Assert.Equal(10, (await Configuration(container)).HistoryPaginationSize);
+            var history = container.GetInstance<IHistoryManager>();
+
+            // A full first page, then the rest, after which the list ends.
+            Assert.Equal(10, (await history.GetHistoryAsync(true, false)).Count);
+            Assert.True(history.CanLoadMore());
+            var operations = await history.GetMoreHistoryAsync();
+            Assert.False(history.CanLoadMore());
+
+            Assert.Equal(server.Bank.Operations.Count(o => o.From != null), operations.Count);
+            Assert.Equal("Оплата покупки", operations[0].Description);
+            Assert.Equal("Visa Classic 1234", operations[0].From);
+            Assert.Equal(1520.50, operations[0].OperationAmount.Amount);
         }
     }
 }
