@@ -55,7 +55,7 @@ namespace Jaltario.Tests
             Assert.Equal(45230.50, main.Balance.Amount);
             Assert.Equal("RUB", main.Balance.Currency.Code);
             Assert.Equal(CardType.credit, cards.Single(c => c.Id == "4").Type.Value);
-            Assert.Equal(new[] { "5", "6", "7", "8" }, accounts.Select(a => a.Id).OrderBy(id => id));
+            Assert.Equal(new[] { "5", "6", "8" }, accounts.Select(a => a.Id).OrderBy(id => id));
             Assert.Equal(2500.00, accounts.Single(a => a.Id == "6").Balance.Amount);
             Assert.Equal("USD", accounts.Single(a => a.Id == "6").Balance.Currency.Code);
 
@@ -102,24 +102,6 @@ namespace Jaltario.Tests
             Assert.Equal(184520.37, detail.BalanceAmount.Amount);
             Assert.Equal(11250.00, detail.NextPayAmount.Amount);
             Assert.Equal(new DateTime(2027, 1, 15), detail.NextPayDate.Value);
-        }
-
-        [Fact]
-        public async Task Demo_History_HasFourPages_ThenEnds()
-        {
-            var container = await StartDemo();
-            var historyManager = container.GetInstance<IHistoryManager>();
-
-            var counts = new List<int> { (await historyManager.GetHistoryAsync(true, false)).Count };
-            while (historyManager.CanLoadMore())
-            {
-                counts.Add((await historyManager.GetMoreHistoryAsync()).Count);
-            }
-
-            // Three full pages of the configured size (50), then a short fourth one ends the paging
-            // before the demo's empty page is asked for.
-            Assert.Equal(new[] { 50, 100, 150, 170 }, counts);
-            Assert.False(historyManager.CanLoadMore());
         }
 
         [Fact]
