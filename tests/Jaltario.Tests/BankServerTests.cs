@@ -53,8 +53,9 @@ namespace Jaltario.Tests
             Assert.Equal(AuthState.PinSelectState, await auth.RegistrationSmsConfirm(SmsCode(server)));
             Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("13579"));
 
-            auth.Logout();
-            Assert.Equal(AuthState.AuthComplete, await auth.StartAuth("13579"));
+            // The app's next start signs in with the PIN alone.
+            var nextStart = server.CreateApp().GetInstance<IAuthService>();
+            Assert.Equal(AuthState.AuthComplete, await nextStart.StartAuth("13579"));
         }
     
 
@@ -71,8 +72,8 @@ namespace Jaltario.Tests
             Assert.Equal(AuthState.PinSelectState, await auth.RegistrationSmsConfirm(SmsCode(server)));
             Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("13579"));
 
-            auth.Logout();
-            Assert.NotEqual(AuthState.AuthComplete, await auth.StartAuth("97531"));
+            var nextStart = server.CreateApp().GetInstance<IAuthService>();
+            Assert.NotEqual(AuthState.AuthComplete, await nextStart.StartAuth("97531"));
         }
 
         [Fact]
@@ -113,12 +114,17 @@ namespace Jaltario.Tests
             Assert.Equal(10, (await Configuration(container)).HistoryPaginationSize);
             var history = container.GetInstance<IHistoryManager>();
 
-            // A full first page, then the rest, after which the list ends.
-            Assert.Equal(10, (await history.GetHistoryAsync(true, false)).Count);
-            Assert.True(history.CanLoadMore());
-            var operations = await history.GetMoreHistoryAsync();
-            Assert.False(history.CanLoadMore());
+            // A full page, then the rest, after which the list ends.
+            var operations = await history.GetHistoryAsync(true, false);
+            var pages = new List<int> { operations.Count };
+            while (history.CanLoadMore())
+            {
+                var page = await history.GetMoreHistoryAsync();
+                pages.Add(page.Count);
+                operations.AddRange(page);
+            }
 
+            Assert.Equal(new[] { 10, 6 }, pages);
             Assert.Equal(server.Bank.Operations.Count(o => o.From != null), operations.Count);
             Assert.Equal("Оплата покупки", operations[0].Description);
             Assert.Equal("Visa Classic 1234", operations[0].From);
