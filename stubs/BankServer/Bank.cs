@@ -140,7 +140,7 @@ namespace BankServer
 
         /// <summary>
         /// The amount in another currency at the bank's rates: the bank buys the source currency
-        /// and sells the target one (rubles are the base; metals are per gram).
+        /// and sells the target one (rubles are the base; metals, AUR or ARG, are per gram).
         /// </summary>
         public decimal Convert(decimal amount, string from, string to)
         {

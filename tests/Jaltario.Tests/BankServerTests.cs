@@ -97,6 +97,23 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task CardDetailsAndStatement_AreThoseOfTheCard_NewestFirst()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var card = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Card>().Single(c => c.Id == "1");
+            var detailsManager = container.GetInstance<IProductDetailsManager>();
+
+            Assert.Contains(await detailsManager.GetDetails(card), d => d.Contains("40817810438001234567"));
+            // The card's last ten operations: a purchase, then its transfer to the deposit, then the salary.
+            var operations = await detailsManager.GetOperations(card);
+            Assert.Equal(10, operations.Count);
+            Assert.Equal("Перекресток", operations[0].Description);
+            Assert.False(string.IsNullOrEmpty(operations[1].SumMinus));
+            Assert.False(string.IsNullOrEmpty(operations[2].SumPlus));
+        }
+
+        [Fact]
         public async Task Configuration_NamesThisServerAsTheUfsHostAndThePushServer()
         {
             await using var server = await BankServerHost.Start();
