@@ -28,6 +28,7 @@ namespace BankServer
             Payments.Map(app, bank);
             Config.Configuration.Map(app, bank);
             Products.Map(app, bank);
+            Images.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>

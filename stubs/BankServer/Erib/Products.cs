@@ -312,6 +312,7 @@ namespace BankServer.Erib
                 Amount = Erib.Money(target.Amount ?? 0, target.Currency),
                 Status = new EnumHolder<TargetStatus>(State(target.State, TargetStatus.accountEnabled)),
                 Account = Mini(target),
+                Image = new TargetImage { StaticUrl = $"{Images.BaseUrl}targets/{target.Type ?? "OTHER"}.png" },
             };
         }
 
