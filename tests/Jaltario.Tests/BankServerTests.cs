@@ -77,6 +77,21 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task SignIn_PassesTheContactsMessage_ThenTheChosenRegionCompletesIt()
+        {
+            await using var server = await BankServerHost.Start();
+            server.Bank.Data["contactsMessage"] = "Проверьте номер телефона для SMS.";
+            server.Bank.Customer.RegionId = null;
+            var auth = server.CreateApp().GetInstance<IAuthService>();
+
+            await auth.RegistrationLogin("ivanov75");
+            await auth.RegistrationSmsConfirm(SmsCode(server));
+            Assert.Equal(AuthState.RegionState, await auth.CreatePin("13579"));
+            Assert.Equal(AuthState.RegistrationComplete, await auth.ChooseRegion("78"));
+            Assert.Equal("Санкт-Петербург", server.Bank.Customer.RegionName);
+        }
+
+        [Fact]
         public async Task Products_AreTheDataFilesWithTheirBalances_AndARenamedCardIsListedUnderItsNewName()
         {
             await using var server = await BankServerHost.Start();
