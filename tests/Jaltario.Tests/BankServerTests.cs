@@ -1,0 +1,166 @@
+using BankServer.Csa;
+using Caliburn.Micro;
+using Jaltario.Common.Configuration;
+using Jaltario.Common.Managers;
+using Jaltario.Common.Models;
+using Jaltario.Common.Services;
+using Xunit;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// The app against the replacement bank server (stubs/BankServer), started in this process:
+    /// the jobs run through the app's own services as the app joins them.
+    /// </summary>
+    [Collection("IoC")]
+    public class BankServerTests
+    {
+        private static string SmsCode(BankServerHost server)
+        {
+            return server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode;
+        }
+
+        /// <summary>The app registered with the server's customer and signed in, as a user does.</summary>
+        private static async Task<SimpleContainer> SignedIn(BankServerHost server)
+        {
+            var container = server.CreateApp();
+            var auth = container.GetInstance<IAuthService>();
+            await auth.RegistrationLogin(server.Bank.Customer.Login);
+            await auth.RegistrationSmsConfirm(SmsCode(server));
+            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
+            return container;
+        }
+
+        /// <summary>The configuration, downloaded as the menu downloads it (the call does not wait).</summary>
+        private static async Task<IAppConfigurations> Configuration(SimpleContainer container)
+        {
+            var configurations = container.GetInstance<IAppConfigurations>();
+            configurations.LoadConfiguration();
+            for (var i = 0; i < 100 && configurations.GetPushPlatforms().Count == 0; i++)
+            {
+                await Task.Delay(50);
+            }
+            return configurations;
+        }
+
+        [Fact]
+        public async Task SignIn_RegistersWithTheSmsCodeAndAPin_ThenLogsInWithThePin()
+        {
+            await using var server = await BankServerHost.Start();
+            var auth = server.CreateApp().GetInstance<IAuthService>();
+
+            await auth.RegistrationLogin("ivanov75");
+            Assert.Equal(AuthState.PinSelectState, await auth.RegistrationSmsConfirm(SmsCode(server)));
+            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("13579"));
+
+            // The app's next start signs in with the PIN alone.
+            var nextStart = server.CreateApp().GetInstance<IAuthService>();
+            Assert.Equal(AuthState.AuthComplete, await nextStart.StartAuth("13579"));
+        }
+    
+
+        [Fact]
+        public async Task SignIn_AWrongSmsCodeOrPin_IsRefused()
+        {
+            await using var server = await BankServerHost.Start();
+            var auth = server.CreateApp().GetInstance<IAuthService>();
+
+            await auth.RegistrationLogin("ivanov75");
+            var wrong = SmsCode(server) == "11111" ? "22222" : "11111";
+            Assert.Equal(AuthState.SmsConfirmState, await auth.RegistrationSmsConfirm(wrong));
+            Assert.Equal(2, auth.ConfirmInfo.Smsp.AttemptsRemain);
+            Assert.Equal(AuthState.PinSelectState, await auth.RegistrationSmsConfirm(SmsCode(server)));
+            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("13579"));
+
+            var nextStart = server.CreateApp().GetInstance<IAuthService>();
+            Assert.NotEqual(AuthState.AuthComplete, await nextStart.StartAuth("97531"));
+        }
+
+        [Fact]
+        public async Task SignIn_PassesTheContactsMessage_ThenTheChosenRegionCompletesIt()
+        {
+            await using var server = await BankServerHost.Start();
+            server.Bank.Data["contactsMessage"] = "Проверьте номер телефона для SMS.";
+            server.Bank.Customer.RegionId = null;
+            var auth = server.CreateApp().GetInstance<IAuthService>();
+
+            await auth.RegistrationLogin("ivanov75");
+            await auth.RegistrationSmsConfirm(SmsCode(server));
+            Assert.Equal(AuthState.RegionState, await auth.CreatePin("13579"));
+            Assert.Equal(AuthState.RegistrationComplete, await auth.ChooseRegion("78"));
+            Assert.Equal("Санкт-Петербург", server.Bank.Customer.RegionName);
+        }
+
+        [Fact]
+        public async Task Products_AreTheDataFilesWithTheirBalances_AndARenamedCardIsListedUnderItsNewName()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var productsManager = container.GetInstance<IProductsManager>();
+
+            var products = await productsManager.GetProductsAsync(true);
+            var cards = products.OfType<Card>().ToList();
+            Assert.Equal(new[] { "1", "2", "3" }, cards.Select(c => c.Id));
+            Assert.Equal(48750.35, cards[0].Balance.Amount);
+            Assert.Equal("4276 **** **** 1234", cards[0].NumberNative);
+            Assert.Equal(2500.00, products.OfType<Account>().Single(a => a.Id == "5").Balance.Amount);
+            Assert.Equal(300000.00, (await productsManager.GetLoansAsync(true)).Single().Amount.Amount);
+
+            Assert.True(await container.GetInstance<IProductDetailsManager>().EditProductName(ProductType.cards, "2", "Для покупок"));
+            products = await productsManager.GetProductsAsync(true);
+            Assert.Equal("Для покупок", products.OfType<Card>().Single(c => c.Id == "2").Name);
+        }
+
+        [Fact]
+        public async Task CardDetailsAndStatement_AreThoseOfTheCard_NewestFirst()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var card = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Card>().Single(c => c.Id == "1");
+            var detailsManager = container.GetInstance<IProductDetailsManager>();
+
+            Assert.Contains(await detailsManager.GetDetails(card), d => d.Contains("40817810438001234567"));
+            // The card's last ten operations: a purchase, then its transfer to the deposit, then the salary.
+            var operations = await detailsManager.GetOperations(card);
+            Assert.Equal(10, operations.Count);
+            Assert.Equal("Перекресток", operations[0].Description);
+            Assert.False(string.IsNullOrEmpty(operations[1].SumMinus));
+            Assert.False(string.IsNullOrEmpty(operations[2].SumPlus));
+        }
+
+        [Fact]
+        public async Task Configuration_NamesThisServerAsTheUfsHostAndThePushServer()
+        {
+            await using var server = await BankServerHost.Start();
+            var configurations = await Configuration(await SignedIn(server));
+
+            Assert.Equal(new Uri(server.Url).Authority, configurations.UFSHost);
+            Assert.Equal(server.Url + "/push", configurations.GetPushPlatforms()["1"]);
+        }
+
+        [Fact]
+        public async Task History_ListsTheSeededOperationsPageByPage_ThenEnds()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            Assert.Equal(10, (await Configuration(container)).HistoryPaginationSize);
+            var history = container.GetInstance<IHistoryManager>();
+
+            // A full page, then the rest, after which the list ends.
+            var operations = await history.GetHistoryAsync(true, false);
+            var pages = new List<int> { operations.Count };
+            while (history.CanLoadMore())
+            {
+                var page = await history.GetMoreHistoryAsync();
+                pages.Add(page.Count);
+                operations.AddRange(page);
+            }
+
+            Assert.Equal(new[] { 10, 6 }, pages);
+            Assert.Equal(server.Bank.Operations.Count(o => o.From != null), operations.Count);
+            Assert.Equal("Оплата покупки", operations[0].Description);
+            Assert.Equal("Visa Classic 1234", operations[0].From);
+            Assert.Equal(1520.50, operations[0].OperationAmount.Amount);
+        }
+    }
+}
