@@ -189,8 +189,15 @@ namespace BankServer
                 Form = form,
             };
             Operations.Insert(0, operation);
+            OperationRecorded?.Invoke(operation);
             return operation;
         }
+
+        /// <summary>
+        /// Raised when Move records an operation (a confirmed payment or transfer, money received):
+        /// the areas that tell the customer of it (push) listen here.
+        /// </summary>
+        public event Action<Operation> OperationRecorded;
 
         /// <summary>The ledger's operations of one product, newest first.</summary>
         public IEnumerable<Operation> OperationsOf(Product product)

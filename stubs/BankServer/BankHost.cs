@@ -29,6 +29,8 @@ namespace BankServer
             Config.Configuration.Map(app, bank);
             Products.Map(app, bank);
             Images.Map(app, bank);
+            Push.Push.Map(app, bank);
+            Map.MapArea.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>

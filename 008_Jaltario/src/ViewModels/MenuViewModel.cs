@@ -246,6 +246,8 @@ namespace Jaltario.ViewModels
             // Permissions must load before the gift flags are read; both gift values are written
             // to the payments page, which exists from the constructor on.
             await _userConfigurations.LoadPermissions();
+            // The push client starts once the configuration names the push servers.
+            IoC.Get<Jaltario.Common.Interfaces.IPushService>().Start();
             var menuItem = PaymentsListViewModel;
             menuItem.CrowdgiftingUnreadCount = await _crowdgiftingManager.CrowdgiftingIncomingUnreadCount();
             menuItem.IsCrowdgiftingEnabled = await _crowdgiftingManager.CrowdgiftingCheckIsEnabled();
