@@ -36,10 +36,12 @@ using Jaltario.Common;
 using Jaltario.ViewModels;
 using Windows.ApplicationModel.Activation;
 using Windows.Storage;
+using Windows.System;
 using Windows.UI.Popups;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Data;
+using Windows.UI.Xaml.Input;
 
 internal static class Program
 {
@@ -293,13 +295,20 @@ internal static class Program
             return "-";
         }
 
+        if (value is IEnumerable items && !(value is string))
+        {
+            // The objects a list property holds, e.g. the offices at one map pin.
+            return "[" + string.Join("; ", items.Cast<object>().Select(item => Describe(item, Math.Max(depth, 1)))) + "]";
+        }
+
         if (value is string || value.GetType().IsPrimitive || value.GetType().IsEnum
             || value.GetType().GetMethod("ToString", Type.EmptyTypes).DeclaringType != typeof(object) || depth == 0)
         {
             return value.ToString()?.Replace("\n", " ");
         }
 
-        var parts = new[] { "Name", "Title", "Header", "Label", "Text", "Description", "Number", "Balance", "Amount", "Content" }
+        var parts = new[] { "Name", "Title", "Header", "Label", "Text", "Description", "Number", "Balance", "Amount", "Content",
+                "ObjectsList", "PartnerName", "TypeString", "Address", "WorkingTime", "Phone" }
             .Select(name => value.GetType().GetProperty(name))
             .Where(p => p != null && p.GetIndexParameters().Length == 0 && p.GetValue(value) != null)
             .Select(p => p.Name + "=" + Describe(p.GetValue(value), depth - 1));
@@ -355,7 +364,7 @@ internal static class Program
             var property = line.Contains('=') ? target?.GetType().GetProperty(path.Last()) : null;
             if (property != null)
             {
-                property.SetValue(target, Convert(args.FirstOrDefault(), property.PropertyType));
+                property.SetValue(target, Convert(line.Substring(line.IndexOf('=') + 1), property.PropertyType));
                 return;
             }
 
@@ -402,6 +411,12 @@ internal static class Program
         if (type == typeof(string))
         {
             return text;
+        }
+
+        if (type == typeof(KeyRoutedEventArgs))
+        {
+            // A key pressed in a text box, e.g. "OnSearchAddressKeyUp Enter".
+            return new KeyRoutedEventArgs(Enum.Parse<VirtualKey>(text, true));
         }
 
         if (type.IsEnum)
