@@ -25,7 +25,7 @@ namespace melbeTro.Core.DefaultImplementations
 
         public string Post(IHttpRequest request)
         {
-            var message = new HttpRequestMessage(HttpMethod.Post, request.Uri)
+            var message = new HttpRequestMessage(HttpMethod.Post, Jaltario.Stands.StandHost.Apply(new Uri(request.Uri)))
             {
                 Content = new FormUrlEncodedContent(request.Parameters ?? new Dictionary<string, string>())
             };

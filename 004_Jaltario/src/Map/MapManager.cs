@@ -95,7 +95,7 @@ namespace Jaltario.Map
             searchText = Uri.EscapeDataString(string.Format("{0}, {1}", CurrentGeoObject.Name, searchText));
 
             string coorRequest = await new HttpClient().GetStringAsync(
-                new Uri($"http://geocode-maps.yandex.ru/1.x/?geocode={searchText}"));
+                Jaltario.Stands.StandHost.Apply(new Uri($"http://geocode-maps.yandex.ru/1.x/?geocode={searchText}")));
 
             // The geocoder reply is read as text with regexes, not as XML; each featureMember
             // block gives at most one result, taken from the first text and the first pos inside
