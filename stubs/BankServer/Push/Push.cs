@@ -2,7 +2,8 @@
 // {server}/push/service/...): it keeps a message for each of the customer's registered devices
 // whenever the bank records an operation for them (Bank.OperationRecorded) or another area tells
 // it of something (Keep), and hands the messages out page by page by sync token. A device is the
-// deviceUid of the security token, the devID the app registered with at the sign-in (CSA).
+// deviceUid of the security token, the devID the app registered with at the sign-in (CSA). The
+// notification service that would show a toast on the phone is a line on this console.
 using System.Globalization;
 using System.Text;
 using BankServer.Csa;
@@ -110,6 +111,8 @@ namespace BankServer.Push
                     ShortMessage = text,
                     FullMessage = fullMessage,
                 });
+                // What the notification service would show on the device: a toast whose launch argument opens the message.
+                Console.WriteLine($"push to device {registration.DeviceId}: {text} (toast launch: {JsonConvert.SerializeObject(new LocalPush(LocalPushType.Default, "m" + sequence))})");
             }
         }
 
