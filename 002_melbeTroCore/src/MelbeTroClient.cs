@@ -20,10 +20,9 @@ namespace melbeTro.Core
             get
             {
                 // Storage key for the sync token, built lazily from the trimmed server URI so each
-                // server keeps its own token. string.GetHashCode is not guaranteed stable across
-                // runtimes or processes, so a stored token can become unreachable after such a
-                // change.
-                return _pushServerUriHash ?? (_pushServerUriHash = "syncToken_" + _pushServerUri.GetHashCode());
+                // server keeps its own token. The URI itself, not its string.GetHashCode, which
+                // differs from one process to the next and lost the token at each start.
+                return _pushServerUriHash ?? (_pushServerUriHash = "syncToken_" + _pushServerUri);
             }
         }
 

@@ -353,7 +353,8 @@ internal static class Program
         var target = _screen;
         foreach (var name in path.Take(path.Length - 1))
         {
-            target = target?.GetType().GetProperty(name)?.GetValue(target);
+            // A number is a listed item ("3.Value=1000" sets the third item's Value).
+            target = int.TryParse(name, out var item) ? Items.ElementAtOrDefault(item - 1) : target?.GetType().GetProperty(name)?.GetValue(target);
         }
 
         var args = words.Skip(1).ToArray();
