@@ -246,8 +246,6 @@ namespace Jaltario.ViewModels
             // Permissions must load before the gift flags are read; both gift values are written
             // to the payments page, which exists from the constructor on.
             await _userConfigurations.LoadPermissions();
-            // The push client starts once the configuration names the push servers.
-            IoC.Get<Jaltario.Common.Interfaces.IPushService>().Start();
             var menuItem = PaymentsListViewModel;
             menuItem.CrowdgiftingUnreadCount = await _crowdgiftingManager.CrowdgiftingIncomingUnreadCount();
             menuItem.IsCrowdgiftingEnabled = await _crowdgiftingManager.CrowdgiftingCheckIsEnabled();
@@ -260,6 +258,8 @@ namespace Jaltario.ViewModels
             // to the time this screen is active.
             _eventAggregator.Subscribe(this);
             await _tutorialService.Show<MenuViewModel>(this);
+            // The push client starts (or, when running, fetches) once the configuration names the push servers.
+            IoC.Get<Jaltario.Common.Interfaces.IPushService>().Start();
             _contactsManager.GetContacts(true);
             // On reactivation the page matching the kept index is re-selected and sent again to
             // analytics with side None, since no swipe took place.
