@@ -45,6 +45,7 @@ namespace Jaltario.Identification { }
 namespace Jaltario.Infrastructure { }
 namespace Jaltario.Interfaces.Api { }
 namespace Jaltario.Interfaces.Data { }
+namespace Jaltario.Interfaces.CrowdGifting { }
 namespace Jaltario.Managers { }
 namespace Jaltario.Model.Success { }
 namespace Jaltario.Models.ServicePayment { }

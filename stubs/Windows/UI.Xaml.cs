@@ -79,7 +79,7 @@ namespace Windows.UI.Xaml
         public double Bottom { get; set; }
     }
 
-    public class DependencyObject
+    public partial class DependencyObject
     {
         private readonly Dictionary<string, object> _attached = new Dictionary<string, object>();
 
@@ -104,7 +104,7 @@ namespace Windows.UI.Xaml
 
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 
-    public class UIElement : DependencyObject
+    public partial class UIElement : DependencyObject
     {
         public double Opacity { get; set; } = 1;
 
@@ -119,7 +119,7 @@ namespace Windows.UI.Xaml
         public event Input.TappedEventHandler Tapped;
     }
 
-    public class FrameworkElement : UIElement
+    public partial class FrameworkElement : UIElement
     {
         public object DataContext { get; set; }
 
@@ -151,18 +151,23 @@ namespace Windows.UI.Xaml
     }
 
     /// <summary>
-    /// Visual states come from XAML templates, which are not loaded here: elements have no state
-    /// groups, so no state change takes effect.
+    /// Visual states are the groups an element's XAML declares (its generated part adds them; control
+    /// templates are not loaded): going to a state stops the storyboard of the group's last state and
+    /// begins the new one's. A user control's or page's states are those of its root element.
     /// </summary>
     public class VisualStateManager : DependencyObject
     {
         public static bool GoToState(Controls.Control control, string stateName, bool useTransitions)
         {
             var groups = GetVisualStateGroups(control);
+            if (groups.Count == 0 && (control as Controls.UserControl)?.Content is FrameworkElement root)
+                groups = GetVisualStateGroups(root);
             var group = groups.FirstOrDefault(g => g.States.Any(s => s.Name == stateName));
             if (group == null)
                 return false;
+            group.CurrentState?.Storyboard?.Stop();
             group.CurrentState = group.States.First(s => s.Name == stateName);
+            group.CurrentState.Storyboard?.Begin();
             return true;
         }
 
@@ -189,7 +194,7 @@ namespace Windows.UI.Xaml
         public VisualState CurrentState { get; internal set; }
     }
 
-    public sealed class VisualState : DependencyObject
+    public sealed partial class VisualState : DependencyObject
     {
         public string Name { get; set; }
     }
@@ -360,6 +365,11 @@ namespace Windows.UI.Xaml.Media.Imaging
             return AsyncOps.Done();
         }
 
+        public void SetSource(IRandomAccessStream streamSource)
+        {
+            Source = streamSource;
+        }
+
         internal IRandomAccessStream Source { get; private set; }
     }
 
@@ -479,7 +489,7 @@ namespace Windows.UI.Xaml.Data
 
 namespace Windows.UI.Xaml.Controls
 {
-    public class Control : FrameworkElement
+    public partial class Control : FrameworkElement
     {
         public FocusState FocusState { get; private set; }
 
@@ -499,23 +509,29 @@ namespace Windows.UI.Xaml.Controls
         }
     }
 
-    public class ContentControl : Control
+    public partial class ContentControl : Control
     {
         public object Content { get; set; }
     }
 
-    public class Button : ContentControl
+    public partial class Button : ContentControl
     {
     }
 
-    public class TextBox : Control
+    public partial class TextBox : Control
     {
         private string _text = string.Empty;
 
         public string Text
         {
             get { return _text; }
-            set { _text = value ?? string.Empty; }
+            set
+            {
+                var old = _text;
+                _text = value ?? string.Empty;
+                if (old != _text)
+                    OnTextChanged();
+            }
         }
 
         public int SelectionStart { get; set; }
@@ -543,7 +559,7 @@ namespace Windows.UI.Xaml.Controls
         public IList<object> RemovedItems { get; }
     }
 
-    public sealed class Image : FrameworkElement
+    public sealed partial class Image : FrameworkElement
     {
         public ImageSource Source { get; set; }
     }

@@ -125,6 +125,7 @@ namespace Jaltario.Payments
         /// </summary>
         None = none,
         Internal = InternalPayment,
+        OwnCardTransfer = InternalPayment,
         Rur = RurPayment,
         Rurpayment = RurPayment,
         P2PTransferPay = RurPayment,

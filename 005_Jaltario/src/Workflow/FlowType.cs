@@ -17,6 +17,7 @@ namespace Jaltario.Workflow
         Type = PensionTransfer,
         CreationRequest = PensionTransfer,
         Statement = PensionStatement,
-        EsiaPensionStatement = PensionStatement
+        EsiaPensionStatement = PensionStatement,
+        PensionReport = PensionStatement
     }
 }

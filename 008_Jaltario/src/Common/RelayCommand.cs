@@ -47,4 +47,32 @@ namespace Jaltario.Common
             _execute((T) parameter);
         }
     }
+
+    /// <summary>
+    /// Command without a parameter, always executable.
+    /// </summary>
+    public class RelayCommand : ICommand
+    {
+        private readonly Action _execute;
+
+        public event EventHandler CanExecuteChanged;
+
+        public RelayCommand([NotNull] Action execute)
+        {
+            if (execute == null)
+                throw new ArgumentNullException(nameof(execute));
+
+            _execute = execute;
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute();
+        }
+    }
 }

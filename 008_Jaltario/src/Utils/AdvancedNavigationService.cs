@@ -308,6 +308,19 @@ namespace Jaltario.Utils
             }
         }
 
+        public void SafeGoBack(Page page)
+        {
+            if (_current == null)
+            {
+                GoBack();
+            }
+
+            if (page != null && CurrentSourcePageType == page.GetType())
+            {
+                GoBack();
+            }
+        }
+
         public void BackPressedHandler(BackPressedEventArgs e)
         {
             if (CanGoBack)

@@ -38,6 +38,11 @@ namespace Jaltario.Utils
         void SafeGoBack(ViewAware callingViewModel);
 
         /// <summary>
+        /// Goes back only while the calling page (a screen without a view model) is the current one.
+        /// </summary>
+        void SafeGoBack(Windows.UI.Xaml.Controls.Page page);
+
+        /// <summary>
         /// Hardware Back when no other handler took it.
         /// </summary>
         void BackPressedHandler(BackPressedEventArgs e);

@@ -1,7 +1,7 @@
 // Event-args and enums of the XAML controls: event-args that the controls raise and the view models handle (Caliburn binds the handlers via cal:Message.Attach
-// and the $selectedContact/$selectedPayment/$itemsSourceUpdated special values). The controls are in the visual layer,
-// outside this build, so the plain event-args classes they raise stand here in the controls' namespaces;
-// PaymentItemSelectedEventArgs and ImageResizedEventArgs are the classes of PaymentMenu.xaml.cs and CropControl.xaml.cs.
+// and the $selectedContact/$selectedPayment/$itemsSourceUpdated special values), and the payments list's item. The
+// controls' files do not hold these classes, so they stand here in the controls' namespaces; ImageResizedEventArgs
+// is the class of CropControl.xaml.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -55,25 +55,39 @@ namespace Jaltario.Components.Controls
         public int ItemsCount { get; }
     }
 
-    public class PaymentItemSelectedEventArgs : System.EventArgs
+    /// <summary>
+    /// Место дополнительного темплейта TextBoxAdvanced (имена совпадают с визуальными состояниями)
+    /// </summary>
+    public enum AdditionalTemplatePlace
     {
-        public string AnalyticsEventName { get; } = null;
-        public Dictionary<string, string> AnalyticsParameters { get; } = null;
-        // ViewModel который нужно перейти при выборе элемента
-        public PaymentItemSelectedEventArgs(Type viewModelType, object parameter, string analyticsEventName = "", Dictionary<string, string> analyticsParameters = null)
-        {
-            ViewModelType = viewModelType;
-            Parameter = parameter;
-            // Analytics fields stay null unless a non-empty event name is given;
-            // analyticsParameters passed without a name are dropped.
-            if (!string.IsNullOrEmpty(analyticsEventName))
-            {
-                AnalyticsEventName = analyticsEventName;
-                AnalyticsParameters = analyticsParameters;
-            }
-        }
-        public Type ViewModelType { get; set; }
-        public object Parameter { get; set; }
+        RightIn,
+        RightOut,
+        LeftIn,
+        LeftOut
+    }
+
+    /// <summary>
+    /// Пункт списка платежей: иконка, название, описание и команда, выполняемая при нажатии
+    /// </summary>
+    public class PaymentItem
+    {
+        public string ImageUrl { get; set; }
+
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
+        /// <summary>
+        /// ARGB-цвет строки описания
+        /// </summary>
+        public string DescriptionColor { get; set; }
+
+        /// <summary>
+        /// Счетчик на иконке; null - без счетчика
+        /// </summary>
+        public string Count { get; set; }
+
+        public System.Windows.Input.ICommand Command { get; set; }
     }
 }
 
@@ -161,5 +175,37 @@ namespace Jaltario.Components
     {
         FirstStep,
         SecondStep
+    }
+}
+
+namespace Jaltario.Common.Models
+{
+    /// <summary>
+    /// Подсказка под полем ввода: текст и его цвет (меняется, когда правило выполнено или нарушено)
+    /// </summary>
+    public class UniversalHelpObject : Caliburn.Micro.PropertyChangedBase
+    {
+        private string _name;
+        private string _color;
+
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                _name = value;
+                NotifyOfPropertyChange(() => Name);
+            }
+        }
+
+        public string Color
+        {
+            get { return _color; }
+            set
+            {
+                _color = value;
+                NotifyOfPropertyChange(() => Color);
+            }
+        }
     }
 }

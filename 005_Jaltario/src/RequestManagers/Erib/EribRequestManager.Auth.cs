@@ -21,6 +21,19 @@ namespace Jaltario.RequestManagers.Erib
 
         Task<LoginGuidResponse> ShowContactsMessageRequestCsa();
 
+        /// <summary>
+        /// Самостоятельная регистрация: номер карты, затем (если потребуется) капча, SMS-пароль, логин и пароль.
+        /// </summary>
+        Task<SelfRegistrationResponse> SelfRegistrationStart(string cardNumber);
+
+        Task<SelfRegistrationResponse> SelfRegistrationCheckCaptcha(string cardNumber, string captcha);
+
+        Task<SelfRegistrationResponse> SelfRegistrationRefreshCaptcha();
+
+        Task<SelfRegistrationResponse> SelfRegistrationConfirm(string registrationId, string smsPassword);
+
+        Task<SelfRegistrationResponse> SelfRegistrationFinish(string registrationId, string password, string login);
+
         Task<LoginGuidResponse> ChooseRegion(string id);
 
         /// <summary>
@@ -48,6 +61,7 @@ namespace Jaltario.RequestManagers.Erib
         private const string CsaRegisterPath = "/CSAMAPI/registerApp.do";
         private const string CsaLoginPath = "/CSAMAPI/login.do";
         private const string PostCsaLoginPath = "/postCSALogin.do";
+        private const string CsaSelfRegistrationPath = "/CSAMAPI/selfRegistration.do";
 
         public Task<RegisterAppResponse> RegisterAppRequestCSA(string login, string deviceName, string deviceId, string cardNumber = null)
         {
@@ -76,6 +90,35 @@ namespace Jaltario.RequestManagers.Erib
         public Task<LoginGuidResponse> PostCSALogin(string token)
         {
             return Send<LoginGuidResponse>(PostCsaLoginPath, Fields("token", token));
+        }
+
+        public Task<SelfRegistrationResponse> SelfRegistrationStart(string cardNumber)
+        {
+            return SendCsa<SelfRegistrationResponse>(CsaSelfRegistrationPath,
+                Fields("operation", "start", "cardNumber", cardNumber));
+        }
+
+        public Task<SelfRegistrationResponse> SelfRegistrationCheckCaptcha(string cardNumber, string captcha)
+        {
+            return SendCsa<SelfRegistrationResponse>(CsaSelfRegistrationPath,
+                Fields("operation", "checkCaptcha", "cardNumber", cardNumber, "captcha", captcha));
+        }
+
+        public Task<SelfRegistrationResponse> SelfRegistrationRefreshCaptcha()
+        {
+            return SendCsa<SelfRegistrationResponse>(CsaSelfRegistrationPath, Fields("operation", "refreshCaptcha"));
+        }
+
+        public Task<SelfRegistrationResponse> SelfRegistrationConfirm(string registrationId, string smsPassword)
+        {
+            return SendCsa<SelfRegistrationResponse>(CsaSelfRegistrationPath,
+                Fields("operation", "confirm", "registrationId", registrationId, "smsPassword", smsPassword));
+        }
+
+        public Task<SelfRegistrationResponse> SelfRegistrationFinish(string registrationId, string password, string login)
+        {
+            return SendCsa<SelfRegistrationResponse>(CsaSelfRegistrationPath,
+                Fields("operation", "finish", "registrationId", registrationId, "login", login, "password", password));
         }
 
         public Task<LoginGuidResponse> ShowContactsMessageRequestCsa()

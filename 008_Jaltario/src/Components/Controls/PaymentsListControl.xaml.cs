@@ -232,7 +232,7 @@ namespace Jaltario.Components.Controls
                 // The analytics name defaults to an empty string and its parameters default to
                 // null. Only the search and pension entries pass real values.
                 ItemSelected.Invoke(this, new PaymentItemSelectedEventArgs(
-                    viewModelType, parameter, tarText: analyticsEventName, tarCustomParameters: analyticsParameters));
+                    viewModelType, parameter, analyticsEventName: analyticsEventName, analyticsParameters: analyticsParameters));
             }
         }
 

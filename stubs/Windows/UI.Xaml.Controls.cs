@@ -1,0 +1,869 @@
+// Stand-in for the WinRT XAML element classes that the app's code-behind builds on (Windows.UI.Xaml and its
+// Controls, Controls.Primitives, Data, Documents, Media.Animation, Automation.Peers): dependency properties
+// with their change callbacks, panels, text, lists, flyouts, dialogs and storyboards. Elements hold their
+// properties and raise their events; nothing is drawn or laid out. A storyboard sets its animations' final
+// values when it begins and raises Completed once its duration has passed. The host's touch input is
+// stood in for by the automation peers (ButtonAutomationPeer.Invoke) and by ListViewBase.ClickItem.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Windows.Foundation;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Controls.Primitives;
+using Windows.UI.Xaml.Data;
+using Windows.UI.Xaml.Media;
+using Windows.UI.Xaml.Media.Animation;
+
+namespace Windows.UI.Xaml
+{
+    public delegate void PropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e);
+
+    public sealed class DependencyPropertyChangedEventArgs
+    {
+        internal DependencyPropertyChangedEventArgs(DependencyProperty property, object oldValue, object newValue)
+        {
+            Property = property;
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public DependencyProperty Property { get; }
+        public object OldValue { get; }
+        public object NewValue { get; }
+    }
+
+    public class PropertyMetadata
+    {
+        public PropertyMetadata(object defaultValue) : this(defaultValue, null)
+        {
+        }
+
+        public PropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback)
+        {
+            DefaultValue = defaultValue;
+            PropertyChangedCallback = propertyChangedCallback;
+        }
+
+        public object DefaultValue { get; }
+        public PropertyChangedCallback PropertyChangedCallback { get; }
+    }
+
+    /// <summary>
+    /// A registered property: its value lives in each object, its default and change callback here.
+    /// </summary>
+    public sealed class DependencyProperty
+    {
+        private DependencyProperty(string name, Type propertyType, PropertyMetadata metadata)
+        {
+            Name = name;
+            PropertyType = propertyType;
+            Metadata = metadata ?? new PropertyMetadata(null);
+        }
+
+        public static object UnsetValue { get; } = new object();
+
+        internal string Name { get; }
+        internal Type PropertyType { get; }
+        internal PropertyMetadata Metadata { get; }
+
+        internal object DefaultValue => Metadata.DefaultValue ??
+            (PropertyType.IsValueType && PropertyType != typeof(object) ? Activator.CreateInstance(PropertyType) : null);
+
+        public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
+        {
+            return new DependencyProperty(name, propertyType, typeMetadata);
+        }
+
+        public static DependencyProperty RegisterAttached(string name, Type propertyType, Type ownerType, PropertyMetadata defaultMetadata)
+        {
+            return new DependencyProperty(name, propertyType, defaultMetadata);
+        }
+    }
+
+    public partial class DependencyObject
+    {
+        private readonly Dictionary<DependencyProperty, object> _values = new Dictionary<DependencyProperty, object>();
+
+        public object GetValue(DependencyProperty dp)
+        {
+            object value;
+            return _values.TryGetValue(dp, out value) ? value : dp.DefaultValue;
+        }
+
+        public void SetValue(DependencyProperty dp, object value)
+        {
+            var old = GetValue(dp);
+            _values[dp] = value;
+            if (!Equals(old, value))
+                dp.Metadata.PropertyChangedCallback?.Invoke(this, new DependencyPropertyChangedEventArgs(dp, old, value));
+        }
+
+        public void ClearValue(DependencyProperty dp)
+        {
+            var old = GetValue(dp);
+            _values.Remove(dp);
+            if (!Equals(old, dp.DefaultValue))
+                dp.Metadata.PropertyChangedCallback?.Invoke(this, new DependencyPropertyChangedEventArgs(dp, old, dp.DefaultValue));
+        }
+    }
+
+    public enum HorizontalAlignment
+    {
+        Left = 0,
+        Center = 1,
+        Right = 2,
+        Stretch = 3
+    }
+
+    public enum VerticalAlignment
+    {
+        Top = 0,
+        Center = 1,
+        Bottom = 2,
+        Stretch = 3
+    }
+
+    public enum TextWrapping
+    {
+        NoWrap = 1,
+        Wrap = 2,
+        WrapWholeWords = 3
+    }
+
+    public sealed class Setter
+    {
+        public object Property { get; set; }
+        public object Value { get; set; }
+    }
+
+    public sealed class Style
+    {
+        public Style()
+        {
+        }
+
+        public Style(Type targetType)
+        {
+            TargetType = targetType;
+        }
+
+        public Type TargetType { get; set; }
+        public IList<Setter> Setters { get; } = new List<Setter>();
+    }
+
+    /// <summary>
+    /// A template from XAML: LoadContent builds its elements with the factory the generated part gives.
+    /// </summary>
+    public class DataTemplate : DependencyObject
+    {
+        private readonly Func<DependencyObject> _build;
+
+        public DataTemplate()
+        {
+        }
+
+        public DataTemplate(Func<DependencyObject> build)
+        {
+            _build = build;
+        }
+
+        public DependencyObject LoadContent()
+        {
+            return _build?.Invoke();
+        }
+    }
+
+    public sealed class UIElementCollection : Collection<UIElement>
+    {
+    }
+
+    public partial class UIElement
+    {
+        public Size RenderSize => new Size(
+            double.IsNaN((this as FrameworkElement)?.Width ?? double.NaN) ? 0 : ((FrameworkElement)this).Width,
+            double.IsNaN((this as FrameworkElement)?.Height ?? double.NaN) ? 0 : ((FrameworkElement)this).Height);
+
+        public event RoutedEventHandler GotFocus;
+
+        public event RoutedEventHandler LostFocus;
+
+        /// <summary>
+        /// The host's touch: a tap on this element.
+        /// </summary>
+        public void RaiseTapped()
+        {
+            Tapped?.Invoke(this, new Input.TappedRoutedEventArgs { OriginalSource = this });
+        }
+
+        protected void RaiseGotFocus(RoutedEventArgs e)
+        {
+            GotFocus?.Invoke(this, e);
+        }
+
+        protected void RaiseLostFocus(RoutedEventArgs e)
+        {
+            LostFocus?.Invoke(this, e);
+        }
+    }
+
+    public partial class FrameworkElement
+    {
+        public Style Style { get; set; }
+
+        public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;
+
+        public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Stretch;
+
+        public double MinWidth { get; set; }
+
+        public double MinHeight { get; set; }
+
+        public double MaxWidth { get; set; } = double.PositiveInfinity;
+
+        public double MaxHeight { get; set; } = double.PositiveInfinity;
+
+        /// <summary>
+        /// The names of the element's XAML (its x:Name entries, registered by the generated part).
+        /// </summary>
+        internal Dictionary<string, object> NameScope { get; } = new Dictionary<string, object>();
+
+        public object FindName(string name)
+        {
+            object value;
+            return NameScope.TryGetValue(name, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// The host's part: the element enters or leaves the shown tree.
+        /// </summary>
+        public void RaiseLoaded()
+        {
+            Loaded?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+        }
+
+        public void RaiseUnloaded()
+        {
+            Unloaded?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+        }
+
+        /// <summary>
+        /// Registers a named element of the XAML, as the XAML loader does for each x:Name.
+        /// </summary>
+        public void RegisterName(string name, object scopedElement)
+        {
+            NameScope[name] = scopedElement;
+            if (scopedElement is FrameworkElement element && element.Name == null)
+                element.Name = name;
+        }
+    }
+}
+
+namespace Windows.UI.Xaml.Documents
+{
+    public abstract class Inline : DependencyObject
+    {
+    }
+
+    public sealed class Run : Inline
+    {
+        public string Text { get; set; } = string.Empty;
+    }
+}
+
+namespace Windows.UI.Xaml.Data
+{
+    public interface ICollectionView : IEnumerable
+    {
+        IList<object> CollectionGroups { get; }
+    }
+
+    /// <summary>
+    /// A view over its Source: grouped, the source's items are the groups and the view lists their items.
+    /// </summary>
+    public sealed class CollectionViewSource : DependencyObject
+    {
+        private sealed class CollectionView : ICollectionView
+        {
+            private readonly CollectionViewSource _owner;
+
+            public CollectionView(CollectionViewSource owner)
+            {
+                _owner = owner;
+            }
+
+            public IList<object> CollectionGroups =>
+                _owner.IsSourceGrouped ? (_owner.Source as IEnumerable)?.Cast<object>().ToList() ?? new List<object>() : null;
+
+            public IEnumerator GetEnumerator()
+            {
+                var source = (_owner.Source as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>();
+                if (_owner.IsSourceGrouped)
+                    source = source.SelectMany(g => (g as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>());
+                return source.GetEnumerator();
+            }
+        }
+
+        public CollectionViewSource()
+        {
+            View = new CollectionView(this);
+        }
+
+        public object Source { get; set; }
+
+        public bool IsSourceGrouped { get; set; }
+
+        public ICollectionView View { get; }
+    }
+}
+
+namespace Windows.UI.Xaml.Controls
+{
+    using global::Windows.UI.Xaml.Documents;
+
+    public enum Orientation
+    {
+        Vertical = 0,
+        Horizontal = 1
+    }
+
+    public partial class Control
+    {
+        protected object DefaultStyleKey { get; set; }
+
+        public Brush Foreground { get; set; }
+
+        public Brush Background { get; set; }
+
+        public double FontSize { get; set; } = 15;
+
+        public Thickness Padding { get; set; }
+
+        public HorizontalAlignment HorizontalContentAlignment { get; set; } = HorizontalAlignment.Left;
+
+        public VerticalAlignment VerticalContentAlignment { get; set; } = VerticalAlignment.Top;
+
+        /// <summary>
+        /// Control templates are not loaded: no template is applied and no part is found.
+        /// </summary>
+        protected virtual void OnApplyTemplate()
+        {
+        }
+
+        protected DependencyObject GetTemplateChild(string childName)
+        {
+            return null;
+        }
+
+        public bool ApplyTemplate()
+        {
+            OnApplyTemplate();
+            return false;
+        }
+
+        protected virtual void OnGotFocus(RoutedEventArgs e)
+        {
+            RaiseGotFocus(e);
+        }
+
+        protected virtual void OnLostFocus(RoutedEventArgs e)
+        {
+            RaiseLostFocus(e);
+        }
+    }
+
+    public partial class ContentControl
+    {
+        public DataTemplate ContentTemplate { get; set; }
+    }
+
+    public sealed class ContentPresenter : FrameworkElement
+    {
+        public object Content { get; set; }
+
+        public DataTemplate ContentTemplate { get; set; }
+    }
+
+    public partial class Button
+    {
+        public event RoutedEventHandler Click;
+
+        internal void OnClick()
+        {
+            if (IsEnabled)
+                Click?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+        }
+    }
+
+    public sealed class TextChangedEventArgs : RoutedEventArgs
+    {
+    }
+
+    public delegate void TextChangedEventHandler(object sender, TextChangedEventArgs e);
+
+    public partial class TextBox
+    {
+        public event TextChangedEventHandler TextChanged;
+
+        public TextWrapping TextWrapping { get; set; } = TextWrapping.NoWrap;
+
+        public string PlaceholderText { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        private void OnTextChanged()
+        {
+            TextChanged?.Invoke(this, new TextChangedEventArgs { OriginalSource = this });
+        }
+    }
+
+    public sealed class PasswordBox : Control
+    {
+        private string _password = string.Empty;
+
+        public string Password
+        {
+            get { return _password; }
+            set
+            {
+                var old = _password;
+                _password = value ?? string.Empty;
+                if (old != _password)
+                    PasswordChanged?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+            }
+        }
+
+        public event RoutedEventHandler PasswordChanged;
+    }
+
+    public class TextBlock : FrameworkElement
+    {
+        private string _text = string.Empty;
+
+        public string Text
+        {
+            get { return _text.Length > 0 || Inlines.Count == 0 ? _text : string.Concat(Inlines.OfType<Run>().Select(r => r.Text)); }
+            set { _text = value ?? string.Empty; }
+        }
+
+        public IList<Inline> Inlines { get; } = new List<Inline>();
+
+        public Brush Foreground { get; set; }
+
+        public TextWrapping TextWrapping { get; set; } = TextWrapping.NoWrap;
+
+        public double FontSize { get; set; } = 15;
+    }
+
+    public class Panel : FrameworkElement
+    {
+        public UIElementCollection Children { get; } = new UIElementCollection();
+
+        public Brush Background { get; set; }
+    }
+
+    public class StackPanel : Panel
+    {
+        public Orientation Orientation { get; set; }
+    }
+
+    public class Grid : Panel
+    {
+        public static void SetRow(FrameworkElement element, int value)
+        {
+            element.SetAttached("Grid.Row", value);
+        }
+
+        public static int GetRow(FrameworkElement element)
+        {
+            return element.GetAttached("Grid.Row") as int? ?? 0;
+        }
+
+        public static void SetColumn(FrameworkElement element, int value)
+        {
+            element.SetAttached("Grid.Column", value);
+        }
+
+        public static int GetColumn(FrameworkElement element)
+        {
+            return element.GetAttached("Grid.Column") as int? ?? 0;
+        }
+    }
+
+    public sealed class ProgressRing : Control
+    {
+        public bool IsActive { get; set; }
+    }
+
+    public sealed class ItemClickEventArgs : RoutedEventArgs
+    {
+        public object ClickedItem { get; internal set; }
+    }
+
+    public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
+
+    public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+
+    public class ItemsControl : Control
+    {
+        public object ItemsSource { get; set; }
+
+        public IList<object> Items { get; } = new List<object>();
+
+        public DataTemplate ItemTemplate { get; set; }
+
+        /// <summary>
+        /// What the control shows: its ItemsSource, else its Items.
+        /// </summary>
+        public IEnumerable<object> ShownItems => (ItemsSource as IEnumerable)?.Cast<object>() ?? Items;
+    }
+
+    public class Selector : ItemsControl
+    {
+        private object _selectedItem;
+
+        public object SelectedItem
+        {
+            get { return _selectedItem; }
+            set
+            {
+                if (Equals(_selectedItem, value))
+                    return;
+                var removed = _selectedItem == null ? new List<object>() : new List<object> { _selectedItem };
+                _selectedItem = value;
+                SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(removed,
+                    value == null ? new List<object>() : new List<object> { value }) { OriginalSource = this });
+            }
+        }
+
+        public int SelectedIndex
+        {
+            get { return ShownItems.ToList().IndexOf(SelectedItem); }
+            set { SelectedItem = value < 0 ? null : ShownItems.ElementAtOrDefault(value); }
+        }
+
+        public event SelectionChangedEventHandler SelectionChanged;
+    }
+
+    public class ListViewBase : Selector
+    {
+        public bool IsItemClickEnabled { get; set; }
+
+        public event ItemClickEventHandler ItemClick;
+
+        /// <summary>
+        /// The host's touch: a tap on a shown item raises ItemClick when item clicks are enabled.
+        /// </summary>
+        public void ClickItem(object item)
+        {
+            if (IsItemClickEnabled)
+                ItemClick?.Invoke(this, new ItemClickEventArgs { ClickedItem = item, OriginalSource = this });
+        }
+    }
+
+    public class ListView : ListViewBase
+    {
+    }
+
+    public class GridView : ListViewBase
+    {
+    }
+}
+
+namespace Windows.UI.Xaml.Controls.Primitives
+{
+    public enum FlyoutPlacementMode
+    {
+        Top = 0,
+        Bottom = 1,
+        Left = 2,
+        Right = 3,
+        Full = 4
+    }
+
+    /// <summary>
+    /// A flyout: ShowAt opens it beside an element (the open one is Open, for the host to read), Hide closes it.
+    /// </summary>
+    public abstract class FlyoutBase : DependencyObject
+    {
+        public static FlyoutBase Open { get; private set; }
+
+        public FlyoutPlacementMode Placement { get; set; }
+
+        public FrameworkElement Target { get; private set; }
+
+        public event EventHandler<object> Opened;
+
+        public event EventHandler<object> Closed;
+
+        public void ShowAt(FrameworkElement placementTarget)
+        {
+            Target = placementTarget;
+            Open = this;
+            Opened?.Invoke(this, null);
+        }
+
+        public void Hide()
+        {
+            if (Open == this)
+                Open = null;
+            Closed?.Invoke(this, null);
+        }
+
+        public static void SetAttachedFlyout(FrameworkElement element, FlyoutBase value)
+        {
+            element.SetAttached("FlyoutBase.AttachedFlyout", value);
+        }
+
+        public static FlyoutBase GetAttachedFlyout(FrameworkElement element)
+        {
+            return element.GetAttached("FlyoutBase.AttachedFlyout") as FlyoutBase;
+        }
+
+        public static void ShowAttachedFlyout(FrameworkElement flyoutOwner)
+        {
+            GetAttachedFlyout(flyoutOwner)?.ShowAt(flyoutOwner);
+        }
+    }
+}
+
+namespace Windows.UI.Xaml.Controls
+{
+    public class MenuFlyoutItemBase : Control
+    {
+    }
+
+    public class MenuFlyoutItem : MenuFlyoutItemBase
+    {
+        public string Text { get; set; }
+
+        public global::System.Windows.Input.ICommand Command { get; set; }
+
+        public object CommandParameter { get; set; }
+
+        public event RoutedEventHandler Click;
+
+        /// <summary>
+        /// The host's touch: a tap on the item closes its flyout, raises Click and runs the command.
+        /// </summary>
+        public void Tap()
+        {
+            (Primitives.FlyoutBase.Open as MenuFlyout)?.Hide();
+            Click?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+            if (Command?.CanExecute(CommandParameter) == true)
+                Command.Execute(CommandParameter);
+        }
+    }
+
+    public sealed class MenuFlyoutPresenter : ItemsControl
+    {
+    }
+
+    public sealed class MenuFlyout : Primitives.FlyoutBase
+    {
+        public IList<MenuFlyoutItemBase> Items { get; } = new List<MenuFlyoutItemBase>();
+
+        public Style MenuFlyoutPresenterStyle { get; set; }
+    }
+}
+
+namespace Windows.UI.Xaml.Automation.Peers
+{
+    using global::Windows.UI.Xaml.Automation.Provider;
+
+    public class AutomationPeer
+    {
+    }
+
+    /// <summary>
+    /// Invokes a button as a tap does.
+    /// </summary>
+    public class ButtonAutomationPeer : AutomationPeer, IInvokeProvider
+    {
+        private readonly Button _owner;
+
+        public ButtonAutomationPeer(Button owner)
+        {
+            _owner = owner;
+        }
+
+        public void Invoke()
+        {
+            _owner.OnClick();
+        }
+    }
+}
+
+namespace Windows.UI.Xaml.Automation.Provider
+{
+    public interface IInvokeProvider
+    {
+        void Invoke();
+    }
+}
+
+namespace Windows.UI.Xaml.Media.Animation
+{
+    public struct KeyTime
+    {
+        public TimeSpan TimeSpan { get; set; }
+
+        public static KeyTime FromTimeSpan(TimeSpan timeSpan)
+        {
+            return new KeyTime { TimeSpan = timeSpan };
+        }
+
+        public static implicit operator KeyTime(TimeSpan timeSpan)
+        {
+            return FromTimeSpan(timeSpan);
+        }
+    }
+
+    public struct Duration
+    {
+        public Duration(TimeSpan timeSpan)
+        {
+            TimeSpan = timeSpan;
+        }
+
+        public TimeSpan TimeSpan { get; }
+
+        public static implicit operator Duration(TimeSpan timeSpan)
+        {
+            return new Duration(timeSpan);
+        }
+    }
+
+    public abstract class EasingFunctionBase : DependencyObject
+    {
+    }
+
+    public sealed class QuadraticEase : EasingFunctionBase
+    {
+    }
+
+    public sealed class CubicEase : EasingFunctionBase
+    {
+    }
+
+    public abstract class Timeline : DependencyObject
+    {
+        public Duration? Duration { get; set; }
+
+        public TimeSpan? BeginTime { get; set; }
+
+        internal virtual TimeSpan Length => (BeginTime ?? TimeSpan.Zero) + (Duration?.TimeSpan ?? TimeSpan.Zero);
+
+        /// <summary>
+        /// The value the animation leaves on its target, or UnsetValue when it leaves none.
+        /// </summary>
+        internal virtual object FinalValue => DependencyProperty.UnsetValue;
+    }
+
+    public sealed class DoubleAnimation : Timeline
+    {
+        public double? From { get; set; }
+        public double? To { get; set; }
+        public EasingFunctionBase EasingFunction { get; set; }
+
+        internal override object FinalValue => To.HasValue ? (object)To.Value : DependencyProperty.UnsetValue;
+    }
+
+    public sealed class DiscreteObjectKeyFrame : DependencyObject
+    {
+        public KeyTime KeyTime { get; set; }
+        public object Value { get; set; }
+    }
+
+    public sealed class ObjectAnimationUsingKeyFrames : Timeline
+    {
+        public IList<DiscreteObjectKeyFrame> KeyFrames { get; } = new List<DiscreteObjectKeyFrame>();
+
+        internal override TimeSpan Length =>
+            KeyFrames.Select(k => k.KeyTime.TimeSpan).DefaultIfEmpty(TimeSpan.Zero).Max() + (BeginTime ?? TimeSpan.Zero);
+
+        internal override object FinalValue =>
+            KeyFrames.Count == 0 ? DependencyProperty.UnsetValue : KeyFrames.OrderBy(k => k.KeyTime.TimeSpan).Last().Value;
+    }
+
+    /// <summary>
+    /// Begin sets each animated property of its target to the animation's final value (nothing moves in
+    /// between) and raises Completed, on the thread that began it, once the longest animation's time has
+    /// passed; Stop puts the values back.
+    /// </summary>
+    public sealed class Storyboard : Timeline
+    {
+        private readonly List<Action> _undo = new List<Action>();
+        private int _run;
+
+        public IList<Timeline> Children { get; } = new List<Timeline>();
+
+        public event EventHandler<object> Completed;
+
+        public static void SetTarget(Timeline timeline, DependencyObject target)
+        {
+            timeline.SetAttached("Storyboard.Target", target);
+        }
+
+        public static void SetTargetProperty(Timeline element, string path)
+        {
+            element.SetAttached("Storyboard.TargetProperty", path);
+        }
+
+        public static string GetTargetProperty(Timeline element)
+        {
+            return element.GetAttached("Storyboard.TargetProperty") as string;
+        }
+
+        public void Begin()
+        {
+            foreach (var child in Children)
+            {
+                var target = child.GetAttached("Storyboard.Target");
+                var property = target?.GetType().GetProperty(GetTargetProperty(child) ?? string.Empty);
+                var value = child.FinalValue;
+                if (property == null || value == DependencyProperty.UnsetValue)
+                    continue;
+                var old = property.GetValue(target);
+                property.SetValue(target, value);
+                _undo.Add(() => property.SetValue(target, old));
+            }
+
+            var run = ++_run;
+            var length = Children.Select(c => c.Length).DefaultIfEmpty(TimeSpan.Zero).Max();
+            var context = SynchronizationContext.Current;
+            Task.Delay(length).ContinueWith(_ =>
+            {
+                if (context != null)
+                    context.Post(s => RaiseCompleted(run), null);
+                else
+                    RaiseCompleted(run);
+            });
+        }
+
+        public void Stop()
+        {
+            _run++;
+            for (var i = _undo.Count - 1; i >= 0; i--)
+                _undo[i]();
+            _undo.Clear();
+        }
+
+        private void RaiseCompleted(int run)
+        {
+            if (run == _run)
+                Completed?.Invoke(this, null);
+        }
+    }
+}
+
+namespace Windows.UI.Xaml
+{
+    public sealed partial class VisualState
+    {
+        public Storyboard Storyboard { get; set; }
+    }
+}
