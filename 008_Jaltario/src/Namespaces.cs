@@ -121,3 +121,4 @@ namespace Jaltario.Pages.Workflow.Fields.Widgets.Kladr { }
 namespace ApiObjects { }
 namespace ServiceReference { }
 namespace Utils { }
+namespace Jaltario.Platform { }

@@ -84,9 +84,29 @@ namespace Windows.UI.Xaml
         }
     }
 
+    public delegate void DependencyPropertyChangedCallback(DependencyObject sender, DependencyProperty dp);
+
     public partial class DependencyObject
     {
         private readonly Dictionary<DependencyProperty, object> _values = new Dictionary<DependencyProperty, object>();
+        private readonly List<KeyValuePair<DependencyProperty, DependencyPropertyChangedCallback>> _watchers =
+            new List<KeyValuePair<DependencyProperty, DependencyPropertyChangedCallback>>();
+
+        /// <summary>
+        /// What a binding to this object's property listens to: the callback runs after each change.
+        /// </summary>
+        public long RegisterPropertyChangedCallback(DependencyProperty dp, DependencyPropertyChangedCallback callback)
+        {
+            _watchers.Add(new KeyValuePair<DependencyProperty, DependencyPropertyChangedCallback>(dp, callback));
+            return _watchers.Count;
+        }
+
+        private void Changed(DependencyProperty dp, object old, object value)
+        {
+            dp.Metadata.PropertyChangedCallback?.Invoke(this, new DependencyPropertyChangedEventArgs(dp, old, value));
+            foreach (var watcher in _watchers.Where(w => w.Key == dp).ToList())
+                watcher.Value(this, dp);
+        }
 
         public object GetValue(DependencyProperty dp)
         {
@@ -99,7 +119,7 @@ namespace Windows.UI.Xaml
             var old = GetValue(dp);
             _values[dp] = value;
             if (!Equals(old, value))
-                dp.Metadata.PropertyChangedCallback?.Invoke(this, new DependencyPropertyChangedEventArgs(dp, old, value));
+                Changed(dp, old, value);
         }
 
         public void ClearValue(DependencyProperty dp)
@@ -107,9 +127,17 @@ namespace Windows.UI.Xaml
             var old = GetValue(dp);
             _values.Remove(dp);
             if (!Equals(old, dp.DefaultValue))
-                dp.Metadata.PropertyChangedCallback?.Invoke(this, new DependencyPropertyChangedEventArgs(dp, old, dp.DefaultValue));
+                Changed(dp, old, dp.DefaultValue);
         }
     }
+
+    public sealed class SizeChangedEventArgs : RoutedEventArgs
+    {
+        public Size NewSize { get; set; }
+        public Size PreviousSize { get; set; }
+    }
+
+    public delegate void SizeChangedEventHandler(object sender, SizeChangedEventArgs e);
 
     public enum HorizontalAlignment
     {
@@ -177,8 +205,35 @@ namespace Windows.UI.Xaml
         }
     }
 
+    /// <summary>
+    /// The children of a panel: an element added gets the panel as its parent.
+    /// </summary>
     public sealed class UIElementCollection : Collection<UIElement>
     {
+        private readonly FrameworkElement _owner;
+
+        public UIElementCollection()
+        {
+        }
+
+        internal UIElementCollection(FrameworkElement owner)
+        {
+            _owner = owner;
+        }
+
+        protected override void InsertItem(int index, UIElement item)
+        {
+            base.InsertItem(index, item);
+            if (item is FrameworkElement element && _owner != null)
+                element.Parent = _owner;
+        }
+
+        protected override void SetItem(int index, UIElement item)
+        {
+            base.SetItem(index, item);
+            if (item is FrameworkElement element && _owner != null)
+                element.Parent = _owner;
+        }
     }
 
     public partial class UIElement
@@ -188,6 +243,36 @@ namespace Windows.UI.Xaml
             double.IsNaN((this as FrameworkElement)?.Height ?? double.NaN) ? 0 : ((FrameworkElement)this).Height);
 
         public event RoutedEventHandler GotFocus;
+
+        public event Input.PointerEventHandler PointerPressed;
+
+        public event Input.PointerEventHandler PointerReleased;
+
+        public event Input.PointerEventHandler PointerMoved;
+
+        public Size DesiredSize => RenderSize;
+
+        public void UpdateLayout()
+        {
+        }
+
+        public bool CapturePointer(Input.Pointer value)
+        {
+            return true;
+        }
+
+        public void ReleasePointerCapture(Input.Pointer value)
+        {
+        }
+
+        /// <summary>
+        /// The host's touch: a finger pressed, moved or lifted on this element.
+        /// </summary>
+        public void RaisePointer(string what, Input.PointerRoutedEventArgs e)
+        {
+            var handler = what == "Pressed" ? PointerPressed : what == "Released" ? PointerReleased : PointerMoved;
+            handler?.Invoke(this, e);
+        }
 
         public event RoutedEventHandler LostFocus;
 
@@ -219,6 +304,10 @@ namespace Windows.UI.Xaml
         public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Stretch;
 
         public double MinWidth { get; set; }
+
+        public event EventHandler<object> LayoutUpdated;
+
+        public event SizeChangedEventHandler SizeChanged;
 
         public double MinHeight { get; set; }
 
@@ -271,6 +360,8 @@ namespace Windows.UI.Xaml.Documents
     public sealed class Run : Inline
     {
         public string Text { get; set; } = string.Empty;
+
+        public global::Windows.UI.Xaml.Media.Brush Foreground { get; set; }
     }
 }
 
@@ -412,6 +503,8 @@ namespace Windows.UI.Xaml.Controls
 
         public string PlaceholderText { get; set; }
 
+        public object Header { get; set; }
+
         public bool IsReadOnly { get; set; }
 
         private void OnTextChanged()
@@ -460,7 +553,12 @@ namespace Windows.UI.Xaml.Controls
 
     public class Panel : FrameworkElement
     {
-        public UIElementCollection Children { get; } = new UIElementCollection();
+        public Panel()
+        {
+            Children = new UIElementCollection(this);
+        }
+
+        public UIElementCollection Children { get; }
 
         public Brush Background { get; set; }
     }
@@ -548,9 +646,22 @@ namespace Windows.UI.Xaml.Controls
         public event SelectionChangedEventHandler SelectionChanged;
     }
 
+    public sealed class ScrollViewer : ContentControl
+    {
+        public double VerticalOffset { get; set; }
+    }
+
     public class ListViewBase : Selector
     {
+        public ScrollViewer ScrollViewer { get; } = new ScrollViewer();
+
+        public void ScrollIntoView(object item)
+        {
+        }
+
         public bool IsItemClickEnabled { get; set; }
+
+        public ListViewSelectionMode SelectionMode { get; set; } = ListViewSelectionMode.Single;
 
         public event ItemClickEventHandler ItemClick;
 
@@ -667,6 +778,289 @@ namespace Windows.UI.Xaml.Controls
         public IList<MenuFlyoutItemBase> Items { get; } = new List<MenuFlyoutItemBase>();
 
         public Style MenuFlyoutPresenterStyle { get; set; }
+    }
+}
+
+namespace Windows.UI.Xaml.Media
+{
+    using global::Windows.UI.Xaml.Controls;
+
+    /// <summary>
+    /// Walks the element tree the XAML built: a panel's children, a user control's, content control's or
+    /// border's content.
+    /// </summary>
+    public static class VisualTreeHelper
+    {
+        private static IList<DependencyObject> Children(DependencyObject reference)
+        {
+            switch (reference)
+            {
+                case Panel panel:
+                    return panel.Children.Cast<DependencyObject>().ToList();
+                case UserControl userControl:
+                    return userControl.Content == null ? new List<DependencyObject>() : new List<DependencyObject> { userControl.Content };
+                case ContentControl contentControl:
+                    return contentControl.Content is UIElement content ? new List<DependencyObject> { content } : new List<DependencyObject>();
+                case Border border:
+                    return border.Child == null ? new List<DependencyObject>() : new List<DependencyObject> { border.Child };
+                default:
+                    return new List<DependencyObject>();
+            }
+        }
+
+        public static int GetChildrenCount(DependencyObject reference)
+        {
+            return Children(reference).Count;
+        }
+
+        public static DependencyObject GetChild(DependencyObject reference, int childIndex)
+        {
+            return Children(reference)[childIndex];
+        }
+
+        public static DependencyObject GetParent(DependencyObject reference)
+        {
+            return (reference as FrameworkElement)?.Parent;
+        }
+    }
+
+    public sealed class RectangleGeometry : Geometry
+    {
+        public Rect Rect { get; set; }
+    }
+}
+
+namespace Windows.UI.Xaml.Input
+{
+    public sealed class Pointer
+    {
+        public uint PointerId { get; set; }
+    }
+
+    public sealed class PointerPoint
+    {
+        public PointerPoint(Point position)
+        {
+            Position = position;
+        }
+
+        public Point Position { get; }
+    }
+
+    /// <summary>
+    /// A touch on an element at a position relative to the element.
+    /// </summary>
+    public sealed class PointerRoutedEventArgs : RoutedEventArgs
+    {
+        private readonly Point _position;
+
+        public PointerRoutedEventArgs(Point position)
+        {
+            _position = position;
+        }
+
+        public Pointer Pointer { get; } = new Pointer();
+
+        public bool Handled { get; set; }
+
+        public PointerPoint GetCurrentPoint(UIElement relativeTo)
+        {
+            return new PointerPoint(_position);
+        }
+    }
+
+    public delegate void PointerEventHandler(object sender, PointerRoutedEventArgs e);
+}
+
+namespace Windows.UI.Xaml.Controls.Primitives
+{
+    public sealed class RangeBaseValueChangedEventArgs : RoutedEventArgs
+    {
+        internal RangeBaseValueChangedEventArgs(double oldValue, double newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public double OldValue { get; }
+        public double NewValue { get; }
+    }
+
+    public delegate void RangeBaseValueChangedEventHandler(object sender, RangeBaseValueChangedEventArgs e);
+
+    public class RangeBase : Control
+    {
+        private double _value;
+
+        public double Minimum { get; set; }
+
+        public double Maximum { get; set; } = 1;
+
+        public double SmallChange { get; set; } = 1;
+
+        public double LargeChange { get; set; } = 10;
+
+        /// <summary>
+        /// Kept between Minimum and Maximum; a change raises ValueChanged.
+        /// </summary>
+        public double Value
+        {
+            get { return _value; }
+            set
+            {
+                var old = _value;
+                _value = Math.Max(Minimum, Math.Min(Maximum, value));
+                if (old != _value)
+                    OnValueChanged(old, _value);
+            }
+        }
+
+        public event RangeBaseValueChangedEventHandler ValueChanged;
+
+        protected virtual void OnValueChanged(double oldValue, double newValue)
+        {
+            ValueChanged?.Invoke(this, new RangeBaseValueChangedEventArgs(oldValue, newValue) { OriginalSource = this });
+        }
+    }
+
+    public class ToggleButton : ContentControl
+    {
+        private bool? _isChecked = false;
+
+        public bool? IsChecked
+        {
+            get { return _isChecked; }
+            set
+            {
+                if (_isChecked == value)
+                    return;
+                _isChecked = value;
+                var args = new RoutedEventArgs { OriginalSource = this };
+                if (value == true)
+                    Checked?.Invoke(this, args);
+                else if (value == false)
+                    Unchecked?.Invoke(this, args);
+            }
+        }
+
+        public event RoutedEventHandler Checked;
+
+        public event RoutedEventHandler Unchecked;
+    }
+}
+
+namespace Windows.UI.Xaml.Controls
+{
+    public enum ListViewSelectionMode
+    {
+        None = 0,
+        Single = 1,
+        Multiple = 2,
+        Extended = 3
+    }
+
+    public class Slider : Primitives.RangeBase
+    {
+        public double StepFrequency { get; set; } = 1;
+    }
+
+    public class CheckBox : Primitives.ToggleButton
+    {
+    }
+
+    public class HyperlinkButton : Button
+    {
+        public Uri NavigateUri { get; set; }
+    }
+
+    public class Border : FrameworkElement
+    {
+        private UIElement _child;
+
+        public UIElement Child
+        {
+            get { return _child; }
+            set
+            {
+                _child = value;
+                if (value is FrameworkElement element)
+                    element.Parent = this;
+            }
+        }
+
+        public Brush Background { get; set; }
+    }
+
+    public sealed class SymbolIcon : FrameworkElement
+    {
+        public string Symbol { get; set; }
+    }
+
+    public enum ContentDialogResult
+    {
+        None = 0,
+        Primary = 1,
+        Secondary = 2
+    }
+
+    public sealed class ContentDialogClosedEventArgs
+    {
+        internal ContentDialogClosedEventArgs(ContentDialogResult result)
+        {
+            Result = result;
+        }
+
+        public ContentDialogResult Result { get; }
+    }
+
+    /// <summary>
+    /// A dialog over the page: ShowAsync opens it (the open one is Open, for the host to read) and completes
+    /// when Hide closes it.
+    /// </summary>
+    public class ContentDialog : ContentControl
+    {
+        private TaskCompletionSource<ContentDialogResult> _shown;
+
+        public static ContentDialog Open { get; private set; }
+
+        public object Title { get; set; }
+
+        public event global::Windows.Foundation.TypedEventHandler<ContentDialog, ContentDialogClosedEventArgs> Closed;
+
+        public IAsyncOperation<ContentDialogResult> ShowAsync()
+        {
+            _shown = new TaskCompletionSource<ContentDialogResult>();
+            Open = this;
+            return AsyncOps.From(_shown.Task);
+        }
+
+        public void Hide()
+        {
+            if (Open == this)
+                Open = null;
+            Closed?.Invoke(this, new ContentDialogClosedEventArgs(ContentDialogResult.None));
+            _shown?.TrySetResult(ContentDialogResult.None);
+        }
+    }
+}
+
+namespace Windows.UI.ViewManagement
+{
+    /// <summary>
+    /// The app's view: its visible bounds are the whole 480x800 window (no keyboard or system tray covers it).
+    /// </summary>
+    public sealed class ApplicationView
+    {
+        private static readonly ApplicationView Instance = new ApplicationView();
+
+        public static ApplicationView GetForCurrentView()
+        {
+            return Instance;
+        }
+
+        public Rect VisibleBounds => new Rect(0, 0, 480, 800);
+
+        public event global::Windows.Foundation.TypedEventHandler<ApplicationView, object> VisibleBoundsChanged;
     }
 }
 

@@ -543,7 +543,18 @@ namespace Windows.UI.Xaml.Controls
 
     public class UserControl : Control
     {
-        public UIElement Content { get; set; }
+        private UIElement _content;
+
+        public UIElement Content
+        {
+            get { return _content; }
+            set
+            {
+                _content = value;
+                if (value is FrameworkElement element)
+                    element.Parent = this;
+            }
+        }
     }
 
     public sealed class SelectionChangedEventArgs : RoutedEventArgs

@@ -166,6 +166,15 @@ namespace Jaltario.Map
         /// </summary>
         public int DistanceInt { get; private set; }
 
+        /// <summary>
+        /// Distance for display: metres under a kilometre, else kilometres with one decimal; empty while unknown.
+        /// </summary>
+        public string Distance => DistanceInt == int.MaxValue || DistanceInt <= 0
+            ? string.Empty
+            : DistanceInt < 1000
+                ? $"{DistanceInt} м"
+                : $"{DistanceInt / 1000.0:0.#} км";
+
         public void CalculateDistance(Geopoint from)
         {
             DistanceInt = from == null || Location == null

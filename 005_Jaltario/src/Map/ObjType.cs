@@ -18,6 +18,11 @@ namespace Jaltario.Map
         Bankomat = atm,
         Terminal = ipk,
         Department = branch,
-        OfficeWithoutTerminal = branch
+        OfficeWithoutTerminal = branch,
+        None = none,
+        Atm = atm,
+        Ipk = ipk,
+        Branch = branch,
+        All = atm | ipk | branch
     }
 }

@@ -1,7 +1,6 @@
 // Event-args and enums of the XAML controls: event-args that the controls raise and the view models handle (Caliburn binds the handlers via cal:Message.Attach
 // and the $selectedContact/$selectedPayment/$itemsSourceUpdated special values), and the payments list's item. The
-// controls' files do not hold these classes, so they stand here in the controls' namespaces; ImageResizedEventArgs
-// is the class of CropControl.xaml.cs.
+// controls' files do not hold these classes, so they stand here in the controls' namespaces.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,9 +40,9 @@ namespace Jaltario.Components.Controls
     /// </summary>
     public class ListViewItemsSourceUpdatedEventArgs : EventArgs
     {
-        public ListViewItemsSourceUpdatedEventArgs(IEnumerable itemsSource, int itemsCount)
+        public ListViewItemsSourceUpdatedEventArgs(object itemsSource, int itemsCount)
         {
-            ItemsSource = itemsSource;
+            ItemsSource = itemsSource as IEnumerable;
             ItemsCount = itemsCount;
         }
 
@@ -53,6 +52,25 @@ namespace Jaltario.Components.Controls
         /// Число элементов, оставшихся после фильтрации
         /// </summary>
         public int ItemsCount { get; }
+    }
+
+    /// <summary>
+    /// Порядок групп списка контактов: избранное, кириллица, "#", латиница; прочие символы - в конце
+    /// </summary>
+    public class GroupComparer : IComparer<char>
+    {
+        private const string Order = "★абвгдеёжзийклмнопрстуфхцчшщъыьэюя#abcdefghijklmnopqrstuvwxyz";
+
+        public int Compare(char x, char y)
+        {
+            return Rank(x).CompareTo(Rank(y));
+        }
+
+        private static int Rank(char c)
+        {
+            var index = Order.IndexOf(char.ToLowerInvariant(c));
+            return index < 0 ? Order.Length + c : index;
+        }
     }
 
     /// <summary>
@@ -88,23 +106,6 @@ namespace Jaltario.Components.Controls
         public string Count { get; set; }
 
         public System.Windows.Input.ICommand Command { get; set; }
-    }
-}
-
-namespace Jaltario.Components.Controls.Crop
-{
-    public class ImageResizedEventArgs : EventArgs
-    {
-        public Rect Rect { get; set; }
-        /// <summary>
-        /// Holds the displayed RenderSize of the image, not the pixel size of its source.
-        /// </summary>
-        public Size OriginalImageSize { get; set; }
-        public ImageResizedEventArgs(Rect rect, Size imageSize)
-        {
-            Rect = rect;
-            OriginalImageSize = imageSize;
-        }
     }
 }
 
@@ -175,6 +176,22 @@ namespace Jaltario.Components
     {
         FirstStep,
         SecondStep
+    }
+}
+
+namespace Jaltario.Pages.Products
+{
+    /// <summary>
+    /// Визуальные состояния DeliveryControl (имена совпадают с состояниями его разметки)
+    /// </summary>
+    public enum DeliveryStates
+    {
+        None,
+        Manufactured,
+        DeliveryToOffice,
+        CardReady,
+        ContactWithBank,
+        Error
     }
 }
 

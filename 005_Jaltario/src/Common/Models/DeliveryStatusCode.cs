@@ -13,6 +13,13 @@ namespace Jaltario.Common.Models
         ERIB_IR_DELIVERING,
         ERIB_IR_CONTACTBANK,
         ERIB_IR_READY,
-        ERIB_IR_NOTAVAILABLE
+        ERIB_IR_NOTAVAILABLE,
+        /// <summary>
+        /// Names the card delivery view gives the statuses.
+        /// </summary>
+        Manufactured = ERIB_IR_INPRODUCTION,
+        DeliveryToOffice = ERIB_IR_DELIVERING,
+        ContactWithBank = ERIB_IR_CONTACTBANK,
+        DeliveryReady = ERIB_IR_READY
     }
 }

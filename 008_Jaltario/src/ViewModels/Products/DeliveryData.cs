@@ -1,6 +1,6 @@
 using Jaltario.Common.Models;
 
-namespace Jaltario.ViewModels.Products
+namespace Jaltario.Common.Models
 {
     /// <summary>
     /// Элемент шапки карты, находящейся в доставке

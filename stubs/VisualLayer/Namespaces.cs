@@ -1,0 +1,2 @@
+// Windows Runtime namespaces that the built visual files import and from which they use no type.
+namespace Windows.ApplicationModel.Core { }
