@@ -327,16 +327,20 @@ namespace Windows.UI.Xaml
         }
 
         /// <summary>
-        /// The host's part: the element enters or leaves the shown tree.
+        /// The host's part: the element, and then each element below it, enters or leaves the shown tree.
         /// </summary>
         public void RaiseLoaded()
         {
             Loaded?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+            for (var i = 0; i < VisualTreeHelper.GetChildrenCount(this); i++)
+                (VisualTreeHelper.GetChild(this, i) as FrameworkElement)?.RaiseLoaded();
         }
 
         public void RaiseUnloaded()
         {
             Unloaded?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+            for (var i = 0; i < VisualTreeHelper.GetChildrenCount(this); i++)
+                (VisualTreeHelper.GetChild(this, i) as FrameworkElement)?.RaiseUnloaded();
         }
 
         /// <summary>

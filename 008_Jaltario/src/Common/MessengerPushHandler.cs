@@ -1,6 +1,9 @@
 using Caliburn.Micro;
 using Jaltario.Common.Interfaces;
+using Jaltario.Common.Configuration;
 using Jaltario.Utils;
+using Jaltario.ViewModels.Messenger;
+using Jaltario.ViewModels.MessengerNew;
 
 namespace Jaltario.Common
 {
@@ -14,10 +17,14 @@ namespace Jaltario.Common
         }
 
         /// <summary>
-        /// Opening a messenger push deliberately performs no navigation here.
+        /// Opens the chat the login connects: the new one when the messenger and its input line are on, else the old one.
         /// </summary>
         public void Handle()
         {
+            if (IoC.Get<IAppConfigurations>().MessengerEnable && (bool)IoC.Get<IUserConfigurations>().DisplayInputLine900)
+                _navigationService.NavigateToViewModel<MessengerNewViewModel>();
+            else
+                _navigationService.NavigateToViewModel<MessengerViewModel>();
         }
     }
 }

@@ -49,6 +49,11 @@ namespace Jaltario.Components.Controls
         private bool _isLoaded;
         private bool _needUpdate;
 
+        public PaymentsListControl()
+        {
+            InitializeComponent();
+        }
+
         #region props
 
         /// <summary>

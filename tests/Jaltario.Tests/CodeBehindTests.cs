@@ -1,0 +1,151 @@
+using Caliburn.Micro;
+using Jaltario.Common.Interfaces;
+using Jaltario.Components;
+using Jaltario.Components.Controls;
+using Jaltario.Core;
+using Jaltario.Pages;
+using Jaltario.Pages.Auth;
+using Jaltario.RequestManagers.Erib;
+using Jaltario.Requests.Erib;
+using Jaltario.Stands.Erib;
+using Jaltario.Utils;
+using Jaltario.ViewModels;
+using Jaltario.ViewModels.Payments;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Automation.Peers;
+using Windows.UI.Xaml.Controls;
+using Xunit;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// Jobs that start in the code-behind of the visual layer: its controls built with their generated parts and
+    /// joined to their view models as the app's XAML joins them.
+    /// </summary>
+    [Collection("IoC")]
+    public class CodeBehindTests
+    {
+        private static SimpleContainer CreateApp(IEribStandsFactory stands = null)
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            PlatformDispatcher.Configure(new XamlDispatcher());
+            var container = ContainerHelper.Create();
+            container.ConfigureSingletons();
+            container.ConfigurePages();
+            if (stands != null)
+            {
+                container.UnregisterHandler(typeof(IEribStandsFactory), null);
+                container.Instance<IEribStandsFactory>(stands);
+            }
+            var rootFrame = new Frame();
+            Window.Current.Content = rootFrame;
+            ContainerHelper.RegistrateNavigationService(container, rootFrame);
+
+            IoC.GetInstance = container.GetInstance;
+            IoC.GetAllInstances = service => container.GetAllInstances(service);
+            IoC.BuildUp = container.BuildUp;
+            return container;
+        }
+
+        private static void Tap(Button button)
+        {
+            new ButtonAutomationPeer(button).Invoke();
+        }
+
+        [Fact]
+        public async Task PaymentsMenu_ListsItsGroups_AndATappedItemOpensItsPaymentScreen()
+        {
+            var container = CreateApp();
+            await container.GetInstance<IDemoService>().StartDemoMode(CancellationToken.None);
+
+            var view = new PaymentsListView { DataContext = container.GetInstance<PaymentsListViewModel>() };
+            view.RaiseLoaded();
+
+            var list = (ListView)view.PaymentsList.Content;
+            var groups = ((Windows.UI.Xaml.Data.ICollectionView)list.ItemsSource).CollectionGroups.Cast<PaymentGroup>().ToList();
+            Assert.Equal(new[] { PaymentGroupType.Transfers, PaymentGroupType.Payments, PaymentGroupType.Other },
+                groups.Select(g => g.Type));
+
+            var ownTransfer = groups[0].First();
+            list.ClickItem(ownTransfer);
+
+            var navigation = container.GetInstance<IAdvancedNavigationService>();
+            var payment = Assert.IsType<PaymentViewModel>(navigation.CurrentViewModel());
+            Assert.Equal(Payments.PaymentFormType.InternalPayment, payment.Parameter.PaymentType);
+        }
+
+        [Fact]
+        public void SelfRegistration_SendsTheCardNumber_AsItsFirstStep()
+        {
+            var stand = new RecordingStand();
+            CreateApp(new Stands(stand));
+
+            var page = new SelfRegistrationPage();
+            var cardStep = (Grid)page.FindName("CardNumberInput");
+            Assert.Equal(Visibility.Visible, cardStep.Visibility);
+
+            ((TextBox)page.FindName("CardNumberTb")).Text = "4539 1488 0343 6467";
+            var next = cardStep.FindChild<Button>(null);
+            Tap(next);
+
+            var request = Assert.Single(stand.Requests);
+            Assert.EndsWith("/CSAMAPI/selfRegistration.do", request.Path);
+            Assert.Equal("start", request.Fields["operation"]);
+            Assert.Equal("4539148803436467", request.Fields["cardNumber"]);
+        }
+
+        /// <summary>
+        /// An ERIB stand that records each request and answers with a status that stops the flow.
+        /// </summary>
+        private sealed class RecordingStand : IEribStand
+        {
+            public List<(string Path, Dictionary<string, string> Fields)> Requests { get; } = new List<(string, Dictionary<string, string>)>();
+
+            public Task<T> SendRequest<T>(string path, Dictionary<string, string> postData = null, Dictionary<string, string> httpHeaders = null)
+            {
+                Requests.Add((path, postData ?? new Dictionary<string, string>()));
+                return Task.FromResult(XmlUtility.XmlStr2Obj<T>("<response><status><code>1</code></status></response>"));
+            }
+
+            public Task<T> SendRequest<T>(string path, Dictionary<string, string> postData, string filePropertyName, byte[] fileData)
+            {
+                return SendRequest<T>(path, postData);
+            }
+
+            public void Cancel()
+            {
+            }
+
+            public string SetAuthenticatedHost(string host)
+            {
+                return host;
+            }
+
+            public string CsaUrl => "https://csa.stand";
+            public string EribConfigUrl => "/config.xml";
+            public string DepositsConfigurationsUrl => "/deposits.xml";
+            public string RecommendedServicesUrl => "/promo.xml";
+            public string MFMUrl => "";
+            public string DaldaRexPushUrl => "";
+            public string CashpointsUrl => "";
+            public string PartnersUrl => "";
+            public IPrimaryServicePaymentIds PrimaryServicePaymentIds { get; } = new BasePrimaryServicePaymentIds();
+            public IEribRequest Request => this;
+        }
+
+        private sealed class Stands : IEribStandsFactory
+        {
+            private readonly IEribStand _stand;
+
+            public Stands(IEribStand stand)
+            {
+                _stand = stand;
+            }
+
+            public IEribStand GetCurrentStand()
+            {
+                return _stand;
+            }
+        }
+    }
+}
