@@ -1,7 +1,6 @@
 // Namespaces that files of this part import and whose types lie outside the first commit.
 
 namespace Jaltario.Components.TemplateSelectors { }
-namespace Jaltario.Pages.Payments.P2PTransfer { }
 namespace MelbeTro.Core.Utils { }
 namespace MelbeTro.WindowsPhone.Core.Messages { }
 namespace MelbeTro.WindowsPhone.WNS.Mfms { }
@@ -122,3 +121,4 @@ namespace ApiObjects { }
 namespace ServiceReference { }
 namespace Utils { }
 namespace Jaltario.Platform { }
+namespace Jaltario.Utils.Statics { }

@@ -1,2 +1,3 @@
 // Windows Runtime namespaces that the built visual files import and from which they use no type.
 namespace Windows.ApplicationModel.Core { }
+namespace Windows.UI.Text { }

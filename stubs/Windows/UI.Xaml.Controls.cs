@@ -244,6 +244,16 @@ namespace Windows.UI.Xaml
 
         public event RoutedEventHandler GotFocus;
 
+        public event Input.KeyEventHandler KeyDown;
+
+        /// <summary>
+        /// The host's keyboard: a key pressed while this element has focus.
+        /// </summary>
+        public void RaiseKeyDown(Input.KeyRoutedEventArgs e)
+        {
+            KeyDown?.Invoke(this, e);
+        }
+
         public event Input.PointerEventHandler PointerPressed;
 
         public event Input.PointerEventHandler PointerReleased;
@@ -508,6 +518,15 @@ namespace Windows.UI.Xaml.Controls
         public string PlaceholderText { get; set; }
 
         public object Header { get; set; }
+
+        public event RoutedEventHandler SelectionChanged;
+
+        public void Select(int start, int length)
+        {
+            SelectionStart = start;
+            SelectionLength = length;
+            SelectionChanged?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+        }
 
         public bool IsReadOnly { get; set; }
 
@@ -874,6 +893,8 @@ namespace Windows.UI.Xaml.Input
     }
 
     public delegate void PointerEventHandler(object sender, PointerRoutedEventArgs e);
+
+    public delegate void KeyEventHandler(object sender, KeyRoutedEventArgs e);
 }
 
 namespace Windows.UI.Xaml.Controls.Primitives

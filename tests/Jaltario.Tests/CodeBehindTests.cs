@@ -5,6 +5,10 @@ using Jaltario.Components.Controls;
 using Jaltario.Core;
 using Jaltario.Pages;
 using Jaltario.Pages.Auth;
+using Jaltario.Pages.Payments.P2PTransfer;
+using Jaltario.Contacts;
+using Jaltario.Payments;
+using Jaltario.ViewModels.Payments.P2PTransfer;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.Requests.Erib;
 using Jaltario.Stands.Erib;
@@ -94,17 +98,56 @@ namespace Jaltario.Tests
             Assert.Equal("4539148803436467", request.Fields["cardNumber"]);
         }
 
+        [Fact]
+        public async Task P2PTransfer_AContactPickedFromTheAddressBook_StartsTheTransferToItsNumber()
+        {
+            var dataRoot = Environment.GetEnvironmentVariable("JALTARIO_DATA");
+            Directory.CreateDirectory(dataRoot);
+            File.WriteAllText(Path.Combine(dataRoot, "contacts.json"),
+                "[{\"firstName\":\"Анна\",\"lastName\":\"Петрова\",\"phones\":[\"+7 916 123-45-67\"]}]");
+            var stand = new RecordingStand
+            {
+                Answer = path => path.EndsWith("/private/cards/currency.do")
+                    ? "<response><status><code>0</code></status><cardNumber>4276********1234</cardNumber><currency><code>RUB</code></currency></response>"
+                    : "<response><status><code>0</code></status></response>"
+            };
+            var container = CreateApp(new Stands(stand));
+            var navigation = container.GetInstance<IAdvancedNavigationService>();
+            navigation.NavigateToViewModel<P2PTransferFirstStepViewModel>(new P2PTransferParameters { IsOurTransfer = true });
+            navigation.AuthComplete();
+            var transfer = Assert.IsType<P2PTransferFirstStepViewModel>(navigation.CurrentViewModel());
+
+            var page = new P2PTransferFirstStepPage { DataContext = transfer };
+            page.RaiseLoaded();
+            var contactList = (ListViewBase)page.Contacts.FindName("ContactsListView");
+            for (var i = 0; i < 100 && !contactList.ShownItems.Any(); i++)
+                await Task.Delay(20);
+            contactList.ClickItem(contactList.ShownItems.OfType<ContactItem>().Single(c => c.Name.Contains("Анна")));
+            for (var i = 0; i < 100 && !stand.Requests.Any(r => r.Path.EndsWith("/private/payments/payment.do")); i++)
+                await Task.Delay(20);
+
+            // The transfer checks the contact's number, then starts the transfer form for it.
+            var check = stand.Requests.Single(r => r.Path.EndsWith("/private/cards/currency.do"));
+            Assert.Equal("9161234567", check.Fields.Values.Single());
+            var start = stand.Requests.Single(r => r.Path.EndsWith("/private/payments/payment.do"));
+            Assert.Equal("RurPayment", start.Fields["form"]);
+            Assert.Equal("init", start.Fields["operation"]);
+        }
+
         /// <summary>
-        /// An ERIB stand that records each request and answers with a status that stops the flow.
+        /// An ERIB stand that records each request and answers it (by default with a status that stops the flow).
         /// </summary>
         private sealed class RecordingStand : IEribStand
         {
-            public List<(string Path, Dictionary<string, string> Fields)> Requests { get; } = new List<(string, Dictionary<string, string>)>();
+            public System.Collections.Concurrent.ConcurrentQueue<(string Path, Dictionary<string, string> Fields)> Requests { get; } =
+                new System.Collections.Concurrent.ConcurrentQueue<(string, Dictionary<string, string>)>();
+
+            public Func<string, string> Answer { get; set; } = path => "<response><status><code>1</code></status></response>";
 
             public Task<T> SendRequest<T>(string path, Dictionary<string, string> postData = null, Dictionary<string, string> httpHeaders = null)
             {
-                Requests.Add((path, postData ?? new Dictionary<string, string>()));
-                return Task.FromResult(XmlUtility.XmlStr2Obj<T>("<response><status><code>1</code></status></response>"));
+                Requests.Enqueue((path, postData ?? new Dictionary<string, string>()));
+                return Task.FromResult(XmlUtility.XmlStr2Obj<T>(Answer(path)));
             }
 
             public Task<T> SendRequest<T>(string path, Dictionary<string, string> postData, string filePropertyName, byte[] fileData)

@@ -179,6 +179,18 @@ namespace Jaltario.Components
     }
 }
 
+namespace Jaltario.Components.Behaviors
+{
+    /// <summary>
+    /// Как поле с маской показывает маску: всю маску сразу или только введенные символы
+    /// </summary>
+    public enum ShowMaskType
+    {
+        FullMask,
+        EmptyWithoutMask
+    }
+}
+
 namespace Jaltario.Pages.Products
 {
     /// <summary>

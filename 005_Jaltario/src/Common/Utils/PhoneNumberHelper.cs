@@ -15,6 +15,23 @@ namespace Jaltario.Common.Utils
         /// </summary>
         public static string MaskedPattern => "##########";
 
+        public static int NumberMaxLength => NationalLength;
+
+        /// <summary>
+        /// Mask of a phone input box: the ten national digits after the country code.
+        /// </summary>
+        public static string Pattern => "+7 (000) 000-00-00";
+
+        public static string RegexString => "[^0-9]";
+
+        /// <summary>
+        /// Whether typed digits can be a mobile number: national digits only, starting with 9.
+        /// </summary>
+        public static bool Check(string number)
+        {
+            return !string.IsNullOrEmpty(number) && number[0] == '9' && number.All(char.IsDigit);
+        }
+
         /// <summary>
         /// Digits only; an eleven-digit number with the country prefix 7 or 8 loses the prefix.
         /// </summary>

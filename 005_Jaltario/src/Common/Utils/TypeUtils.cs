@@ -20,10 +20,17 @@ namespace Jaltario.Common.Utils
         /// </summary>
         MomentPayment,
         Fps,
+        Elcart,
         /// <summary>
         /// Other names the callers use for the values above.
         /// </summary>
-        Other = None
+        Other = None,
+        Unknown = None,
+        MIR = Mir,
+        VISA = Visa,
+        MC = MasterCard,
+        MAESTRO = Maestro,
+        ELCART = Elcart
     }
 
     /// <summary>

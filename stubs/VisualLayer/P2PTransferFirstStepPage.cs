@@ -1,0 +1,61 @@
+// Stand-in for the page of P2PTransferFirstStepViewModel, whose XAML is not in the first commit: the recipient box
+// (P2PTransferControl) and the address book (ContactsListControl), bound to the view model (DataContext) as the
+// page's {Binding} entries would (the box's text and types both ways), with the contact list's events routed to the
+// view model's handlers as cal:Message.Attach does ($selectedContact). The bindings are made when the page is loaded.
+using System.ComponentModel;
+using Jaltario.Components.Controls;
+using Jaltario.ViewModels.Payments.P2PTransfer;
+using Windows.UI.Xaml.Controls;
+
+namespace Jaltario.Pages.Payments.P2PTransfer
+{
+    public sealed class P2PTransferFirstStepPage : Page
+    {
+        public P2PTransferFirstStepPage()
+        {
+            Recipient = new P2PTransferControl();
+            Contacts = new ContactsListControl();
+            var panel = new StackPanel();
+            panel.Children.Add(Recipient);
+            panel.Children.Add(Contacts);
+            Content = panel;
+            Loaded += (sender, e) => Bind(DataContext as P2PTransferFirstStepViewModel);
+        }
+
+        public P2PTransferControl Recipient { get; }
+
+        public ContactsListControl Contacts { get; }
+
+        private void Bind(P2PTransferFirstStepViewModel viewModel)
+        {
+            if (viewModel == null)
+                return;
+
+            void Apply()
+            {
+                Recipient.ShowAccount = viewModel.ShowAccount;
+                Recipient.ValidationType = viewModel.PaymentType;
+                Recipient.AutoType = viewModel.AutoType;
+                if (viewModel.SearchText != null)
+                    Recipient.SearchText = viewModel.SearchText;
+                Contacts.Filter = viewModel.SearchText;
+                Contacts.AccessSetting = viewModel.P2PContacts?.IsContactsAccess ?? false;
+                Contacts.ItemsSource = viewModel.P2PContacts?.Contacts;
+            }
+
+            Apply();
+            ((INotifyPropertyChanged)viewModel).PropertyChanged += (sender, e) => Apply();
+            if (viewModel.P2PContacts != null)
+                ((INotifyPropertyChanged)viewModel.P2PContacts).PropertyChanged += (sender, e) => Apply();
+
+            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.SearchTextProperty, (s, p) => viewModel.SearchText = Recipient.SearchText);
+            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.ValidationTypeProperty, (s, p) => viewModel.PaymentType = Recipient.ValidationType);
+            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.AutoTypeProperty, (s, p) => viewModel.AutoType = Recipient.AutoType);
+            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.TextCompleteProperty, (s, p) => viewModel.AppBarButtonNextIsEnabled = Recipient.TextComplete);
+
+            Contacts.ContactSelected += (sender, e) => viewModel.ContactSelected(e);
+            Contacts.ContactAddToFavorite += (sender, e) => viewModel.ContactAddToFavorite(e);
+            Contacts.ContactDeleteFromFavorite += (sender, e) => viewModel.ContactDeleteFromFavorite(e);
+        }
+    }
+}
