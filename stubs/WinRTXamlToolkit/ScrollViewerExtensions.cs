@@ -22,3 +22,21 @@ namespace WinRTXamlToolkit.Controls.Extensions
         }
     }
 }
+
+namespace WinRTXamlToolkit.Controls.Extensions
+{
+    using Windows.Foundation;
+    using Windows.UI.Xaml;
+
+    public static class VisualTreeHelperExtensions
+    {
+        /// <summary>
+        /// The element's bounds relative to another element; nothing is laid out here, so it sits at the origin
+        /// with its own size.
+        /// </summary>
+        public static Rect GetBoundingRect(this FrameworkElement dob, FrameworkElement relativeTo = null)
+        {
+            return new Rect(0, 0, dob.ActualWidth, dob.ActualHeight);
+        }
+    }
+}

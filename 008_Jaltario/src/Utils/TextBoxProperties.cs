@@ -99,6 +99,30 @@ namespace Jaltario.Utils
 		}
 
         /// <summary>
+        /// A calculator field keeps its caret at the end, opens the calculator pane when it gets focus
+        /// and closes it when focus leaves; setting the mode twice hooks each handler once.
+        /// </summary>
+        private static void SetTextBoxToCalculatorMode(TextBox textBox)
+        {
+            textBox.SelectionChanged -= TextBoxSelectionChanged;
+            textBox.SelectionChanged += TextBoxSelectionChanged;
+            textBox.GotFocus -= CalculatorTextBoxGotFocus;
+            textBox.GotFocus += CalculatorTextBoxGotFocus;
+            textBox.LostFocus -= CalculatorTextBoxLostFocus;
+            textBox.LostFocus += CalculatorTextBoxLostFocus;
+        }
+
+        private static void CalculatorTextBoxGotFocus(object sender, RoutedEventArgs e)
+        {
+            ShowCalculatorInputPane((TextBox)sender);
+        }
+
+        private static void CalculatorTextBoxLostFocus(object sender, RoutedEventArgs e)
+        {
+            CloseCalculatorInputPane((Control)sender);
+        }
+
+        /// <summary>
         /// Keeps the caret pinned at the end of the text. The early return stops Select from
         /// raising this handler again without end.
         /// </summary>

@@ -165,6 +165,18 @@ namespace Jaltario.Components.Controls
             IsCalculatorPaneOpen = true;
         }
 
+        /// <summary>
+        /// Undoes ShowPane: the pane stops following the visible bounds and the frame leaves its keyboard state.
+        /// </summary>
+        public void HidePane()
+        {
+            CurrentApplicationView.VisibleBoundsChanged -= VisibleBoundsChanged;
+            Margin = new Thickness(0, 0, 0, 0);
+            VisualStateManager.GoToState(CurrentContentFrame, "ClosedKeyBoard", false);
+
+            IsCalculatorPaneOpen = false;
+        }
+
         void VisibleBoundsChanged(ApplicationView sender, object args)
         {
             Margin = new Thickness(0, 0, 0, _currentContentFrame.ActualHeight - CurrentViewBottom);
@@ -440,6 +452,11 @@ namespace Jaltario.Components.Controls
         private void CalculatorInputPaneOnLoaded(object sender, RoutedEventArgs e)
         {
             CurrentContentFrame.Navigated += CurrentContentFrameNavigated;
+        }
+
+        private void CalculatorInputPaneOnUnloaded(object sender, RoutedEventArgs e)
+        {
+            CurrentContentFrame.Navigated -= CurrentContentFrameNavigated;
         }
 
         private void CurrentContentFrameNavigated(object sender, Windows.UI.Xaml.Navigation.NavigationEventArgs e)
