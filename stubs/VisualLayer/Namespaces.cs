@@ -2,3 +2,4 @@
 namespace Windows.ApplicationModel.Core { }
 namespace Windows.UI.Text { }
 namespace Windows.UI.Input { }
+namespace Windows.System.Display { }

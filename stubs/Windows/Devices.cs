@@ -255,7 +255,7 @@ namespace Windows.Media.Capture
     /// <summary>
     /// There is no camera here, so initialization fails as on a device without one.
     /// </summary>
-    public sealed class MediaCapture : IDisposable
+    public sealed partial class MediaCapture : IDisposable
     {
         public IAsyncAction InitializeAsync()
         {

@@ -5,9 +5,9 @@ namespace Jaltario.Core.Encodings
 {
     /// <summary>
     /// The Windows-1251 (Cyrillic) encoding the bank's servers use, and checks for text it cannot
-    /// carry (emoji, most currency signs and the like).
+    /// carry (emoji, most currency signs and the like). An instance is that encoding itself.
     /// </summary>
-    public static class CP1251Encoding
+    public class CP1251Encoding : Encoding
     {
         private const char Replacement = '?';
 
@@ -18,6 +18,20 @@ namespace Jaltario.Core.Encodings
         }
 
         public static Encoding CP1251 { get; }
+
+        public override int GetByteCount(char[] chars, int index, int count) => CP1251.GetByteCount(chars, index, count);
+
+        public override int GetBytes(char[] chars, int charIndex, int charCount, byte[] bytes, int byteIndex) =>
+            CP1251.GetBytes(chars, charIndex, charCount, bytes, byteIndex);
+
+        public override int GetCharCount(byte[] bytes, int index, int count) => CP1251.GetCharCount(bytes, index, count);
+
+        public override int GetChars(byte[] bytes, int byteIndex, int byteCount, char[] chars, int charIndex) =>
+            CP1251.GetChars(bytes, byteIndex, byteCount, chars, charIndex);
+
+        public override int GetMaxByteCount(int charCount) => CP1251.GetMaxByteCount(charCount);
+
+        public override int GetMaxCharCount(int byteCount) => CP1251.GetMaxCharCount(byteCount);
 
         /// <summary>
         /// True when the text holds a character that Windows-1251 cannot carry.

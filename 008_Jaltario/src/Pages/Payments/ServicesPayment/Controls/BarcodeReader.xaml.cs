@@ -50,6 +50,14 @@ namespace Jaltario.Pages.Payments.ServicesPayment.Controls
 
         public event EventHandler<BarcodeCapturedEventArgs> BarcodeCaptured;
 
+        public BarcodeReader()
+        {
+            InitializeComponent();
+            InitCamera();
+            // The focus timer stays stopped until capture starts and gives it its period.
+            _focusTimer = new Timer(UpdateFocus, null, Timeout.Infinite, Timeout.Infinite);
+        }
+
         /// <summary>
         /// Runs on every value change. If the camera is not started yet, _mediaCapture is null and
         /// the resulting exception is swallowed, so a value set before capture starts is not
