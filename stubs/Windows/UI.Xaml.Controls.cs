@@ -989,6 +989,44 @@ namespace Windows.UI.Xaml.Controls
         public double StepFrequency { get; set; } = 1;
     }
 
+    public sealed class DatePickerValueChangedEventArgs
+    {
+        internal DatePickerValueChangedEventArgs(DateTimeOffset oldDate, DateTimeOffset newDate)
+        {
+            OldDate = oldDate;
+            NewDate = newDate;
+        }
+
+        public DateTimeOffset OldDate { get; }
+        public DateTimeOffset NewDate { get; }
+    }
+
+    /// <summary>
+    /// A date chosen by the user; a change raises DateChanged.
+    /// </summary>
+    public class DatePicker : Control
+    {
+        private DateTimeOffset _date = DateTimeOffset.Now;
+
+        public DateTimeOffset Date
+        {
+            get { return _date; }
+            set
+            {
+                var old = _date;
+                _date = value;
+                if (old != value)
+                    DateChanged?.Invoke(this, new DatePickerValueChangedEventArgs(old, value));
+            }
+        }
+
+        public DateTimeOffset MinYear { get; set; } = DateTimeOffset.MinValue;
+
+        public DateTimeOffset MaxYear { get; set; } = DateTimeOffset.MaxValue;
+
+        public event EventHandler<DatePickerValueChangedEventArgs> DateChanged;
+    }
+
     public class CheckBox : Primitives.ToggleButton
     {
     }

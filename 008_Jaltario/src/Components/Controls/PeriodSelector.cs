@@ -13,6 +13,11 @@ namespace Jaltario.Components.Controls
 {
     public sealed partial class PeriodSelector
     {
+        public PeriodSelector()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// When false, the slider stays visible but ignores touch. It is not disabled.
         /// </summary>
