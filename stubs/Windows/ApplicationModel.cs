@@ -103,10 +103,27 @@ namespace Windows.ApplicationModel
 namespace Windows.ApplicationModel
 {
     /// <summary>
-    /// The app is being suspended (the host raises it; nothing is deferred here).
+    /// The app is being suspended (the host raises it; nothing is deferred here: the host does not wait for a
+    /// deferral handed out to be completed).
     /// </summary>
     public sealed class SuspendingEventArgs
     {
+        public SuspendingOperation SuspendingOperation { get; } = new SuspendingOperation();
+    }
+
+    public sealed class SuspendingOperation
+    {
+        public SuspendingDeferral GetDeferral()
+        {
+            return new SuspendingDeferral();
+        }
+    }
+
+    public sealed class SuspendingDeferral
+    {
+        public void Complete()
+        {
+        }
     }
 }
 
