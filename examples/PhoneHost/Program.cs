@@ -18,7 +18,8 @@
 //   (a pivot swipe). An open dialog is the shown screen: `close` closes it as its close button does; message boxes
 //   get their first button. `back` presses the phone's Back button, `suspend` and `resume` suspend and resume the app,
 //   `pick <file>` answers the file picker the app opened (`pick` alone cancels it). `quit` (or the end of the input)
-//   ends it.
+//   ends it. Under `shown:` the screen's page lists what its controls show (list items and buttons numbered [n],
+//   inputs by name): `tap <n>` taps one, `type <Name> <text>` types into an input.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -44,6 +45,7 @@ using Windows.UI.Xaml.Data;
 internal static class Program
 {
     private static readonly List<object> Items = new List<object>();
+    private static readonly Dictionary<object, ListViewBase> ShownIn = new Dictionary<object, ListViewBase>();
     private static readonly HashSet<object> Loaded = new HashSet<object>();
     private static readonly UiThread Ui = new UiThread();
     private static object _screen;
@@ -116,7 +118,13 @@ internal static class Program
                     }
                     else if (line.Length > 0)
                     {
-                        Ui.Post(() => Tap(line));
+                        Ui.Post(() =>
+                        {
+                            if (!Touch(line))
+                            {
+                                Tap(line);
+                            }
+                        });
                     }
 
                     break;
@@ -211,6 +219,7 @@ internal static class Program
                 try
                 {
                     Items.Clear();
+                    ShownIn.Clear();
                     _windowManager = _windowManager ?? IoC.Get<IWindowManager>() as WindowManager;
                     _screen = shown();
                     var loading = new List<bool>();
@@ -283,7 +292,142 @@ internal static class Program
         }
 
         var actions = Actions(screen.GetType()).Select(m => m.Name + "(" + string.Join(", ", m.GetParameters().Select(p => p.ParameterType.Name + " " + p.Name)) + ")");
-        return text.Append($"{indent}  actions: {string.Join(", ", actions)}\n").ToString();
+        text.Append($"{indent}  actions: {string.Join(", ", actions)}\n");
+        if (indent.Length == 0 && (screen as IViewAware)?.GetView() is FrameworkElement view)
+        {
+            // What the screen's page shows of its controls: lists (by group), inputs and buttons.
+            var shown = new StringBuilder();
+            RenderView(view, "    ", shown);
+            if (shown.Length > 0)
+            {
+                text.Append("  shown:\n").Append(shown);
+            }
+        }
+
+        return text.ToString();
+    }
+
+    /// <summary>
+    /// The visible controls under an element: a list's items ([n], by group when grouped), text inputs (by name),
+    /// buttons ([n]) and texts.
+    /// </summary>
+    private static void RenderView(DependencyObject element, string indent, StringBuilder text)
+    {
+        if ((element as UIElement)?.Visibility == Visibility.Collapsed)
+        {
+            return;
+        }
+
+        switch (element)
+        {
+            case ListViewBase list:
+                var groups = (list.ItemsSource as ICollectionView)?.CollectionGroups;
+                foreach (var group in groups ?? new List<object> { list })
+                {
+                    if (groups != null)
+                    {
+                        text.Append($"{indent}{Describe(group, 1)}:\n");
+                    }
+
+                    foreach (var item in (group == list ? list.ShownItems : ((IEnumerable)group).Cast<object>()).Take(60))
+                    {
+                        Items.Add(item);
+                        ShownIn[item] = list;
+                        text.Append($"{indent}  [{Items.Count}] {Describe(item, 2)}\n");
+                    }
+                }
+
+                return;
+            case Button button:
+                Items.Add(button);
+                text.Append($"{indent}[{Items.Count}] button {Describe(button.Content, 1)}{(button.IsEnabled ? "" : " (disabled)")}\n");
+                return;
+            case TextBox box:
+                text.Append($"{indent}{box.Name ?? "text box"}: \"{box.Text}\"\n");
+                return;
+            case PasswordBox box:
+                text.Append($"{indent}{box.Name ?? "password box"}: \"{new string('•', box.Password.Length)}\"\n");
+                return;
+            case TextBlock block when !string.IsNullOrEmpty(block.Text):
+                text.Append($"{indent}{block.Text}\n");
+                return;
+            case ContentControl content when content.Content != null && !(content.Content is UIElement):
+                text.Append($"{indent}{Describe(content.Content, 1)}\n");
+                return;
+        }
+
+        for (var i = 0; i < Windows.UI.Xaml.Media.VisualTreeHelper.GetChildrenCount(element); i++)
+        {
+            RenderView(Windows.UI.Xaml.Media.VisualTreeHelper.GetChild(element, i), indent, text);
+        }
+    }
+
+    /// <summary>
+    /// A finger on the shown page: `tap n` taps listed item or button n; `type Name text` types into the named input.
+    /// </summary>
+    private static bool Touch(string line)
+    {
+        var words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 2 && words[0] == "tap" && int.TryParse(words[1], out var number) && number >= 1 && number <= Items.Count)
+        {
+            var item = Items[number - 1];
+            if (item is Button button)
+            {
+                new Windows.UI.Xaml.Automation.Peers.ButtonAutomationPeer(button).Invoke();
+            }
+            else if (ShownIn.TryGetValue(item, out var list))
+            {
+                list.ClickItem(item);
+            }
+
+            return true;
+        }
+
+        if (words.Length >= 2 && words[0] == "type")
+        {
+            var view = (_screen as IViewAware)?.GetView() as FrameworkElement;
+            var input = Find(view, words[1]);
+            if (input is TextBox box)
+            {
+                box.Text = words.Length > 2 ? words[2] : "";
+            }
+            else if (input is PasswordBox password)
+            {
+                password.Password = words.Length > 2 ? words[2] : "";
+            }
+            else
+            {
+                Console.WriteLine($"no input {words[1]} here");
+            }
+
+            return true;
+        }
+
+        return false;
+    }
+
+    private static FrameworkElement Find(DependencyObject element, string name)
+    {
+        if (element == null)
+        {
+            return null;
+        }
+
+        if (element is FrameworkElement named && named.Name == name)
+        {
+            return named;
+        }
+
+        for (var i = 0; i < Windows.UI.Xaml.Media.VisualTreeHelper.GetChildrenCount(element); i++)
+        {
+            var found = Find(Windows.UI.Xaml.Media.VisualTreeHelper.GetChild(element, i), name);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+
+        return null;
     }
 
     private static string Describe(object value, int depth)

@@ -28,8 +28,10 @@ namespace Jaltario.Pages.Payments.P2PTransfer
 
         private void Bind(P2PTransferFirstStepViewModel viewModel)
         {
-            if (viewModel == null)
+            // A page shown again is loaded again; its bindings stay.
+            if (viewModel == null || Recipient.DataContext == viewModel)
                 return;
+            Recipient.DataContext = viewModel;
 
             void Apply()
             {

@@ -1,6 +1,6 @@
-// Plain stand-ins for the XAML pages and tutorial views, which stay out of the build with the visual layer
-// (they are not in the first commit either). ContainerHelper (navigation settings, tutorials) and PushService
-// name them by typeof; each page is the page of the view model of the same stem.
+// Plain stand-ins for the XAML pages and tutorial views, which are not in the first commit. ContainerHelper
+// (navigation settings, tutorials) and PushService name them by typeof; each page is the page of the view model of the
+// same stem.
 
 namespace Jaltario.Pages
 {
@@ -12,10 +12,41 @@ namespace Jaltario.Pages
     }
 
     /// <summary>
-    /// Page of MenuViewModel (main menu after login).
+    /// Page of MenuViewModel (main menu after login). Its pivot shows the view of the chosen screen (SelectedItem)
+    /// where one is built (the Payments page's list), bound to that screen as cal:View.Model binds it.
     /// </summary>
     public sealed class MenuPage : Windows.UI.Xaml.Controls.Page
     {
+        private readonly Windows.UI.Xaml.Controls.ContentControl _pivotItem = new Windows.UI.Xaml.Controls.ContentControl();
+        private ViewModels.MenuViewModel _menu;
+
+        public MenuPage()
+        {
+            Content = _pivotItem;
+            Loaded += (sender, e) =>
+            {
+                if (_menu != null || !(DataContext is ViewModels.MenuViewModel menu))
+                    return;
+                _menu = menu;
+                _menu.PropertyChanged += (s, args) =>
+                {
+                    if (args.PropertyName == nameof(ViewModels.MenuViewModel.SelectedItem))
+                        ShowSelected();
+                };
+                ShowSelected();
+            };
+        }
+
+        private void ShowSelected()
+        {
+            var screen = _menu.SelectedItem;
+            var viewType = screen == null ? null : Caliburn.Micro.ViewLocator.LocateTypeForModelType(screen.GetType(), null, null);
+            var view = viewType == null || viewType.IsGenericType ? null : (Windows.UI.Xaml.FrameworkElement)System.Activator.CreateInstance(viewType);
+            if (view != null)
+                Caliburn.Micro.ViewModelBinder.Bind(screen, view, null);
+            _pivotItem.Content = view;
+            view?.RaiseLoaded();
+        }
     }
 }
 

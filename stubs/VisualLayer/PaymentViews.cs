@@ -30,8 +30,10 @@ namespace Jaltario.Pages
     {
         public static void Bind(PaymentsListControl list, SelectPaymentViewModel viewModel)
         {
-            if (viewModel == null)
+            // A page shown again is loaded again; its bindings stay.
+            if (viewModel == null || list.DataContext == viewModel)
                 return;
+            list.DataContext = viewModel;
 
             void Apply()
             {

@@ -883,6 +883,9 @@ namespace Windows.UI.Xaml.Controls
                 to.Frame = this;
             Navigated?.Invoke(this, args);
             (page as Page)?.OnNavigatedTo(args);
+            // The page left leaves the shown tree, the new one enters it.
+            from?.RaiseUnloaded();
+            (page as FrameworkElement)?.RaiseLoaded();
             return true;
         }
     }
