@@ -1,0 +1,131 @@
+// Stand-ins for the pages that host the app's controls, whose XAML is not in the first commit: each holds its
+// control, binds the control's properties to the view model (DataContext) as the page's {Binding} entries would and
+// routes the control's events to the view model's handlers as cal:Message.Attach does. The bindings are made when the
+// page is loaded (once per view model) and follow the view model's PropertyChanged.
+using System;
+using System.ComponentModel;
+using Jaltario.Components.Controls;
+using Jaltario.Pages.Partners.Controls;
+using Jaltario.Pages.Payments.ServicesPayment.Controls;
+using Jaltario.ViewModels.Partners;
+using Jaltario.ViewModels.Payments.Crowdgifting;
+using Jaltario.ViewModels.Payments.ServicesPayment;
+using Jaltario.ViewModels.Promotion;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+
+namespace Jaltario.Pages
+{
+    /// <summary>
+    /// A page holding one control, bound to its view model of type TViewModel when loaded.
+    /// </summary>
+    public abstract class ControlPage<TViewModel, TControl> : Page
+        where TViewModel : class, INotifyPropertyChanged
+        where TControl : FrameworkElement, new()
+    {
+        private TViewModel _bound;
+
+        protected ControlPage()
+        {
+            Control = new TControl();
+            Content = Control;
+            Loaded += (sender, e) =>
+            {
+                var viewModel = DataContext as TViewModel;
+                if (viewModel == null || viewModel == _bound)
+                    return;
+                _bound = viewModel;
+                Apply(viewModel);
+                viewModel.PropertyChanged += (s, args) => Apply(viewModel);
+                Route(viewModel);
+            };
+        }
+
+        public TControl Control { get; }
+
+        /// <summary>
+        /// The control's properties from the view model's.
+        /// </summary>
+        protected virtual void Apply(TViewModel viewModel)
+        {
+        }
+
+        /// <summary>
+        /// The control's events to the view model's handlers.
+        /// </summary>
+        protected abstract void Route(TViewModel viewModel);
+    }
+}
+
+namespace Jaltario.Pages.Payments.Crowdgifting
+{
+    /// <summary>
+    /// Page of CreateCrowdgiftingViewModel: the address book from which the money request's recipients are picked.
+    /// </summary>
+    public sealed class CreateCrowdgiftingPage : ControlPage<CreateCrowdgiftingViewModel, ContactsListControl>
+    {
+        protected override void Apply(CreateCrowdgiftingViewModel viewModel)
+        {
+            Control.SelectionMode = ListViewSelectionMode.Multiple;
+            Control.AccessSetting = viewModel.IsContactsAccess;
+            Control.Filter = viewModel.SearchText;
+            Control.ItemsSource = viewModel.Contacts;
+        }
+
+        protected override void Route(CreateCrowdgiftingViewModel viewModel)
+        {
+            Control.ContactSelected += (sender, e) => viewModel.ContactSelected(e);
+            Control.ContactAddToFavorite += (sender, e) => viewModel.ContactAddToFavorite(e);
+            Control.ContactDeleteFromFavorite += (sender, e) => viewModel.ContactDeleteFromFavorite(e);
+            Control.ItemsSourceUpdated += (sender, e) => viewModel.ItemsSourceUpdated(e);
+        }
+    }
+}
+
+namespace Jaltario.Pages.Payments.ServicesPayment
+{
+    /// <summary>
+    /// Page of BarcodeReaderViewModel: the camera's code reader; a code read goes to the payment search.
+    /// </summary>
+    public sealed class BarcodeReaderPage : ControlPage<BarcodeReaderViewModel, BarcodeReader>
+    {
+        protected override void Route(BarcodeReaderViewModel viewModel)
+        {
+            Control.BarcodeCaptured += (sender, e) => viewModel.OnBarcodeCaptured(e);
+        }
+    }
+}
+
+namespace Jaltario.Pages.Promotion
+{
+    /// <summary>
+    /// Page of PromotionBarcodeViewModel: the camera's code reader of a promotion.
+    /// </summary>
+    public sealed class PromotionBarcodePage : ControlPage<PromotionBarcodeViewModel, BarcodeReader>
+    {
+        protected override void Route(PromotionBarcodeViewModel viewModel)
+        {
+            Control.BarcodeCaptured += (sender, e) => viewModel.OnBarcodeCaptured(e);
+        }
+    }
+}
+
+namespace Jaltario.Pages.Partners
+{
+    /// <summary>
+    /// Page of PartnersViewModel: the partners' offices by distance; a chosen office goes to the view model.
+    /// </summary>
+    public sealed class PartnersPage : ControlPage<PartnersViewModel, PartnersPushpinList>
+    {
+        protected override void Apply(PartnersViewModel viewModel)
+        {
+            Control.UserLocation = viewModel.UserPosition;
+            Control.Pushpins = viewModel.Partners;
+        }
+
+        protected override void Route(PartnersViewModel viewModel)
+        {
+            Control.PushpinSelected += (sender, e) => viewModel.PushpinSelected(e);
+        }
+    }
+}
