@@ -320,13 +320,15 @@ internal static class Program
 
         switch (element)
         {
+            case ContentDialog dialog when ContentDialog.Open != dialog:
+                return;
             case ListViewBase list:
                 var groups = (list.ItemsSource as ICollectionView)?.CollectionGroups;
                 foreach (var group in groups ?? new List<object> { list })
                 {
                     if (groups != null)
                     {
-                        text.Append($"{indent}{Describe(group, 1)}:\n");
+                        text.Append($"{indent}{Describe(group.GetType().GetProperty("Key")?.GetValue(group) ?? group, 1)}:\n");
                     }
 
                     foreach (var item in (group == list ? list.ShownItems : ((IEnumerable)group).Cast<object>()).Take(60))

@@ -2,6 +2,7 @@
 // (P2PTransferControl) and the address book (ContactsListControl), bound to the view model (DataContext) as the
 // page's {Binding} entries would (the box's text and types both ways), with the contact list's events routed to the
 // view model's handlers as cal:Message.Attach does ($selectedContact). The bindings are made when the page is loaded.
+using System;
 using System.ComponentModel;
 using Jaltario.Components.Controls;
 using Jaltario.ViewModels.Payments.P2PTransfer;
@@ -33,27 +34,55 @@ namespace Jaltario.Pages.Payments.P2PTransfer
                 return;
             Recipient.DataContext = viewModel;
 
-            void Apply()
+            // A change that a binding passes on is not passed back while it is being applied.
+            var updating = false;
+
+            void Update(Action apply)
             {
-                Recipient.ShowAccount = viewModel.ShowAccount;
-                Recipient.ValidationType = viewModel.PaymentType;
-                Recipient.AutoType = viewModel.AutoType;
-                if (viewModel.SearchText != null)
-                    Recipient.SearchText = viewModel.SearchText;
-                Contacts.Filter = viewModel.SearchText;
-                Contacts.AccessSetting = viewModel.P2PContacts?.IsContactsAccess ?? false;
-                Contacts.ItemsSource = viewModel.P2PContacts?.Contacts;
+                if (updating)
+                    return;
+                updating = true;
+                try
+                {
+                    apply();
+                }
+                finally
+                {
+                    updating = false;
+                }
             }
 
-            Apply();
-            ((INotifyPropertyChanged)viewModel).PropertyChanged += (sender, e) => Apply();
-            if (viewModel.P2PContacts != null)
-                ((INotifyPropertyChanged)viewModel.P2PContacts).PropertyChanged += (sender, e) => Apply();
+            void Apply(string name)
+            {
+                Update(() =>
+                {
+                    var all = string.IsNullOrEmpty(name);
+                    if (all || name == nameof(viewModel.ShowAccount))
+                        Recipient.ShowAccount = viewModel.ShowAccount;
+                    if (all || name == nameof(viewModel.PaymentType))
+                        Recipient.ValidationType = viewModel.PaymentType;
+                    if (all || name == nameof(viewModel.AutoType))
+                        Recipient.AutoType = viewModel.AutoType;
+                    if ((all || name == nameof(viewModel.SearchText)) && viewModel.SearchText != null)
+                        Recipient.SearchText = viewModel.SearchText;
+                    if (all || name == nameof(viewModel.SearchText))
+                        Contacts.Filter = viewModel.SearchText;
+                    if (all || name == nameof(viewModel.P2PContacts) || name == nameof(viewModel.P2PContacts.IsContactsAccess))
+                        Contacts.AccessSetting = viewModel.P2PContacts?.IsContactsAccess ?? false;
+                    if (all || name == nameof(viewModel.P2PContacts) || name == nameof(viewModel.P2PContacts.Contacts))
+                        Contacts.ItemsSource = viewModel.P2PContacts?.Contacts;
+                });
+            }
 
-            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.SearchTextProperty, (s, p) => viewModel.SearchText = Recipient.SearchText);
-            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.ValidationTypeProperty, (s, p) => viewModel.PaymentType = Recipient.ValidationType);
-            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.AutoTypeProperty, (s, p) => viewModel.AutoType = Recipient.AutoType);
-            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.TextCompleteProperty, (s, p) => viewModel.AppBarButtonNextIsEnabled = Recipient.TextComplete);
+            Apply(null);
+            ((INotifyPropertyChanged)viewModel).PropertyChanged += (sender, e) => Apply(e.PropertyName);
+            if (viewModel.P2PContacts != null)
+                ((INotifyPropertyChanged)viewModel.P2PContacts).PropertyChanged += (sender, e) => Apply(e.PropertyName);
+
+            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.SearchTextProperty, (s, p) => Update(() => viewModel.SearchText = Recipient.SearchText));
+            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.ValidationTypeProperty, (s, p) => Update(() => viewModel.PaymentType = Recipient.ValidationType));
+            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.AutoTypeProperty, (s, p) => Update(() => viewModel.AutoType = Recipient.AutoType));
+            Recipient.RegisterPropertyChangedCallback(P2PTransferControl.TextCompleteProperty, (s, p) => Update(() => viewModel.AppBarButtonNextIsEnabled = Recipient.TextComplete));
 
             Contacts.ContactSelected += (sender, e) => viewModel.ContactSelected(e);
             Contacts.ContactAddToFavorite += (sender, e) => viewModel.ContactAddToFavorite(e);
