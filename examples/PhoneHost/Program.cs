@@ -293,11 +293,21 @@ internal static class Program
 
         var actions = Actions(screen.GetType()).Select(m => m.Name + "(" + string.Join(", ", m.GetParameters().Select(p => p.ParameterType.Name + " " + p.Name)) + ")");
         text.Append($"{indent}  actions: {string.Join(", ", actions)}\n");
-        if (indent.Length == 0 && (screen as IViewAware)?.GetView() is FrameworkElement view)
+        if (indent.Length == 0 && (screen as FrameworkElement ?? (screen as IViewAware)?.GetView()) is FrameworkElement view)
         {
-            // What the screen's page shows of its controls: lists (by group), inputs and buttons.
+            // What the screen's page (or a dialog's view) shows of its controls: lists (by group), inputs and buttons.
             var shown = new StringBuilder();
             RenderView(view, "    ", shown);
+            if (Windows.UI.Xaml.Controls.Primitives.FlyoutBase.Open is MenuFlyout menu)
+            {
+                // An open menu over the page, e.g. the bank's numbers to call.
+                foreach (var item in menu.Items.OfType<MenuFlyoutItem>())
+                {
+                    Items.Add(item);
+                    shown.Append($"    [{Items.Count}] menu {Describe(item.Text ?? item.DataContext, 1)}\n");
+                }
+            }
+
             if (shown.Length > 0)
             {
                 text.Append("  shown:\n").Append(shown);
@@ -376,6 +386,10 @@ internal static class Program
             if (item is Button button)
             {
                 new Windows.UI.Xaml.Automation.Peers.ButtonAutomationPeer(button).Invoke();
+            }
+            else if (item is MenuFlyoutItem menuItem)
+            {
+                menuItem.Tap();
             }
             else if (ShownIn.TryGetValue(item, out var list))
             {
@@ -474,7 +488,7 @@ internal static class Program
     private static IEnumerable<MethodInfo> Actions(Type type)
     {
         return OwnTypes(type).SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-            .Where(m => !m.IsSpecialName && !m.IsGenericMethod && m.Name != "Handle" && m.Name != "Clean")
+            .Where(m => !m.IsSpecialName && !m.IsGenericMethod && m.Name != "Handle" && m.Name != "Clean" && m.Name != "InitializeComponent")
             .GroupBy(m => m.Name + string.Join(",", m.GetParameters().Select(p => p.ParameterType))).Select(g => g.First());
     }
 

@@ -1,7 +1,7 @@
-// Plain stand-ins for the XAML pages of these screens, which stay out of the build with the visual layer (they are
-// not in the first commit either). Their view models reach into the attached page for a named element
-// (GetView() as XPage), so each page holds only those elements; whoever shows the screen attaches it with the
-// elements it renders.
+// Plain stand-ins for the XAML pages of these screens, which are not in the first commit. Their view models reach
+// into the attached page for a named element (GetView() as XPage), so each page holds those elements (and the product
+// page the card delivery's control); whoever shows the screen attaches it with the elements it renders.
+using System.Linq;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Maps;
@@ -38,16 +38,60 @@ namespace Jaltario.Pages.Alf
 namespace Jaltario.Pages.Products
 {
     /// <summary>
-    /// Page of the product detail view models: its title element anchors the call menu.
+    /// Page of the product detail view models: its title element anchors the call menu. Its header shows a card in
+    /// delivery with DeliveryControl (its calls to the bank and to the office routed to the card's screen).
     /// </summary>
     public sealed class ProductDetailsPage : Windows.UI.Xaml.Controls.Page
     {
+        private readonly StackPanel _header = new StackPanel();
+        private ViewModels.Products.ProductDetailsViewModel _bound;
+
+        public ProductDetailsPage()
+            : this(new TextBlock())
+        {
+        }
+
         public ProductDetailsPage(FrameworkElement title)
         {
             Title = title;
+            var page = new StackPanel();
+            page.Children.Add(title);
+            page.Children.Add(_header);
+            Content = page;
+            Loaded += (sender, e) =>
+            {
+                var details = DataContext as ViewModels.Products.ProductDetailsViewModel;
+                if (details == null || details == _bound)
+                    return;
+                _bound = details;
+                ShowHeader(details);
+                details.PropertyChanged += (s, args) =>
+                {
+                    if (args.PropertyName == "HeaderItems")
+                        ShowHeader(details);
+                };
+            };
         }
 
         public FrameworkElement Title { get; }
+
+        private void ShowHeader(ViewModels.Products.ProductDetailsViewModel details)
+        {
+            _header.Children.Clear();
+            var card = details as ViewModels.Products.CardDetailsViewModel;
+            foreach (var delivery in ((System.Collections.Generic.IEnumerable<object>)details.GetType().GetProperty("HeaderItems")?.GetValue(details)
+                ?? new object[0]).OfType<Jaltario.Common.Models.DeliveryData>())
+            {
+                var control = new DeliveryControl { Info = delivery };
+                if (card != null)
+                {
+                    control.CallToBankClick += (sender, e) => card.CallToBank(Title);
+                    control.OfficeClick += (sender, e) => card.GoToOffice();
+                }
+                _header.Children.Add(control);
+                control.RaiseLoaded();
+            }
+        }
     }
 
     /// <summary>
