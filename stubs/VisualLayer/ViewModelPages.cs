@@ -137,15 +137,70 @@ namespace Jaltario.Pages.Payments.Bill
 namespace Jaltario.Pages.Map
 {
     /// <summary>
-    /// Page of MapViewModel: the map control.
+    /// Page of MapViewModel: the map control, and over it the list of points (PushpinList), the chosen point's details
+    /// (DetailInfo) and the filter (MapFilter), each shown in its page state and bound to the view model.
     /// </summary>
     public sealed class MapPage : Windows.UI.Xaml.Controls.Page
     {
         private readonly MapControl _mapControl;
+        private readonly Controls.PushpinList _list = new Controls.PushpinList();
+        private readonly Controls.DetailInfo _details = new Controls.DetailInfo();
+        private readonly Controls.MapFilter _filter = new Controls.MapFilter();
+        private ViewModels.Map.MapViewModel _bound;
+
+        public MapPage()
+            : this(new MapControl())
+        {
+        }
 
         public MapPage(MapControl mapControl)
         {
             _mapControl = mapControl;
+            var page = new Grid();
+            page.Children.Add(mapControl);
+            page.Children.Add(_list);
+            page.Children.Add(_details);
+            page.Children.Add(_filter);
+            Content = page;
+            Loaded += (sender, e) => Bind(DataContext as ViewModels.Map.MapViewModel);
+        }
+
+        private void Bind(ViewModels.Map.MapViewModel map)
+        {
+            if (map == null || map == _bound)
+                return;
+            _bound = map;
+
+            // A change that a binding passes on is not passed back while it is being applied.
+            var updating = false;
+
+            void Apply()
+            {
+                if (updating)
+                    return;
+                updating = true;
+                _list.UserLocation = map.UserPosition;
+                _list.Pushpins = map.PushpinsForListView;
+                _list.IsOpen = map.PageState == Jaltario.Map.MapPageState.OpenListState;
+                _details.UserLocation = map.UserPosition;
+                _details.IsFullMode = map.DetailsInFullMode;
+                _details.PushPin = map.SelectedSubPushPin ?? map.SelectedPushPin;
+                _details.Visibility = _details.PushPin == null ? Visibility.Collapsed : Visibility.Visible;
+                _filter.Setting = map.Filter;
+                _filter.Visibility = map.PageState == Jaltario.Map.MapPageState.OpenFilterState ? Visibility.Visible : Visibility.Collapsed;
+                updating = false;
+            }
+
+            Apply();
+            map.PropertyChanged += (sender, e) => Apply();
+            _filter.RegisterPropertyChangedCallback(Controls.MapFilter.SettingProperty, (sender, property) =>
+            {
+                if (!updating)
+                    map.Filter = _filter.Setting;
+            });
+            _list.PushpinSelected += (sender, e) => map.OnPushpinShowOnMap(e);
+            _details.ShowOnMap += (sender, e) => map.OnPushpinShowOnMap(e);
+            _details.PushpinSelected += (sender, e) => map.OnSubPushpinSelected(e, true);
         }
 
         public MapControl GetMapControl()
