@@ -1,9 +1,10 @@
 // Stand-in for the WinRT XAML element classes that the app's code-behind builds on (Windows.UI.Xaml and its
-// Controls, Controls.Primitives, Data, Documents, Media.Animation, Automation.Peers): dependency properties
-// with their change callbacks, panels, text, lists, flyouts, dialogs and storyboards. Elements hold their
-// properties and raise their events; nothing is drawn or laid out. A storyboard sets its animations' final
-// values when it begins and raises Completed once its duration has passed. The host's touch input is
-// stood in for by the automation peers (ButtonAutomationPeer.Invoke) and by ListViewBase.ClickItem.
+// Controls, Controls.Primitives, Data, Documents, Input, Media, Media.Animation, Automation.Peers, and
+// Windows.UI.ViewManagement's ApplicationView): dependency properties with their change callbacks, panels, text,
+// inputs, lists, pickers, flyouts, dialogs and storyboards. Elements hold their properties and raise their events;
+// nothing is drawn or laid out. A storyboard sets its animations' final values when it begins and raises Completed
+// once its duration has passed. The host's touch input is stood in for by the automation peers
+// (ButtonAutomationPeer.Invoke), ListViewBase.ClickItem and MenuFlyoutItem.Tap.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -246,14 +247,6 @@ namespace Windows.UI.Xaml
 
         public event Input.KeyEventHandler KeyDown;
 
-        /// <summary>
-        /// The host's keyboard: a key pressed while this element has focus.
-        /// </summary>
-        public void RaiseKeyDown(Input.KeyRoutedEventArgs e)
-        {
-            KeyDown?.Invoke(this, e);
-        }
-
         public event Input.PointerEventHandler PointerPressed;
 
         public event Input.PointerEventHandler PointerReleased;
@@ -275,24 +268,8 @@ namespace Windows.UI.Xaml
         {
         }
 
-        /// <summary>
-        /// The host's touch: a finger pressed, moved or lifted on this element.
-        /// </summary>
-        public void RaisePointer(string what, Input.PointerRoutedEventArgs e)
-        {
-            var handler = what == "Pressed" ? PointerPressed : what == "Released" ? PointerReleased : PointerMoved;
-            handler?.Invoke(this, e);
-        }
 
         public event RoutedEventHandler LostFocus;
-
-        /// <summary>
-        /// The host's touch: a tap on this element.
-        /// </summary>
-        public void RaiseTapped()
-        {
-            Tapped?.Invoke(this, new Input.TappedRoutedEventArgs { OriginalSource = this });
-        }
 
         protected void RaiseGotFocus(RoutedEventArgs e)
         {
@@ -313,17 +290,11 @@ namespace Windows.UI.Xaml
 
         public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Stretch;
 
-        public double MinWidth { get; set; }
+        public double MaxHeight { get; set; } = double.PositiveInfinity;
 
         public event EventHandler<object> LayoutUpdated;
 
         public event SizeChangedEventHandler SizeChanged;
-
-        public double MinHeight { get; set; }
-
-        public double MaxWidth { get; set; } = double.PositiveInfinity;
-
-        public double MaxHeight { get; set; } = double.PositiveInfinity;
 
         /// <summary>
         /// The names of the element's XAML (its x:Name entries, registered by the generated part).
@@ -445,11 +416,7 @@ namespace Windows.UI.Xaml.Controls
 
         public double FontSize { get; set; } = 15;
 
-        public Thickness Padding { get; set; }
-
         public HorizontalAlignment HorizontalContentAlignment { get; set; } = HorizontalAlignment.Left;
-
-        public VerticalAlignment VerticalContentAlignment { get; set; } = VerticalAlignment.Top;
 
         /// <summary>
         /// Control templates are not loaded: no template is applied and no part is found.
@@ -461,12 +428,6 @@ namespace Windows.UI.Xaml.Controls
         protected DependencyObject GetTemplateChild(string childName)
         {
             return null;
-        }
-
-        public bool ApplyTemplate()
-        {
-            OnApplyTemplate();
-            return false;
         }
 
         protected virtual void OnGotFocus(RoutedEventArgs e)
@@ -515,8 +476,6 @@ namespace Windows.UI.Xaml.Controls
 
         public TextWrapping TextWrapping { get; set; } = TextWrapping.NoWrap;
 
-        public string PlaceholderText { get; set; }
-
         public object Header { get; set; }
 
         public event RoutedEventHandler SelectionChanged;
@@ -527,8 +486,6 @@ namespace Windows.UI.Xaml.Controls
             SelectionLength = length;
             SelectionChanged?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
         }
-
-        public bool IsReadOnly { get; set; }
 
         private void OnTextChanged()
         {
@@ -598,20 +555,11 @@ namespace Windows.UI.Xaml.Controls
             element.SetAttached("Grid.Row", value);
         }
 
-        public static int GetRow(FrameworkElement element)
-        {
-            return element.GetAttached("Grid.Row") as int? ?? 0;
-        }
-
         public static void SetColumn(FrameworkElement element, int value)
         {
             element.SetAttached("Grid.Column", value);
         }
 
-        public static int GetColumn(FrameworkElement element)
-        {
-            return element.GetAttached("Grid.Column") as int? ?? 0;
-        }
     }
 
     public sealed class ProgressRing : Control
@@ -747,20 +695,6 @@ namespace Windows.UI.Xaml.Controls.Primitives
             Closed?.Invoke(this, null);
         }
 
-        public static void SetAttachedFlyout(FrameworkElement element, FlyoutBase value)
-        {
-            element.SetAttached("FlyoutBase.AttachedFlyout", value);
-        }
-
-        public static FlyoutBase GetAttachedFlyout(FrameworkElement element)
-        {
-            return element.GetAttached("FlyoutBase.AttachedFlyout") as FlyoutBase;
-        }
-
-        public static void ShowAttachedFlyout(FrameworkElement flyoutOwner)
-        {
-            GetAttachedFlyout(flyoutOwner)?.ShowAt(flyoutOwner);
-        }
     }
 }
 
@@ -774,21 +708,15 @@ namespace Windows.UI.Xaml.Controls
     {
         public string Text { get; set; }
 
-        public global::System.Windows.Input.ICommand Command { get; set; }
-
-        public object CommandParameter { get; set; }
-
         public event RoutedEventHandler Click;
 
         /// <summary>
-        /// The host's touch: a tap on the item closes its flyout, raises Click and runs the command.
+        /// The host's touch: a tap on the item closes its flyout and raises Click.
         /// </summary>
         public void Tap()
         {
             (Primitives.FlyoutBase.Open as MenuFlyout)?.Hide();
             Click?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
-            if (Command?.CanExecute(CommandParameter) == true)
-                Command.Execute(CommandParameter);
         }
     }
 
@@ -921,10 +849,6 @@ namespace Windows.UI.Xaml.Controls.Primitives
 
         public double Maximum { get; set; } = 1;
 
-        public double SmallChange { get; set; } = 1;
-
-        public double LargeChange { get; set; } = 10;
-
         /// <summary>
         /// Kept between Minimum and Maximum; a change raises ValueChanged.
         /// </summary>
@@ -986,7 +910,6 @@ namespace Windows.UI.Xaml.Controls
 
     public class Slider : Primitives.RangeBase
     {
-        public double StepFrequency { get; set; } = 1;
     }
 
     public sealed class DatePickerValueChangedEventArgs
@@ -1051,7 +974,6 @@ namespace Windows.UI.Xaml.Controls
             }
         }
 
-        public Brush Background { get; set; }
     }
 
     public sealed class SymbolIcon : FrameworkElement
@@ -1085,8 +1007,6 @@ namespace Windows.UI.Xaml.Controls
         private TaskCompletionSource<ContentDialogResult> _shown;
 
         public static ContentDialog Open { get; private set; }
-
-        public object Title { get; set; }
 
         public event global::Windows.Foundation.TypedEventHandler<ContentDialog, ContentDialogClosedEventArgs> Closed;
 
@@ -1199,10 +1119,6 @@ namespace Windows.UI.Xaml.Media.Animation
     }
 
     public sealed class QuadraticEase : EasingFunctionBase
-    {
-    }
-
-    public sealed class CubicEase : EasingFunctionBase
     {
     }
 
