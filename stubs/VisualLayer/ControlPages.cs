@@ -8,6 +8,7 @@ using Jaltario.Components.Controls;
 using Jaltario.Pages.Partners.Controls;
 using Jaltario.Pages.Payments.ServicesPayment.Controls;
 using Jaltario.ViewModels.Partners;
+using Jaltario.ViewModels.Payments.DepositOpening;
 using Jaltario.ViewModels.Payments.Crowdgifting;
 using Jaltario.ViewModels.Payments.ServicesPayment;
 using Jaltario.ViewModels.Promotion;
@@ -126,6 +127,102 @@ namespace Jaltario.Pages.Partners
         protected override void Route(PartnersViewModel viewModel)
         {
             Control.PushpinSelected += (sender, e) => viewModel.PushpinSelected(e);
+        }
+    }
+}
+
+namespace Jaltario.Pages.Payments.DepositOpening
+{
+    /// <summary>
+    /// Page of DepositOpeningViewModel: the view of the deposit chosen in its pivot (SelectedItem), bound to it.
+    /// </summary>
+    public sealed class DepositOpeningPage : Page
+    {
+        private readonly ContentControl _pivotItem = new ContentControl();
+        private DepositOpeningViewModel _bound;
+
+        public DepositOpeningPage()
+        {
+            Content = _pivotItem;
+            Loaded += (sender, e) =>
+            {
+                var opening = DataContext as DepositOpeningViewModel;
+                if (opening == null || opening == _bound)
+                    return;
+                _bound = opening;
+                ShowSelected(opening);
+                opening.PropertyChanged += (s, args) =>
+                {
+                    if (args.PropertyName == nameof(DepositOpeningViewModel.SelectedItem))
+                        ShowSelected(opening);
+                };
+            };
+        }
+
+        private void ShowSelected(DepositOpeningViewModel opening)
+        {
+            var view = opening.SelectedItem == null ? null : new DepositView { DataContext = opening.SelectedItem };
+            _pivotItem.Content = view;
+            view?.RaiseLoaded();
+        }
+    }
+
+    /// <summary>
+    /// View of DepositViewModel: the opening sum (SumSelector) and the term (PeriodSelector), both ways.
+    /// </summary>
+    public sealed class DepositView : UserControl
+    {
+        private DepositViewModel _bound;
+
+        public DepositView()
+        {
+            var panel = new StackPanel();
+            panel.Children.Add(Sum);
+            panel.Children.Add(Period);
+            Content = panel;
+            Loaded += (sender, e) => Bind(DataContext as DepositViewModel);
+        }
+
+        public SumSelector Sum { get; } = new SumSelector();
+
+        public PeriodSelector Period { get; } = new PeriodSelector();
+
+        private void Bind(DepositViewModel deposit)
+        {
+            if (deposit == null || deposit == _bound)
+                return;
+            _bound = deposit;
+
+            // A change that a binding passes on is not passed back while it is being applied.
+            var updating = false;
+
+            void Apply()
+            {
+                if (updating)
+                    return;
+                updating = true;
+                Sum.ListSums = deposit.StartSums;
+                Sum.IsSumSliderEnable = deposit.IsSumSliderEnable;
+                Sum.Sum = deposit.StartSum;
+                Period.Periods = deposit.Periods;
+                Period.IsSliderEnable = deposit.IsPeriodSliderEnabled;
+                Period.IsPickerEnable = deposit.IsPeriodPickerEnabled;
+                Period.SelectedPeriod = deposit.SelectedPeriod;
+                updating = false;
+            }
+
+            Apply();
+            deposit.PropertyChanged += (sender, e) => Apply();
+            Sum.RegisterPropertyChangedCallback(SumSelector.SumProperty, (sender, property) =>
+            {
+                if (!updating)
+                    deposit.StartSum = Sum.Sum;
+            });
+            Period.RegisterPropertyChangedCallback(PeriodSelector.SelectedPeriodProperty, (sender, property) =>
+            {
+                if (!updating)
+                    deposit.SelectedPeriod = Period.SelectedPeriod;
+            });
         }
     }
 }
