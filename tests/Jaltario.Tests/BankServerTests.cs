@@ -4,6 +4,9 @@ using Jaltario.Common.Configuration;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
 using Jaltario.Common.Services;
+using Jaltario.Utils;
+using Jaltario.ViewModels;
+using Jaltario.ViewModels.Auth;
 using Xunit;
 
 namespace Jaltario.Tests
@@ -58,6 +61,36 @@ namespace Jaltario.Tests
             Assert.Equal(AuthState.AuthComplete, await nextStart.StartAuth("13579"));
         }
     
+
+        [Fact]
+        public async Task SignIn_FromTheStartScreensLogin_EndsOnTheMenu()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                // Pages find their view models by the names App.Configure maps.
+                ViewModelLocator.ConfigureTypeMappings(new TypeMappingConfiguration
+                {
+                    DefaultSubNamespaceForViewModels = "ViewModels",
+                    DefaultSubNamespaceForViews = "Pages",
+                    ViewModelSuffix = "ViewModel",
+                    ViewSuffixList = { "View", "Page" },
+                    IncludeViewSuffixInViewModelNames = false
+                });
+                var container = server.CreateApp();
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+
+                container.GetInstance<MainViewModel>().LoginClick();
+                var registration = Assert.IsType<RegistrationViewModel>(navigation.CurrentViewModel());
+                var auth = container.GetInstance<IAuthService>();
+                await auth.RegistrationLogin(server.Bank.Customer.Login);
+                await auth.RegistrationSmsConfirm(SmsCode(server));
+                // The registration screen takes the state its PIN keyboard gets from the service.
+                registration.PageState = await auth.CreatePin("24680");
+
+                Assert.IsType<MenuViewModel>(navigation.CurrentViewModel());
+            });
+        }
 
         [Fact]
         public async Task SignIn_AWrongSmsCodeOrPin_IsRefused()

@@ -4,7 +4,6 @@ using Jaltario.Common;
 using Jaltario.Common.Interfaces;
 using Jaltario.Components;
 using Jaltario.Utils;
-using Jaltario.ViewModels.Auth;
 using Jaltario.ViewModels.Map;
 using Jaltario.ViewModels.Menu;
 using Jaltario.ViewModels.Partners;
@@ -86,7 +85,9 @@ namespace Jaltario.ViewModels
         public void LoginClick()
         {
             AnalyticsManager.SendEvent("Main Login Click");
-            NavigationService.NavigateToViewModel<RegistrationViewModel>();
+            // The menu is asked for: before sign-in the frame adapter shows the registration page
+            // instead and opens the menu once sign-in completes (AuthComplete).
+            NavigationService.NavigateToViewModel<MenuViewModel>();
         }
 
         public async void DemoClick()
