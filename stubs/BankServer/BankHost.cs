@@ -24,6 +24,7 @@ namespace BankServer
 
             // Each area maps its routes; a new area adds its line here.
             Csa.Csa.Map(app, bank);
+            Csa.SelfRegistration.Map(app, bank);
             SessionArea.Map(app, bank);
             Payments.Map(app, bank);
             Config.Configuration.Map(app, bank);

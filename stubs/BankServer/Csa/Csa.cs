@@ -1,7 +1,8 @@
 // Stands in for the bank's sign-in service CSA (https://online.bank.example:4477/CSAMAPI/...),
-// a plain stand-in: the data file's login registers a device (mGUID); the SMS code is random and
-// printed on this console, standing in for the SMS gateway; the PIN set at registration is
-// checked at each later login, which hands out a one-time token for the node's postCSALogin.do.
+// a plain stand-in: the data file's login, or one chosen at self-registration (SelfRegistration.cs),
+// registers a device (mGUID); the SMS code is random and printed on this console, standing in for
+// the SMS gateway; the PIN set at registration is checked at each later login, which hands out a
+// one-time token for the node's postCSALogin.do.
 using BankServer.Erib;
 using Jaltario.Common.Models;
 using Jaltario.Core;
@@ -28,9 +29,10 @@ namespace BankServer.Csa
         public bool AfterRegistration;
     }
 
-    /// <summary>The sign-in service's state: devices by mGUID, unused tokens.</summary>
+    /// <summary>The sign-in service's state: devices by mGUID, unused tokens, logins chosen at self-registration.</summary>
     public sealed class CsaState
     {
+        public readonly HashSet<string> Logins = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         public readonly Dictionary<string, Registration> Registrations = new Dictionary<string, Registration>();
         public readonly Dictionary<string, LoginToken> Tokens = new Dictionary<string, LoginToken>();
     }
@@ -51,14 +53,14 @@ namespace BankServer.Csa
                 switch (call.Operation)
                 {
                     case "register":
-                        if (!string.Equals(call["login"], bank.Customer.Login, StringComparison.OrdinalIgnoreCase))
+                        if (!string.Equals(call["login"], bank.Customer.Login, StringComparison.OrdinalIgnoreCase) && !bank.State<CsaState>().Logins.Contains(call["login"] ?? string.Empty))
                         {
                             return Erib.Erib.Failed<RegisterAppResponse>("Неверный логин. Проверьте введенные данные.");
                         }
                         var registration = new Registration
                         {
                             MGuid = Guid.NewGuid().ToString("N"),
-                            Login = bank.Customer.Login,
+                            Login = call["login"],
                             DeviceId = call["devID"],
                             SmsCode = random.Next(10000, 100000).ToString(),
                         };
