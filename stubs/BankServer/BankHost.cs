@@ -29,6 +29,10 @@ namespace BankServer
             Config.Configuration.Map(app, bank);
             Products.Map(app, bank);
             Images.Map(app, bank);
+            PaymentForms.Map(app, bank);
+            Templates.Map(app, bank);
+            AutoPayments.Map(app, bank);
+            Providers.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>

@@ -1,0 +1,280 @@
+// Stands in for the node's autopayments: created on payment.do (CreateAutoPaymentPayment, or
+// makeLongOffer from a document or from the filled fields) and confirmed on confirm.do; listed
+// (regularpayments/list.do) with their details and payment graph (autopayments/ and
+// autosubscriptions/ info.do, abstract.do).
+using System.Globalization;
+using Jaltario.AutoPayments;
+using Jaltario.Common.Models;
+using Jaltario.Core;
+using Jaltario.Payments;
+using static BankServer.Erib.PaymentForms;
+using PayBankDetails = Jaltario.Payments.BankDetails;
+using AppAutoPaymentParameters = Jaltario.AutoPayments.AutoPaymentParameters;
+using FormAutoPaymentParameters = Jaltario.Payments.AutoPaymentParameters;
+
+namespace BankServer.Erib
+{
+    /// <summary>A regular payment the customer set up.</summary>
+    public sealed class AutoPayment
+    {
+        public string Id;
+        public string Name;
+        /// <summary>autoPayment (to a provider) or autoTransfer (to a person or own product).</summary>
+        public string Type;
+        public string EventType;
+        public int Day;
+        public decimal Amount;
+        public decimal? FloorLimit;
+        public Product From;
+        public string Receiver;
+        public string Requisite;
+        public string Status = "ACTIVE";
+        public DateTime Created = DateTime.Now;
+    }
+
+    public sealed class AutoPaymentsState
+    {
+        public readonly List<AutoPayment> AutoPayments = new List<AutoPayment>();
+    }
+
+    public static class AutoPayments
+    {
+        private const string Form = "CreateAutoPaymentPayment";
+
+        public static void Map(WebApplication app, Bank bank)
+        {
+            Payments.OnStep(bank, Form, "init", call => Wrap(() => Draft(call, Providers.Find(call), null)));
+            Payments.OnStep(bank, Form, "save", call => Wrap(() => Save(call)));
+            Payments.OnConfirm(bank, Form, (call, document) => Execute(call.Bank, document));
+            // makeLongOffer names no form: from a document (id), or the filled fields of an autopayment.
+            Payments.ResolveForm(bank, call => call.Operation == "makeLongOffer" ? Form : null);
+            Func<Call, object> makeLongOffer = call => Wrap(() =>
+            {
+                var source = DocumentOrOperation(call);
+                if (call["id"] == null)
+                {
+                    return Save(call);
+                }
+                if (source == null || source.Form != "RurPayJurSB")
+                {
+                    throw new Refusal("Автоплатеж по этому документу создать нельзя.");
+                }
+                var values = new Dictionary<string, string>(source.Fields) { ["copying"] = "true" };
+                return Draft(call, FindBy(call.Bank, values), source.Fields);
+            });
+            Payments.OnStep(bank, Form, "makeLongOffer", makeLongOffer);
+            Payments.OnStep(bank, "RurPayJurSB", "makeLongOffer", makeLongOffer);
+
+            Erib.Map(app, bank, "/private/regularpayments/list.do", call => new AutoPaymentListResponse
+            {
+                RegularPayments = call.Bank.State<AutoPaymentsState>().AutoPayments.Select(a => new RegularPayment
+                {
+                    Id = a.Id,
+                    Type = new EnumHolder<AutoPaymentType>(Enum.Parse<AutoPaymentType>(a.Type)),
+                    Active = a.Status == "ACTIVE",
+                    Name = a.Name,
+                    ExecutionEventDescription = Describe(a),
+                    ExecutionEventType = new EnumHolder<ExecutionEventType>(Enum.Parse<ExecutionEventType>(a.EventType)),
+                    Amount = Erib.Money(a.Amount, "RUB"),
+                    Status = new EnumHolder<AutoPaymentStatus>(Enum.Parse<AutoPaymentStatus>(a.Status)),
+                }).ToArray(),
+            });
+            foreach (var kind in new[] { "autopayments", "autosubscriptions" })
+            {
+                Erib.Map(app, bank, $"/private/{kind}/info.do", call =>
+                {
+                    var a = Find(call);
+                    return a == null ? Erib.Failed<AutoPaymentsAutopaymentDetailsResponse>("Автоплатеж не найден.") : new AutoPaymentsAutopaymentDetailsResponse
+                    {
+                        ReceiverName = a.Receiver,
+                        RequisiteName = "Реквизиты",
+                        Requisite = a.Requisite,
+                        Amount = Erib.Money(a.Amount, "RUB"),
+                        PaymentResource = ResourceValue(a.From),
+                        AutoPaymentParameters = new AppAutoPaymentParameters
+                        {
+                            Status = new EnumHolder<AutoPaymentStatus>(Enum.Parse<AutoPaymentStatus>(a.Status)),
+                            ExecutionEventDescription = Describe(a),
+                            ExecutionEventType = new EnumHolder<ExecutionEventType>(Enum.Parse<ExecutionEventType>(a.EventType)),
+                            FloorLimit = a.FloorLimit == null ? null : Erib.Money(a.FloorLimit.Value, "RUB"),
+                            StartDate = a.Day,
+                            Name = a.Name,
+                        },
+                    };
+                });
+                Erib.Map(app, bank, $"/private/{kind}/abstract.do", call =>
+                {
+                    var a = Find(call);
+                    if (a == null)
+                    {
+                        return Erib.Failed<AutoPaymentsAutoPaymentsGraphResponse>("Автоплатеж не найден.");
+                    }
+                    // The payments made so far: the executed operations to the same receiver since it was set up.
+                    var offset = int.TryParse(call["paginationOffset"], out var o) ? o : 0;
+                    var size = int.TryParse(call["paginationSize"], out var s) && s > 0 ? s : int.MaxValue;
+                    return new AutoPaymentsAutoPaymentsGraphResponse
+                    {
+                        Elements = call.Bank.Operations.Where(op => op.Date >= a.Created && op.From == a.From && op.Counterpart == a.Receiver)
+                            .Skip(offset).Take(size).Select(op => new AutoPaymentsGraphElement
+                            {
+                                Date = new DateTimeHolder(op.Date),
+                                Amount = Erib.Money(op.Amount, op.Currency),
+                                Status = new EnumHolder<GraphElementStatus>(GraphElementStatus.SUCCESS),
+                            }).ToArray(),
+                    };
+                });
+            }
+        }
+
+        private static object Wrap(Func<object> step)
+        {
+            try
+            {
+                return step();
+            }
+            catch (Refusal refusal)
+            {
+                return Erib.Failed<PaymentResponse>(refusal.Message, 1, refusal.Field);
+            }
+        }
+
+        private static AutoPayment Find(Call call)
+        {
+            return call.Bank.State<AutoPaymentsState>().AutoPayments.FirstOrDefault(a => a.Id == call["id"]);
+        }
+
+        private static string Describe(AutoPayment a)
+        {
+            return a.EventType == "REDUSE_OF_BALANCE"
+                ? $"При снижении баланса ниже {Format(a.FloorLimit ?? 0)} руб."
+                : $"Ежемесячно, {a.Day} числа";
+        }
+
+        private static (ServiceProvider, ProviderService) FindBy(Bank bank, Dictionary<string, string> values)
+        {
+            var provider = Providers.All(bank).FirstOrDefault(p => p.Id == values.GetValueOrDefault("recipient") || p.Inn == values.GetValueOrDefault("receiverINN"))
+                           ?? throw new Refusal("Поставщик услуг не найден.");
+            return (provider, provider.Services.FirstOrDefault(s => s.Id == values.GetValueOrDefault("service")) ?? provider.Services.First());
+        }
+
+        /// <summary>The autopayment document to fill: the provider's requisites, the amount and the schedule.</summary>
+        private static PaymentResponse Draft(Call call, (ServiceProvider, ProviderService) found, IDictionary<string, string> values)
+        {
+            var (provider, service) = found;
+            if (!provider.AutoPayment)
+            {
+                throw new Refusal("Для этого поставщика автоплатеж недоступен.");
+            }
+            var document = Payments.Create(call.Bank, Form);
+            document.Fields["recipient"] = provider.Id;
+            document.Fields["service"] = service.Id;
+            var reply = Reply(document);
+            reply.Document.CreateAutoPaymentDocument = View(call.Bank, provider, service, null, null, true);
+            reply.ConfirmStage = null;
+            if (values != null)
+            {
+                Prefill(reply.Document, values);
+            }
+            return reply;
+        }
+
+        private static CreateAutoPaymentDocument View(Bank bank, ServiceProvider provider, ProviderService service, AutoPayment filled,
+            Dictionary<string, string> requisites, bool editable)
+        {
+            var sellAmount = MoneyField("sellAmount", "Сумма", filled?.Amount, "RUB", true, editable);
+            var type = List("autoPaymentType", "Тип автоплатежа", ("ONCE_IN_MONTH", "Ежемесячный платеж"), ("REDUSE_OF_BALANCE", "При снижении баланса"));
+            if (filled != null)
+            {
+                type = List("autoPaymentType", "Тип автоплатежа", (filled.EventType, filled.EventType == "ONCE_IN_MONTH" ? "Ежемесячный платеж" : "При снижении баланса"));
+            }
+            return new CreateAutoPaymentDocument
+            {
+                Receiver = new Receiver
+                {
+                    Name = Text("receiverName", "Получатель", provider.Name, false, false),
+                    ServiceName = Text("serviceName", "Услуга", service.Name, false, false),
+                    BankDetails = new PayBankDetails
+                    {
+                        ChoiseType = InnChoise.INN,
+                        Inn = Text("receiverINN", "ИНН", provider.Inn, false, false),
+                        Account = Text("receiverAccount", "Счет", provider.Account, false, false),
+                        Bank = new Jaltario.Payments.Bank
+                        {
+                            ChoiseType = BicChoise.BIC,
+                            Name = Text("receiverBankName", "Банк", provider.BankName, false, false),
+                            Bic = Text("receiverBIC", "БИК", provider.Bic, false, false),
+                        },
+                    },
+                },
+                FromResource = filled == null ? Resource("fromResource", "Списать с", Sources(bank).Where(p => p.Currency == "RUB"))
+                    : Resource("fromResource", "Списать с", new[] { filled.From }, filled.From),
+                PaymentDetails = new PaymentDetails
+                {
+                    ExternalFields = service.Fields.Select(f => Text($"field({f.Name})", f.Title, requisites?.GetValueOrDefault($"field({f.Name})"), true, editable))
+                        .Append(sellAmount).ToArray(),
+                },
+                AutoPaymentParameters = new FormAutoPaymentParameters
+                {
+                    AutoPaymentType = type,
+                    OnceInMonth = new AutoPaymentDetails
+                    {
+                        AutoPaymentStartDate = Text("autoPaymentStartDate", "Число месяца", (filled?.Day ?? DateTime.Today.Day).ToString(), true, editable),
+                    },
+                    ReduseOfBalance = new AutoPaymentDetails
+                    {
+                        FloorLimit = MoneyField("floorLimit", "Порог баланса", filled?.FloorLimit ?? 100, "RUB", true, editable),
+                    },
+                    AutoPaymentName = Text("autoPaymentName", "Название автоплатежа", filled?.Name ?? $"{provider.Name}", true, editable),
+                },
+            };
+        }
+
+        /// <summary>Checks the filled autopayment and keeps it as a document waiting for confirm.do.</summary>
+        private static PaymentResponse Save(Call call)
+        {
+            var values = DocumentOrOperation(call)?.Fields ?? new Dictionary<string, string>();
+            var merged = new Dictionary<string, string>(values);
+            foreach (var field in call.Fields) merged[field.Key] = field.Value;
+            var (provider, service) = call["recipient"] != null ? Providers.Find(call) : FindBy(call.Bank, merged);
+            var from = Source(call, "fromResource");
+            var requisites = new Dictionary<string, string>();
+            foreach (var field in service.Fields)
+            {
+                requisites[$"field({field.Name})"] = Required(call, $"field({field.Name})", $"Заполните поле «{field.Title}».");
+            }
+            var eventType = call["autoPaymentType"] ?? "ONCE_IN_MONTH";
+            if (eventType != "ONCE_IN_MONTH" && eventType != "REDUSE_OF_BALANCE")
+            {
+                throw new Refusal("Выберите тип автоплатежа.", "autoPaymentType");
+            }
+            var day = 0;
+            if (eventType == "ONCE_IN_MONTH" && (!int.TryParse(call["autoPaymentStartDate"], out day) || day < 1 || day > 28))
+            {
+                throw new Refusal("Укажите число месяца от 1 до 28.", "autoPaymentStartDate");
+            }
+            var autoPayment = new AutoPayment
+            {
+                Id = call.Bank.NextId(),
+                Name = Required(call, "autoPaymentName", "Укажите название автоплатежа."),
+                Type = "autoPayment",
+                EventType = eventType,
+                Day = day,
+                Amount = Amount(call, "sellAmount"),
+                FloorLimit = eventType == "REDUSE_OF_BALANCE" ? Amount(call, "floorLimit") : null,
+                From = from,
+                Receiver = provider.Name,
+                Requisite = string.Join(", ", requisites.Values),
+            };
+            var document = Payments.Create(call.Bank, Form);
+            foreach (var field in merged.Where(f => f.Key != "operation" && f.Key != "transactionToken" && f.Key != "id")) document.Fields[field.Key] = field.Value;
+            document.State = "saved";
+            document.Tag = new Transfer
+            {
+                Description = $"Автоплатеж «{autoPayment.Name}»",
+                Execute = () => call.Bank.State<AutoPaymentsState>().AutoPayments.Add(autoPayment),
+                View = d => d.CreateAutoPaymentDocument = View(call.Bank, provider, service, autoPayment, requisites, false),
+            };
+            return Reply(document);
+        }
+    }
+}

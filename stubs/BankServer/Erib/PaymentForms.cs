@@ -1,0 +1,676 @@
+// Stands in for the node's payment documents: the forms a customer fills on payment.do (transfers
+// between own products, to another client by phone or card, by requisites, loan payments, card
+// blocking), their execution on confirm.do, and check.do, view.do, terms.do answered from the document.
+using System.Collections;
+using System.Globalization;
+using System.Reflection;
+using Jaltario.Common.Models;
+using Jaltario.Core;
+using Jaltario.DepositOpening;
+using Jaltario.Payments;
+using AppBank = Jaltario.Payments.Bank;
+using PaymentDocument = Jaltario.Payments.Document;
+
+namespace BankServer.Erib
+{
+    /// <summary>A field the customer filled wrongly: the text the app shows and the field's name.</summary>
+    public sealed class Refusal : Exception
+    {
+        public Refusal(string text, string field = null) : base(text)
+        {
+            Field = field;
+        }
+
+        public string Field { get; }
+    }
+
+    /// <summary>What a saved document does when confirmed, and how it is shown (Document.Tag).</summary>
+    public sealed class Transfer
+    {
+        public Product From;
+        public Product To;
+        /// <summary>In the source's currency (or the receiver's when there is no source).</summary>
+        public decimal Amount;
+        public string Counterpart;
+        public string Description;
+        public string Category;
+        /// <summary>Fills the app's document with the form's own part.</summary>
+        public Action<PaymentDocument> View;
+        /// <summary>Work other than moving money (a card blocked, an autopayment kept...).</summary>
+        public Action Execute;
+        public Operation Operation;
+    }
+
+    public static class PaymentForms
+    {
+        private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
+
+        public static void Map(WebApplication app, Bank bank)
+        {
+            Form(bank, "InternalPayment", InternalInit, InternalSave);
+            Form(bank, "RurPayment", RurInit, RurSave);
+            Form(bank, "LoanPayment", LoanInit, LoanSave);
+            Form(bank, "BlockingCardClaim", BlockingInit, BlockingSave);
+
+            // Copying a document of the history: the form of the operation's document.
+            Payments.ResolveForm(bank, call => call["copying"] == "true" ? OperationOf(call)?.Form : null);
+
+            Erib.Map(app, bank, "/private/payments/check.do", call =>
+            {
+                var document = DocumentOrOperation(call);
+                return document == null ? Erib.Failed<PaymentCheckResponse>("Документ не найден.") : new PaymentCheckResponse { Check = Check(call.Bank, document) };
+            });
+            Erib.Map(app, bank, "/private/payments/view.do", call =>
+            {
+                var document = DocumentOrOperation(call);
+                return document == null ? Erib.Failed<PaymentResponse>("Документ не найден.") : Reply(document);
+            });
+            Erib.Map(app, bank, "/private/payments/terms.do", call => new TermsResponse
+            {
+                Text = $"Условия операции{(call["id"] == null ? "" : " по документу № " + call["id"])}: перевод проводится по тарифам банка, комиссия не взимается.",
+            });
+        }
+
+        /// <summary>
+        /// Registers a form: init answers its fields (prefilled when copying or paying by a
+        /// template), save and next check what was filled and keep the document, confirm.do
+        /// executes it (op=edit answers the fields again).
+        /// </summary>
+        public static void Form(Bank bank, string form, Func<Call, InitialData> init, Func<Call, Transfer> save)
+        {
+            Payments.OnStep(bank, form, "init", call => Init(call, form, init));
+            Func<Call, object> step = call => Save(call, form, save);
+            Payments.OnStep(bank, form, "save", step);
+            Payments.OnStep(bank, form, "next", step);
+            Payments.OnConfirm(bank, form, (call, document) => call.Operation == "edit"
+                ? new PaymentResponse { InitialData = Prefill(init(call), document.Fields), TransactionToken = document.Id }
+                : Execute(call.Bank, document));
+        }
+
+        private static object Init(Call call, string form, Func<Call, InitialData> init)
+        {
+            try
+            {
+                var data = init(call);
+                data.Form = new PaymentFormHolder(Enum.Parse<PaymentFormType>(form));
+                var copied = call["copying"] == "true" ? DocumentOrOperation(call) : null;
+                var template = Templates.Find(call.Bank, call["template"]);
+                var values = copied?.Fields ?? template?.Fields;
+                return new PaymentResponse { InitialData = values == null ? data : Prefill(data, values), TransactionToken = call.Bank.NextId() };
+            }
+            catch (Refusal refusal)
+            {
+                return Erib.Failed<PaymentResponse>(refusal.Message, 1, refusal.Field);
+            }
+        }
+
+        private static object Save(Call call, string form, Func<Call, Transfer> save)
+        {
+            try
+            {
+                var transfer = save(call);
+                var document = Payments.Create(call.Bank, form);
+                foreach (var field in call.Fields.Where(f => f.Key != "operation" && f.Key != "form" && f.Key != "transactionToken"))
+                {
+                    document.Fields[field.Key] = field.Value;
+                }
+                document.Tag = transfer;
+                document.State = "saved";
+                return Reply(document);
+            }
+            catch (Refusal refusal)
+            {
+                return Erib.Failed<PaymentResponse>(refusal.Message, 1, refusal.Field);
+            }
+        }
+
+        /// <summary>Executes a saved document: the money leaves the source and reaches the receiver.</summary>
+        public static PaymentResponse Execute(Bank bank, Document document)
+        {
+            var transfer = (Transfer)document.Tag;
+            if (document.State == "saved")
+            {
+                if (transfer.From != null || transfer.To != null)
+                {
+                    var operation = bank.Move(transfer.From, transfer.To, transfer.Amount, transfer.Description, document.Form,
+                        transfer.Counterpart, transfer.Category);
+                    if (operation == null)
+                    {
+                        return Erib.Failed<PaymentResponse>("Недостаточно средств на счете списания.", 1, "fromResource");
+                    }
+                    operation.Document = document;
+                    transfer.Operation = operation;
+                }
+                transfer.Execute?.Invoke();
+                document.State = "executed";
+                Console.WriteLine($"document {document.Id} ({document.Form}) executed: {transfer.Description}");
+            }
+            return Reply(document);
+        }
+
+        /// <summary>The document as the app reads it, with the confirm stage while it waits for confirm.do.</summary>
+        public static PaymentResponse Reply(Document document)
+        {
+            var form = Enum.Parse<PaymentFormType>(document.Form);
+            var state = document.State == "executed" ? PaymentState.EXECUTED : document.State == "saved" ? PaymentState.SAVED : PaymentState.DRAFT;
+            var reply = new PaymentDocument
+            {
+                Form = new PaymentFormHolder(form),
+                Status = new EnumHolder<PaymentState>(state),
+                Id = document.Id,
+                CheckAvailable = document.State == "executed",
+            };
+            (document.Tag as Transfer)?.View?.Invoke(reply);
+            return new PaymentResponse
+            {
+                Document = reply,
+                TransactionToken = document.Id,
+                Autopayable = document.State == "executed" && (form == PaymentFormType.RurPayJurSB || form == PaymentFormType.RurPayment),
+                ConfirmStage = document.State == "saved"
+                    ? new ConfirmStage { ConfirmType = new[] { new Strategy { Type = new EnumHolder<ConfType>(ConfType.none), Order = "1" } } }
+                    : null,
+            };
+        }
+
+        // ---- Own products ----
+
+        private static InitialData InternalInit(Call call)
+        {
+            var bank = call.Bank;
+            return new InitialData
+            {
+                InternalPayment = new InternalPaymentInitialData
+                {
+                    FromResource = Resource("fromResource", "Списать с", Sources(bank)),
+                    ToResource = Resource("toResource", "Зачислить на", Sources(bank).Concat(bank.OfKind(ProductKinds.Targets))),
+                    BuyAmount = MoneyField("buyAmount", "Сумма зачисления", null, "RUB", false),
+                    SellAmount = MoneyField("sellAmount", "Сумма списания", null, "RUB", true),
+                    ExactAmount = Text("exactAmount", "Точная сумма", "charge-off-field-exact", false, false, false),
+                },
+            };
+        }
+
+        private static Transfer InternalSave(Call call)
+        {
+            var bank = call.Bank;
+            var from = Source(call, "fromResource");
+            var to = Source(call, "toResource", "Выберите карту или счет зачисления.");
+            if (from == to)
+            {
+                throw new Refusal("Карта или счет списания и зачисления должны различаться.", "toResource");
+            }
+            // The amount is given on the side the customer fixed (exactAmount).
+            var byBuy = call["exactAmount"] == "destination-field-exact" || (call["sellAmount"] == null && call["buyAmount"] != null);
+            var amount = byBuy
+                ? bank.Convert(Amount(call, "buyAmount"), to.Currency, from.Currency)
+                : Amount(call, "sellAmount");
+            CheckBalance(from, amount);
+            var toAmount = bank.Convert(amount, from.Currency, to.Currency);
+            return new Transfer
+            {
+                From = from,
+                To = to,
+                Amount = amount,
+                Description = from.Currency == to.Currency ? "Перевод между своими счетами" : from.Currency == "RUB" ? "Покупка валюты" : "Продажа валюты",
+                View = d => d.InternalPaymentDocument = new InternalPaymentDocument
+                {
+                    FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
+                    ToResource = Resource("toResource", "Зачислить на", new[] { to }, to),
+                    SellAmount = MoneyField("sellAmount", "Сумма списания", amount, from.Currency, true, false),
+                    BuyAmount = MoneyField("buyAmount", "Сумма зачисления", toAmount, to.Currency, false, false),
+                    Course = from.Currency == to.Currency ? null
+                        : MoneyField("course", "Курс", from.Currency == "RUB" ? bank.Rate(to.Currency).Sell : bank.Rate(from.Currency).Buy, "RUB", false, false),
+                    Commission = Erib.Money(0, from.Currency),
+                },
+            };
+        }
+
+        // ---- Another client: by phone, by card, by requisites ----
+
+        private static InitialData RurInit(Call call)
+        {
+            var bank = call.Bank;
+            var from = Resource("fromResource", "Списать с", Sources(bank));
+            return new InitialData
+            {
+                RurPaymentChoiceType = RurPaymentChoiceType.RurPayment,
+                RurPayment = new RurPaymentInitialData
+                {
+                    DocumentNumber = Text("documentNumber", "Номер документа", bank.NextId(), true, false, false),
+                    DocumentDate = Text("documentDate", "Дата документа", DateTime.Today.ToString("dd.MM.yyyy"), true, false, false),
+                    ReceiverSubType = List("receiverSubType", "Получатель", ("ourCard", "Клиенту банка по номеру карты"), ("ourPhone", "Клиенту банка по номеру телефона"),
+                        ("ourAccount", "Клиенту банка по номеру счета"), ("externalAccount", "В другой банк по реквизитам")),
+                    CardFields = new CardFields
+                    {
+                        FromResource = from,
+                        OurCard = new OurCard { ExternalCardNumber = Text("externalCardNumber", "Номер карты", null, true), MessageToReceiver = Text("messageToReceiver", "Сообщение получателю", null) },
+                        OurPhone = new OurPhone { ExternalPhoneNumber = Text("externalPhoneNumber", "Номер телефона", null, true), MessageToReceiver = Text("messageToReceiver", "Сообщение получателю", null) },
+                        MasterCardExternalCard = new OurCard { ExternalCardNumber = Text("externalCardNumber", "Номер карты", null, true), MessageToReceiver = Text("messageToReceiver", "Сообщение получателю", null) },
+                        VisaCardExternalCard = new OurCard { ExternalCardNumber = Text("externalCardNumber", "Номер карты", null, true), MessageToReceiver = Text("messageToReceiver", "Сообщение получателю", null) },
+                    },
+                    AccountFields = new AccountFields
+                    {
+                        FromResource = from,
+                        AccountChoiceType = AccountChoiceType.externalAccount,
+                        Receiver = new ReceiverAccountType
+                        {
+                            ReceiverAccountChoiceType = ReceiverAccountChoiceType.receiverAccountExternal,
+                            ReceiverAccount = Text("receiverAccountExternal", "Счет получателя", null, true),
+                            ReceiverSurname = Text("receiverSurname", "Фамилия", null, true),
+                            ReceiverFirstName = Text("receiverFirstName", "Имя", null, true),
+                            ReceiverPatrName = Text("receiverPatrName", "Отчество", null),
+                            BankInfo = new BankInfo(),
+                        },
+                        ReceiverInn = Text("receiverINN", "ИНН получателя", null),
+                        ReceiverAddress = Text("receiverAddress", "Адрес получателя", null),
+                        Ground = Text("ground", "Назначение платежа", null, true),
+                    },
+                    SellAmount = MoneyField("sellAmount", "Сумма", null, "RUB", true),
+                    ExactAmount = Text("exactAmount", "Точная сумма", "charge-off-field-exact", false, false, false),
+                    IsCardTransfer = Text("isCardTransfer", null, "true", false, false, false),
+                    IsErrorCurrency = Text("isErrorCurrency", null, "false", false, false, false),
+                    BuyAmountCurrency = Text("buyAmountCurrency", null, "RUB", false, false, false),
+                    OperationCode = Text("operationCode", null, null, false, false, false),
+                },
+            };
+        }
+
+        private static Transfer RurSave(Call call)
+        {
+            var bank = call.Bank;
+            var from = Source(call, "fromResource");
+            var phone = call["externalPhoneNumber"];
+            var card = call["externalCardNumber"];
+            var account = call["receiverAccountExternal"] ?? call["receiverAccountInternal"];
+            Client client;
+            string receiverName, counterpart, description;
+            Field number;
+            if (!string.IsNullOrWhiteSpace(phone))
+            {
+                client = Clients.ByPhone(bank, phone) ?? throw new Refusal("Получатель с таким номером телефона не найден среди клиентов банка.", "externalPhoneNumber");
+                (receiverName, description) = (client.Name, "Перевод клиенту банка по номеру телефона");
+                number = Text("receiverPhone", "Телефон получателя", client.Phone, false, false);
+            }
+            else if (!string.IsNullOrWhiteSpace(card))
+            {
+                var digits = new string(card.Where(char.IsDigit).ToArray());
+                if (digits.Length < 16)
+                {
+                    throw new Refusal("Номер карты указан неверно.", "externalCardNumber");
+                }
+                client = Clients.ByCard(bank, digits);
+                (receiverName, description) = client != null
+                    ? (client.Name, "Перевод клиенту банка по номеру карты")
+                    : ($"Держатель карты {Issuer(digits)}", "Перевод на карту другого банка");
+                number = Text("receiverAccount", "Карта получателя", "•• " + digits.Substring(digits.Length - 4), false, false);
+            }
+            else if (!string.IsNullOrWhiteSpace(account))
+            {
+                if (account.Count(char.IsDigit) != 20)
+                {
+                    throw new Refusal("Номер счета получателя должен состоять из 20 цифр.", "receiverAccountExternal");
+                }
+                var surname = Required(call, "receiverSurname", "Укажите фамилию получателя.");
+                var first = Required(call, "receiverFirstName", "Укажите имя получателя.");
+                Required(call, "ground", "Укажите назначение платежа.");
+                client = null;
+                (receiverName, description) = ($"{surname} {first} {call["receiverPatrName"]}".Trim(), "Перевод частному лицу по реквизитам");
+                number = Text("receiverAccount", "Счет получателя", account, false, false);
+            }
+            else
+            {
+                throw new Refusal("Укажите номер телефона, карты или счета получателя.", "externalPhoneNumber");
+            }
+            var amount = Amount(call, "sellAmount");
+            CheckBalance(from, amount);
+            counterpart = receiverName;
+            var message = call["messageToReceiver"] ?? call["ground"];
+            return new Transfer
+            {
+                From = from,
+                Amount = amount,
+                Counterpart = counterpart,
+                Description = description,
+                Category = "Переводы",
+                Execute = () => { if (client != null) client.Balance += amount; },
+                View = d =>
+                {
+                    d.RurPaymentDocumentChoiceType = RurPaymentDocumentChoiceType.RurPaymentDocument;
+                    d.RurPaymentDocument = new RurPaymentDocument
+                    {
+                        DocumentNumber = Text("documentNumber", "Номер документа", d.Id, true, false),
+                        DocumentDate = Text("documentDate", "Дата документа", DateTime.Today.ToString("dd.MM.yyyy"), true, false),
+                        ReceiverName = Text("receiverName", "Получатель", receiverName, false, false),
+                        ReceiverPhone = number.Name == "receiverPhone" ? number : null,
+                        ReceiverAccount = number.Name == "receiverAccount" ? number : null,
+                        FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
+                        SellAmount = MoneyField("sellAmount", "Сумма", amount, from.Currency, true, false),
+                        BuyAmount = MoneyField("buyAmount", "Сумма зачисления", amount, from.Currency, false, false),
+                        Commission = Erib.Money(0, from.Currency),
+                        MessageChoiceType = MessageChoiceType.messageToReceiver,
+                        Message = string.IsNullOrEmpty(message) ? null : Text("messageToReceiver", "Сообщение получателю", message, false, false),
+                    };
+                },
+            };
+        }
+
+        /// <summary>The payment system of a card number, by its first digit.</summary>
+        public static string Issuer(string cardNumber)
+        {
+            return cardNumber.StartsWith("4") ? "Visa" : cardNumber.StartsWith("5") ? "MasterCard" : cardNumber.StartsWith("2") ? "Мир" : "Maestro";
+        }
+
+        // ---- Loans ----
+
+        private static InitialData LoanInit(Call call)
+        {
+            var bank = call.Bank;
+            return new InitialData
+            {
+                LoanPayment = new LoanPaymentInitialData
+                {
+                    AvailableFromResources = Resource("fromResource", "Списать с", Sources(bank).Where(p => p.Currency == "RUB")),
+                    AvailableLoanResources = Resource("loan", "Кредит", bank.OfKind(ProductKinds.Loans)),
+                    Amount = MoneyField("amount", "Сумма платежа", bank.OfKind(ProductKinds.Loans).FirstOrDefault()?.NextPayAmount, "RUB", true),
+                },
+            };
+        }
+
+        private static Transfer LoanSave(Call call)
+        {
+            var from = Source(call, "fromResource");
+            var loan = Product(call, "loan", "Выберите кредит.");
+            if (loan.Kind != ProductKinds.Loans)
+            {
+                throw new Refusal("Выберите кредит.", "loan");
+            }
+            var amount = Amount(call, "amount");
+            if (amount > loan.Balance)
+            {
+                throw new Refusal($"Сумма платежа больше остатка долга ({loan.Balance:0.00} руб.).", "amount");
+            }
+            CheckBalance(from, amount);
+            return new Transfer
+            {
+                From = from,
+                To = loan,
+                Amount = amount,
+                Description = "Погашение кредита",
+                View = d => d.LoanPaymentDocument = new LoanPaymentDocument
+                {
+                    FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
+                    Loan = Resource("loan", "Кредит", new[] { loan }, loan),
+                    Amount = MoneyField("amount", "Сумма платежа", amount, "RUB", true, false),
+                },
+            };
+        }
+
+        // ---- Card blocking ----
+
+        private static InitialData BlockingInit(Call call)
+        {
+            var bank = call.Bank;
+            return new InitialData
+            {
+                BlockingCardClaim = new BlockingCardClaimInitialData
+                {
+                    Card = Resource("card", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked")),
+                    Reason = List("reason", "Причина блокировки", ("lost", "Утеряна"), ("stolen", "Украдена"), ("blocking", "Иная причина")),
+                    FullName = Text("fullName", "ФИО", Products.FullName(bank), true, false, false),
+                },
+            };
+        }
+
+        private static Transfer BlockingSave(Call call)
+        {
+            var card = Product(call, "card", "Выберите карту.");
+            var reason = Required(call, "reason", "Укажите причину блокировки.");
+            var reasons = new Dictionary<string, string> { ["lost"] = "Утеряна", ["stolen"] = "Украдена", ["blocking"] = "Иная причина" };
+            if (!reasons.ContainsKey(reason))
+            {
+                throw new Refusal("Укажите причину блокировки.", "reason");
+            }
+            return new Transfer
+            {
+                Description = "Блокировка карты",
+                Execute = () => card.State = "blocked",
+                View = d => d.BlockingCardClaimDocument = new BlockingCardClaimDocument
+                {
+                    Card = Resource("card", "Карта", new[] { card }, card),
+                    Reason = List("reason", "Причина блокировки", (reason, reasons[reason])),
+                    FullName = Text("fullName", "ФИО", Products.FullName(call.Bank), false, false, false),
+                },
+            };
+        }
+
+        // ---- Receipts ----
+
+        private static DocumentCheck Check(Bank bank, Document document)
+        {
+            var transfer = document.Tag as Transfer;
+            var date = transfer?.Operation?.Date ?? document.Date;
+            var check = new DocumentCheck
+            {
+                Form = Enum.Parse<PaymentFormType>(document.Form),
+                StatusEnum = document.State == "executed" ? PaymentState.EXECUTED : PaymentState.SAVED,
+                Title = "Чек по операции",
+                OperationDate = Text("operationDate", "Дата операции", date.ToString("dd.MM.yyyy"), false, false),
+                OperationTime = Text("operationTime", "Время операции", date.ToString("HH:mm:ss"), false, false),
+                DocumentNumber = Text("documentNumber", "Номер документа", document.Id, false, false),
+            };
+            var from = transfer?.From == null ? null : Text("fromResource", "Списано с", Products.Title(transfer.From), false, false);
+            var amount = transfer == null ? null : Text("amount", "Сумма", $"{Format(transfer.Amount)} {transfer.From?.Currency ?? "RUB"}", false, false);
+            var commission = Text("comission", "Комиссия", "0.00", false, false);
+            var authCode = Text("authCode", "Код авторизации", (100000 + int.Parse(document.Id) * 7919 % 900000).ToString(), false, false);
+            var receiver = Text("receiver", "Получатель", transfer?.To != null ? Products.Title(transfer.To) : transfer?.Counterpart, false, false);
+            switch (check.Form)
+            {
+                case PaymentFormType.InternalPayment:
+                    check.InternalPaymentCheck = new InternalPaymentCheck { FromResource = from, Receiver = receiver, Amount = amount, Comission = commission, AuthCode = authCode };
+                    break;
+                case PaymentFormType.RurPayment:
+                    check.RurPaymentCheck = new RurPaymentCheck { FromResource = from, Receiver = receiver, Amount = amount, Comission = commission, AuthCode = authCode };
+                    break;
+                case PaymentFormType.LoanPayment:
+                    check.LoanPaymentCheck = new LoanPaymentCheck { FromAccountSelect = from, AgreementNumber = Text("agreementNumber", "Договор", transfer.To.Number, false, false), Amount = amount };
+                    break;
+                case PaymentFormType.RurPayJurSB:
+                    check.RurPayJurSbCheck = new RurPayJurSbCheck
+                    {
+                        FromResource = from, Amount = amount, Comission = commission, AuthCode = authCode, ReceiverName = receiver,
+                        KeyFields = document.Fields.Where(f => f.Key.StartsWith("field(")).Select(f => Text(f.Key, f.Key.Substring(6).TrimEnd(')'), f.Value, false, false)).ToArray(),
+                    };
+                    break;
+            }
+            return check;
+        }
+
+        // ---- Reading the filled fields ----
+
+        /// <summary>The document named by id, or the document of the history operation named by id.</summary>
+        public static Document DocumentOrOperation(Call call)
+        {
+            return Payments.DocumentOf(call) ?? OperationOf(call)?.Document;
+        }
+
+        private static Operation OperationOf(Call call)
+        {
+            return call.Bank.Operations.FirstOrDefault(o => o.Id == call["id"]);
+        }
+
+        /// <summary>The product a resource value names ("card:1", "account:4", "loan:7", "im-account:6").</summary>
+        public static Product Product(Call call, string field, string error)
+        {
+            var value = call[field];
+            var product = string.IsNullOrEmpty(value) ? null : call.Bank.Product(value.Substring(value.IndexOf(':') + 1));
+            return product ?? throw new Refusal(error, field);
+        }
+
+        /// <summary>A product money can leave: an active card or an open account of the customer.</summary>
+        public static Product Source(Call call, string field, string error = "Выберите карту или счет списания.")
+        {
+            var product = Product(call, field, error);
+            if (product.State == "blocked")
+            {
+                throw new Refusal("Карта заблокирована, выберите другую.", field);
+            }
+            return product;
+        }
+
+        public static decimal Amount(Call call, string field)
+        {
+            var text = call[field]?.Replace(" ", "").Replace('\u00a0'.ToString(), "").Replace(',', '.');
+            if (string.IsNullOrEmpty(text))
+            {
+                throw new Refusal("Укажите сумму.", field);
+            }
+            if (!decimal.TryParse(text, NumberStyles.Number, Invariant, out var amount) || amount <= 0)
+            {
+                throw new Refusal("Сумма указана неверно.", field);
+            }
+            return amount;
+        }
+
+        public static string Required(Call call, string field, string error)
+        {
+            var value = call[field];
+            return string.IsNullOrWhiteSpace(value) ? throw new Refusal(error, field) : value;
+        }
+
+        public static void CheckBalance(Product from, decimal amount)
+        {
+            if (from.Balance < amount)
+            {
+                throw new Refusal($"Недостаточно средств: доступно {Format(from.Balance)} {from.Currency}.", "fromResource");
+            }
+        }
+
+        // ---- The app's fields ----
+
+        /// <summary>The cards and accounts money can leave, active ones only.</summary>
+        public static IEnumerable<Product> Sources(Bank bank)
+        {
+            return bank.Products.Where(p => (p.Kind == ProductKinds.Cards && p.State != "blocked") || p.Kind == ProductKinds.Accounts);
+        }
+
+        public static string ResourceValue(Product product)
+        {
+            var prefix = product.Kind switch
+            {
+                ProductKinds.Cards => "card",
+                ProductKinds.Loans => "loan",
+                ProductKinds.Imas => "im-account",
+                _ => "account",
+            };
+            return $"{prefix}:{product.Id}";
+        }
+
+        public static string Format(decimal amount)
+        {
+            return amount.ToString("0.00", Invariant);
+        }
+
+        private static Field Base(string name, string title, FieldType type, bool required, bool editable, bool visible)
+        {
+            return new Field { Name = name, Title = title, Type = new FieldTypeHolder(type), Required = required, Editable = editable, Visible = visible };
+        }
+
+        public static Field Text(string name, string title, string value, bool required = false, bool editable = true, bool visible = true)
+        {
+            var field = Base(name, title, FieldType.text, required, editable, visible);
+            field.SingleTypeValueKind = SingleFieldProperty.stringType;
+            field.SingleTypeValue = new SingleType { Value = value };
+            return field;
+        }
+
+        public static Field MoneyField(string name, string title, decimal? value, string currency, bool required, bool editable = true)
+        {
+            var field = Base(name, title, FieldType.money, required, editable, true);
+            field.SingleTypeValueKind = SingleFieldProperty.moneyType;
+            field.SingleTypeValue = new SingleType { Value = value == null ? null : Format(value.Value), Currency = new Currency { Code = currency } };
+            return field;
+        }
+
+        public static Field List(string name, string title, params (string Value, string Text)[] items)
+        {
+            var field = Base(name, title, FieldType.list, true, items.Length > 1, true);
+            field.MultiTypeValueKind = MultiFieldProperty.listType;
+            field.MultiTypeValue = new MultiType
+            {
+                AvailableValues = items.Select((item, i) => new ValueItem { Value = item.Value, DisplayedValue = item.Text, Title = item.Text, Selected = i == 0 }).ToArray(),
+            };
+            return field;
+        }
+
+        /// <summary>A choice of products; the first (or the one given) selected.</summary>
+        public static Field Resource(string name, string title, IEnumerable<Product> products, Product selected = null)
+        {
+            var list = products.ToList();
+            var field = Base(name, title, FieldType.resource, true, selected == null, true);
+            field.MultiTypeValueKind = MultiFieldProperty.resourceType;
+            field.MultiTypeValue = new MultiType
+            {
+                AvailableValues = list.Select((p, i) => new ValueItem
+                {
+                    Value = ResourceValue(p),
+                    DisplayedValue = $"{Products.Title(p)} [{Format(p.Balance)} {p.Currency}]",
+                    Selected = selected == null ? i == 0 : p == selected,
+                    Currency = new Currency { Code = p.Currency },
+                }).ToArray(),
+            };
+            return field;
+        }
+
+        /// <summary>
+        /// Fills the fields of an answer with the values of an earlier document or a template: a
+        /// field found by name takes the value, a choice selects the item with that value.
+        /// </summary>
+        public static T Prefill<T>(T data, IDictionary<string, string> values)
+        {
+            Walk(data, field =>
+            {
+                if (field.Name == null || !values.TryGetValue(field.Name, out var value))
+                {
+                    return;
+                }
+                if (field.SingleTypeValue != null)
+                {
+                    field.SingleTypeValue.Value = value;
+                }
+                foreach (var item in field.MultiTypeValue?.AvailableValues ?? new ValueItem[0])
+                {
+                    item.Selected = item.Value == value;
+                }
+            });
+            return data;
+        }
+
+        private static void Walk(object node, Action<Field> visit)
+        {
+            switch (node)
+            {
+                case null:
+                case string:
+                    return;
+                case Field field:
+                    visit(field);
+                    return;
+                case IEnumerable items:
+                    foreach (var item in items) Walk(item, visit);
+                    return;
+            }
+            if (!node.GetType().Namespace?.StartsWith("Jaltario") ?? true)
+            {
+                return;
+            }
+            foreach (var member in node.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                Walk(member.GetValue(node), visit);
+            }
+            foreach (var property in node.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanWrite && p.GetIndexParameters().Length == 0))
+            {
+                Walk(property.GetValue(node), visit);
+            }
+        }
+    }
+}

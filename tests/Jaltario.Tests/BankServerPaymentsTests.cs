@@ -1,0 +1,158 @@
+using BankServer;
+using BankServer.Csa;
+using Caliburn.Micro;
+using Jaltario.AutoPayments;
+using Jaltario.Common.Managers;
+using Jaltario.Common.Services;
+using Jaltario.Payments;
+using Jaltario.RequestManagers.Erib;
+using Jaltario.TemplatePayment;
+using Xunit;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// Payments, templates and autopayments of the app against the replacement bank server
+    /// (stubs/BankServer), started in this process, through the app's own request manager.
+    /// </summary>
+    [Collection("IoC")]
+    public class BankServerPaymentsTests
+    {
+        private static async Task<SimpleContainer> SignedIn(BankServerHost server)
+        {
+            var container = server.CreateApp();
+            var auth = container.GetInstance<IAuthService>();
+            await auth.RegistrationLogin(server.Bank.Customer.Login);
+            await auth.RegistrationSmsConfirm(server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode);
+            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
+            return container;
+        }
+
+        private static Dictionary<string, string> Fields(params string[] pairs)
+        {
+            var fields = new Dictionary<string, string>();
+            for (var i = 0; i < pairs.Length; i += 2) fields[pairs[i]] = pairs[i + 1];
+            return fields;
+        }
+
+        /// <summary>Confirms a saved document and checks that it was executed.</summary>
+        private static async Task<PaymentResponse> Confirmed(IEribRequestManager erib, PaymentResponse saved)
+        {
+            Assert.Equal(0, saved.Status.Code);
+            Assert.NotNull(saved.ConfirmStage);
+            var done = await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+            Assert.Equal(0, done.Status.Code);
+            Assert.Equal(PaymentState.Executed, done.Document.Status.Value);
+            return done;
+        }
+
+        [Fact]
+        public async Task OwnTransfer_MovesMoneyBetweenTheCustomersProducts_AndShowsInTheHistory()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var (card, account) = (server.Bank.Product("1").Balance, server.Bank.Product("4").Balance);
+
+            var init = await erib.PaymentInit(PaymentFormType.InternalPayment);
+            Assert.Contains(init.InitialData.InternalPayment.ToResource.MultiTypeValue.AvailableValues, v => v.Value == "account:4");
+            var saved = await erib.PaymentSave(Fields("fromResource", "card:1", "toResource", "account:4", "sellAmount", "1000.50",
+                "exactAmount", "charge-off-field-exact"), PaymentFormType.InternalPayment);
+            await Confirmed(erib, saved);
+
+            Assert.Equal(card - 1000.50m, server.Bank.Product("1").Balance);
+            Assert.Equal(account + 1000.50m, server.Bank.Product("4").Balance);
+            var today = DateTime.Today.ToString("dd.MM.yyyy");
+            var history = await erib.PaymentsList(today, today, 10, 0, null, false);
+            Assert.Contains(history.Operations, o => o.Form.Value == PaymentFormType.InternalPayment && o.OperationAmount.Amount == 1000.50);
+        }
+
+        [Fact]
+        public async Task TransferByPhone_ReachesAnotherClient_AndCurrencyIsSoldAtTheBanksRate()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var card = server.Bank.Product("1").Balance;
+
+            await erib.RurPaymentInit(PaymentFormType.RurPayment, false, false);
+            var saved = await erib.PaymentSave(Fields("receiverSubType", "ourPhone", "externalPhoneNumber", "+7 (903) 111-22-33",
+                "fromResource", "card:1", "sellAmount", "500", "messageToReceiver", "На подарок"), PaymentFormType.RurPayment);
+            var done = await Confirmed(erib, saved);
+            Assert.Equal("Анна Сергеевна К.", done.Document.RurPaymentDocument.ReceiverName.SingleTypeValue.Value);
+            Assert.Equal(card - 500, server.Bank.Product("1").Balance);
+
+            // 100 dollars from the dollar account reach the card at the bank's buying rate.
+            var rubles = server.Bank.Product("2").Balance;
+            await Confirmed(erib, await erib.PaymentSave(Fields("fromResource", "account:5", "toResource", "card:2", "sellAmount", "100"), PaymentFormType.InternalPayment));
+            Assert.Equal(rubles + 100 * server.Bank.Rate("USD").Buy, server.Bank.Product("2").Balance);
+        }
+
+        [Fact]
+        public async Task ServicePayment_FoundBySearch_PaysTheProvider_AndGivesAReceipt()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var card = server.Bank.Product("2").Balance;
+
+            var found = (await erib.ProviderServicesSearch("Мосэнерго", null, false, false)).Payments.Single();
+            var init = await erib.ServicesPaymentsInit(found.Billing, found.Service.Id, found.Provider.Id);
+            Assert.Contains(init.InitialData.RurPayJurSB.Fields, f => f.Name == "field(account)" && f.Required);
+            var saved = await erib.ServicesPaymentsNext(found.Billing, found.Service.Id, found.Provider.Id,
+                Fields("fromResource", "card:2", "field(account)", "1234567890", "amount", "150"));
+            var done = await Confirmed(erib, saved);
+
+            Assert.Equal(card - 150, server.Bank.Product("2").Balance);
+            var check = await erib.PaymentCheck(done.Document.Id);
+            Assert.Equal("1234567890", check.Check.RurPayJurSbCheck.KeyFields.Single().SingleTypeValue.Value);
+        }
+
+        [Fact]
+        public async Task Payment_WithAnEmptyRequiredFieldOrOverTheBalance_IsRefusedAndMovesNothing()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var card = server.Bank.Product("2").Balance;
+
+            var empty = await erib.ServicesPaymentsNext("21", "2102", "2101", Fields("fromResource", "card:2", "amount", "150"));
+            Assert.Equal(1, empty.Status.Code);
+            Assert.Equal("field(account)", empty.Status.Errors.Single().ElementId);
+
+            var over = await erib.PaymentSave(Fields("fromResource", "card:2", "toResource", "account:4", "sellAmount", (card + 1).ToString()), PaymentFormType.InternalPayment);
+            Assert.Equal("fromResource", over.Status.Errors.Single().ElementId);
+            Assert.Equal(card, server.Bank.Product("2").Balance);
+        }
+
+        [Fact]
+        public async Task Template_MadeFromADocument_IsListedAndPaid()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var erib = container.GetInstance<IEribRequestManager>();
+            var done = await Confirmed(erib, await erib.PaymentSave(Fields("fromResource", "card:1", "toResource", "account:4", "sellAmount", "700"), PaymentFormType.InternalPayment));
+            Assert.Equal(0, (await erib.EribTemplateCreate(done.Document.Id, "Копилка")).Status.Code);
+
+            var template = (await container.GetInstance<ITemplatesManager>().GetEribTemplatesAsync(true)).Single(t => t.TemplateName == "Копилка");
+            var init = await erib.EribPaymentInit(template.TemplateId);
+            Assert.True(init.InitialData.InternalPayment.ToResource.MultiTypeValue.AvailableValues.Single(v => v.Selected).Value == "account:4");
+            var account = server.Bank.Product("4").Balance;
+            await Confirmed(erib, await erib.EribPaymentSave(Fields("fromResource", "card:1", "toResource", "account:4", "sellAmount", "700"), template.TemplateId));
+            Assert.Equal(account + 700, server.Bank.Product("4").Balance);
+        }
+
+        [Fact]
+        public async Task AutoPayment_CreatedForAProvider_IsListed()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var erib = container.GetInstance<IEribRequestManager>();
+
+            var draft = await erib.AutoPaymentServicesPaymentsInit("21", "172299", "172299");
+            Assert.NotNull(draft.Document.CreateAutoPaymentDocument.AutoPaymentParameters.OnceInMonth);
+            var saved = await erib.PaymentSave(Fields("receiverINN", "7740000076", "fromResource", "card:1", "field(RecIdentifier)", "9161234567",
+                "sellAmount", "300", "autoPaymentType", "ONCE_IN_MONTH", "autoPaymentStartDate", "5", "autoPaymentName", "Мой телефон"), PaymentFormType.CreateAutoPaymentPayment);
+            await Confirmed(erib, saved);
+
+            var list = await container.GetInstance<IAutoPaymentManager>().GetAutoPaymentListAsync(true);
+            Assert.Contains(list, a => a.Name == "Мой телефон" && a.Amount.Amount == 300);
+        }
+    }
+}
