@@ -33,6 +33,8 @@ namespace BankServer
             Templates.Map(app, bank);
             AutoPayments.Map(app, bank);
             Providers.Map(app, bank);
+            Clients.Map(app, bank);
+            Crowdgifting.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>

@@ -227,7 +227,7 @@ namespace BankServer.Erib
 
         // ---- Another client: by phone, by card, by requisites ----
 
-        private static InitialData RurInit(Call call)
+        public static InitialData RurInit(Call call)
         {
             var bank = call.Bank;
             var from = Resource("fromResource", "Списать с", Sources(bank));
@@ -332,7 +332,11 @@ namespace BankServer.Erib
                 Counterpart = counterpart,
                 Description = description,
                 Category = "Переводы",
-                Execute = () => { if (client != null) client.Balance += amount; },
+                Execute = () =>
+                {
+                    if (client != null) client.Balance += amount;
+                    Crowdgifting.Satisfied(bank, call["fundResponseId"]);
+                },
                 View = d =>
                 {
                     d.RurPaymentDocumentChoiceType = RurPaymentDocumentChoiceType.RurPaymentDocument;
