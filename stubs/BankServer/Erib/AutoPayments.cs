@@ -126,6 +126,17 @@ namespace BankServer.Erib
             }
         }
 
+        /// <summary>The autopayment draft of a service payment being filled (next with makeLongOffer).</summary>
+        public static object FromService(Call call)
+        {
+            return Wrap(() =>
+            {
+                var values = new Dictionary<string, string>(call.Fields);
+                if (call["amount"] != null) values["sellAmount"] = call["amount"];
+                return Draft(call, Providers.Find(call), values);
+            });
+        }
+
         private static object Wrap(Func<object> step)
         {
             try

@@ -51,6 +51,9 @@ namespace BankServer.Erib
             Form(bank, "RurPayment", RurInit, RurSave);
             Form(bank, "LoanPayment", LoanInit, LoanSave);
             Form(bank, "BlockingCardClaim", BlockingInit, BlockingSave);
+            Form(bank, "JurPayment", JurInit, JurSave);
+            // The requisites of a provider the bank knows lead to its service payment instead.
+            Payments.OnStep(bank, "JurPayment", "save", call => call["buyAmount"] != null ? Save(call, "JurPayment", JurSave) : JurRequisites(call));
 
             // Copying a document of the history: the form of the operation's document.
             Payments.ResolveForm(bank, call => call["copying"] == "true" ? OperationOf(call)?.Form : null);
@@ -93,9 +96,7 @@ namespace BankServer.Erib
             {
                 var data = init(call);
                 data.Form = new PaymentFormHolder(Enum.Parse<PaymentFormType>(form));
-                var copied = call["copying"] == "true" ? DocumentOrOperation(call) : null;
-                var template = Templates.Find(call.Bank, call["template"]);
-                var values = copied?.Fields ?? template?.Fields;
+                var values = Templates.Find(call.Bank, call["template"])?.Fields ?? (call["copying"] == "true" ? CopiedFields(call) : null);
                 return new PaymentResponse { InitialData = values == null ? data : Prefill(data, values), TransactionToken = call.Bank.NextId() };
             }
             catch (Refusal refusal)
@@ -104,7 +105,7 @@ namespace BankServer.Erib
             }
         }
 
-        private static object Save(Call call, string form, Func<Call, Transfer> save)
+        public static object Save(Call call, string form, Func<Call, Transfer> save)
         {
             try
             {
@@ -364,6 +365,124 @@ namespace BankServer.Erib
             return cardNumber.StartsWith("4") ? "Visa" : cardNumber.StartsWith("5") ? "MasterCard" : cardNumber.StartsWith("2") ? "Мир" : "Maestro";
         }
 
+        // ---- An organisation by requisites ----
+
+        private static InitialData JurInit(Call call)
+        {
+            return new InitialData
+            {
+                JurPayment = new JurPaymentInitialData
+                {
+                    OperationUID = call.Bank.NextId(),
+                    AvailableFromResources = Resource("fromResource", "Списать с", Sources(call.Bank).Where(p => p.Currency == "RUB")),
+                    ReceiverAccount = Text("receiverAccount", "Счет получателя", null, true),
+                    ReceiverINN = Text("receiverINN", "ИНН получателя", null, true),
+                    ReceiverBIC = Text("receiverBIC", "БИК банка получателя", null, true),
+                    ExternalReceiver = Text("receiverName", "Наименование получателя", null, true),
+                },
+            };
+        }
+
+        /// <summary>The receiver's requisites, checked: account, INN, and a BIC of the national banks.</summary>
+        private static (string Account, string Inn, NationalBank Bank, string Name) Requisites(Call call)
+        {
+            var account = Required(call, "receiverAccount", "Укажите счет получателя.");
+            if (account.Length != 20 || !account.All(char.IsDigit))
+            {
+                throw new Refusal("Счет получателя должен состоять из 20 цифр.", "receiverAccount");
+            }
+            var inn = Required(call, "receiverINN", "Укажите ИНН получателя.");
+            if ((inn.Length != 10 && inn.Length != 12) || !inn.All(char.IsDigit))
+            {
+                throw new Refusal("ИНН получателя должен состоять из 10 или 12 цифр.", "receiverINN");
+            }
+            var bic = Required(call, "receiverBIC", "Укажите БИК банка получателя.");
+            var bank = call.Bank.Section<List<NationalBank>>("nationalBanks").FirstOrDefault(b => b.Bic == bic)
+                       ?? throw new Refusal("Банк с таким БИК не найден.", "receiverBIC");
+            return (account, inn, bank, call["receiverName"]);
+        }
+
+        /// <summary>The first step: a known provider's services, or the document to fill the amount in.</summary>
+        private static object JurRequisites(Call call)
+        {
+            try
+            {
+                var (account, inn, bank, name) = Requisites(call);
+                var provider = Providers.All(call.Bank).FirstOrDefault(p => p.Inn == inn && p.Account == account);
+                if (provider != null)
+                {
+                    return new JurPaymentSaveResponse { Payments = Providers.ServicePayments(call.Bank, provider).ToArray() };
+                }
+                if (string.IsNullOrWhiteSpace(name))
+                {
+                    throw new Refusal("Укажите наименование получателя.", "receiverName");
+                }
+                var from = Source(call, "fromResource");
+                var document = Payments.Create(call.Bank, "JurPayment");
+                var reply = Reply(document);
+                reply.Document.JurPaymentDocument = JurView(document.Id, from, account, inn, bank, name, null, null, true);
+                return new JurPaymentSaveResponse { Document = reply.Document, TransactionToken = reply.TransactionToken };
+            }
+            catch (Refusal refusal)
+            {
+                return Erib.Failed<JurPaymentSaveResponse>(refusal.Message, 1, refusal.Field);
+            }
+        }
+
+        private static Transfer JurSave(Call call)
+        {
+            var (account, inn, bank, name) = Requisites(call);
+            var from = Source(call, "fromResource");
+            var amount = Amount(call, "buyAmount");
+            var ground = Required(call, "ground", "Укажите назначение платежа.");
+            CheckBalance(from, amount);
+            return new Transfer
+            {
+                From = from,
+                Amount = amount,
+                Counterpart = name,
+                Description = $"Оплата по реквизитам: {ground}",
+                View = d => d.JurPaymentDocument = JurView(d.Id, from, account, inn, bank, name, amount, ground, false),
+            };
+        }
+
+        private static JurPaymentDocument JurView(string id, Product from, string account, string inn, NationalBank bank, string name,
+            decimal? amount, string ground, bool editable)
+        {
+            return new JurPaymentDocument
+            {
+                DocumentNumber = Text("documentNumber", "Номер документа", id, true, false, false),
+                DocumentDate = Text("documentDate", "Дата документа", DateTime.Today.ToString("dd.MM.yyyy"), true, false, false),
+                FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
+                Receiver = new Receiver
+                {
+                    ReceiverName = Text("receiverName", "Получатель", name, true, false),
+                    BankDetails = new Jaltario.Payments.BankDetails
+                    {
+                        ChoiseType = InnChoise.INN,
+                        Account = Text("receiverAccount", "Счет получателя", account, true, false),
+                        AccountCurrency = Text("accountCurrency", "Валюта счета", "RUB", true, false, false),
+                        Inn = Text("receiverINN", "ИНН", inn, true, false),
+                        Kpp = Text("receiverKPP", "КПП", null, false, editable),
+                        Bank = new AppBank
+                        {
+                            ChoiseType = BicChoise.BIC,
+                            Name = Text("receiverBankName", "Банк получателя", bank.Name, true, false),
+                            Bic = Text("receiverBIC", "БИК", bank.Bic, true, false),
+                            CorAccount = Text("receiverCorAccount", "Корр. счет", bank.Account, true, false),
+                        },
+                    },
+                },
+                PaymentDetails = new PaymentDetails
+                {
+                    BuyAmmount = MoneyField("buyAmount", "Сумма", amount, "RUB", true, editable),
+                    Ground = Text("ground", "Назначение платежа", ground, true, editable),
+                    TaxPayment = Text("taxPayment", "Налоговый платеж", "false", true, false, false),
+                    Commission = Erib.Money(0, "RUB"),
+                },
+            };
+        }
+
         // ---- Loans ----
 
         private static InitialData LoanInit(Call call)
@@ -495,6 +614,40 @@ namespace BankServer.Erib
         public static Document DocumentOrOperation(Call call)
         {
             return Payments.DocumentOf(call) ?? OperationOf(call)?.Document;
+        }
+
+        /// <summary>
+        /// The fields of the document or history operation being repeated (an operation of the
+        /// data file has no document: its products, amount and provider stand for it).
+        /// </summary>
+        public static Dictionary<string, string> CopiedFields(Call call)
+        {
+            var document = DocumentOrOperation(call);
+            if (document != null)
+            {
+                return document.Fields;
+            }
+            var operation = OperationOf(call);
+            if (operation?.From == null)
+            {
+                return null;
+            }
+            var fields = new Dictionary<string, string>
+            {
+                ["fromResource"] = ResourceValue(operation.From),
+                ["sellAmount"] = Format(operation.Amount),
+                ["amount"] = Format(operation.Amount),
+            };
+            if (operation.To != null)
+            {
+                fields["toResource"] = fields["loan"] = ResourceValue(operation.To);
+            }
+            var provider = Providers.All(call.Bank).FirstOrDefault(p => p.Name == operation.Counterpart);
+            if (provider != null)
+            {
+                fields["recipient"] = provider.Id;
+            }
+            return fields;
         }
 
         private static Operation OperationOf(Call call)

@@ -124,6 +124,8 @@ namespace BankServer.Erib
             });
 
             PaymentForms.Form(bank, "RurPayJurSB", ServiceInit, ServiceSave);
+            // makeLongOffer: the filled payment becomes an autopayment to fill the schedule of.
+            Payments.OnStep(bank, "RurPayJurSB", "next", call => call["makeLongOffer"] == "true" ? AutoPayments.FromService(call) : Save(call, "RurPayJurSB", ServiceSave));
             // Paying by a template of a service payment names no form.
             Payments.ResolveForm(bank, call => Templates.Find(call.Bank, call["template"])?.Form);
         }
@@ -146,7 +148,7 @@ namespace BankServer.Erib
                                           || Clients.All(bank).Any(c => c.Card?.StartsWith(digits.Substring(0, 6)) == true));
         }
 
-        private static IEnumerable<Payment> ServicePayments(Bank bank, ServiceProvider provider)
+        public static IEnumerable<Payment> ServicePayments(Bank bank, ServiceProvider provider)
         {
             var category = bank.Section<List<ProviderCategory>>("providerCategories").FirstOrDefault(c => c.Id == provider.CategoryId);
             return provider.Services.Select(s => new Payment
@@ -168,7 +170,7 @@ namespace BankServer.Erib
         public static (ServiceProvider, ProviderService) Find(Call call)
         {
             var values = Templates.Find(call.Bank, call["template"])?.Fields
-                         ?? (call["copying"] == "true" ? DocumentOrOperation(call)?.Fields : null)
+                         ?? (call["copying"] == "true" ? CopiedFields(call) : null)
                          ?? new Dictionary<string, string>();
             var recipient = call["recipient"] ?? values.GetValueOrDefault("recipient");
             var serviceId = call["service"] ?? values.GetValueOrDefault("service");
