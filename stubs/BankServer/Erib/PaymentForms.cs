@@ -68,9 +68,28 @@ namespace BankServer.Erib
                 var document = DocumentOrOperation(call);
                 return document == null ? Erib.Failed<PaymentResponse>("Документ не найден.") : Reply(document);
             });
-            Erib.Map(app, bank, "/private/payments/terms.do", call => new TermsResponse
+            // The terms the document's form is made under (a deposit's, a metal account's...), named by termType.
+            Erib.Map(app, bank, "/private/payments/terms.do", call =>
             {
-                Text = $"Условия операции{(call["id"] == null ? "" : " по документу № " + call["id"])}: перевод проводится по тарифам банка, комиссия не взимается.",
+                var document = Payments.DocumentOf(call);
+                var title = call["termType"] switch
+                {
+                    "tariff" => "Тарифы банка",
+                    "deposit" => "Условия размещения вклада",
+                    "percentChange" => "Порядок изменения процентной ставки",
+                    "imaLicense" => "Условия обслуживания обезличенного металлического счета",
+                    "itunes" => "Условия оплаты кодов пополнения магазина приложений",
+                    _ => "Условия операции",
+                };
+                if (call["id"] != null && document == null)
+                {
+                    return Erib.Failed<TermsResponse>("Документ не найден.");
+                }
+                return new TermsResponse
+                {
+                    Text = $"{title}{(document == null ? "" : $" (документ № {document.Id} от {document.Date:dd.MM.yyyy})")}. "
+                           + $"Клиент: {Products.FullName(call.Bank)}. Операции проводятся по тарифам банка; комиссия за операции в приложении не взимается.",
+                };
             });
         }
 
