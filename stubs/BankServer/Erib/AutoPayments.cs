@@ -40,6 +40,7 @@ namespace BankServer.Erib
     public static class AutoPayments
     {
         private const string Form = "CreateAutoPaymentPayment";
+        private const string TransferForm = "CreateP2PAutoTransferClaim";
 
         public static void Map(WebApplication app, Bank bank)
         {
@@ -48,12 +49,27 @@ namespace BankServer.Erib
             Payments.OnConfirm(bank, Form, (call, document) => Execute(call.Bank, document));
             // makeLongOffer names no form: from a document (id), or the filled fields of an autopayment.
             Payments.ResolveForm(bank, call => call.Operation == "makeLongOffer" ? Form : null);
+            Payments.OnStep(bank, TransferForm, "init", call => new PaymentResponse
+            {
+                InitialData = new InitialData { Form = new PaymentFormHolder(PaymentFormType.CreateP2PAutoTransferClaim), CreateP2PAutoTransferClaim = TransferFields(call.Bank) },
+                TransactionToken = call.Bank.NextId(),
+            });
+            Payments.OnStep(bank, TransferForm, "save", call => Wrap(() => SaveTransfer(call)));
+            Payments.OnConfirm(bank, TransferForm, (call, document) => Execute(call.Bank, document));
             Func<Call, object> makeLongOffer = call => Wrap(() =>
             {
                 var source = DocumentOrOperation(call);
                 if (call["id"] == null)
                 {
-                    return Save(call);
+                    return call["receiverType"] != null ? TransferDraft(call, call.Fields) : Save(call);
+                }
+                if (call["longOfferType"] == "p2p" && (source?.Form == "InternalPayment" || source?.Form == "RurPayment"))
+                {
+                    var transfer = new Dictionary<string, string>(source.Fields)
+                    {
+                        ["receiverType"] = source.Form == "InternalPayment" ? "several" : "ph",
+                    };
+                    return TransferDraft(call, transfer);
                 }
                 if (source == null || source.Form != "RurPayJurSB")
                 {
@@ -64,6 +80,8 @@ namespace BankServer.Erib
             });
             Payments.OnStep(bank, Form, "makeLongOffer", makeLongOffer);
             Payments.OnStep(bank, "RurPayJurSB", "makeLongOffer", makeLongOffer);
+            Payments.OnStep(bank, "InternalPayment", "makeLongOffer", makeLongOffer);
+            Payments.OnStep(bank, "RurPayment", "makeLongOffer", makeLongOffer);
 
             Erib.Map(app, bank, "/private/regularpayments/list.do", call => new AutoPaymentListResponse
             {
@@ -156,9 +174,8 @@ namespace BankServer.Erib
 
         private static string Describe(AutoPayment a)
         {
-            return a.EventType == "REDUSE_OF_BALANCE"
-                ? $"При снижении баланса ниже {Format(a.FloorLimit ?? 0)} руб."
-                : $"Ежемесячно, {a.Day} числа";
+            return a.EventType == "REDUSE_OF_BALANCE" ? $"При снижении баланса ниже {Format(a.FloorLimit ?? 0)} руб."
+                : a.EventType == "ONCE_IN_WEEK" ? "Еженедельно" : $"Ежемесячно, {a.Day} числа";
         }
 
         private static (ServiceProvider, ProviderService) FindBy(Bank bank, Dictionary<string, string> values)
@@ -240,10 +257,145 @@ namespace BankServer.Erib
             };
         }
 
+        /// <summary>The draft a step answered, named by its transaction token (or by id).</summary>
+        private static Document Draft(Call call)
+        {
+            return DocumentOrOperation(call) ?? (call["transactionToken"] is string token && call.Bank.Documents.TryGetValue(token, out var d) ? d : null);
+        }
+
+        // ---- Autotransfers to the customer's own card or to another client ----
+
+        private static P2PAutoTransferClaimFields TransferFields(Bank bank)
+        {
+            var cards = bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked" && c.Currency == "RUB").ToList();
+            return new P2PAutoTransferClaimFields
+            {
+                FromResource = Resource("fromResource", "Списать с", cards),
+                Receiver = new P2PAutoTransferClaiimReciver
+                {
+                    ReceiverType = Text("receiverType", null, null, true, false, false),
+                    ReceiverSubType = Text("receiverSubType", null, null, true, false, false),
+                    ToResource = Resource("toResource", "Зачислить на", cards),
+                    ExternalCardNumber = Text("externalCardNumber", "Номер карты", null, true, false, false),
+                    ExternalPhoneNumber = Text("externalPhoneNumber", "Номер телефона", null, true, false, false),
+                },
+            };
+        }
+
+        /// <summary>The receiver of an autotransfer: the customer's card (several) or another client (ph).</summary>
+        private static (Product To, Client Client) TransferReceiver(Call call, Dictionary<string, string> values)
+        {
+            if (values.GetValueOrDefault("receiverType") == "several")
+            {
+                var from = call.Bank.Product(values.GetValueOrDefault("fromResource")?.Split(':').Last() ?? "");
+                var to = call.Bank.Product(values.GetValueOrDefault("toResource")?.Split(':').Last() ?? "");
+                if (to == null || to.Kind != ProductKinds.Cards || to == from)
+                {
+                    throw new Refusal("Выберите другую карту зачисления.", "toResource");
+                }
+                return (to, null);
+            }
+            var client = Clients.ByPhone(call.Bank, values.GetValueOrDefault("externalPhoneNumber"))
+                         ?? Clients.ByCard(call.Bank, new string((values.GetValueOrDefault("externalCardNumber") ?? "").Where(char.IsDigit).ToArray()))
+                         ?? throw new Refusal("Получатель не найден среди клиентов банка.", "externalPhoneNumber");
+            return (null, client);
+        }
+
+        /// <summary>The autotransfer document to fill: the first date, the period, the amount and the name.</summary>
+        private static PaymentResponse TransferDraft(Call call, Dictionary<string, string> values)
+        {
+            var (to, client) = TransferReceiver(call, values);
+            var from = Product(call.Bank, values.GetValueOrDefault("fromResource"));
+            var document = Payments.Create(call.Bank, TransferForm);
+            foreach (var value in values.Where(v => v.Key != "operation" && v.Key != "id" && v.Key != "transactionToken")) document.Fields[value.Key] = value.Value;
+            var reply = Reply(document);
+            reply.ConfirmStage = null;
+            reply.Document.CreateP2PAutoTransferClaim = TransferView(call.Bank, document.Id, from, to, client, values.GetValueOrDefault("sellAmount"),
+                DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), client == null ? $"На карту {Products.Title(to)}" : $"Переводы {client.Name}", values.GetValueOrDefault("messageToReceiver"), true);
+            return reply;
+        }
+
+        private static Product Product(Bank bank, string resource)
+        {
+            return bank.Product(resource?.Split(':').Last() ?? "") ?? bank.OfKind(ProductKinds.Cards).First(c => c.State != "blocked");
+        }
+
+        private static P2PAutoTransferClaimFields TransferView(Bank bank, string id, Product from, Product to, Client client, string amount, string start,
+            string name, string message, bool editable)
+        {
+            var fields = TransferFields(bank);
+            fields.DocumentNumber = Text("documentNumber", "Номер документа", id, true, false, false);
+            fields.DocumentDate = Text("documentDate", "Дата документа", DateTime.Today.ToString("dd.MM.yyyy"), true, false, false);
+            fields.FromResource = Resource("fromResource", "Списать с", new[] { from }, from);
+            fields.Receiver.ReceiverType.SingleTypeValue.Value = client == null ? "several" : "ph";
+            fields.Receiver.ReceiverSubType.SingleTypeValue.Value = client == null ? "severalCard" : "ourPhone";
+            fields.Receiver.ToResource = to == null ? null : Resource("toResource", "Зачислить на", new[] { to }, to);
+            fields.Receiver.ExternalPhoneNumber.SingleTypeValue.Value = client?.Phone;
+            fields.Receiver.ExternalCardNumber.SingleTypeValue.Value = client?.Card;
+            fields.MessageToReceiver = client == null ? null : Text("messageToReceiver", "Сообщение получателю", message, false, editable);
+            var period = List("longOfferEventType", "Периодичность", ("ONCE_IN_MONTH", "Ежемесячно"), ("ONCE_IN_WEEK", "Еженедельно"));
+            period.Editable = editable;
+            fields.AutoSubDetails = new P2PAutoTransferClaimAutoSubDetails
+            {
+                LongOfferStartDate = Text("longOfferStartDate", "Дата ближайшего перевода", start, true, editable),
+                AutoSubName = Text("autoSubName", "Название", name, true, editable),
+                AutoSubType = Text("autoSubType", null, "ALWAYS", true, false, false),
+                Always = new P2PAutoTransferClaimAutoSubDetailsAlways
+                {
+                    LongOfferEventType = period,
+                    SellAmount = MoneyField("sellAmount", "Сумма перевода", amount == null ? null : ParseAmount(amount), "RUB", true, editable),
+                },
+            };
+            return fields;
+        }
+
+        private static decimal? ParseAmount(string text)
+        {
+            return decimal.TryParse(text?.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out var value) ? value : null;
+        }
+
+        private static PaymentResponse SaveTransfer(Call call)
+        {
+            var draft = Draft(call) ?? throw new Refusal("Документ не найден.");
+            var values = new Dictionary<string, string>(draft.Fields);
+            foreach (var field in call.Fields) values[field.Key] = field.Value;
+            var (to, client) = TransferReceiver(call, values);
+            var from = Source(call, "fromResource");
+            var amount = Amount(call, "sellAmount");
+            var start = Required(call, "longOfferStartDate", "Укажите дату ближайшего перевода.");
+            if (!DateTime.TryParseExact(start, "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var first) || first <= DateTime.Today)
+            {
+                throw new Refusal("Дата ближайшего перевода должна быть позже сегодняшней.", "longOfferStartDate");
+            }
+            var eventType = call["longOfferEventType"] ?? "ONCE_IN_MONTH";
+            var autoPayment = new AutoPayment
+            {
+                Id = call.Bank.NextId(),
+                Name = Required(call, "autoSubName", "Укажите название автоперевода."),
+                Type = "autoTransfer",
+                EventType = eventType == "ONCE_IN_WEEK" ? "ONCE_IN_WEEK" : "ONCE_IN_MONTH",
+                Day = first.Day,
+                Amount = amount,
+                From = from,
+                Receiver = client?.Name ?? Products.Title(to),
+                Requisite = client?.Phone ?? to.Number,
+            };
+            var document = Payments.Create(call.Bank, TransferForm);
+            foreach (var value in values.Where(v => v.Key != "operation" && v.Key != "transactionToken")) document.Fields[value.Key] = value.Value;
+            document.State = "saved";
+            document.Tag = new Transfer
+            {
+                Description = $"Автоперевод «{autoPayment.Name}»",
+                Execute = () => call.Bank.State<AutoPaymentsState>().AutoPayments.Add(autoPayment),
+                View = d => d.CreateP2PAutoTransferClaim = TransferView(call.Bank, d.Id, from, to, client, Format(amount), start, autoPayment.Name, call["messageToReceiver"], false),
+            };
+            return Reply(document);
+        }
+
         /// <summary>Checks the filled autopayment and keeps it as a document waiting for confirm.do.</summary>
         private static PaymentResponse Save(Call call)
         {
-            var values = DocumentOrOperation(call)?.Fields ?? new Dictionary<string, string>();
+            var values = Draft(call)?.Fields ?? new Dictionary<string, string>();
             var merged = new Dictionary<string, string>(values);
             foreach (var field in call.Fields) merged[field.Key] = field.Value;
             var (provider, service) = call["recipient"] != null ? Providers.Find(call) : FindBy(call.Bank, merged);
