@@ -56,7 +56,7 @@ namespace Jaltario.Tests
             var init = await erib.PaymentInit(PaymentFormType.InternalPayment);
             Assert.Contains(init.InitialData.InternalPayment.ToResource.MultiTypeValue.AvailableValues, v => v.Value == "account:4");
             var saved = await erib.PaymentSave(Fields("fromResource", "card:1", "toResource", "account:4", "sellAmount", "1000.50",
-                "exactAmount", "charge-off-field-exact"), PaymentFormType.InternalPayment);
+                "exactAmount", "ChargeOffFieldExact"), PaymentFormType.InternalPayment);
             await Confirmed(erib, saved);
 
             Assert.Equal(card - 1000.50m, server.Bank.Product("1").Balance);

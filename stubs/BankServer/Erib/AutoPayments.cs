@@ -246,7 +246,8 @@ namespace BankServer.Erib
                     AutoPaymentType = type,
                     OnceInMonth = new AutoPaymentDetails
                     {
-                        AutoPaymentStartDate = Text("autoPaymentStartDate", "Число месяца", (filled?.Day ?? DateTime.Today.Day).ToString(), true, editable),
+                        AutoPaymentStartDate = Text("autoPaymentStartDate", "Число месяца", (filled?.Day ?? Math.Min(DateTime.Today.Day, 28)).ToString(), true, editable),
+                        FirstPaymentDate = Text("firstPaymentDate", "Дата первого платежа", NextDay(filled?.Day ?? Math.Min(DateTime.Today.Day, 28)).ToString("dd.MM.yyyy"), true, false),
                     },
                     ReduseOfBalance = new AutoPaymentDetails
                     {
@@ -390,6 +391,13 @@ namespace BankServer.Erib
                 View = d => d.CreateP2PAutoTransferClaim = TransferView(call.Bank, d.Id, from, to, client, Format(amount), start, autoPayment.Name, call["messageToReceiver"], false),
             };
             return Reply(document);
+        }
+
+        /// <summary>The next date (after today) with this day of the month.</summary>
+        private static DateTime NextDay(int day)
+        {
+            var date = new DateTime(DateTime.Today.Year, DateTime.Today.Month, day);
+            return date > DateTime.Today ? date : date.AddMonths(1);
         }
 
         /// <summary>Checks the filled autopayment and keeps it as a document waiting for confirm.do.</summary>

@@ -205,7 +205,7 @@ namespace BankServer.Erib
                     ToResource = Resource("toResource", "Зачислить на", Sources(bank).Concat(bank.OfKind(ProductKinds.Targets))),
                     BuyAmount = MoneyField("buyAmount", "Сумма зачисления", null, "RUB", false),
                     SellAmount = MoneyField("sellAmount", "Сумма списания", null, "RUB", true),
-                    ExactAmount = Text("exactAmount", "Точная сумма", "charge-off-field-exact", false, false, false),
+                    ExactAmount = Text("exactAmount", "Точная сумма", "ChargeOffFieldExact", false, false, false),
                 },
             };
         }
@@ -220,7 +220,7 @@ namespace BankServer.Erib
                 throw new Refusal("Карта или счет списания и зачисления должны различаться.", "toResource");
             }
             // The amount is given on the side the customer fixed (exactAmount).
-            var byBuy = call["exactAmount"] == "destination-field-exact" || (call["sellAmount"] == null && call["buyAmount"] != null);
+            var byBuy = call["exactAmount"] == "DestinationFieldExact" || (call["sellAmount"] == null && call["buyAmount"] != null);
             var amount = byBuy
                 ? bank.Convert(Amount(call, "buyAmount"), to.Currency, from.Currency)
                 : Amount(call, "sellAmount");
@@ -286,7 +286,7 @@ namespace BankServer.Erib
                         Ground = Text("ground", "Назначение платежа", null, true),
                     },
                     SellAmount = MoneyField("sellAmount", "Сумма", null, "RUB", true),
-                    ExactAmount = Text("exactAmount", "Точная сумма", "charge-off-field-exact", false, false, false),
+                    ExactAmount = Text("exactAmount", "Точная сумма", "ChargeOffFieldExact", false, false, false),
                     IsCardTransfer = Text("isCardTransfer", null, "true", false, false, false),
                     IsErrorCurrency = Text("isErrorCurrency", null, "false", false, false, false),
                     BuyAmountCurrency = Text("buyAmountCurrency", null, "RUB", false, false, false),
@@ -778,7 +778,7 @@ namespace BankServer.Erib
             return field;
         }
 
-        /// <summary>A choice of products; the first (or the one given) selected.</summary>
+        /// <summary>A choice of products (the app preselects one), or the one given, fixed.</summary>
         public static Field Resource(string name, string title, IEnumerable<Product> products, Product selected = null)
         {
             var list = products.ToList();
@@ -790,7 +790,7 @@ namespace BankServer.Erib
                 {
                     Value = ResourceValue(p),
                     DisplayedValue = $"{Products.Title(p)} [{Format(p.Balance)} {p.Currency}]",
-                    Selected = selected == null ? i == 0 : p == selected,
+                    Selected = p == selected,
                     Currency = new Currency { Code = p.Currency },
                 }).ToArray(),
             };
