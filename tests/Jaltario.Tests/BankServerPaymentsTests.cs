@@ -5,6 +5,7 @@ using Jaltario.AutoPayments;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Services;
 using Jaltario.Payments;
+using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.TemplatePayment;
 using Xunit;
@@ -47,22 +48,26 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task OwnTransfer_MovesMoneyBetweenTheCustomersProducts_AndShowsInTheHistory()
+        public async Task OwnTransfer_FromTheProductsPaymentScreen_MovesMoneyBetweenTheProducts_AndShowsInTheHistory()
         {
             await using var server = await BankServerHost.Start();
-            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var container = await SignedIn(server);
             var (card, account) = (server.Bank.Product("1").Balance, server.Bank.Product("4").Balance);
 
-            var init = await erib.PaymentInit(PaymentFormType.InternalPayment);
-            Assert.Contains(init.InitialData.InternalPayment.ToResource.MultiTypeValue.AvailableValues, v => v.Value == "account:4");
-            var saved = await erib.PaymentSave(Fields("fromResource", "card:1", "toResource", "account:4", "sellAmount", "1000.50",
-                "exactAmount", "ChargeOffFieldExact"), PaymentFormType.InternalPayment);
-            await Confirmed(erib, saved);
+            // The payment screen as a product's "transfer from" opens it: the user types the amount and confirms.
+            var pay = container.GetInstance<IPayService>();
+            var parameters = new PayParameters { PaymentType = PaymentFormType.InternalPayment };
+            (parameters.FieldPrepareParameters.PreSelectedFromResource, parameters.FieldPrepareParameters.PreSelectedToResource) = ("card:1", "account:4");
+            var form = await pay.Start(parameters);
+            form.ResultFields.OfType<FieldInternalPayment>().Single().SumValue = "1000.50";
+            var document = await pay.Next(form);
+            Assert.NotNull(document.ResultResponse.ConfirmStage);
+            Assert.True((await pay.Confirm(document)).IsSuccess);
 
             Assert.Equal(card - 1000.50m, server.Bank.Product("1").Balance);
             Assert.Equal(account + 1000.50m, server.Bank.Product("4").Balance);
             var today = DateTime.Today.ToString("dd.MM.yyyy");
-            var history = await erib.PaymentsList(today, today, 10, 0, null, false);
+            var history = await container.GetInstance<IEribRequestManager>().PaymentsList(today, today, 10, 0, null, false);
             Assert.Contains(history.Operations, o => o.Form.Value == PaymentFormType.InternalPayment && o.OperationAmount.Amount == 1000.50);
         }
 
