@@ -29,6 +29,9 @@ namespace BankServer
             Config.Configuration.Map(app, bank);
             Products.Map(app, bank);
             Images.Map(app, bank);
+            Config.Deposits.Map(app, bank);
+            Deposits.Map(app, bank);
+            Mail.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>
