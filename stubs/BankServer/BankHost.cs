@@ -32,6 +32,8 @@ namespace BankServer
             Config.Deposits.Map(app, bank);
             Deposits.Map(app, bank);
             Mail.Map(app, bank);
+            Targets.Map(app, bank);
+            Alf.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>

@@ -2,7 +2,11 @@ using BankServer.Csa;
 using Caliburn.Micro;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
+using Jaltario.Alf;
+using Jaltario.Api.Common.Managers;
 using Jaltario.Common.Services;
+using Jaltario.Mail;
+using Jaltario.RequestManagers.Erib;
 using Jaltario.DepositOpening;
 using Jaltario.Payments;
 using Jaltario.ViewModels.Payments.DepositOpening;
@@ -61,6 +65,61 @@ namespace Jaltario.Tests
 
             var promo = await promoCodes.ActivatePromoCode("VESNA2027");
             Assert.Equal(2, promo.Segment);
+        }
+    
+        [Fact]
+        public async Task Goal_CreatedWithItsPictureAndConfirmed_IsListedWithItsAccount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var targets = container.GetInstance<ITargetsManager>();
+
+            var goal = await targets.TargetCreateAsync(TargetType.OTHER, "Машина", "Новая", DateTimeOffset.Now.AddYears(2), "900 000,00", false, "", new byte[] { 1, 2, 3 });
+            Assert.True(await targets.TargetCreateConfirmAsync(goal.Id));
+
+            var listed = (await container.GetInstance<IProductsManager>().LoadTargets(true)).Single(t => t.Id == goal.Id);
+            Assert.Equal("Машина", listed.Name);
+            Assert.Equal(900000.00, listed.Amount.Amount);
+            Assert.Equal(TargetStatus.accountEnabled, listed.Status.Value);
+        }
+
+        [Fact]
+        public async Task Letter_SentWithAnAttachment_IsListedInSent()
+        {
+            await using var server = await BankServerHost.Start();
+            var mail = (await SignedIn(server)).GetInstance<IMailManager>();
+
+            // The fields the new letter screen posts.
+            var sent = await mail.SendOrSaveAsync(new Dictionary<string, string>
+            {
+                { "operation", "send" }, { "type", "CLAIM" }, { "themeId", "2" }, { "body", "Не пришли деньги" },
+                { "subject", "Перевод" }, { "responseMethod", "IN_WRITING" }, { "eMail", "ivanov75@mail.example" }, { "fileName", "check.jpg" },
+            }, new byte[] { 7, 7 });
+            Assert.True(sent);
+
+            var letter = (await mail.GetSentAsync()).First();
+            Assert.Equal("Перевод", letter.Subject);
+            Assert.Equal(Convert.ToBase64String(new byte[] { 7, 7 }), await mail.GetAttachAsync(letter.Id));
+        }
+
+        [Fact]
+        public async Task AlfOperation_MovedToAnotherCategory_IsCountedThere()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var from = DateTime.Today.AddDays(-30);
+
+            // As the operations screen lists spending and moves the purchase at the cinema.
+            var spending = await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today });
+            var cinema = spending.Operations.Single(o => o.Comment == "Кинотеатр Октябрь");
+            var health = cinema.AvailableCategories.Single(c => c.Name == "Здоровье");
+            Assert.Equal(0, (await erib.AlfFinancesOperationsEdit(cinema.Id, cinema.Comment, health.Id)).Status.Code);
+
+            var categories = (await erib.AlfFinancesOperationCategories(from, DateTime.Today, true, true)).Categories;
+            Assert.Equal(3299.00, categories.Single(c => c.Name == "Здоровье").NationalSum.Amount);
+            Assert.DoesNotContain(categories, c => c.Name == "Развлечения");
+            var income = await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, income = true });
+            Assert.Equal("Зарплата", Assert.Single(income.Operations).CategoryName);
         }
     }
 }
