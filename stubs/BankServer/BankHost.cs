@@ -34,6 +34,9 @@ namespace BankServer
             Mail.Map(app, bank);
             Targets.Map(app, bank);
             Alf.Map(app, bank);
+            Profile.Map(app, bank);
+            Ima.Map(app, bank);
+            LoanOffers.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>

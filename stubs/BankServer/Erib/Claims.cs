@@ -48,7 +48,7 @@ namespace BankServer.Erib
         {
             var field = Single(name, title, FieldType.money, SingleFieldProperty.moneyType,
                 amount?.ToString("0.00", CultureInfo.InvariantCulture), true, editable);
-            field.SingleTypeValue.Currency = new Currency { Code = currency };
+            field.SingleTypeValue.Currency = currency == null ? null : new Currency { Code = currency };
             return field;
         }
 

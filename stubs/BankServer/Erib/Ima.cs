@@ -1,0 +1,292 @@
+// Stands in for the node's metal accounts: the metals an account can be opened in (the data
+// file's "imaProducts", at the bank's rates), the bank's offices ("offices"), the opening claim
+// (IMAOpeningClaim: confirmed, it opens a metal account with the metal bought from the chosen
+// source) and buying or selling metal between an account or card and a metal account
+// (IMAPayment), at the server's rates: the bank sells metal at its sell rate and buys at its buy rate.
+using System.Globalization;
+using Jaltario.Common.Models;
+using Jaltario.Ima;
+using Jaltario.Payments;
+using AppDocument = Jaltario.Payments.Document;
+
+namespace BankServer.Erib
+{
+    /// <summary>A metal of the data file's "imaProducts".</summary>
+    public sealed class ImaOffer
+    {
+        public string Id;
+        public string Name;
+        public string Currency;
+    }
+
+    /// <summary>A purchase or sale being filled in: the products, the metal and the money.</summary>
+    internal sealed class MetalDeal
+    {
+        public ImaOffer Offer;
+        public Office Office;
+        public Product From;
+        public Product To;
+        /// <summary>What leaves From, in its currency, and what reaches To, in its own.</summary>
+        public decimal Sell;
+        public decimal Buy;
+    }
+
+    public static class Ima
+    {
+        private const string OpenForm = "IMAOpeningClaim";
+        private const string PaymentForm = "IMAPayment";
+
+        public static List<Office> Offices(Bank bank) => bank.Section<List<Office>>("offices") ?? new List<Office>();
+
+        private static List<ImaOffer> Offers(Bank bank) => bank.Section<List<ImaOffer>>("imaProducts") ?? new List<ImaOffer>();
+
+        private static string Number(decimal value) => value.ToString("0.00", CultureInfo.InvariantCulture);
+
+        /// <summary>Roubles per gram the bank takes when it sells metal.</summary>
+        private static decimal Course(Bank bank, string metal) => bank.Rate(metal).Sell;
+
+        public static void Map(WebApplication app, Bank bank)
+        {
+            Erib.Map(app, bank, "/private/ima/products/list.do", call => new ImaProductListResponse
+            {
+                ImaProductList = Offers(bank).Select(o => new ImaProduct
+                {
+                    Id = o.Id,
+                    Name = o.Name,
+                    Currency = new Currency { Code = o.Currency },
+                    Rate = Number(Course(bank, o.Currency)),
+                    NationalCurrency = new Currency { Code = "RUB" },
+                }).ToArray(),
+            });
+
+            Erib.Map(app, bank, "/private/ima/office/list.do", call => new ImaOfficeListResponse
+            {
+                OfficeList = Offices(bank)
+                    .Where(o => o.IsIma && (string.IsNullOrEmpty(call["parentSynchKey"]) || o.ParentSynchKey == call["parentSynchKey"]))
+                    .Where(o => string.IsNullOrEmpty(call["name"]) || o.Name.Contains(call["name"], StringComparison.OrdinalIgnoreCase)
+                                || o.Address.Contains(call["name"], StringComparison.OrdinalIgnoreCase))
+                    .ToArray(),
+            });
+
+            Payments.OnStep(bank, OpenForm, "init", call =>
+            {
+                var offer = Offers(bank).FirstOrDefault(o => o.Id == call["depositId"]);
+                if (offer == null)
+                {
+                    return Erib.Failed<PaymentResponse>("Металл не найден.");
+                }
+                var document = Payments.Create(bank, OpenForm);
+                document.Tag = new MetalDeal { Offer = offer };
+                var office = Offices(bank).FirstOrDefault(o => o.IsIma) ?? new Office();
+                return Claims.Init(document, new InitialData
+                {
+                    IMAOpeningClaim = new IMAOpeningClaimInitialData
+                    {
+                        DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
+                        DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
+                        IMAId = Claims.Text("imaId", "Металл", offer.Id, false),
+                        IMAName = Claims.Text("imaName", "Металл", offer.Name),
+                        IMAType = Claims.Text("imaType", "Тип", offer.Currency, false),
+                        IMASubType = Claims.Text("imaSubType", "Подвид", "1", false),
+                        OpeningDate = Claims.Date("openingDate", "Дата открытия", DateTime.Today),
+                        BuyCurrency = Claims.Text("buyCurrency", "Металл", offer.Currency, false),
+                        BuyAmount = Claims.Money("buyAmount", "Масса, г", null, offer.Currency, true),
+                        Course = Claims.Number("course", "Курс покупки", Course(bank, offer.Currency)),
+                        FromResource = Claims.Resource("fromResource", "Счет списания", Claims.Sources(bank, "RUB")),
+                        SellCurrency = Claims.Text("sellCurrency", "Валюта списания", "RUB", false),
+                        SellAmount = Claims.Money("sellAmount", "Сумма списания", null, "RUB", true),
+                        ExactAmount = Claims.Text("exactAmount", "Точная сумма", null, false),
+                        OperationCode = Claims.Text("operationCode", "Код операции", "{VO60070}", false),
+                        OfficeName = Claims.Text("officeName", "Отделение", office.Name),
+                        OfficeAddress = Claims.Text("officeAddress", "Адрес отделения", office.Address),
+                        Tb = Claims.Text("tb", "ТБ", office.Tb, false),
+                        Osb = Claims.Text("osb", "ОСБ", office.Osb, false),
+                        Vsp = Claims.Text("vsp", "ВСП", office.Vsp, false),
+                    },
+                });
+            });
+
+            Payments.OnStep(bank, OpenForm, "save", call =>
+            {
+                var document = Pending(call);
+                if (!(document?.Tag is MetalDeal deal))
+                {
+                    return Erib.Failed<PaymentResponse>("Заявка не найдена. Начните открытие счета заново.");
+                }
+                deal.From = Claims.Chosen(bank, call["fromResource"]);
+                deal.Office = Offices(bank).FirstOrDefault(o => o.Vsp == call["vsp"] && o.Osb == call["osb"]) ?? Offices(bank).FirstOrDefault(o => o.IsIma);
+                var refusal = Price(bank, call, deal, deal.Offer.Currency);
+                if (refusal != null)
+                {
+                    return refusal;
+                }
+                document.State = "saved";
+                return Claims.Reply(document, new AppDocument { IMAOpeningClaimDocument = OpeningDocument(bank, document, deal) });
+            });
+
+            Payments.OnConfirm(bank, OpenForm, (call, document) =>
+            {
+                var deal = (MetalDeal)document.Tag;
+                if (document.State == "saved")
+                {
+                    deal.To = new Product
+                    {
+                        Kind = ProductKinds.Imas,
+                        Id = bank.NextId(),
+                        Name = deal.Offer.Name,
+                        Currency = deal.Offer.Currency,
+                        OpenDate = DateTime.Today,
+                    };
+                    deal.To.Number = $"20309A98438{deal.To.Id.PadLeft(9, '0')}";
+                    if (!Execute(bank, document, deal, $"Открытие счета {deal.Offer.Name}"))
+                    {
+                        return Erib.Failed<PaymentResponse>("Недостаточно средств на счете списания.");
+                    }
+                    bank.Products.Add(deal.To);
+                }
+                return Claims.Reply(document, new AppDocument { IMAOpeningClaimDocument = OpeningDocument(bank, document, deal) });
+            });
+
+            Payments.OnStep(bank, PaymentForm, "init", call =>
+            {
+                var document = Payments.Create(bank, PaymentForm);
+                document.Tag = new MetalDeal();
+                var products = Claims.Sources(bank).Concat(bank.OfKind(ProductKinds.Imas)).ToList();
+                return Claims.Init(document, new InitialData
+                {
+                    IMAPayment = new IMAPaymentInitialData
+                    {
+                        DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
+                        DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
+                        FromResource = Claims.Resource("fromResource", "Счет списания", products),
+                        ToResource = Claims.Resource("toResource", "Счет зачисления", products, bank.OfKind(ProductKinds.Imas).FirstOrDefault()?.Id),
+                        BuyAmount = Claims.Money("buyAmount", "Сумма зачисления", null, null, true),
+                        SellAmount = Claims.Money("sellAmount", "Сумма списания", null, null, true),
+                        ExactAmount = Claims.Text("exactAmount", "Точная сумма", null, false),
+                        OperationCode = Claims.Text("operationCode", "Код операции", "{VO60070}", false),
+                    },
+                });
+            });
+
+            Payments.OnStep(bank, PaymentForm, "save", call =>
+            {
+                var document = Pending(call);
+                if (!(document?.Tag is MetalDeal deal))
+                {
+                    return Erib.Failed<PaymentResponse>("Документ не найден. Начните операцию заново.");
+                }
+                deal.From = Claims.Chosen(bank, call["fromResource"]);
+                deal.To = Claims.Chosen(bank, call["toResource"]);
+                if (deal.From == null || deal.To == null || (deal.From.Kind == ProductKinds.Imas) == (deal.To.Kind == ProductKinds.Imas))
+                {
+                    return Erib.Failed<PaymentResponse>("Выберите металлический счет и счет или карту в рублях.", elementId: "toResource");
+                }
+                var refusal = Price(bank, call, deal, (deal.From.Kind == ProductKinds.Imas ? deal.From : deal.To).Currency);
+                if (refusal != null)
+                {
+                    return refusal;
+                }
+                document.State = "saved";
+                return Claims.Reply(document, new AppDocument { IMAPaymentDocument = PaymentDocument(bank, document, deal) });
+            });
+
+            Payments.OnConfirm(bank, PaymentForm, (call, document) =>
+            {
+                var deal = (MetalDeal)document.Tag;
+                var buying = deal.To.Kind == ProductKinds.Imas;
+                if (document.State == "saved" && !Execute(bank, document, deal, buying ? "Покупка металла" : "Продажа металла"))
+                {
+                    return Erib.Failed<PaymentResponse>("Недостаточно средств на счете списания.");
+                }
+                return Claims.Reply(document, new AppDocument { IMAPaymentDocument = PaymentDocument(bank, document, deal) });
+            });
+        }
+
+        /// <summary>The document of a save: named by id, else by the transaction token init gave.</summary>
+        private static Document Pending(Call call)
+        {
+            var document = Payments.DocumentOf(call) ?? (call["transactionToken"] is string token && call.Bank.Documents.TryGetValue(token, out var found) ? found : null);
+            return document?.State == "draft" ? document : null;
+        }
+
+        /// <summary>
+        /// Prices the deal from the amount the customer fixed (the metal's mass or the money), at
+        /// the bank's rates; refuses an empty amount or one over the source's balance.
+        /// </summary>
+        private static PaymentResponse Price(Bank bank, Call call, MetalDeal deal, string metal)
+        {
+            var fromCurrency = deal.From?.Currency ?? "RUB";
+            var toCurrency = deal.To?.Currency ?? metal;
+            var buy = Claims.Amount(call["buyAmount"]);
+            var sell = Claims.Amount(call["sellAmount"]);
+            if (deal.From == null || !(buy > 0 || sell > 0))
+            {
+                return Erib.Failed<PaymentResponse>("Введите сумму операции.", elementId: "buyAmount");
+            }
+            // The amount fixed on the side the customer chose; the other follows at the rate.
+            var destinationExact = call["exactAmount"] == "DestinationFieldExact" || !(sell > 0);
+            if (destinationExact)
+            {
+                deal.Buy = buy.Value;
+                deal.Sell = Math.Round(fromCurrency == "RUB" ? buy.Value * bank.Rate(toCurrency).Sell : bank.Convert(buy.Value, toCurrency, fromCurrency), 2);
+            }
+            else
+            {
+                deal.Sell = sell.Value;
+                deal.Buy = bank.Convert(sell.Value, fromCurrency, toCurrency);
+            }
+            return deal.From.Balance < deal.Sell ? Erib.Failed<PaymentResponse>("Недостаточно средств на счете списания.", elementId: "fromResource") : null;
+        }
+
+        /// <summary>Moves the deal's money and metal and marks the document executed.</summary>
+        private static bool Execute(Bank bank, Document document, MetalDeal deal, string description)
+        {
+            if (deal.From.Balance < deal.Sell)
+            {
+                return false;
+            }
+            var operation = bank.Move(deal.From, null, deal.Sell, description, document.Form);
+            // The metal (or the money for it) reaches the target at the price fixed when saved.
+            deal.To.Balance += deal.Buy;
+            operation.To = deal.To;
+            operation.ToAmount = deal.Buy;
+            operation.Document = document;
+            document.State = "executed";
+            return true;
+        }
+
+        private static IMAOpeningClaimDocument OpeningDocument(Bank bank, Document document, MetalDeal deal)
+        {
+            return new IMAOpeningClaimDocument
+            {
+                DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
+                DocumentDate = Claims.Date("documentDate", "Дата документа", document.Date),
+                ToAccount = deal.To == null ? null : Claims.Text("toAccount", "Металлический счет", deal.To.Number),
+                OpeningDate = Claims.Date("openingDate", "Дата открытия", DateTime.Today),
+                BuyCurrency = Claims.Text("buyCurrency", "Металл", deal.Offer.Currency, false),
+                BuyAmount = Claims.Money("buyAmount", "Масса, г", deal.Buy, deal.Offer.Currency),
+                Course = Claims.Number("course", "Курс покупки", Course(bank, deal.Offer.Currency)),
+                FromResource = Claims.Resource("fromResource", "Счет списания", new[] { deal.From }, editable: false),
+                SellAmount = Claims.Money("sellAmount", "Сумма списания", deal.Sell, deal.From.Currency),
+                OfficeName = Claims.Text("officeName", "Отделение", deal.Office?.Name),
+                OfficeAddress = Claims.Text("officeAddress", "Адрес отделения", deal.Office?.Address),
+            };
+        }
+
+        private static IMAPaymentDocument PaymentDocument(Bank bank, Document document, MetalDeal deal)
+        {
+            var metal = deal.To.Kind == ProductKinds.Imas ? deal.To.Currency : deal.From.Currency;
+            return new IMAPaymentDocument
+            {
+                DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
+                DocumentDate = Claims.Date("documentDate", "Дата документа", document.Date),
+                FromResource = Claims.Resource("fromResource", "Счет списания", new[] { deal.From }, editable: false),
+                ToResource = Claims.Resource("toResource", "Счет зачисления", new[] { deal.To }, editable: false),
+                BuyAmount = Claims.Money("buyAmount", "Сумма зачисления", deal.Buy, deal.To.Currency),
+                SellAmount = Claims.Money("sellAmount", "Сумма списания", deal.Sell, deal.From.Currency),
+                Course = Claims.Number("course", "Курс", deal.To.Kind == ProductKinds.Imas ? bank.Rate(metal).Sell : bank.Rate(metal).Buy),
+                OperationCode = Claims.Text("operationCode", "Код операции", "{VO60070}", false),
+            };
+        }
+    }
+}
