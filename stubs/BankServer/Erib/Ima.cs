@@ -93,6 +93,12 @@ namespace BankServer.Erib
                         BuyAmount = Claims.Money("buyAmount", "Масса, г", null, offer.Currency, true),
                         Course = Claims.Number("course", "Курс покупки", Course(bank, offer.Currency)),
                         FromResource = Claims.Resource("fromResource", "Счет списания", Claims.Sources(bank, "RUB")),
+                        // The office each source is held at (the customer's own), where the metal account opens.
+                        Offices = Claims.Sources(bank, "RUB").Select(p => new Office
+                        {
+                            Code = Claims.ResourceId(p), Name = office.Name, Address = office.Address, Tb = office.Tb, Osb = office.Osb,
+                            Vsp = office.Vsp, IsIma = office.IsIma, ParentSynchKey = office.ParentSynchKey,
+                        }).ToArray(),
                         SellCurrency = Claims.Text("sellCurrency", "Валюта списания", "RUB", false),
                         SellAmount = Claims.Money("sellAmount", "Сумма списания", null, "RUB", true),
                         ExactAmount = Claims.Text("exactAmount", "Точная сумма", null, false),

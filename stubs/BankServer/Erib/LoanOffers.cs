@@ -146,7 +146,7 @@ namespace BankServer.Erib
                         InterestRate = Claims.Number("interestRate", "Процентная ставка", offer.Rate, false),
                         FirstYearPayment = Claims.Money("firstYearPayment", "Обслуживание в первый год", offer.FirstYear, "RUB"),
                         NextYearPayment = Claims.Money("nextYearPayment", "Обслуживание в следующие годы", offer.NextYear, "RUB"),
-                        Amount = Claims.List("amount", "Кредитный лимит", Limits(offer).Select(l => (Number(l), l.ToString("N0", new CultureInfo("ru-RU")) + " руб.")), Number(offer.Limit)),
+                        Amount = Claims.List("amount", "Кредитный лимит", Limits(offer).Select(l => (l.ToString("0"), l.ToString("N0", new CultureInfo("ru-RU")) + " руб.")), offer.Limit.ToString("0")),
                         Currency = Claims.Text("currency", "Валюта", "RUB", false),
                         SurName = Claims.Text("surName", "Фамилия", customer.SurName, false),
                         FirstName = Claims.Text("firstName", "Имя", customer.FirstName, false),

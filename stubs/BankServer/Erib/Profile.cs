@@ -23,6 +23,7 @@ namespace BankServer.Erib
     {
         /// <summary>The picture uploaded and not yet saved, and the avatar saved, by its path.</summary>
         public byte[] Uploaded;
+        public string UploadedPath;
         public string AvatarPath;
         public byte[] Avatar;
         /// <summary>The channel of each notification event (login, operations...).</summary>
@@ -59,7 +60,8 @@ namespace BankServer.Erib
                             return Erib.Failed<AvatarUploadResponse>("Выберите фотографию.");
                         }
                         state.Uploaded = call.File;
-                        return new AvatarUploadResponse { Path = $"{bank.Customer.Login}/{bank.NextId()}.jpg" };
+                        state.UploadedPath = $"{bank.Customer.Login}/{bank.NextId()}.jpg";
+                        return new AvatarUploadResponse { Path = state.UploadedPath };
                     case "save":
                         if (state.Uploaded == null)
                         {
@@ -67,7 +69,7 @@ namespace BankServer.Erib
                         }
                         // The picture is kept as sent: the app crops it itself and saves the whole of it.
                         state.Avatar = state.Uploaded;
-                        state.AvatarPath = $"{bank.Customer.Login}/{bank.NextId()}.jpg";
+                        state.AvatarPath = state.UploadedPath;
                         state.Uploaded = null;
                         return Erib.Ok();
                     case "delete":
