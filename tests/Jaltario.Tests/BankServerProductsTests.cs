@@ -1,5 +1,6 @@
 using BankServer.Csa;
 using Caliburn.Micro;
+using Jaltario.Common.Configuration;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
 using Jaltario.Alf;
@@ -58,13 +59,25 @@ namespace Jaltario.Tests
         public async Task PromoCode_AWrongOneIsRefused_AValidOneRaisesTheRate()
         {
             await using var server = await BankServerHost.Start();
-            var promoCodes = (await SignedIn(server)).GetInstance<IPromoCodeManager>();
+            var container = await SignedIn(server);
+            var promoCodes = container.GetInstance<IPromoCodeManager>();
 
-            var refused = await promoCodes.ActivatePromoCode("ZIMA2000");
-            Assert.Null(refused);
+            Assert.Null(await promoCodes.ActivatePromoCode("ZIMA2000"));
+            Assert.Equal(2, (await promoCodes.ActivatePromoCode("VESNA2027")).Segment);
 
-            var promo = await promoCodes.ActivatePromoCode("VESNA2027");
-            Assert.Equal(2, promo.Segment);
+            // The menu has loaded the configuration (which allows promo deposits); the deposits
+            // screen opened next offers the promo rate: 7.5% plus the code's 1%.
+            var configurations = container.GetInstance<IAppConfigurations>();
+            configurations.LoadConfiguration();
+            for (var i = 0; i < 100 && !configurations.PromoDepositOpening; i++)
+            {
+                await Task.Delay(50);
+            }
+            var screen = container.GetInstance<DepositOpeningViewModel>();
+            await screen.Load();
+            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Сохраняй");
+            Assert.True(screen.SelectedItem.Deposit.UsePromoRate);
+            Assert.Equal(8.5.ToString("0.##"), screen.SelectedItem.Rate);
         }
     
         [Fact]
