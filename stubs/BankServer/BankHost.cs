@@ -36,6 +36,14 @@ namespace BankServer
             Providers.Map(app, bank);
             Clients.Map(app, bank);
             Crowdgifting.Map(app, bank);
+            Config.Deposits.Map(app, bank);
+            Deposits.Map(app, bank);
+            Mail.Map(app, bank);
+            Targets.Map(app, bank);
+            Alf.Map(app, bank);
+            Profile.Map(app, bank);
+            Ima.Map(app, bank);
+            LoanOffers.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>
