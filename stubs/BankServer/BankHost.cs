@@ -29,6 +29,11 @@ namespace BankServer
             Config.Configuration.Map(app, bank);
             Products.Map(app, bank);
             Images.Map(app, bank);
+            Ufs.UfsSessions.Map(app, bank);
+            Ufs.Gosuslugi.Map(app, bank);
+            Ufs.MobileBankArea.Map(app, bank);
+            Chat.Chat.Map(app, bank);
+            Chat.Messenger.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>

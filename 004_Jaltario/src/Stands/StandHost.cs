@@ -20,7 +20,9 @@ namespace Jaltario.Stands
                 return uri;
             }
 
-            return new UriBuilder(uri) { Scheme = host.Scheme, Host = host.Host, Port = host.Port }.Uri;
+            // A WebSocket address keeps its ws/wss form: http becomes ws, https becomes wss.
+            var scheme = uri.Scheme == "ws" || uri.Scheme == "wss" ? host.Scheme.Replace("http", "ws") : host.Scheme;
+            return new UriBuilder(uri) { Scheme = scheme, Host = host.Host, Port = host.Port }.Uri;
         }
     }
 }

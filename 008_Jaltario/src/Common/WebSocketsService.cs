@@ -66,7 +66,7 @@ namespace Jaltario.Common
 
             try
             {
-                await Socket.ConnectAsync(systemUri);
+                await Socket.ConnectAsync(Jaltario.Stands.StandHost.Apply(systemUri));
                 IsConnected = true;
                 return MessengerAuthState.Success;
             }

@@ -1,0 +1,152 @@
+using System.Text;
+using BankServer.Csa;
+using BankServer.Ufs;
+using Caliburn.Micro;
+using Jaltario.Api.MessengerNew;
+using Jaltario.Common.Services;
+using Jaltario.Gosuslugi;
+using Jaltario.Messenger;
+using Jaltario.MessengerNew;
+using Jaltario.MobileBank;
+using Jaltario.Suggestions;
+using Jaltario.Workflow;
+using Xunit;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// The app's UFS jobs (government services, mobile bank) and both chats against the
+    /// replacement bank server in this process, through the app's own services.
+    /// </summary>
+    [Collection("IoC")]
+    public class BankServerUfsTests
+    {
+        private static async Task<SimpleContainer> SignedIn(BankServerHost server)
+        {
+            var container = server.CreateApp();
+            var auth = container.GetInstance<IAuthService>();
+            await auth.RegistrationLogin(server.Bank.Customer.Login);
+            await auth.RegistrationSmsConfirm(server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode);
+            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
+            return container;
+        }
+
+        /// <summary>The body the workflow screen sends: its fields' ids and values, in pairs.</summary>
+        private static object Fields(params string[] idsAndValues) =>
+            new { fields = Enumerable.Range(0, idsAndValues.Length / 2).ToDictionary(i => idsAndValues[2 * i], i => idsAndValues[2 * i + 1]) };
+
+        private static async Task<T> Within<T>(TaskCompletionSource<T> answer) =>
+            await Task.WhenAny(answer.Task, Task.Delay(10000)) == answer.Task ? answer.Task.Result : default;
+
+        [Fact]
+        public async Task PensionTransfer_WalkedThroughItsScreens_IsSentWithItsDocumentAndListed()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var workflow = container.GetInstance<IWorkflowService>();
+            var suggestions = container.GetInstance<ISuggestionsRequestManager>();
+
+            var step = await workflow.StartAsync(FlowType.PensionTransfer, null);
+            var kladr = step.WorkflowStep.Screens[0].Widgets.Single(w => w.Type == WidgetType.FlatAddress);
+            kladr.Properties.TryGetString("URL", out var kladrUrl);
+            var city = (await suggestions.KladrFindCityAsync(kladrUrl, "моск", 20)).Single();
+            var street = (await suggestions.KladrFindStreetAsync(kladrUrl, "Твер", city.KladrId, 20)).Single();
+            var house = (await suggestions.KladrFindHouseAsync(kladrUrl, "12", street.KladrId, 20)).Single();
+            step = await workflow.SendEventAsync("next", Fields("personal:snils", "112-233-445 95", "address:city", city.City,
+                "address:street", street.Street, "address:house", house.House, "address:kladrId", house.KladrId, "address:postalCode", house.PostalCode));
+            Assert.Equal("Куда перевести пенсию", step.WorkflowStep.Screens[0].Title);
+
+            var region = (await suggestions.SearchRegionsAsync(BankServer.Ufs.Gosuslugi.Suggestions + "/regions", "Моск")).First();
+            var district = (await suggestions.SearchDistrictsAsync(BankServer.Ufs.Gosuslugi.Suggestions + "/districts", "Центр", region.Code)).Single();
+            step = await workflow.SendEventAsync("next", Fields("fund:payer", "sfr", "fund:card", "1", "fund:regionCode", region.Code,
+                "fund:districtCode", district.Code, "fund:region", region.Name, "fund:district", district.Name));
+            Assert.Contains(step.WorkflowStep.Screens[0].Widgets, w => w.Fields[0].Value == "125009, Москва, Тверская, 12");
+            step = await workflow.SendEventAsync("next", Fields("confirm:agree", "true"));
+
+            // The sent application's document, downloaded as the document widget does.
+            var action = step.WorkflowStep.Screens[0].Widgets.Single(w => w.Type == WidgetType.GosDocumentActionCustom);
+            action.Properties.TryGetString("documentUrl", out var documentUrl);
+            var document = await container.GetInstance<ICommonGosuslugiRequestManager>().DownloadDocumentAsync(documentUrl);
+            Assert.Contains("СНИЛС: 112-233-445 95", Encoding.UTF8.GetString(Convert.FromBase64String(document.Body.Document)));
+            Assert.Equal(WorkflowResponseType.EndProcess, (await workflow.SendEventAsync("next", Fields())).ResponseType);
+
+            var list = await container.GetInstance<IGosuslugiRequestManager>(FlowType.PensionTransfer.ToString()).ListAsync();
+            Assert.Equal(DocumentStatusType.DispatchedEpgu, list.Body.Documents.Single().Status);
+        }
+
+        [Fact]
+        public async Task PensionStatement_AnEmptyRequiredField_IsRefusedWithTheWorkflowsError_EvenAfterTheUfsSessionEnded()
+        {
+            await using var server = await BankServerHost.Start();
+            var workflow = (await SignedIn(server)).GetInstance<IWorkflowService>();
+            await workflow.StartAsync(FlowType.PensionStatement, null);
+
+            // The session the app holds is no longer known: the app's retry makes a new one.
+            server.Bank.State<UfsState>().Sessions.Clear();
+            var refused = await workflow.SendEventAsync("next", Fields("personal:snils", " "));
+
+            Assert.Equal(WorkflowResponseType.ValidationError, refused.ResponseType);
+            Assert.Equal("Необходимо ввести СНИЛС", refused.UfsError.Text);
+            Assert.Single(server.Bank.State<UfsState>().Sessions);
+        }
+
+        [Fact]
+        public async Task MobileBank_TheCardsPhonesAreListed_AndTheChangedPackageIsListedNext()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var mobileBank = container.GetInstance<IMobileBankManager>();
+
+            await mobileBank.LoadCardInfoAsync();
+            var phone = mobileBank.GetNumbers("2").Single();
+            Assert.False(phone.IsLinked);
+            Assert.True(await mobileBank.ChangeTarif("2", phone.PhoneNumber, Tarif.Full));
+
+            await mobileBank.LoadCardInfoAsync(true);
+            Assert.True(mobileBank.GetNumbers("2").Single().IsLinked);
+        }
+
+        [Fact]
+        public async Task OldChat_AMessageSent_IsKeptInTheSessionsHistory_AndReadBack()
+        {
+            await using var server = await BankServerHost.Start();
+            var messenger = (await SignedIn(server)).GetInstance<IMessengerManager>();
+            try
+            {
+                var sent = await messenger.SendMessage("Не приходит SMS с кодом");
+                Assert.Equal(ChatErrorType.Success, sent.Error);
+
+                // The app's read loop gets the message back from the chat session and marks it read.
+                for (var i = 0; i < 100 && !(await messenger.GetMessages()).Any(m => m.Message == "Не приходит SMS с кодом" && m.ClientState == MessageState.Read); i++)
+                {
+                    await Task.Delay(50);
+                }
+                Assert.Contains(await messenger.GetMessages(), m => m.Message == "Не приходит SMS с кодом" && m.ClientState == MessageState.Read);
+            }
+            finally
+            {
+                await messenger.ReadStop();
+            }
+        }
+
+        [Fact]
+        public async Task NewChat_ATextSentOverTheWebSocket_IsAcknowledged_AndInTheConversationsHistory()
+        {
+            await using var server = await BankServerHost.Start();
+            var messenger = (await SignedIn(server)).GetInstance<IMessengerManagerNew>();
+            messenger.InitConversation("900");
+            Assert.True(await messenger.InitChat() >= MessengerAuthState.Authorized);
+
+            var acknowledged = new TaskCompletionSource<CreateMessage>();
+            messenger.LocalUserMessageCreated += (sender, created) => acknowledged.TrySetResult(created);
+            messenger.SendMessageToDialog("Добрый день");
+            Assert.Equal(messenger.CurrentConversationId, (await Within(acknowledged)).Message.ConversationId);
+
+            // The next history of the conversation lists it.
+            var history = new TaskCompletionSource<HistoryMessage>();
+            messenger.HistoryMessagesReceived += (sender, messages) => history.TrySetResult(messages);
+            await messenger.InitChat();
+            Assert.Equal("Добрый день", (await Within(history)).Messages.Single().ChatMessage.Params.Text);
+        }
+    }
+}
