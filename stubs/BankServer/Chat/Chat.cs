@@ -161,7 +161,9 @@ namespace BankServer.Chat
                         }
                         changed = session.Changed.Task;
                     }
-                    await Task.WhenAny(changed, Task.Delay(ReadWait, http.RequestAborted));
+                    // The server's stopping ends the wait too.
+                    using var stop = CancellationTokenSource.CreateLinkedTokenSource(http.RequestAborted, app.Lifetime.ApplicationStopping);
+                    await Task.WhenAny(changed, Task.Delay(ReadWait, stop.Token));
                     waited = true;
                 }
             });

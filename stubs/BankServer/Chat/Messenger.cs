@@ -63,7 +63,8 @@ namespace BankServer.Chat
                     return Results.BadRequest();
                 }
                 using var socket = await http.WebSockets.AcceptWebSocketAsync();
-                await Serve(bank, state, token, socket, http.RequestAborted);
+                using var stop = CancellationTokenSource.CreateLinkedTokenSource(http.RequestAborted, app.Lifetime.ApplicationStopping);
+                await Serve(bank, state, token, socket, stop.Token);
                 return Results.Empty;
             });
         }
