@@ -171,7 +171,8 @@ namespace BankServer.Ufs
                 application.Step--;
                 return StepReply(bank, application);
             }
-            if (step.Events.All(e => e.Name != name))
+            // update (a widget's recalculation) is open on every screen; the other events are the screen's own.
+            if (name != "update" && step.Events.All(e => e.Name != name))
             {
                 return Error(flow, pid, "PROCESS_ERROR", "Действие недоступно на этом шаге.");
             }
