@@ -176,11 +176,11 @@ namespace BankServer.Ufs
             {
                 return Error(flow, pid, "PROCESS_ERROR", "Действие недоступно на этом шаге.");
             }
-            // The values given are kept, whatever the event, so a draft keeps them.
-            var given = fields?.Properties().ToDictionary(p => p.Name, p => p.Value.ToString()) ?? new Dictionary<string, string>();
-            foreach (var value in given)
+            // The values given for the screen's fields are kept, whatever the event, so a draft keeps them.
+            var ids = step.Widgets(application).SelectMany(w => w.Fields ?? new List<Field>()).Where(f => f.Readonly != true).Select(f => f.Id).ToList();
+            foreach (var value in fields?.Properties().Where(p => ids.Contains(p.Name)) ?? Enumerable.Empty<JProperty>())
             {
-                application.Values[value.Key] = value.Value;
+                application.Values[value.Name] = value.Value.ToString();
             }
             application.LastEdited = DateTime.Now;
             if (name == "update")
@@ -214,7 +214,7 @@ namespace BankServer.Ufs
                 {
                     var failed = validator.Type switch
                     {
-                        ValidatorType.Required => value.Length == 0 || (field.Type == FieldType.Checkbox && value != "true"),
+                        ValidatorType.Required => value.Length == 0 || (field.Type <= FieldType.Checkbox && value != "true"),
                         ValidatorType.Regexp => value.Length > 0 && !Regex.IsMatch(value, validator.Value),
                         ValidatorType.MinLength => value.Length < int.Parse(validator.Value),
                         ValidatorType.MaxLength => value.Length > int.Parse(validator.Value),
@@ -413,7 +413,8 @@ namespace BankServer.Ufs
             Widgets = a => Summary(bank, a).Select(line => Info(line.Key, line.Value))
                 .Append(new Widget
                 {
-                    Fields = new List<Field> { Input("confirm:agree", FieldType.Checkbox, "Согласен на обработку персональных данных", Required("Необходимо согласие на обработку данных")) },
+                    // A field of no type is the screen's checkbox.
+                    Fields = new List<Field> { Input("confirm:agree", FieldType.None, "Согласен на обработку персональных данных", Required("Необходимо согласие на обработку данных")) },
                 }).ToList(),
         };
 
