@@ -134,7 +134,6 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var messenger = (await SignedIn(server)).GetInstance<IMessengerManagerNew>();
-            messenger.InitConversation("900");
             Assert.True(await messenger.InitChat() >= MessengerAuthState.Authorized);
 
             var acknowledged = new TaskCompletionSource<CreateMessage>();

@@ -42,6 +42,11 @@ namespace BankServer.Chat
         public static void Map(WebApplication app, Bank bank)
         {
             var state = bank.State<MessengerState>();
+            // The customer's conversations with the bank that the data file names ("messenger": phone, title).
+            foreach (var seed in bank.Data["messenger"]?["conversations"] ?? new JArray())
+            {
+                state.Conversations.Add(new MessengerConversation { Id = ++state.LastId, Phone = (string)seed["phone"], Title = (string)seed["title"] });
+            }
 
             Ufs.Ufs.Map(app, bank, "/api/device/auth_erib", c =>
             {
@@ -138,7 +143,7 @@ namespace BankServer.Chat
                     var conversation = state.Conversations.FirstOrDefault(c => c.Phone == phone);
                     if (conversation == null)
                     {
-                        conversation = new MessengerConversation { Id = ++state.LastId, Phone = phone, Title = bank.Data["messenger"]?["title"]?.ToString() ?? phone };
+                        conversation = new MessengerConversation { Id = ++state.LastId, Phone = phone, Title = phone };
                         state.Conversations.Add(conversation);
                     }
                     return new List<object> { On(token, MessengerApiMethod.CreateDialogByPhone, id, new CreateDialogResponse { Success = true, Id = (int)conversation.Id, DialogId = conversation.Id, Phone = phone, Title = conversation.Title }) };
