@@ -44,6 +44,11 @@ namespace BankServer
             Profile.Map(app, bank);
             Ima.Map(app, bank);
             LoanOffers.Map(app, bank);
+            Ufs.UfsSessions.Map(app, bank);
+            Ufs.Gosuslugi.Map(app, bank);
+            Ufs.MobileBankArea.Map(app, bank);
+            Chat.Chat.Map(app, bank);
+            Chat.Messenger.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>
