@@ -49,6 +49,8 @@ namespace BankServer
             Ufs.MobileBankArea.Map(app, bank);
             Chat.Chat.Map(app, bank);
             Chat.Messenger.Map(app, bank);
+            Push.Push.Map(app, bank);
+            Map.MapArea.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>
