@@ -230,7 +230,7 @@ namespace BankServer.Erib
             });
         }
 
-        private static int Points(Bank bank)
+        public static int Points(Bank bank)
         {
             return (int)(Operations(bank).Where(o => !IsIncome(o) && o.To == null).Sum(o => Rubles(bank, o, o.From)) / 100);
         }

@@ -1,8 +1,8 @@
 // Stands in for the UFS mobile bank service (/mbperson/ufsapi/mobile/v1/card/phone/...: the
 // phones joined to the customer's cards and their package, changed by update), the telecom
 // operator's balance service (/v2/GetClientBalance, for the phones of the data file's
-// "telecomPhones", which the ERIB telecom list names too) and the bonus programme's balance
-// (/sbrf-mobile/api/participant/info).
+// "telecomPhones", named as the ERIB telecom list names them) and the bonus programme's balance
+// (/sbrf-mobile/api/participant/info, the one the node's thanks pages show).
 using System.Text.RegularExpressions;
 using Jaltario.MobileBank;
 using Jaltario.RequestManagers.Ufs;
@@ -25,11 +25,10 @@ namespace BankServer.Ufs
         public List<CardPhone> Phones;
     }
 
-    /// <summary>A line of "telecomPhones": the operator's packages left and in all.</summary>
+    /// <summary>A line of "telecomPhones": the phone, its money and the operator's packages left and in all.</summary>
     public sealed class TelecomPhoneData
     {
-        public string MaskPhoneNumber;
-        public string EncryptPhoneNumber;
+        public string Phone;
         public decimal Balance;
         public List<TelecomPackage> Packages = new List<TelecomPackage>();
     }
@@ -90,30 +89,36 @@ namespace BankServer.Ufs
 
             Ufs.Map(app, bank, "/v2/GetClientBalance", c =>
             {
-                var asked = (c.Body["phones"] as JArray)?.Select(p => p.ToString()).ToList() ?? new List<string>();
+                // The phones come as the ERIB telecom list hands them out: the number in base64.
                 var phones = bank.Section<List<TelecomPhoneData>>("telecomPhones") ?? new List<TelecomPhoneData>();
-                return new TelecomClientBalanceResponse
+                var balances = new List<TelecomBalance>();
+                foreach (var asked in (c.Body["phones"] as JArray)?.Select(p => p.ToString()) ?? Enumerable.Empty<string>())
                 {
-                    Status = 0,
-                    Balance = phones.Where(p => asked.Contains(p.EncryptPhoneNumber)).Select(p => new TelecomBalance
+                    var phone = phones.FirstOrDefault(p => p.Phone == Decoded(asked));
+                    if (phone == null)
                     {
-                        Phone = p.EncryptPhoneNumber,
-                        Money = new TelecomMoney { Currency = "RUB", Value = p.Balance.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), Credittype = "advance", Title = "Баланс" },
-                        Balances = p.Packages.Select(k => new Balance
+                        continue;
+                    }
+                    balances.Add(new TelecomBalance
+                    {
+                        Phone = asked,
+                        Money = new TelecomMoney { Currency = "RUB", Value = Text(phone.Balance), Credittype = "advance", Title = "Баланс" },
+                        Balances = phone.Packages.Select(k => new Balance
                         {
                             Title = k.Title,
                             Types = new List<UnitType> { new UnitType { Type = "left" }, new UnitType { Type = k.Unit } },
-                            Values = new List<Jaltario.Telecom.ValueType> { new Jaltario.Telecom.ValueType { Value = k.Left.ToString(System.Globalization.CultureInfo.InvariantCulture) }, new Jaltario.Telecom.ValueType { Value = k.Total.ToString(System.Globalization.CultureInfo.InvariantCulture) } },
+                            Values = new List<Jaltario.Telecom.ValueType> { new Jaltario.Telecom.ValueType { Value = Text(k.Left) }, new Jaltario.Telecom.ValueType { Value = Text(k.Total) } },
                             Percentage = (k.Total == 0 ? 0 : (int)(k.Left * 100 / k.Total)).ToString(),
-                            ExpirationDate = DateTime.Today.AddDays(30 - DateTime.Today.Day % 30).ToString("yyyy-MM-dd"),
+                            // The packages renew on the first of next month.
+                            ExpirationDate = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1).ToString("yyyy-MM-dd"),
                         }).ToList(),
-                    }).ToList(),
-                };
+                    });
+                }
+                return new TelecomClientBalanceResponse { Status = 0, Balance = balances };
             });
 
-            // The balance in hundredths of a bonus, as the programme writes it.
-            Ufs.Map(app, bank, "/sbrf-mobile/api/participant/info", c =>
-                new ThanksBalanceResponse { Balance = ((long)((bank.Data["thanks"]?["balance"]?.ToObject<decimal>() ?? 0) * 100)).ToString() });
+            // The balance the node's thanks pages show, in hundredths of a bonus, as the programme writes it.
+            Ufs.Map(app, bank, "/sbrf-mobile/api/participant/info", c => new ThanksBalanceResponse { Balance = (Erib.Alf.Points(bank) * 100L).ToString() });
         }
 
         private static List<CardPhone> Phones(Bank bank)
@@ -121,6 +126,20 @@ namespace BankServer.Ufs
             var state = bank.State<MobileBankState>();
             return state.Phones ??= bank.Data["mobileBank"]?["phones"]?.ToObject<List<CardPhone>>() ?? new List<CardPhone>();
         }
+
+        private static string Decoded(string encrypted)
+        {
+            try
+            {
+                return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(encrypted));
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+
+        private static string Text(decimal value) => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
         private static string Digits(string text) => Regex.Replace(text ?? string.Empty, "[^0-9]", string.Empty);
     }
