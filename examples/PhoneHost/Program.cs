@@ -13,7 +13,8 @@
 //                        stands goes there (004 Stands/StandHost.cs). The demo stand needs none: the Demo button
 //                        (DemoClick) starts the demo mode, which answers from the samples inside the assembly.
 // Acting: one line names a public method of the shown screen (a button; a unique start of the name will do) with its
-//   arguments after it, e.g. `DemoClick`, `Demo`, `ContinueOnClick`, `GeneralViewModel.SelectItem 3`. An argument that
+//   arguments after it, e.g. `DemoClick`, `Demo`, `ContinueOnClick`, `GeneralViewModel.SelectItem 3` (a number in a
+//   path is a place in a list: `Fields.2.TextField.Value=...`; an argument may be such a path). An argument that
 //   is no plain value is the number of an item listed on the screen ([3]). `SelectedIndex=1` sets a bound property
 //   (a pivot swipe). An open dialog is the shown screen: `close` closes it as its close button does; message boxes
 //   get their first button. `back` presses the phone's Back button, `suspend` and `resume` suspend and resume the app,
@@ -510,11 +511,7 @@ internal static class Program
     {
         var words = line.Split(new[] { ' ', '=' }, StringSplitOptions.RemoveEmptyEntries);
         var path = words[0].Split('.');
-        var target = _screen;
-        foreach (var name in path.Take(path.Length - 1))
-        {
-            target = target?.GetType().GetProperty(name)?.GetValue(target);
-        }
+        var target = Reach(path.Take(path.Length - 1));
 
         var args = words.Skip(1).ToArray();
         MethodInfo method;
@@ -565,6 +562,21 @@ internal static class Program
         }
     }
 
+    /// <summary>
+    /// What a path of properties leads to from the shown screen; a number is the place (from 1) in a list:
+    /// "Fields.2.TextField" is the text field of the screen's second field.
+    /// </summary>
+    private static object Reach(IEnumerable<string> path)
+    {
+        var target = _screen;
+        foreach (var name in path)
+        {
+            target = target is IList list && int.TryParse(name, out var place) ? list[place - 1] : target?.GetType().GetProperty(name)?.GetValue(target);
+        }
+
+        return target;
+    }
+
     private static object Convert(string text, Type type)
     {
         type = Nullable.GetUnderlyingType(type) ?? type;
@@ -584,8 +596,14 @@ internal static class Program
             return Enum.Parse(type, text, true);
         }
 
+        if (type == typeof(FrameworkElement) && !(Items[int.Parse(text) - 1] is FrameworkElement))
+        {
+            // A button of an item's template: the element showing listed item n, whose DataContext it is.
+            return new FrameworkElement { DataContext = Items[int.Parse(text) - 1] };
+        }
+
         return typeof(IConvertible).IsAssignableFrom(type)
             ? System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture)
-            : Items[int.Parse(text) - 1];
+            : text.Contains('.') ? Reach(text.Split('.')) : Items[int.Parse(text) - 1];
     }
 }

@@ -130,10 +130,11 @@ namespace BankServer.Ufs
             });
         }
 
-        private static UfsWorkflowResponse Start(Bank bank, string flow, string draftId)
+        private static UfsWorkflowResponse Start(Bank bank, string flow, string applicationId)
         {
             var state = bank.State<GosState>();
-            var application = state.Applications.FirstOrDefault(a => a.Pid == draftId && a.Flow == flow && a.Number == null);
+            // A draft goes on where it was left; a sent application shows its last screen with its document.
+            var application = state.Applications.FirstOrDefault(a => a.Pid == applicationId && a.Flow == flow);
             if (application == null)
             {
                 application = new GosApplication { Pid = Guid.NewGuid().ToString("N"), Flow = flow };
