@@ -100,7 +100,9 @@ namespace Jaltario.Tests
             await mobileBank.LoadCardInfoAsync();
             var phone = mobileBank.GetNumbers("2").Single();
             Assert.False(phone.IsLinked);
-            Assert.True(await mobileBank.ChangeTarif("2", phone.PhoneNumber, Tarif.Full));
+            // The screen passes the number as the server wrote it.
+            Assert.True(await mobileBank.ChangeTarif("2", phone.OriginalPhoneNumber, Tarif.Full));
+            Assert.Equal(PhoneNumberState.Dispatched, phone.State);
 
             await mobileBank.LoadCardInfoAsync(true);
             Assert.True(mobileBank.GetNumbers("2").Single().IsLinked);

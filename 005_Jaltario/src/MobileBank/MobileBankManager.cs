@@ -90,8 +90,9 @@ namespace Jaltario.MobileBank
 
             if (_cardPhoneNumbersDictionary.ContainsKey(cardId))
             {
-                // First throws if the cached list for this card does not hold this phone number.
-                PhoneNumberItem phoneNumberItem = _cardPhoneNumbersDictionary[cardId].First(v => v.PhoneNumber == phoneNumber);
+                // First throws if the cached list for this card does not hold this phone number. The screen
+                // passes the number as the server wrote it, not as it is shown.
+                PhoneNumberItem phoneNumberItem = _cardPhoneNumbersDictionary[cardId].First(v => v.OriginalPhoneNumber == phoneNumber);
                 phoneNumberItem.State = PhoneNumberState.Dispatched;
                 phoneNumberItem.StateString = LocalizeStrings.Get("Заявка в обработке");
                 phoneNumberItem.MenuActionIsEnabled = false;
