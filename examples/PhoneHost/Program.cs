@@ -403,6 +403,8 @@ internal static class Program
         {
             var view = (_screen as IViewAware)?.GetView() as FrameworkElement;
             var input = Find(view, words[1]);
+            // A tap on the input gives it the focus before the text is typed.
+            (input as Control)?.Focus(FocusState.Pointer);
             if (input is TextBox box)
             {
                 box.Text = words.Length > 2 ? words[2] : "";

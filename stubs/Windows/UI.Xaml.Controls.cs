@@ -408,6 +408,11 @@ namespace Windows.UI.Xaml.Controls
 
     public partial class Control
     {
+        /// <summary>
+        /// The control that has the focus.
+        /// </summary>
+        private static Control Focused { get; set; }
+
         protected object DefaultStyleKey { get; set; }
 
         public Brush Foreground { get; set; }

@@ -648,13 +648,24 @@ namespace Windows.UI.Xaml.Controls
         public bool IsTextScaleFactorEnabled { get; set; } = true;
 
         /// <summary>
-        /// Takes focus when enabled and visible.
+        /// Takes focus when enabled and visible; the control that had it loses it.
         /// </summary>
         public bool Focus(FocusState value)
         {
             if (!IsEnabled || Visibility != Visibility.Visible)
                 return false;
+            var previous = Focused;
+            Focused = this;
             FocusState = value;
+            if (previous != this)
+            {
+                if (previous != null)
+                {
+                    previous.FocusState = FocusState.Unfocused;
+                    previous.OnLostFocus(new RoutedEventArgs { OriginalSource = previous });
+                }
+                OnGotFocus(new RoutedEventArgs { OriginalSource = this });
+            }
             return true;
         }
     }
