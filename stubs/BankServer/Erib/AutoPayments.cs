@@ -46,7 +46,9 @@ namespace BankServer.Erib
         {
             Payments.OnStep(bank, Form, "init", call => Wrap(() => Draft(call, Providers.Find(call), null)));
             Payments.OnStep(bank, Form, "save", call => Wrap(() => Save(call)));
-            Payments.OnConfirm(bank, Form, (call, document) => Execute(call.Bank, document));
+            Payments.OnConfirm(bank, Form, (call, document) => call.Operation == "edit"
+                ? Wrap(() => Draft(call, FindBy(call.Bank, document.Fields), document.Fields))
+                : Execute(call.Bank, document));
             // makeLongOffer names no form: from a document (id), or the filled fields of an autopayment.
             Payments.ResolveForm(bank, call => call.Operation == "makeLongOffer" ? Form : null);
             Payments.OnStep(bank, TransferForm, "init", call => new PaymentResponse
@@ -55,7 +57,9 @@ namespace BankServer.Erib
                 TransactionToken = call.Bank.NextId(),
             });
             Payments.OnStep(bank, TransferForm, "save", call => Wrap(() => SaveTransfer(call)));
-            Payments.OnConfirm(bank, TransferForm, (call, document) => Execute(call.Bank, document));
+            Payments.OnConfirm(bank, TransferForm, (call, document) => call.Operation == "edit"
+                ? Wrap(() => TransferDraft(call, document.Fields))
+                : Execute(call.Bank, document));
             Func<Call, object> makeLongOffer = call => Wrap(() =>
             {
                 var source = DocumentOrOperation(call);

@@ -104,18 +104,19 @@ namespace BankServer.Erib
             Func<Call, object> step = call => Save(call, form, save);
             Payments.OnStep(bank, form, "save", step);
             Payments.OnStep(bank, form, "next", step);
+            // Editing a saved document answers its form again, filled as it was.
             Payments.OnConfirm(bank, form, (call, document) => call.Operation == "edit"
-                ? new PaymentResponse { InitialData = Prefill(init(call), document.Fields), TransactionToken = document.Id }
+                ? Init(call, form, init, document.State == "saved" ? document.Fields : null)
                 : Execute(call.Bank, document));
         }
 
-        private static object Init(Call call, string form, Func<Call, InitialData> init)
+        private static object Init(Call call, string form, Func<Call, InitialData> init, Dictionary<string, string> edited = null)
         {
             try
             {
                 var data = init(call);
                 data.Form = new PaymentFormHolder(Enum.Parse<PaymentFormType>(form));
-                var values = Templates.Find(call.Bank, call["template"])?.Fields ?? (call["copying"] == "true" ? CopiedFields(call) : null);
+                var values = edited ?? Templates.Find(call.Bank, call["template"])?.Fields ?? (call["copying"] == "true" ? CopiedFields(call) : null);
                 return new PaymentResponse { InitialData = values == null ? data : Prefill(data, values), TransactionToken = call.Bank.NextId() };
             }
             catch (Refusal refusal)
