@@ -1,0 +1,138 @@
+using BankServer.Csa;
+using Caliburn.Micro;
+using Jaltario.Common.Configuration;
+using Jaltario.Common.Managers;
+using Jaltario.Common.Models;
+using Jaltario.Alf;
+using Jaltario.Api.Common.Managers;
+using Jaltario.Common.Services;
+using Jaltario.Mail;
+using Jaltario.RequestManagers.Erib;
+using Jaltario.DepositOpening;
+using Jaltario.Payments;
+using Jaltario.ViewModels.Payments.DepositOpening;
+using Xunit;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// Deposits, goals, mail and personal finance against the replacement bank server, started in
+    /// this process, through the app's own managers and screens.
+    /// </summary>
+    [Collection("IoC")]
+    public class BankServerProductsTests
+    {
+        private static async Task<SimpleContainer> SignedIn(BankServerHost server)
+        {
+            var container = server.CreateApp();
+            var auth = container.GetInstance<IAuthService>();
+            await auth.RegistrationLogin(server.Bank.Customer.Login);
+            await auth.RegistrationSmsConfirm(server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode);
+            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
+            return container;
+        }
+
+        [Fact]
+        public async Task Deposit_OpenedFromACard_IsANewAccountWithItsAmount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var screen = container.GetInstance<DepositOpeningViewModel>();
+            await screen.Load();
+            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Сохраняй");
+            screen.StartSum = 20000;
+
+            // As the deposit screen's Next starts it, then the payment screen's next and confirm.
+            var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
+            parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
+            var pay = container.GetInstance<IPayService>();
+            var step = await pay.Confirm(await pay.Next(await pay.Start(parameters)));
+            Assert.True(step.IsSuccess);
+
+            var products = await container.GetInstance<IProductsManager>().GetProductsAsync(true);
+            var deposit = products.OfType<Account>().Single(a => a.Name == "Сохраняй" && a.Id != "4");
+            Assert.Equal(20000.00, deposit.Balance.Amount);
+            Assert.Equal(28750.35, products.OfType<Card>().Single(c => c.Id == "1").Balance.Amount);
+        }
+
+        [Fact]
+        public async Task PromoCode_AWrongOneIsRefused_AValidOneRaisesTheRate()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var promoCodes = container.GetInstance<IPromoCodeManager>();
+
+            Assert.Null(await promoCodes.ActivatePromoCode("ZIMA2000"));
+            Assert.Equal(2, (await promoCodes.ActivatePromoCode("VESNA2027")).Segment);
+
+            // The menu has loaded the configuration (which allows promo deposits); the deposits
+            // screen opened next offers the promo rate: 7.5% plus the code's 1%.
+            var configurations = container.GetInstance<IAppConfigurations>();
+            configurations.LoadConfiguration();
+            for (var i = 0; i < 100 && !configurations.PromoDepositOpening; i++)
+            {
+                await Task.Delay(50);
+            }
+            var screen = container.GetInstance<DepositOpeningViewModel>();
+            await screen.Load();
+            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Сохраняй");
+            Assert.True(screen.SelectedItem.Deposit.UsePromoRate);
+            Assert.Equal(8.5.ToString("0.##"), screen.SelectedItem.Rate);
+        }
+    
+        [Fact]
+        public async Task Goal_CreatedWithItsPictureAndConfirmed_IsListedWithItsAccount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var targets = container.GetInstance<ITargetsManager>();
+
+            var goal = await targets.TargetCreateAsync(TargetType.OTHER, "Машина", "Новая", DateTimeOffset.Now.AddYears(2), "900 000,00", false, "", new byte[] { 1, 2, 3 });
+            Assert.True(await targets.TargetCreateConfirmAsync(goal.Id));
+
+            var listed = (await container.GetInstance<IProductsManager>().LoadTargets(true)).Single(t => t.Id == goal.Id);
+            Assert.Equal("Машина", listed.Name);
+            Assert.Equal(900000.00, listed.Amount.Amount);
+            Assert.Equal(TargetStatus.accountEnabled, listed.Status.Value);
+        }
+
+        [Fact]
+        public async Task Letter_SentWithAnAttachment_IsListedInSent()
+        {
+            await using var server = await BankServerHost.Start();
+            var mail = (await SignedIn(server)).GetInstance<IMailManager>();
+
+            // The fields the new letter screen posts.
+            var sent = await mail.SendOrSaveAsync(new Dictionary<string, string>
+            {
+                { "operation", "send" }, { "type", "CLAIM" }, { "themeId", "2" }, { "body", "Не пришли деньги" },
+                { "subject", "Перевод" }, { "responseMethod", "IN_WRITING" }, { "eMail", "ivanov75@mail.example" }, { "fileName", "check.jpg" },
+            }, new byte[] { 7, 7 });
+            Assert.True(sent);
+
+            var letter = (await mail.GetSentAsync()).First();
+            Assert.Equal("Перевод", letter.Subject);
+            Assert.Equal(Convert.ToBase64String(new byte[] { 7, 7 }), await mail.GetAttachAsync(letter.Id));
+        }
+
+        [Fact]
+        public async Task AlfOperation_MovedToAnotherCategory_IsCountedThere()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var from = DateTime.Today.AddDays(-30);
+
+            // As the operations screen lists spending and moves the purchase at the cinema.
+            var spending = await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today });
+            var cinema = spending.Operations.Single(o => o.Comment == "Кинотеатр Октябрь");
+            var health = cinema.AvailableCategories.Single(c => c.Name == "Здоровье");
+            Assert.Equal(0, (await erib.AlfFinancesOperationsEdit(cinema.Id, cinema.Comment, health.Id)).Status.Code);
+
+            var categories = (await erib.AlfFinancesOperationCategories(from, DateTime.Today, true, true)).Categories;
+            Assert.Equal(3299.00, categories.Single(c => c.Name == "Здоровье").NationalSum.Amount);
+            Assert.DoesNotContain(categories, c => c.Name == "Развлечения");
+            var income = await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, income = true });
+            Assert.Equal("Зарплата", Assert.Single(income.Operations).CategoryName);
+        }
+    }
+}
