@@ -150,7 +150,7 @@ namespace Jaltario.Tests
             var container = await SignedIn(server);
             var erib = container.GetInstance<IEribRequestManager>();
 
-            var draft = await erib.AutoPaymentServicesPaymentsInit("21", "172299", "172299");
+            var draft = await erib.AutoPaymentServicesPaymentsInit("21", "39547", "39547");
             Assert.NotNull(draft.Document.CreateAutoPaymentDocument.AutoPaymentParameters.OnceInMonth);
             var saved = await erib.PaymentSave(Fields("receiverINN", "7740000076", "fromResource", "card:1", "field(RecIdentifier)", "9161234567",
                 "sellAmount", "300", "autoPaymentType", "ONCE_IN_MONTH", "autoPaymentStartDate", "5", "autoPaymentName", "Мой телефон"), PaymentFormType.CreateAutoPaymentPayment);
