@@ -60,12 +60,12 @@ namespace BankServer.Erib
 
             Erib.Map(app, bank, "/private/payments/check.do", call =>
             {
-                var document = DocumentOrOperation(call);
+                var document = Viewed(call);
                 return document == null ? Erib.Failed<PaymentCheckResponse>("Документ не найден.") : new PaymentCheckResponse { Check = Check(call.Bank, document) };
             });
             Erib.Map(app, bank, "/private/payments/view.do", call =>
             {
-                var document = DocumentOrOperation(call);
+                var document = Viewed(call);
                 return document == null ? Erib.Failed<PaymentResponse>("Документ не найден.") : Reply(document);
             });
             // The terms the document's form is made under (a deposit's, a metal account's...), named by termType.
@@ -226,23 +226,13 @@ namespace BankServer.Erib
                 ? bank.Convert(Amount(call, "buyAmount"), to.Currency, from.Currency)
                 : Amount(call, "sellAmount");
             CheckBalance(from, amount);
-            var toAmount = bank.Convert(amount, from.Currency, to.Currency);
             return new Transfer
             {
                 From = from,
                 To = to,
                 Amount = amount,
                 Description = from.Currency == to.Currency ? "Перевод между своими счетами" : from.Currency == "RUB" ? "Покупка валюты" : "Продажа валюты",
-                View = d => d.InternalPaymentDocument = new InternalPaymentDocument
-                {
-                    FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
-                    ToResource = Resource("toResource", "Зачислить на", new[] { to }, to),
-                    SellAmount = MoneyField("sellAmount", "Сумма списания", amount, from.Currency, true, false),
-                    BuyAmount = MoneyField("buyAmount", "Сумма зачисления", toAmount, to.Currency, false, false),
-                    Course = from.Currency == to.Currency ? null
-                        : MoneyField("course", "Курс", from.Currency == "RUB" ? bank.Rate(to.Currency).Sell : bank.Rate(from.Currency).Buy, "RUB", false, false),
-                    Commission = Erib.Money(0, from.Currency),
-                },
+                View = d => d.InternalPaymentDocument = InternalView(bank, from, to, amount),
             };
         }
 
@@ -383,6 +373,97 @@ namespace BankServer.Erib
         public static string Issuer(string cardNumber)
         {
             return cardNumber.StartsWith("4") ? "Visa" : cardNumber.StartsWith("5") ? "MasterCard" : cardNumber.StartsWith("2") ? "Мир" : "Maestro";
+        }
+
+        private static InternalPaymentDocument InternalView(Bank bank, Product from, Product to, decimal amount)
+        {
+            return new InternalPaymentDocument
+            {
+                FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
+                ToResource = Resource("toResource", "Зачислить на", new[] { to }, to),
+                SellAmount = MoneyField("sellAmount", "Сумма списания", amount, from.Currency, true, false),
+                BuyAmount = MoneyField("buyAmount", "Сумма зачисления", bank.Convert(amount, from.Currency, to.Currency), to.Currency, false, false),
+                Course = from.Currency == to.Currency ? null
+                    : MoneyField("course", "Курс", from.Currency == "RUB" ? bank.Rate(to.Currency).Sell : bank.Rate(from.Currency).Buy, "RUB", false, false),
+                Commission = Erib.Money(0, from.Currency),
+            };
+        }
+
+        private static LoanPaymentDocument LoanView(Product from, Product loan, decimal amount)
+        {
+            return new LoanPaymentDocument
+            {
+                FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
+                Loan = Resource("loan", "Кредит", new[] { loan }, loan),
+                Amount = MoneyField("amount", "Сумма платежа", amount, "RUB", true, false),
+            };
+        }
+
+        /// <summary>
+        /// The document shown for a history operation: its own, or (an operation of the data file
+        /// has none) one made from the operation, executed, with the form's view of it.
+        /// </summary>
+        public static Document Viewed(Call call)
+        {
+            var document = DocumentOrOperation(call);
+            var operation = OperationOf(call);
+            if (document != null || operation?.From == null || !Enum.TryParse<PaymentFormType>(operation.Form, out _))
+            {
+                return document;
+            }
+            var (bank, from, to, amount) = (call.Bank, operation.From, operation.To, operation.Amount);
+            var provider = Providers.All(bank).FirstOrDefault(p => p.Name == operation.Counterpart);
+            Action<PaymentDocument> view = operation.Form switch
+            {
+                "InternalPayment" when to != null => d => d.InternalPaymentDocument = InternalView(bank, from, to, amount),
+                "LoanPayment" when to != null => d => d.LoanPaymentDocument = LoanView(from, to, amount),
+                "RurPayment" => d =>
+                {
+                    d.RurPaymentDocumentChoiceType = RurPaymentDocumentChoiceType.RurPaymentDocument;
+                    d.RurPaymentDocument = new RurPaymentDocument
+                    {
+                        DocumentNumber = Text("documentNumber", "Номер документа", d.Id, true, false),
+                        DocumentDate = Text("documentDate", "Дата документа", operation.Date.ToString("dd.MM.yyyy"), true, false),
+                        ReceiverName = Text("receiverName", "Получатель", operation.Counterpart, false, false),
+                        FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
+                        SellAmount = MoneyField("sellAmount", "Сумма", amount, from.Currency, true, false),
+                        BuyAmount = MoneyField("buyAmount", "Сумма зачисления", amount, from.Currency, false, false),
+                        Commission = Erib.Money(0, from.Currency),
+                    };
+                },
+                "RurPayJurSB" => d => d.RurPayJurSbDocument = new RurPayJurSbDocument
+                {
+                    FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
+                    Receiver = new Receiver
+                    {
+                        Name = Text("receiverName", "Получатель", operation.Counterpart, false, false),
+                        ServiceName = Text("serviceName", "Услуга", provider?.Services.First().Name ?? operation.Category, false, false),
+                    },
+                    PaymentDetails = new PaymentDetails
+                    {
+                        ExternalFields = new[]
+                        {
+                            Text("description", "Назначение", operation.Description, false, false),
+                            MoneyField("amount", "Сумма", amount, from.Currency, true, false),
+                        },
+                        Commission = Erib.Money(0, from.Currency),
+                    },
+                },
+                _ => null,
+            };
+            return new Document
+            {
+                Id = operation.Id,
+                Form = operation.Form,
+                Date = operation.Date,
+                State = "executed",
+                Fields = CopiedFields(call),
+                Tag = new Transfer
+                {
+                    From = from, To = to, Amount = amount, Counterpart = operation.Counterpart, Description = operation.Description,
+                    Category = operation.Category, Operation = operation, View = view,
+                },
+            };
         }
 
         // ---- An organisation by requisites ----
@@ -539,12 +620,7 @@ namespace BankServer.Erib
                 To = loan,
                 Amount = amount,
                 Description = "Погашение кредита",
-                View = d => d.LoanPaymentDocument = new LoanPaymentDocument
-                {
-                    FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
-                    Loan = Resource("loan", "Кредит", new[] { loan }, loan),
-                    Amount = MoneyField("amount", "Сумма платежа", amount, "RUB", true, false),
-                },
+                View = d => d.LoanPaymentDocument = LoanView(from, loan, amount),
             };
         }
 

@@ -38,7 +38,7 @@ namespace BankServer.Erib
                 {
                     case "getName":
                     case "create":
-                        var document = PaymentForms.DocumentOrOperation(call);
+                        var document = PaymentForms.Viewed(call);
                         if (!(document?.Tag is Transfer transfer) || document.State != "executed" || transfer.From == null)
                         {
                             return Erib.Failed<EribTemplateGetNameResponse>("Шаблон по этому документу создать нельзя.");
