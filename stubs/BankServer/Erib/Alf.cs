@@ -35,7 +35,7 @@ namespace BankServer.Erib
         private const string Path = "/private/finances/";
         private const string OtherSpending = "Прочие расходы";
         private const string OtherIncome = "Прочие поступления";
-        private const string OwnTransfers = "Переводы между своими счетами";
+        private const string LoanPayments = "Погашение кредитов";
 
         private static AlfState State(Bank bank)
         {
@@ -47,10 +47,14 @@ namespace BankServer.Erib
             return state;
         }
 
-        /// <summary>The card operations the service counts: money that left a card, or came to one from outside.</summary>
+        /// <summary>
+        /// The card operations the service counts: money that left a card (paid out, or to a loan),
+        /// or came to one from outside; moves between the customer's own cards and accounts are neither.
+        /// </summary>
         private static IEnumerable<Operation> Operations(Bank bank)
         {
-            return bank.Operations.Where(o => o.From?.Kind == ProductKinds.Cards || (o.From == null && o.To?.Kind == ProductKinds.Cards));
+            return bank.Operations.Where(o => (o.From?.Kind == ProductKinds.Cards && (o.To == null || o.To.Kind == ProductKinds.Loans))
+                                              || (o.From == null && o.To?.Kind == ProductKinds.Cards));
         }
 
         private static bool IsIncome(Operation operation) => operation.From == null;
@@ -62,7 +66,7 @@ namespace BankServer.Erib
             {
                 return state.Categories.First(c => c.Id == edit.CategoryId);
             }
-            var name = operation.Category ?? (IsIncome(operation) ? OtherIncome : operation.To != null ? OwnTransfers : OtherSpending);
+            var name = operation.Category ?? (IsIncome(operation) ? OtherIncome : operation.To != null ? LoanPayments : OtherSpending);
             var type = IsIncome(operation) ? "income" : "outcome";
             return state.Categories.FirstOrDefault(c => c.Name == name && c.IncomeType == type)
                    ?? state.Categories.First(c => c.Name == (IsIncome(operation) ? OtherIncome : OtherSpending));
@@ -74,7 +78,8 @@ namespace BankServer.Erib
             return new AlfServiceStatus
             {
                 Status = state.Connected ? "connected" : "notConnected",
-                LastModified = state.Modified.ToString("dd.MM.yyyy'T'HH:mm:ss", CultureInfo.InvariantCulture),
+                // The app reads it as a date of its own culture.
+                LastModified = state.Modified.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture),
             };
         }
 
