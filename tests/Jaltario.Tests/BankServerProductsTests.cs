@@ -130,7 +130,7 @@ namespace Jaltario.Tests
 
             var categories = (await erib.AlfFinancesOperationCategories(from, DateTime.Today, true, true)).Categories;
             Assert.Equal(3299.00, categories.Single(c => c.Name == "Здоровье").NationalSum.Amount);
-            Assert.DoesNotContain(categories, c => c.Name == "Развлечения");
+            Assert.Equal(0, categories.Single(c => c.Name == "Развлечения").NationalSum.Amount);
             var income = await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, income = true });
             Assert.Equal("Зарплата", Assert.Single(income.Operations).CategoryName);
         }

@@ -156,19 +156,22 @@ namespace BankServer.Erib
                 return Erib.Ok();
             });
 
-            Erib.Map(app, bank, Path + "operationCategories.do", call => new AlfFinancesOperationCategoriesResponse
+            // Every spending category with the period's spending in it (none: zero).
+            Erib.Map(app, bank, Path + "operationCategories.do", call =>
             {
-                AlfServiceStatus = Status(bank),
-                Categories = Period(bank, call).Where(o => !IsIncome(o))
-                    .GroupBy(o => Category(bank, o))
-                    .Select(g => new AlfCategory
+                var spending = Period(bank, call).Where(o => !IsIncome(o)).ToList();
+                return new AlfFinancesOperationCategoriesResponse
+                {
+                    AlfServiceStatus = Status(bank),
+                    Categories = State(bank).Categories.Where(c => c.IncomeType == "outcome").Select(c => new AlfCategory
                     {
-                        Id = g.Key.Id,
-                        Name = g.Key.Name,
-                        IncomeTypeString = g.Key.IncomeType,
-                        CanEdit = g.Key.CanEdit,
-                        NationalSum = Erib.Money(g.Sum(o => Rubles(bank, o, o.From)), "RUB"),
+                        Id = c.Id,
+                        Name = c.Name,
+                        IncomeTypeString = c.IncomeType,
+                        CanEdit = c.CanEdit,
+                        NationalSum = Erib.Money(spending.Where(o => Category(bank, o) == c).Sum(o => Rubles(bank, o, o.From)), "RUB"),
                     }).ToList(),
+                };
             });
 
             Erib.Map(app, bank, Path + "operations/list.do", call =>
