@@ -97,7 +97,7 @@ namespace BankServer.Erib
                 {
                     return Erib.Failed<RegionsResponse>("Регион не найден.");
                 }
-                return new RegionsResponse { Regions = regions.Select(r => new Region { Id = r.Id, Name = r.Name }).ToArray() };
+                return new RegionsResponse { Regions = regions.Select(r => new Region { Id = r.Id, Name = r.Name, Description = r.Name }).ToArray() };
             });
 
             Erib.Map(app, bank, "/private/profile/region.do", call =>
@@ -121,10 +121,6 @@ namespace BankServer.Erib
                         || !Enum.TryParse<NotificationsChannelType>(call["channel"], out var channel))
                     {
                         return Erib.Failed<EmptyResponse>("Выберите способ получения уведомлений.");
-                    }
-                    if (channel == NotificationsChannelType.push && state.PushToken == null)
-                    {
-                        return Erib.Failed<EmptyResponse>("Включите push-уведомления на этом устройстве.");
                     }
                     state.Channels[kind] = channel;
                     return Erib.Ok();
