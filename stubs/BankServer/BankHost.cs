@@ -24,11 +24,18 @@ namespace BankServer
 
             // Each area maps its routes; a new area adds its line here.
             Csa.Csa.Map(app, bank);
+            Csa.SelfRegistration.Map(app, bank);
             SessionArea.Map(app, bank);
             Payments.Map(app, bank);
             Config.Configuration.Map(app, bank);
             Products.Map(app, bank);
             Images.Map(app, bank);
+            PaymentForms.Map(app, bank);
+            Templates.Map(app, bank);
+            AutoPayments.Map(app, bank);
+            Providers.Map(app, bank);
+            Clients.Map(app, bank);
+            Crowdgifting.Map(app, bank);
             Config.Deposits.Map(app, bank);
             Deposits.Map(app, bank);
             Mail.Map(app, bank);
@@ -37,6 +44,13 @@ namespace BankServer
             Profile.Map(app, bank);
             Ima.Map(app, bank);
             LoanOffers.Map(app, bank);
+            Ufs.UfsSessions.Map(app, bank);
+            Ufs.Gosuslugi.Map(app, bank);
+            Ufs.MobileBankArea.Map(app, bank);
+            Chat.Chat.Map(app, bank);
+            Chat.Messenger.Map(app, bank);
+            Push.Push.Map(app, bank);
+            Map.MapArea.Map(app, bank);
 
             // A request no area answers is named on the console.
             app.MapFallback((HttpContext http) =>

@@ -82,7 +82,7 @@ namespace Windows.UI.Xaml
         public double Bottom { get; set; }
     }
 
-    public class DependencyObject
+    public partial class DependencyObject
     {
         private readonly Dictionary<string, object> _attached = new Dictionary<string, object>();
 
@@ -107,7 +107,7 @@ namespace Windows.UI.Xaml
 
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 
-    public class UIElement : DependencyObject
+    public partial class UIElement : DependencyObject
     {
         public double Opacity { get; set; } = 1;
 
@@ -122,7 +122,7 @@ namespace Windows.UI.Xaml
         public event Input.TappedEventHandler Tapped;
     }
 
-    public class FrameworkElement : UIElement
+    public partial class FrameworkElement : UIElement
     {
         public object DataContext { get; set; }
 
@@ -154,18 +154,23 @@ namespace Windows.UI.Xaml
     }
 
     /// <summary>
-    /// Visual states come from XAML templates, which are not loaded here: elements have no state
-    /// groups, so no state change takes effect.
+    /// Visual states are the groups an element's XAML declares (its generated part adds them; control
+    /// templates are not loaded): going to a state stops the storyboard of the group's last state and
+    /// begins the new one's. A user control's or page's states are those of its root element.
     /// </summary>
     public class VisualStateManager : DependencyObject
     {
         public static bool GoToState(Controls.Control control, string stateName, bool useTransitions)
         {
             var groups = GetVisualStateGroups(control);
+            if (groups.Count == 0 && (control as Controls.UserControl)?.Content is FrameworkElement root)
+                groups = GetVisualStateGroups(root);
             var group = groups.FirstOrDefault(g => g.States.Any(s => s.Name == stateName));
             if (group == null)
                 return false;
+            group.CurrentState?.Storyboard?.Stop();
             group.CurrentState = group.States.First(s => s.Name == stateName);
+            group.CurrentState.Storyboard?.Begin();
             return true;
         }
 
@@ -192,7 +197,7 @@ namespace Windows.UI.Xaml
         public VisualState CurrentState { get; internal set; }
     }
 
-    public sealed class VisualState : DependencyObject
+    public sealed partial class VisualState : DependencyObject
     {
         public string Name { get; set; }
     }
@@ -506,6 +511,11 @@ namespace Windows.UI.Xaml.Media.Imaging
             return AsyncOps.Done();
         }
 
+        public void SetSource(IRandomAccessStream streamSource)
+        {
+            Source = streamSource;
+        }
+
         internal IRandomAccessStream Source { get; private set; }
     }
 
@@ -625,7 +635,7 @@ namespace Windows.UI.Xaml.Data
 
 namespace Windows.UI.Xaml.Controls
 {
-    public class Control : FrameworkElement
+    public partial class Control : FrameworkElement
     {
         public FocusState FocusState { get; private set; }
 
@@ -638,13 +648,24 @@ namespace Windows.UI.Xaml.Controls
         public bool IsTextScaleFactorEnabled { get; set; } = true;
 
         /// <summary>
-        /// Takes focus when enabled and visible.
+        /// Takes focus when enabled and visible; the control that had it loses it.
         /// </summary>
         public bool Focus(FocusState value)
         {
             if (!IsEnabled || Visibility != Visibility.Visible)
                 return false;
+            var previous = Focused;
+            Focused = this;
             FocusState = value;
+            if (previous != this)
+            {
+                if (previous != null)
+                {
+                    previous.FocusState = FocusState.Unfocused;
+                    previous.OnLostFocus(new RoutedEventArgs { OriginalSource = previous });
+                }
+                OnGotFocus(new RoutedEventArgs { OriginalSource = this });
+            }
             return true;
         }
     }
@@ -657,23 +678,29 @@ namespace Windows.UI.Xaml.Controls
         public string TargetType { get; set; }
     }
 
-    public class ContentControl : Control
+    public partial class ContentControl : Control
     {
         public object Content { get; set; }
     }
 
-    public class Button : ContentControl
+    public partial class Button : ContentControl
     {
     }
 
-    public class TextBox : Control
+    public partial class TextBox : Control
     {
         private string _text = string.Empty;
 
         public string Text
         {
             get { return _text; }
-            set { _text = value ?? string.Empty; }
+            set
+            {
+                var old = _text;
+                _text = value ?? string.Empty;
+                if (old != _text)
+                    OnTextChanged();
+            }
         }
 
         public int SelectionStart { get; set; }
@@ -685,7 +712,18 @@ namespace Windows.UI.Xaml.Controls
 
     public class UserControl : Control
     {
-        public UIElement Content { get; set; }
+        private UIElement _content;
+
+        public UIElement Content
+        {
+            get { return _content; }
+            set
+            {
+                _content = value;
+                if (value is FrameworkElement element)
+                    element.Parent = this;
+            }
+        }
     }
 
     public sealed class SelectionChangedEventArgs : RoutedEventArgs
@@ -701,7 +739,7 @@ namespace Windows.UI.Xaml.Controls
         public IList<object> RemovedItems { get; }
     }
 
-    public sealed class Image : FrameworkElement
+    public sealed partial class Image : FrameworkElement
     {
         public ImageSource Source { get; set; }
     }
@@ -856,6 +894,9 @@ namespace Windows.UI.Xaml.Controls
                 to.Frame = this;
             Navigated?.Invoke(this, args);
             (page as Page)?.OnNavigatedTo(args);
+            // The page left leaves the shown tree, the new one enters it.
+            from?.RaiseUnloaded();
+            (page as FrameworkElement)?.RaiseLoaded();
             return true;
         }
     }
