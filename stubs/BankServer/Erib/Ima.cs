@@ -19,6 +19,19 @@ namespace BankServer.Erib
         public string Currency;
     }
 
+    /// <summary>An office of the data file's "offices".</summary>
+    public sealed class OfficeSeed
+    {
+        public string Name;
+        public string City;
+        public string Street;
+        public string House;
+        public string Tb;
+        public string Osb;
+        public string Vsp;
+        public bool IsIma;
+    }
+
     /// <summary>A purchase or sale being filled in: the products, the metal and the money.</summary>
     internal sealed class MetalDeal
     {
@@ -36,7 +49,21 @@ namespace BankServer.Erib
         private const string OpenForm = "IMAOpeningClaim";
         private const string PaymentForm = "IMAPayment";
 
-        public static List<Office> Offices(Bank bank) => bank.Section<List<Office>>("offices") ?? new List<Office>();
+        /// <summary>The data file's "offices" (also the map's), as the claims name them: by their codes (tb, osb, vsp).</summary>
+        public static List<Office> Offices(Bank bank)
+        {
+            return (bank.Section<List<OfficeSeed>>("offices") ?? new List<OfficeSeed>()).Select(o => new Office
+            {
+                Code = $"{o.Osb}/{o.Vsp}",
+                Name = o.Name,
+                Address = $"г. {o.City}, {o.Street}, д. {o.House}",
+                Tb = o.Tb,
+                Osb = o.Osb,
+                Vsp = o.Vsp,
+                IsIma = o.IsIma,
+                ParentSynchKey = o.Tb,
+            }).ToList();
+        }
 
         private static List<ImaOffer> Offers(Bank bank) => bank.Section<List<ImaOffer>>("imaProducts") ?? new List<ImaOffer>();
 
