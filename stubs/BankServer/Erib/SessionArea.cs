@@ -100,8 +100,8 @@ namespace BankServer.Erib
                 PatrName = customer.PatrName,
                 LoginId = customer.Login,
                 ClientId = "1",
-                // The customer has the universal banking agreement (the app's "Online" kind), so deposits, goals and metal accounts open.
-                CreationType = new Jaltario.Core.EnumHolder<CreationType>(CreationType.Online),
+                // The customer has the universal banking agreement, so deposits, goals and metal accounts open.
+                CreationType = new Jaltario.Core.EnumHolder<CreationType>(CreationType.UDBO),
                 LastLogonDate = session.Started.ToString("dd.MM.yyyy'T'HH:mm:ss"),
                 Region = customer.RegionId == null ? null : new Region { Id = customer.RegionId, Name = customer.RegionName },
             };

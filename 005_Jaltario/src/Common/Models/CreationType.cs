@@ -11,8 +11,8 @@ namespace Jaltario.Common.Models
         /// </summary>
         none, ELVIZO, CARD, UDBO,
         /// <summary>
-        /// Values the callers name that the list above lacks.
+        /// The name ProfileManager.HaveUdbo reads: a client with the universal banking agreement.
         /// </summary>
-        Online
+        Online = UDBO
     }
 }
