@@ -1,7 +1,6 @@
 // Namespaces that files of this part import and whose types lie outside the first commit.
 
 namespace Jaltario.Components.TemplateSelectors { }
-namespace Jaltario.Pages.Payments.P2PTransfer { }
 namespace MelbeTro.Core.Utils { }
 namespace MelbeTro.WindowsPhone.Core.Messages { }
 namespace MelbeTro.WindowsPhone.WNS.Mfms { }
@@ -45,6 +44,7 @@ namespace Jaltario.Identification { }
 namespace Jaltario.Infrastructure { }
 namespace Jaltario.Interfaces.Api { }
 namespace Jaltario.Interfaces.Data { }
+namespace Jaltario.Interfaces.CrowdGifting { }
 namespace Jaltario.Managers { }
 namespace Jaltario.Model.Success { }
 namespace Jaltario.Models.ServicePayment { }
@@ -120,3 +120,5 @@ namespace Jaltario.Pages.Workflow.Fields.Widgets.Kladr { }
 namespace ApiObjects { }
 namespace ServiceReference { }
 namespace Utils { }
+namespace Jaltario.Platform { }
+namespace Jaltario.Utils.Statics { }
