@@ -4,6 +4,7 @@ using Jaltario.Common.Configuration;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
 using Jaltario.Common.Services;
+using Jaltario.RequestManagers.Erib;
 using Jaltario.Utils;
 using Jaltario.ViewModels;
 using Jaltario.ViewModels.Auth;
@@ -107,6 +108,29 @@ namespace Jaltario.Tests
 
             var nextStart = server.CreateApp().GetInstance<IAuthService>();
             Assert.NotEqual(AuthState.AuthComplete, await nextStart.StartAuth("97531"));
+        }
+
+        [Fact]
+        public async Task SelfRegistration_ByACardOfTheDataFile_GivesALoginThatRegistersTheApp()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = server.CreateApp();
+            var requests = container.GetInstance<IEribRequestManager>();
+            var state = server.Bank.State<SelfRegistrationState>();
+            var card = server.Bank.OfKind(BankServer.ProductKinds.Cards).First().Number;
+
+            // The captcha's picture, a new one on refresh and on a wrong answer, then the SMS step.
+            Assert.NotNull((await requests.SelfRegistrationStart(card)).CaptchaRegistrationStage.Captcha);
+            Assert.NotNull((await requests.SelfRegistrationRefreshCaptcha()).CaptchaRegistrationStage);
+            Assert.NotNull((await requests.SelfRegistrationCheckCaptcha(card, "0")).CaptchaRegistrationStage);
+            var id = (await requests.SelfRegistrationCheckCaptcha(card, state.Current.Captcha)).ConfirmRegistrationStage.RegistrationId;
+            Assert.Equal(id, (await requests.SelfRegistrationConfirm(id, state.Attempts[id].SmsCode)).RegistrationId);
+            Assert.Equal(0, (await requests.SelfRegistrationFinish(id, "Secret2026x", "petrov2026")).Status.Code);
+            Assert.NotEqual(0, (await requests.SelfRegistrationStart(card)).Status.Code);
+
+            var auth = container.GetInstance<IAuthService>();
+            await auth.RegistrationLogin("petrov2026");
+            Assert.Equal(AuthState.PinSelectState, await auth.RegistrationSmsConfirm(SmsCode(server)));
         }
 
         [Fact]
