@@ -4,10 +4,13 @@ using Jaltario.Common.Configuration;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
 using Jaltario.Common.Services;
+using Jaltario.Components.Navigators;
+using Jaltario.Payments;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.Utils;
 using Jaltario.ViewModels;
 using Jaltario.ViewModels.Auth;
+using Jaltario.ViewModels.Payments;
 using Xunit;
 
 namespace Jaltario.Tests
@@ -63,33 +66,40 @@ namespace Jaltario.Tests
         }
     
 
+        /// <summary>
+        /// The start screen's login, registration and PIN as the registration screen runs them
+        /// (on the UI thread); the frame then shows the menu.
+        /// </summary>
+        private static async Task<SimpleContainer> SignedInFromTheStartScreen(BankServerHost server)
+        {
+            // Pages find their view models by the names App.Configure maps.
+            ViewModelLocator.ConfigureTypeMappings(new TypeMappingConfiguration
+            {
+                DefaultSubNamespaceForViewModels = "ViewModels",
+                DefaultSubNamespaceForViews = "Pages",
+                ViewModelSuffix = "ViewModel",
+                ViewSuffixList = { "View", "Page" },
+                IncludeViewSuffixInViewModelNames = false
+            });
+            var container = server.CreateApp();
+            container.GetInstance<MainViewModel>().LoginClick();
+            var registration = Assert.IsType<RegistrationViewModel>(container.GetInstance<IAdvancedNavigationService>().CurrentViewModel());
+            var auth = container.GetInstance<IAuthService>();
+            await auth.RegistrationLogin(server.Bank.Customer.Login);
+            await auth.RegistrationSmsConfirm(SmsCode(server));
+            // The registration screen takes the state its PIN keyboard gets from the service.
+            registration.PageState = await auth.CreatePin("24680");
+            return container;
+        }
+
         [Fact]
         public async Task SignIn_FromTheStartScreensLogin_EndsOnTheMenu()
         {
             await using var server = await BankServerHost.Start();
             ViewModelTests.OnUiThread(async () =>
             {
-                // Pages find their view models by the names App.Configure maps.
-                ViewModelLocator.ConfigureTypeMappings(new TypeMappingConfiguration
-                {
-                    DefaultSubNamespaceForViewModels = "ViewModels",
-                    DefaultSubNamespaceForViews = "Pages",
-                    ViewModelSuffix = "ViewModel",
-                    ViewSuffixList = { "View", "Page" },
-                    IncludeViewSuffixInViewModelNames = false
-                });
-                var container = server.CreateApp();
-                var navigation = container.GetInstance<IAdvancedNavigationService>();
-
-                container.GetInstance<MainViewModel>().LoginClick();
-                var registration = Assert.IsType<RegistrationViewModel>(navigation.CurrentViewModel());
-                var auth = container.GetInstance<IAuthService>();
-                await auth.RegistrationLogin(server.Bank.Customer.Login);
-                await auth.RegistrationSmsConfirm(SmsCode(server));
-                // The registration screen takes the state its PIN keyboard gets from the service.
-                registration.PageState = await auth.CreatePin("24680");
-
-                Assert.IsType<MenuViewModel>(navigation.CurrentViewModel());
+                var container = await SignedInFromTheStartScreen(server);
+                Assert.IsType<MenuViewModel>(container.GetInstance<IAdvancedNavigationService>().CurrentViewModel());
             });
         }
 
@@ -193,6 +203,26 @@ namespace Jaltario.Tests
 
             Assert.Equal(new Uri(server.Url).Authority, configurations.UFSHost);
             Assert.Equal(server.Url + "/push", configurations.GetPushPlatforms()["1"]);
+        }
+
+        [Fact]
+        public async Task History_AnOperationMadeInTheApp_OpensOnThePaymentScreenWithItsDetails()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await SignedInFromTheStartScreen(server);
+                OperationHistoryNavigator.Init(container.CreateChildContainer());
+                var erib = container.GetInstance<IEribRequestManager>();
+                var saved = await erib.PaymentSave(new Dictionary<string, string> { ["fromResource"] = "card:1", ["toResource"] = "account:4", ["sellAmount"] = "100" }, PaymentFormType.InternalPayment);
+                await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+                var operation = (await container.GetInstance<IHistoryManager>().GetHistoryAsync(true, false)).First();
+
+                OperationHistoryNavigator.NavigateTo(operation);
+                var screen = Assert.IsType<PaymentViewModel>(container.GetInstance<IAdvancedNavigationService>().CurrentViewModel());
+                await ViewModelTests.Until(() => screen.Step != null);
+                Assert.True(screen.Step.IsSuccess);
+            });
         }
 
         [Fact]

@@ -69,7 +69,9 @@ namespace Jaltario.Components.Navigators
 				StartPaymentType = PaymentFormType.HistoryOperation,
 				Header = LocalizeStrings.Get("ПРОСМОТР ОПЕРАЦИИ")
 			};
-			payParameter.AddCustomParameter(new RepeatPaymentParams {Operation = operation});
+			// The repeat step opens an operation for viewing with the view call (its P2P branch),
+			// then takes the operation's own type.
+			payParameter.AddCustomParameter(new RepeatPaymentParams {Operation = operation, Type = RepeatPaymentType.P2P});
 
 			return payParameter;
 		}
