@@ -38,7 +38,8 @@ namespace Jaltario.Tests
             await using var server = await BankServerHost.Start();
             var container = await SignedIn(server);
             var screen = container.GetInstance<DepositOpeningViewModel>();
-            await screen.Load();
+            // On the UI thread, as the phone runs it: the deposits' details load at once and share one cache.
+            ViewModelTests.OnUiThread(() => screen.Load());
             screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Сохраняй");
             screen.StartSum = 20000;
 
@@ -74,7 +75,8 @@ namespace Jaltario.Tests
                 await Task.Delay(50);
             }
             var screen = container.GetInstance<DepositOpeningViewModel>();
-            await screen.Load();
+            // On the UI thread, as the phone runs it: the deposits' details load at once and share one cache.
+            ViewModelTests.OnUiThread(() => screen.Load());
             screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Сохраняй");
             Assert.True(screen.SelectedItem.Deposit.UsePromoRate);
             Assert.Equal(8.5.ToString("0.##"), screen.SelectedItem.Rate);
