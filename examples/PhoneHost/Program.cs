@@ -286,6 +286,11 @@ internal static class Program
                 {
                     Items.Add(item);
                     text.Append($"{indent}    [{Items.Count}] {Describe(item, 2)}\n");
+                    if (item.GetType().GetProperty("Content")?.GetValue(item) is Screen content && !seen.Contains(content))
+                    {
+                        // A group that shows a screen in the list, e.g. the menu's rates.
+                        text.Append(Render(content, indent + "      ", seen, loading));
+                    }
                 }
             }
             else if (value != null)
@@ -471,7 +476,7 @@ internal static class Program
         }
 
         var parts = new[] { "Name", "Title", "Header", "Label", "Text", "Description", "Number", "Balance", "Amount", "Content",
-                "ObjectsList", "PartnerName", "TypeString", "Address", "WorkingTime", "Phone" }
+                "ObjectsList", "PartnerName", "TypeString", "Address", "WorkingTime", "Phone", "Buy", "Sell" }
             .Select(name => value.GetType().GetProperty(name))
             .Where(p => p != null && p.GetIndexParameters().Length == 0 && p.GetValue(value) != null)
             .Select(p => p.Name + "=" + Describe(p.GetValue(value), depth - 1));
