@@ -2,10 +2,7 @@ using Newtonsoft.Json;
 using Jaltario.Common;
 using Jaltario.Common.Models;
 using Jaltario.Payments;
-using Jaltario.Payments.Validators;
-using Jaltario.Presentation.Logic;
 using Jaltario.Requests;
-using Jaltario.ServicePayment.ViewModels;
 using Jaltario.SideMenu;
 using System;
 using System.Collections.Generic;
@@ -18,7 +15,7 @@ namespace Jaltario.ServicePayment
     /// <summary>
     /// Provider entry in the payment list: opens its services, or goes straight to the only one.
     /// </summary>
-    public class ProviderPaymentElementViewModel : CategoryPaymentElementViewModel
+    public partial class ProviderPaymentElementViewModel : CategoryPaymentElementViewModel
     {
         public override async Task<ServicesPaymentParameters> Execute(ServicesPaymentParameters parameter)
         {
@@ -37,7 +34,7 @@ namespace Jaltario.ServicePayment
             return servicesPaymentParameters;
         }
 
-        protected override async Task<string> GetServiceImage()
+        protected override async Task<string> GetImage()
         {
             // The any-mobile provider uses a fixed image instead of loading one.
             if (IsAnyMobile)
@@ -45,7 +42,7 @@ namespace Jaltario.ServicePayment
                 return AnyMobileImage;
             }
 
-            return await base.GetServiceImage();
+            return await base.GetImage();
         }
     }
 }

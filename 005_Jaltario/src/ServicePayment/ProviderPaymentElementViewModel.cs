@@ -9,7 +9,7 @@ using Jaltario.RequestManagers.Erib;
 
 namespace Jaltario.ServicePayment
 {
-    public class ProviderPaymentElementViewModel : CategoryPaymentElementViewModel
+    public partial class ProviderPaymentElementViewModel : CategoryPaymentElementViewModel
     {
         /// <summary>
         /// Compares this provider's id with the AnyMobile provider id of the current stand.
@@ -21,15 +21,5 @@ namespace Jaltario.ServicePayment
         {
         }
 
-        public override async Task<ServicesPaymentParameters> Execute(ServicesPaymentParameters parameter)
-        {
-            
-            return await base.Execute(parameter);
-        }
-
-        protected override async Task<string> GetImage()
-        {
-            return await base.GetImage();
-        }
     }
 }

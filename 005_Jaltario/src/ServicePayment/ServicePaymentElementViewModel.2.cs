@@ -1,14 +1,13 @@
 using Jaltario.Common;
 using Jaltario.Core.Utils;
 using Jaltario.Payments;
-using Jaltario.Presentation.Logic.Utils;
 using Jaltario.Requests;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace Jaltario.ServicePayment
 {
-    public class ServicePaymentElementViewModel : BasePaymentElementViewModel
+    public partial class ServicePaymentElementViewModel : BasePaymentElementViewModel
     {
         /// <summary>
         /// Produces parameters whose payment list holds only this service; a null parameter yields
@@ -26,7 +25,7 @@ namespace Jaltario.ServicePayment
             return servicesPaymentParameters;
         }
 
-        private async Task<string> GetServiceImage()
+        protected override async Task<string> GetImage()
         {
             // The any-mobile provider is matched by id and gets the fixed image without a load.
             if (ServicePaymentManager.PrimaryServicePaymentIds.AnyMobile.ProviderId == Payment.Provider?.Id)

@@ -10,7 +10,7 @@ namespace Jaltario.ServicePayment
     /// A saved payment; equality and hash code come from the wrapped Payment, so two view models
     /// over equal payments count as duplicates.
     /// </summary>
-    public class ServicePaymentElementViewModel : BasePaymentElementViewModel
+    public partial class ServicePaymentElementViewModel : BasePaymentElementViewModel
     {
         protected readonly Payment Payment;
         private string _name;
@@ -42,16 +42,6 @@ namespace Jaltario.ServicePayment
             };
         }
 
-        public override async Task<ServicesPaymentParameters> Execute(ServicesPaymentParameters parameter)
-        {
-            parameter.Title = Name;
-            // The id combines provider and service ids, e.g. provider "12" and service "34" give
-            // "12_34".
-            parameter.Id = $"{Payment.Provider.Id}_{Payment.Service.Id}";
-
-            return parameter;
-        }
-
         public override bool Equals(object obj)
         {
             return obj is ServicePaymentElementViewModel &&
@@ -61,11 +51,6 @@ namespace Jaltario.ServicePayment
         public override int GetHashCode()
         {
             return Payment.GetHashCode();
-        }
-
-        protected override Task<string> GetImage()
-        {
-            return ImageManager.Get(Payment.Provider.Img);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace Jaltario.Components.Navigators
 				StartPaymentType = PaymentFormType.HistoryOperation,
 				Header = LocalizeStrings.Get("ПРОСМОТР ОПЕРАЦИИ")
 			};
-			payParameter.AddCustomParameter(new RepeatPaymentParams {Operation = operation});
+			payParameter.AddCustomParameter(new RepeatPaymentParams {Operation = operation, Type = RepeatPaymentType.P2P});
 
 			return payParameter;
 		}
