@@ -2,6 +2,12 @@ using BankServer;
 using BankServer.Csa;
 using Caliburn.Micro;
 using Jaltario.AutoPayments;
+using Jaltario.Common;
+using Jaltario.Common.Configuration;
+using Jaltario.Common.Interfaces;
+using Jaltario.Components.Navigators;
+using Jaltario.ServicePayment;
+using Jaltario.Utils;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Services;
 using Jaltario.Payments;
@@ -108,6 +114,39 @@ namespace Jaltario.Tests
             Assert.Equal(card - 150, server.Bank.Product("2").Balance);
             var check = await erib.PaymentCheck(done.Document.Id);
             Assert.Equal("1234567890", check.Check.RurPayJurSbCheck.KeyFields.Single().SingleTypeValue.Value);
+        }
+
+        [Fact]
+        public async Task ServiceFoundBySearch_OrProviderChosen_OpensThePaymentOfItsService()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var found = new ServicePaymentElementViewModel((await erib.ProviderServicesSearch("Мосэнерго", null, false, false)).Payments.Single());
+
+            // ServicePaymentNavigator opens the payment form for a single payment, the list otherwise.
+            Assert.Same(found, (await found.Execute(new ServicesPaymentParameters())).Payments.Single());
+            var provider = new ProviderPaymentElementViewModel(new ServicesPaymentElement { Id = found.GetPaymentData().ProviderId, Type = ServicesPaymentType.provider });
+            Assert.IsType<ServicePaymentElementViewModel>((await provider.Execute(new ServicesPaymentParameters())).Payments.Single());
+        }
+
+        private class HistoryNavigator : PaymentNavigator
+        {
+            public HistoryNavigator(SimpleContainer c) : base(c.GetInstance<IAdvancedNavigationService>(), c.GetInstance<IStatusMessageService>(), c.GetInstance<IAppConfigurations>()) { }
+            public PayParameters Tapped(HistoryOperation operation) => CreatePayParameter(operation);
+        }
+
+        [Fact]
+        public async Task HistoryOperation_Tapped_OpensItsDocument()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await SignedIn(server);
+            var today = DateTime.Today.ToString("dd.MM.yyyy");
+            var operation = (await container.GetInstance<IEribRequestManager>().PaymentsList(DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy"), today, 10, 0, null, false))
+                .Operations.First(o => o.Form.Value == PaymentFormType.InternalPayment);
+
+            var step = await container.GetInstance<IPayService>().Start(new HistoryNavigator(container).Tapped(operation));
+            Assert.True(step.IsSuccess);
+            Assert.Contains(step.ResultFields, f => f.Name == "fromResource");
         }
 
         [Fact]
