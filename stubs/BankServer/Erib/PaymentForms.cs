@@ -242,6 +242,8 @@ namespace BankServer.Erib
         {
             var bank = call.Bank;
             var from = Resource("fromResource", "Списать с", Sources(bank));
+            var account = Text("receiverAccountExternal", "Счет получателя", null, true);
+            account.Type = new FieldTypeHolder(FieldType.integer);
             return new InitialData
             {
                 RurPaymentChoiceType = RurPaymentChoiceType.RurPayment,
@@ -266,17 +268,19 @@ namespace BankServer.Erib
                         Receiver = new ReceiverAccountType
                         {
                             ReceiverAccountChoiceType = ReceiverAccountChoiceType.receiverAccountExternal,
-                            ReceiverAccount = Text("receiverAccountExternal", "Счет получателя", null, true),
+                            ReceiverAccount = account,
                             ReceiverSurname = Text("receiverSurname", "Фамилия", null, true),
                             ReceiverFirstName = Text("receiverFirstName", "Имя", null, true),
                             ReceiverPatrName = Text("receiverPatrName", "Отчество", null),
-                            BankInfo = new BankInfo(),
+                            BankInfo = new BankInfo { Bank = Text("bank", "Банк получателя", null, false), ReceiverBic = Text("receiverBIC", "БИК банка получателя", null, true),
+                                ReceiverCorAccount = Text("receiverCorAccount", "Корр. счет", null, false) },
                         },
                         ReceiverInn = Text("receiverINN", "ИНН получателя", null),
                         ReceiverAddress = Text("receiverAddress", "Адрес получателя", null),
                         Ground = Text("ground", "Назначение платежа", null, true),
                     },
                     SellAmount = MoneyField("sellAmount", "Сумма", null, "RUB", true),
+                    BuyAmount = MoneyField("buyAmount", "Сумма зачисления", null, "RUB", false),
                     ExactAmount = Text("exactAmount", "Точная сумма", "ChargeOffFieldExact", false, false, false),
                     IsCardTransfer = Text("isCardTransfer", null, "true", false, false, false),
                     IsErrorCurrency = Text("isErrorCurrency", null, "false", false, false, false),

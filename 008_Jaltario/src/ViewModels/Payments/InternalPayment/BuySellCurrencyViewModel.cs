@@ -154,7 +154,7 @@ namespace Jaltario.ViewModels.Payments.InternalPayment
             var paymentParams = _payStep.ResultResponse.InitialData.InternalPayment;
 
             // сумма счисляется в списании 
-            paymentParams.ExactAmount.SingleTypeValue.Value = ExactAmountType.DestinationFieldExact.ToString();
+            _payStep.FindFieldInResult<FieldViewModel>(paymentParams.ExactAmount).Value = ExactAmountType.DestinationFieldExact.ToString();
 
             // The amount, source and destination fields come from the started step's result.
             // FieldToResource must be set before its list is copied on the next lines.
