@@ -336,7 +336,8 @@ namespace BankServer.Erib
             {
                 throw new Refusal("Укажите номер телефона, карты или счета получателя.", "externalPhoneNumber");
             }
-            var amount = Amount(call, "sellAmount");
+            // The amount is given on the side the customer fixed (exactAmount); both sides are roubles.
+            var amount = Amount(call, call["exactAmount"] == "DestinationFieldExact" ? "buyAmount" : "sellAmount");
             CheckBalance(from, amount);
             counterpart = receiverName;
             var message = call["messageToReceiver"] ?? call["ground"];
