@@ -222,8 +222,10 @@ namespace BankServer.Erib
             }
             // The amount is given on the side the customer fixed (exactAmount).
             var byBuy = call["exactAmount"] == "DestinationFieldExact" || (call["sellAmount"] == null && call["buyAmount"] != null);
+            // Bought at the bank's selling rate: the source pays what the amount fixed on the target costs.
             var amount = byBuy
-                ? bank.Convert(Amount(call, "buyAmount"), to.Currency, from.Currency)
+                ? Math.Round((to.Currency == "RUB" ? Amount(call, "buyAmount") : Amount(call, "buyAmount") * bank.Rate(to.Currency).Sell)
+                             / (from.Currency == "RUB" ? 1 : bank.Rate(from.Currency).Buy), 2)
                 : Amount(call, "sellAmount");
             CheckBalance(from, amount);
             return new Transfer
@@ -242,6 +244,8 @@ namespace BankServer.Erib
         {
             var bank = call.Bank;
             var from = Resource("fromResource", "Списать с", Sources(bank));
+            var account = Text("receiverAccountExternal", "Счет получателя", null, true);
+            account.Type = new FieldTypeHolder(FieldType.integer);
             return new InitialData
             {
                 RurPaymentChoiceType = RurPaymentChoiceType.RurPayment,
@@ -266,17 +270,19 @@ namespace BankServer.Erib
                         Receiver = new ReceiverAccountType
                         {
                             ReceiverAccountChoiceType = ReceiverAccountChoiceType.receiverAccountExternal,
-                            ReceiverAccount = Text("receiverAccountExternal", "Счет получателя", null, true),
+                            ReceiverAccount = account,
                             ReceiverSurname = Text("receiverSurname", "Фамилия", null, true),
                             ReceiverFirstName = Text("receiverFirstName", "Имя", null, true),
                             ReceiverPatrName = Text("receiverPatrName", "Отчество", null),
-                            BankInfo = new BankInfo(),
+                            BankInfo = new BankInfo { Bank = Text("bank", "Банк получателя", null, false), ReceiverBic = Text("receiverBIC", "БИК банка получателя", null, true),
+                                ReceiverCorAccount = Text("receiverCorAccount", "Корр. счет", null, false) },
                         },
                         ReceiverInn = Text("receiverINN", "ИНН получателя", null),
                         ReceiverAddress = Text("receiverAddress", "Адрес получателя", null),
                         Ground = Text("ground", "Назначение платежа", null, true),
                     },
                     SellAmount = MoneyField("sellAmount", "Сумма", null, "RUB", true),
+                    BuyAmount = MoneyField("buyAmount", "Сумма зачисления", null, "RUB", false),
                     ExactAmount = Text("exactAmount", "Точная сумма", "ChargeOffFieldExact", false, false, false),
                     IsCardTransfer = Text("isCardTransfer", null, "true", false, false, false),
                     IsErrorCurrency = Text("isErrorCurrency", null, "false", false, false, false),
@@ -332,7 +338,8 @@ namespace BankServer.Erib
             {
                 throw new Refusal("Укажите номер телефона, карты или счета получателя.", "externalPhoneNumber");
             }
-            var amount = Amount(call, "sellAmount");
+            // The amount is given on the side the customer fixed (exactAmount); both sides are roubles.
+            var amount = Amount(call, call["exactAmount"] == "DestinationFieldExact" ? "buyAmount" : "sellAmount");
             CheckBalance(from, amount);
             counterpart = receiverName;
             var message = call["messageToReceiver"] ?? call["ground"];
