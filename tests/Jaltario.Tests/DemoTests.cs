@@ -112,8 +112,8 @@ namespace Jaltario.Tests
 
             var rates = await rateManager.GetRatesAsync(true);
 
-            // The card rates of USD and EUR are dropped; USD, EUR, gold and silver keep buy and sell.
-            Assert.Equal(8, rates.Count);
+            // The card rates of USD and EUR are dropped; USD, EUR and the four metals keep buy and sell.
+            Assert.Equal(12, rates.Count);
             Assert.DoesNotContain(rates, r => r.CurrencyRateType.Value == CurrencyRateType.BUY_REMOTE_CARD);
             Assert.Equal(76.10, rateManager.GetRate(CurrenciesDictionary.USD, CurrenciesDictionary.RUB, RateDirection.SellRate));
             Assert.Equal(79.45, rateManager.GetRate(CurrenciesDictionary.RUB, CurrenciesDictionary.USD, RateDirection.BuyRate));
