@@ -1,3 +1,4 @@
+using Jaltario.Common.Configuration;
 using Jaltario.Common;
 using Jaltario.Common.Extensions;
 using Jaltario.Common.Interfaces;
@@ -165,6 +166,11 @@ namespace Jaltario
                 }
 
             }
+
+            // The configuration and the permissions of the last session, until sign-in loads them: the chat a push
+            // opens and the menu's sections are chosen from them.
+            await _container.GetInstance<IAppConfigurations>().LoadCache();
+            await _container.GetInstance<IUserConfigurations>().LoadCache();
 
             // пробуем обработать пуш при любом запуске
             HandlePush(args.Arguments, previousState);

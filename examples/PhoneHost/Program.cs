@@ -471,7 +471,7 @@ internal static class Program
         }
 
         var parts = new[] { "Name", "Title", "Header", "Label", "Text", "Description", "Number", "Balance", "Amount", "Content",
-                "ObjectsList", "PartnerName", "TypeString", "Address", "WorkingTime", "Phone" }
+                "ObjectsList", "PartnerName", "TypeString", "Address", "WorkingTime", "Phone", "Message", "OwnerType", "ServerState" }
             .Select(name => value.GetType().GetProperty(name))
             .Where(p => p != null && p.GetIndexParameters().Length == 0 && p.GetValue(value) != null)
             .Select(p => p.Name + "=" + Describe(p.GetValue(value), depth - 1));

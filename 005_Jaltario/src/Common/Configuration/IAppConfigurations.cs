@@ -14,6 +14,7 @@ namespace Jaltario.Common.Configuration
         /// Must be called before the properties are read, or they hold no loaded values.
         /// </summary>
         void LoadConfiguration();
+        System.Threading.Tasks.Task LoadCache();
         void SetAuthenticatedHost(string host);
 
         /// <summary>
