@@ -147,7 +147,10 @@ namespace Jaltario.Tests
             var history = new TaskCompletionSource<HistoryMessage>();
             messenger.HistoryMessagesReceived += (sender, messages) => history.TrySetResult(messages);
             await messenger.InitChat();
-            Assert.Equal("Добрый день", (await Within(history)).Messages.Single().ChatMessage.Params.Text);
+            var listed = (await Within(history)).Messages.Single();
+            Assert.Equal("Добрый день", listed.ChatMessage.Params.Text);
+            // The time is in seconds, as the chat screen shows it.
+            Assert.InRange(DateTimeOffset.FromUnixTimeSeconds(listed.CreatedAt), DateTimeOffset.Now.AddMinutes(-1), DateTimeOffset.Now.AddMinutes(1));
         }
     }
 }

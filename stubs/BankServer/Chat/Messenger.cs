@@ -174,7 +174,7 @@ namespace BankServer.Chat
                         UserId = data["user_id"]?.ToObject<int>() ?? UserId,
                         Type = MessageFunction.Text,
                         ChatMessage = new ChatMessageData { MessageName = MessageType.UserText, Params = new MessageParams { Text = text } },
-                        CreatedAt = DateTimeOffset.Now.ToUnixTimeMilliseconds(),
+                        CreatedAt = DateTimeOffset.Now.ToUnixTimeSeconds(),
                         MessageStatus = MessageStatus.Sent,
                     };
                     conversation.Messages.Add(message);
