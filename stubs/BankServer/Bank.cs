@@ -266,6 +266,7 @@ namespace BankServer
         /// <summary>Loans: the amount lent, the next payment; goals: the amount aimed at.</summary>
         public decimal? Amount;
         public decimal? NextPayAmount;
+        public string RepaymentMethod;
         public DateTime? NextPayDate;
         /// <summary>Goals: the goal's type and comment.</summary>
         public string Comment;

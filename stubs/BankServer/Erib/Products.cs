@@ -74,7 +74,7 @@ namespace BankServer.Erib
                 {
                     Description = loan.Name,
                     Rate = loan.Rate?.ToString("0.00", CultureInfo.InvariantCulture),
-                    RepaymentMethod = "аннуитетный",
+                    RepaymentMethod = loan.RepaymentMethod,
                     TermStart = Date(loan.OpenDate),
                     TermEnd = Date(loan.CloseDate),
                     TermDuration = loan.OpenDate != null && loan.CloseDate != null
