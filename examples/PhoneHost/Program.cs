@@ -268,6 +268,11 @@ internal static class Program
                 // The screen a pivot shows.
                 text.Append($"{indent}  {property.Name}:\n").Append(Render(child, indent + "    ", seen, loading));
             }
+            else if (value is Screen page && indent.Length == 0 && !seen.Contains(page) && screen.GetType().GetProperty("SelectedItem") == null)
+            {
+                // A pivot whose pages are the screen's own properties (a mail folder each): every page is listed.
+                text.Append($"{indent}  {property.Name}:\n").Append(Render(page, indent + "    ", seen, loading));
+            }
             else if (value is Screen)
             {
                 text.Append($"{indent}  {property.Name}: {value.GetType().Name}\n");
@@ -471,7 +476,7 @@ internal static class Program
         }
 
         var parts = new[] { "Name", "Title", "Header", "Label", "Text", "Description", "Number", "Balance", "Amount", "Content",
-                "ObjectsList", "PartnerName", "TypeString", "Address", "WorkingTime", "Phone" }
+                "ObjectsList", "PartnerName", "TypeString", "Address", "WorkingTime", "Phone", "Subject", "Body" }
             .Select(name => value.GetType().GetProperty(name))
             .Where(p => p != null && p.GetIndexParameters().Length == 0 && p.GetValue(value) != null)
             .Select(p => p.Name + "=" + Describe(p.GetValue(value), depth - 1));
@@ -579,6 +584,26 @@ internal static class Program
         return target;
     }
 
+    /// <summary>
+    /// A value as its control produces it: a date picked (typed dd.MM.yyyy) is a DateTime or DateTimeOffset; an
+    /// event's argument (a pin tapped on the map) is built from the listed item it carries.
+    /// </summary>
+    private static bool Typed(string text, Type type, out object value)
+    {
+        value = null;
+        if (type == typeof(DateTime) || type == typeof(DateTimeOffset))
+        {
+            var date = DateTime.ParseExact(text, "dd.MM.yyyy", CultureInfo.InvariantCulture);
+            value = type == typeof(DateTime) ? date : (object)new DateTimeOffset(date);
+        }
+        else if (typeof(EventArgs).IsAssignableFrom(type) && type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1) is ConstructorInfo made)
+        {
+            value = made.Invoke(new[] { Convert(text, made.GetParameters()[0].ParameterType) });
+        }
+
+        return value != null;
+    }
+
     private static object Convert(string text, Type type)
     {
         type = Nullable.GetUnderlyingType(type) ?? type;
@@ -596,6 +621,11 @@ internal static class Program
         if (type.IsEnum)
         {
             return Enum.Parse(type, text, true);
+        }
+
+        if (Typed(text, type, out var typed))
+        {
+            return typed;
         }
 
         if (type == typeof(FrameworkElement) && !(Items[int.Parse(text) - 1] is FrameworkElement))
