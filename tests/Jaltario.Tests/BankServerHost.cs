@@ -1,11 +1,15 @@
+using System.Linq;
 using BankServer;
+using BankServer.Csa;
 using Caliburn.Micro;
+using Jaltario.Common.Services;
 using Jaltario.Core;
 using Jaltario.Stands;
 using Jaltario.Utils;
 using Microsoft.AspNetCore.Builder;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using Xunit;
 
 namespace Jaltario.Tests
 {
@@ -53,6 +57,17 @@ namespace Jaltario.Tests
             IoC.GetInstance = container.GetInstance;
             IoC.GetAllInstances = service => container.GetAllInstances(service);
             IoC.BuildUp = container.BuildUp;
+            return container;
+        }
+
+        /// <summary>The app's container after the data file's customer registered this device with the SMS code and a PIN.</summary>
+        public async Task<SimpleContainer> SignedIn()
+        {
+            var container = CreateApp();
+            var auth = container.GetInstance<IAuthService>();
+            await auth.RegistrationLogin(Bank.Customer.Login);
+            await auth.RegistrationSmsConfirm(Bank.State<CsaState>().Registrations.Values.Last().SmsCode);
+            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
             return container;
         }
 

@@ -25,16 +25,6 @@ namespace Jaltario.Tests
     [Collection("IoC")]
     public class BankServerPaymentsTests
     {
-        private static async Task<SimpleContainer> SignedIn(BankServerHost server)
-        {
-            var container = server.CreateApp();
-            var auth = container.GetInstance<IAuthService>();
-            await auth.RegistrationLogin(server.Bank.Customer.Login);
-            await auth.RegistrationSmsConfirm(server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode);
-            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
-            return container;
-        }
-
         private static Dictionary<string, string> Fields(params string[] pairs)
         {
             var fields = new Dictionary<string, string>();
@@ -57,7 +47,7 @@ namespace Jaltario.Tests
         public async Task OwnTransfer_FromTheProductsPaymentScreen_MovesMoneyBetweenTheProducts_AndShowsInTheHistory()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var (card, account) = (server.Bank.Product("1").Balance, server.Bank.Product("4").Balance);
 
             // The payment screen as a product's "transfer from" opens it: the user types the amount and confirms.
@@ -81,7 +71,7 @@ namespace Jaltario.Tests
         public async Task TransferByPhone_ReachesAnotherClient_AndCurrencyIsSoldAtTheBanksRate()
         {
             await using var server = await BankServerHost.Start();
-            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
             var card = server.Bank.Product("1").Balance;
 
             await erib.RurPaymentInit(PaymentFormType.RurPayment, false, false);
@@ -101,7 +91,7 @@ namespace Jaltario.Tests
         public async Task ServicePayment_FoundBySearch_PaysTheProvider_AndGivesAReceipt()
         {
             await using var server = await BankServerHost.Start();
-            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
             var card = server.Bank.Product("2").Balance;
 
             var found = (await erib.ProviderServicesSearch("Мосэнерго", null, false, false)).Payments.Single();
@@ -120,7 +110,7 @@ namespace Jaltario.Tests
         public async Task ServiceFoundBySearch_OrProviderChosen_OpensThePaymentOfItsService()
         {
             await using var server = await BankServerHost.Start();
-            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
             var found = new ServicePaymentElementViewModel((await erib.ProviderServicesSearch("Мосэнерго", null, false, false)).Payments.Single());
 
             // ServicePaymentNavigator opens the payment form for a single payment, the list otherwise.
@@ -139,7 +129,7 @@ namespace Jaltario.Tests
         public async Task HistoryOperation_Tapped_OpensItsDocument()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var today = DateTime.Today.ToString("dd.MM.yyyy");
             var operation = (await container.GetInstance<IEribRequestManager>().PaymentsList(DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy"), today, 10, 0, null, false))
                 .Operations.First(o => o.Form.Value == PaymentFormType.InternalPayment);
@@ -153,7 +143,7 @@ namespace Jaltario.Tests
         public async Task Payment_WithAnEmptyRequiredFieldOrOverTheBalance_IsRefusedAndMovesNothing()
         {
             await using var server = await BankServerHost.Start();
-            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
             var card = server.Bank.Product("2").Balance;
 
             var empty = await erib.ServicesPaymentsNext("21", "2102", "2101", Fields("fromResource", "card:2", "amount", "150"));
@@ -169,7 +159,7 @@ namespace Jaltario.Tests
         public async Task Template_MadeFromADocument_IsListedAndPaid()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var erib = container.GetInstance<IEribRequestManager>();
             var done = await Confirmed(erib, await erib.PaymentSave(Fields("fromResource", "card:1", "toResource", "account:4", "sellAmount", "700"), PaymentFormType.InternalPayment));
             Assert.Equal(0, (await erib.EribTemplateCreate(done.Document.Id, "Копилка")).Status.Code);
@@ -186,7 +176,7 @@ namespace Jaltario.Tests
         public async Task AutoPayment_CreatedForAProvider_IsListed()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var erib = container.GetInstance<IEribRequestManager>();
 
             var draft = await erib.AutoPaymentServicesPaymentsInit("21", "39547", "39547");

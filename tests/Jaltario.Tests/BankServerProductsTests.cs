@@ -22,21 +22,11 @@ namespace Jaltario.Tests
     [Collection("IoC")]
     public class BankServerProductsTests
     {
-        private static async Task<SimpleContainer> SignedIn(BankServerHost server)
-        {
-            var container = server.CreateApp();
-            var auth = container.GetInstance<IAuthService>();
-            await auth.RegistrationLogin(server.Bank.Customer.Login);
-            await auth.RegistrationSmsConfirm(server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode);
-            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
-            return container;
-        }
-
         [Fact]
         public async Task Deposit_OpenedFromACard_IsANewAccountWithItsAmount()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var screen = container.GetInstance<DepositOpeningViewModel>();
             // On the UI thread, as the phone runs it: the deposits' details load at once and share one cache.
             ViewModelTests.OnUiThread(() => screen.Load());
@@ -60,7 +50,7 @@ namespace Jaltario.Tests
         public async Task PromoCode_AWrongOneIsRefused_AValidOneRaisesTheRate()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var promoCodes = container.GetInstance<IPromoCodeManager>();
 
             Assert.Null(await promoCodes.ActivatePromoCode("ZIMA2000"));
@@ -86,7 +76,7 @@ namespace Jaltario.Tests
         public async Task Goal_CreatedWithItsPictureAndConfirmed_IsListedWithItsAccount()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var targets = container.GetInstance<ITargetsManager>();
 
             var goal = await targets.TargetCreateAsync(TargetType.OTHER, "Машина", "Новая", DateTimeOffset.Now.AddYears(2), "900 000,00", false, "", new byte[] { 1, 2, 3 });
@@ -102,7 +92,7 @@ namespace Jaltario.Tests
         public async Task Letter_SentWithAnAttachment_IsListedInSent()
         {
             await using var server = await BankServerHost.Start();
-            var mail = (await SignedIn(server)).GetInstance<IMailManager>();
+            var mail = (await server.SignedIn()).GetInstance<IMailManager>();
 
             // The fields the new letter screen posts.
             var sent = await mail.SendOrSaveAsync(new Dictionary<string, string>
@@ -121,7 +111,7 @@ namespace Jaltario.Tests
         public async Task AlfOperation_MovedToAnotherCategory_IsCountedThere()
         {
             await using var server = await BankServerHost.Start();
-            var erib = (await SignedIn(server)).GetInstance<IEribRequestManager>();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
             var from = DateTime.Today.AddDays(-30);
 
             // As the operations screen lists spending and moves the purchase at the cinema.

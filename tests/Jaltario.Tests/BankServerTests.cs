@@ -28,16 +28,6 @@ namespace Jaltario.Tests
         }
 
         /// <summary>The app registered with the server's customer and signed in, as a user does.</summary>
-        private static async Task<SimpleContainer> SignedIn(BankServerHost server)
-        {
-            var container = server.CreateApp();
-            var auth = container.GetInstance<IAuthService>();
-            await auth.RegistrationLogin(server.Bank.Customer.Login);
-            await auth.RegistrationSmsConfirm(SmsCode(server));
-            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
-            return container;
-        }
-
         /// <summary>The configuration, downloaded as the menu downloads it (the call does not wait).</summary>
         private static async Task<IAppConfigurations> Configuration(SimpleContainer container)
         {
@@ -162,7 +152,7 @@ namespace Jaltario.Tests
         public async Task Products_AreTheDataFilesWithTheirBalances_AndARenamedCardIsListedUnderItsNewName()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var productsManager = container.GetInstance<IProductsManager>();
 
             var products = await productsManager.GetProductsAsync(true);
@@ -182,7 +172,7 @@ namespace Jaltario.Tests
         public async Task CardDetailsAndStatement_AreThoseOfTheCard_NewestFirst()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var card = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Card>().Single(c => c.Id == "1");
             var detailsManager = container.GetInstance<IProductDetailsManager>();
 
@@ -199,7 +189,7 @@ namespace Jaltario.Tests
         public async Task Configuration_NamesThisServerAsTheUfsHostAndThePushServer()
         {
             await using var server = await BankServerHost.Start();
-            var configurations = await Configuration(await SignedIn(server));
+            var configurations = await Configuration(await server.SignedIn());
 
             Assert.Equal(new Uri(server.Url).Authority, configurations.UFSHost);
             Assert.Equal(server.Url + "/push", configurations.GetPushPlatforms()["1"]);
@@ -229,7 +219,7 @@ namespace Jaltario.Tests
         public async Task History_ListsTheSeededOperationsPageByPage_ThenEnds()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             Assert.Equal(10, (await Configuration(container)).HistoryPaginationSize);
             var history = container.GetInstance<IHistoryManager>();
 

@@ -21,16 +21,6 @@ namespace Jaltario.Tests
     [Collection("IoC")]
     public class BankServerUfsTests
     {
-        private static async Task<SimpleContainer> SignedIn(BankServerHost server)
-        {
-            var container = server.CreateApp();
-            var auth = container.GetInstance<IAuthService>();
-            await auth.RegistrationLogin(server.Bank.Customer.Login);
-            await auth.RegistrationSmsConfirm(server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode);
-            Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
-            return container;
-        }
-
         /// <summary>The body the workflow screen sends: its fields' ids and values, in pairs.</summary>
         private static object Fields(params string[] idsAndValues) =>
             new { fields = Enumerable.Range(0, idsAndValues.Length / 2).ToDictionary(i => idsAndValues[2 * i], i => idsAndValues[2 * i + 1]) };
@@ -42,7 +32,7 @@ namespace Jaltario.Tests
         public async Task PensionTransfer_WalkedThroughItsScreens_IsSentWithItsDocumentAndListed()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var workflow = container.GetInstance<IWorkflowService>();
             var suggestions = container.GetInstance<ISuggestionsRequestManager>();
 
@@ -78,7 +68,7 @@ namespace Jaltario.Tests
         public async Task PensionStatement_AnEmptyRequiredField_IsRefusedWithTheWorkflowsError_EvenAfterTheUfsSessionEnded()
         {
             await using var server = await BankServerHost.Start();
-            var workflow = (await SignedIn(server)).GetInstance<IWorkflowService>();
+            var workflow = (await server.SignedIn()).GetInstance<IWorkflowService>();
             await workflow.StartAsync(FlowType.PensionStatement, null);
 
             // The session the app holds is no longer known: the app's retry makes a new one.
@@ -94,7 +84,7 @@ namespace Jaltario.Tests
         public async Task MobileBank_TheCardsPhonesAreListed_AndTheChangedPackageIsListedNext()
         {
             await using var server = await BankServerHost.Start();
-            var container = await SignedIn(server);
+            var container = await server.SignedIn();
             var mobileBank = container.GetInstance<IMobileBankManager>();
 
             await mobileBank.LoadCardInfoAsync();
@@ -112,7 +102,7 @@ namespace Jaltario.Tests
         public async Task OldChat_AMessageSent_IsKeptInTheSessionsHistory_AndReadBack()
         {
             await using var server = await BankServerHost.Start();
-            var messenger = (await SignedIn(server)).GetInstance<IMessengerManager>();
+            var messenger = (await server.SignedIn()).GetInstance<IMessengerManager>();
             try
             {
                 var sent = await messenger.SendMessage("Не приходит SMS с кодом");
@@ -135,7 +125,7 @@ namespace Jaltario.Tests
         public async Task NewChat_ATextSentOverTheWebSocket_IsAcknowledged_AndInTheConversationsHistory()
         {
             await using var server = await BankServerHost.Start();
-            var messenger = (await SignedIn(server)).GetInstance<IMessengerManagerNew>();
+            var messenger = (await server.SignedIn()).GetInstance<IMessengerManagerNew>();
             Assert.True(await messenger.InitChat() >= MessengerAuthState.Authorized);
 
             var acknowledged = new TaskCompletionSource<CreateMessage>();
