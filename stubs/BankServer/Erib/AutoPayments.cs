@@ -221,23 +221,7 @@ namespace BankServer.Erib
             }
             return new CreateAutoPaymentDocument
             {
-                Receiver = new Receiver
-                {
-                    Name = Text("receiverName", "Получатель", provider.Name, false, false),
-                    ServiceName = Text("serviceName", "Услуга", service.Name, false, false),
-                    BankDetails = new PayBankDetails
-                    {
-                        ChoiseType = InnChoise.INN,
-                        Inn = Text("receiverINN", "ИНН", provider.Inn, false, false),
-                        Account = Text("receiverAccount", "Счет", provider.Account, false, false),
-                        Bank = new Jaltario.Payments.Bank
-                        {
-                            ChoiseType = BicChoise.BIC,
-                            Name = Text("receiverBankName", "Банк", provider.BankName, false, false),
-                            Bic = Text("receiverBIC", "БИК", provider.Bic, false, false),
-                        },
-                    },
-                },
+                Receiver = Providers.ReceiverOf(provider, service),
                 FromResource = filled == null ? Resource("fromResource", "Списать с", Sources(bank).Where(p => p.Currency == "RUB"))
                     : Resource("fromResource", "Списать с", new[] { filled.From }, filled.From),
                 PaymentDetails = new PaymentDetails

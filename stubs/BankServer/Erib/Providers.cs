@@ -56,6 +56,28 @@ namespace BankServer.Erib
 
     public static class Providers
     {
+        /// <summary>The receiver part of a provider's payment form: the provider, its service and its bank details.</summary>
+        internal static Receiver ReceiverOf(ServiceProvider provider, ProviderService service)
+        {
+            return new Receiver
+            {
+                Name = Text("receiverName", "Получатель", provider.Name, false, false),
+                ServiceName = Text("serviceName", "Услуга", service.Name, false, false),
+                BankDetails = new PayBankDetails
+                {
+                    ChoiseType = InnChoise.INN,
+                    Inn = Text("receiverINN", "ИНН", provider.Inn, false, false),
+                    Account = Text("receiverAccount", "Счет", provider.Account, false, false),
+                    Bank = new Jaltario.Payments.Bank
+                    {
+                        ChoiseType = BicChoise.BIC,
+                        Name = Text("receiverBankName", "Банк", provider.BankName, false, false),
+                        Bic = Text("receiverBIC", "БИК", provider.Bic, false, false),
+                    },
+                },
+            };
+        }
+
         public static void Map(WebApplication app, Bank bank)
         {
             Erib.Map(app, bank, "/private/dictionary/banks/national.do", call => new BanksDictionaryResponse
@@ -234,23 +256,7 @@ namespace BankServer.Erib
                 View = d => d.RurPayJurSbDocument = new RurPayJurSbDocument
                 {
                     FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
-                    Receiver = new Receiver
-                    {
-                        Name = Text("receiverName", "Получатель", provider.Name, false, false),
-                        ServiceName = Text("serviceName", "Услуга", service.Name, false, false),
-                        BankDetails = new PayBankDetails
-                        {
-                            ChoiseType = InnChoise.INN,
-                            Inn = Text("receiverINN", "ИНН", provider.Inn, false, false),
-                            Account = Text("receiverAccount", "Счет", provider.Account, false, false),
-                            Bank = new Jaltario.Payments.Bank
-                            {
-                                ChoiseType = BicChoise.BIC,
-                                Name = Text("receiverBankName", "Банк", provider.BankName, false, false),
-                                Bic = Text("receiverBIC", "БИК", provider.Bic, false, false),
-                            },
-                        },
-                    },
+                    Receiver = Providers.ReceiverOf(provider, service),
                     PaymentDetails = new PaymentDetails
                     {
                         ExternalFields = filled.Select(f => Text(FieldName(f.Field), f.Field.Title, f.Value, false, false))
