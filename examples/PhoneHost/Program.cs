@@ -484,7 +484,7 @@ internal static class Program
                 "ObjectsList", "PartnerName", "TypeString", "Address", "WorkingTime", "Phone",
                 // A payment field as its input shows it: the typed value, the chosen item and the items to choose from.
                 "Value", "DisplayedValue", "SumValue", "SelectedItem", "AvailableValues", "Buy", "Sell",
-                "Message", "OwnerType", "ServerState", "Subject", "Body" }
+                "Message", "OwnerType", "ServerState", "ClientState", "Subject", "Body" }
             .Select(name => value.GetType().GetProperty(name))
             .Where(p => p != null && p.GetIndexParameters().Length == 0 && p.GetValue(value) != null)
             .Select(p => p.Name + "=" + Describe(p.GetValue(value), depth - 1));
@@ -537,6 +537,13 @@ internal static class Program
             if (property != null)
             {
                 property.SetValue(target, Convert(line.Substring(line.IndexOf('=') + 1), property.PropertyType));
+                return;
+            }
+
+            if (args.Length == 0 && (target is IList && int.TryParse(path.Last(), out _) || target?.GetType().GetProperty(path.Last()) != null))
+            {
+                // A property or listed item typed alone is looked at closer, as its control shows it: "BalanceInfo.Money".
+                Console.WriteLine($"{words[0]} = {Describe(Reach(path), 2)}");
                 return;
             }
 

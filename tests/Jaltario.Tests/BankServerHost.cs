@@ -53,6 +53,7 @@ namespace Jaltario.Tests
             var rootFrame = new Frame();
             Window.Current.Content = rootFrame;
             ContainerHelper.RegistrateNavigationService(container, rootFrame);
+            container.ConfigureGeneralGroups();
 
             IoC.GetInstance = container.GetInstance;
             IoC.GetAllInstances = service => container.GetAllInstances(service);

@@ -2,13 +2,21 @@ using System.Text;
 using BankServer.Csa;
 using BankServer.Ufs;
 using Caliburn.Micro;
+using Jaltario.Alf;
 using Jaltario.Api.MessengerNew;
+using Jaltario.Common.Configuration;
+using Jaltario.Common.Models;
 using Jaltario.Common.Services;
+using Jaltario.GeneralGroups;
 using Jaltario.Gosuslugi;
 using Jaltario.Messenger;
 using Jaltario.MessengerNew;
 using Jaltario.MobileBank;
+using Jaltario.Pages.Menu;
+using Jaltario.Payments.ViewModels;
 using Jaltario.Suggestions;
+using Jaltario.Utils;
+using Jaltario.ViewModels.Telecom;
 using Jaltario.Workflow;
 using Xunit;
 
@@ -99,6 +107,37 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Telecom_TheMenusPhoneShowsItsBalanceAndOpensItsRefill_AndThanksCountTheCardSpending()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                // As the menu loads them; the menu's groups are built from them (on a later start, from their cache).
+                var configurations = container.GetInstance<IAppConfigurations>();
+                configurations.LoadConfiguration();
+                await ViewModelTests.Until(() => configurations.DaldaRex);
+                await container.GetInstance<IUserConfigurations>().LoadPermissions();
+                var group = container.GetInstance<IGeneralGroupsManager>().GetEnabledGroups().OfType<TelecomGroup>().Single();
+                await group.Load();
+                await ViewModelTests.Until(() => group.Items.OfType<MultiGroupItem>().Any(i => i.Content is TelecomPhoneProduct));
+                var item = group.Items.OfType<MultiGroupItem>().Single(i => i.Content is TelecomPhoneProduct);
+                Assert.Equal("254.3", ((TelecomPhoneProduct)item.Content).TelecomBalance.Money.Value);
+
+                // The phone tapped opens its refill: the telecom provider's payment for this phone. Signed in by the
+                // services rather than the registration page, the frame holds the screen back until sign-in completes.
+                group.SelectItem(item);
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                Assert.True(navigation.AuthComplete());
+                var screen = Assert.IsType<TelecomInfoClientViewModel>(navigation.CurrentViewModel());
+                await ViewModelTests.Until(() => screen.ListFields != null);
+                Assert.Contains(screen.ListFields, f => f is FieldPhone);
+
+                Assert.Equal(BankServer.Erib.Alf.Points(server.Bank) + " Б", await container.GetInstance<IAlfManager>().ThanksAmount());
+            });
+        }
+
+        [Fact]
         public async Task OldChat_AMessageSent_IsKeptInTheSessionsHistory_AndReadBack()
         {
             await using var server = await BankServerHost.Start();
@@ -128,9 +167,13 @@ namespace Jaltario.Tests
             var messenger = (await server.SignedIn()).GetInstance<IMessengerManagerNew>();
             Assert.True(await messenger.InitChat() >= MessengerAuthState.Authorized);
 
+            // The chat shows the text as it goes out, then the server's answer gives it its id.
+            var shown = new TaskCompletionSource<ClientMessage<string>>();
+            messenger.ClientMessageSended += (sender, message) => shown.TrySetResult(message);
             var acknowledged = new TaskCompletionSource<CreateMessage>();
             messenger.LocalUserMessageCreated += (sender, created) => acknowledged.TrySetResult(created);
             messenger.SendMessageToDialog("Добрый день");
+            Assert.Equal("Добрый день", (await Within(shown)).Message);
             Assert.Equal(messenger.CurrentConversationId, (await Within(acknowledged)).Message.ConversationId);
 
             // The next history of the conversation lists it.

@@ -13,7 +13,7 @@ namespace Jaltario.MessengerNew
     /// Чат с банком: подключение, профиль пользователя, диалог и локальная история сообщений.
     /// The chat is the first conversation the server lists for the profile; without one, a dialog
     /// is created by the phone number given to InitConversation. Events of the request manager are
-    /// handed on as they are.
+    /// handed on as they are, and a text sent is announced when it has gone out.
     /// </summary>
     public class MessengerManagerNew : IMessengerManagerNew, ICleanable
     {
@@ -42,6 +42,7 @@ namespace Jaltario.MessengerNew
             _requestManager.ProfileReceived += (sender, profile) => _profileCompletion.TrySetResult(profile);
             _requestManager.ConversationsReceived += (sender, conversations) => _conversationsCompletion.TrySetResult(conversations);
             _requestManager.DialogCreated += (sender, dialog) => _dialogCompletion.TrySetResult(dialog);
+            _requestManager.ClientMessageSended += (sender, message) => ClientMessageSended?.Invoke(this, message);
         }
 
         #region IMessengerMessagePublisher
@@ -64,11 +65,11 @@ namespace Jaltario.MessengerNew
             remove { _requestManager.MessageStatusUpdated -= value; }
         }
 
-        public event EventHandler<ClientMessage<string>> ClientMessageSended
-        {
-            add { _requestManager.ClientMessageSended += value; }
-            remove { _requestManager.ClientMessageSended -= value; }
-        }
+        /// <summary>
+        /// A text the customer sent, as it went out (the chat shows it until the server's answer
+        /// gives it its id).
+        /// </summary>
+        public event EventHandler<ClientMessage<string>> ClientMessageSended;
 
         public event EventHandler<ChatMessage<ChatMessageData>> TextMessageReceived
         {
@@ -174,7 +175,11 @@ namespace Jaltario.MessengerNew
                 return;
             }
 
-            await _requestManager.SendUserMessage(message, CurrentProfile.Id, CurrentConversationId, NextClientMessageId());
+            var sent = await _requestManager.SendUserMessage(message, CurrentProfile.Id, CurrentConversationId, NextClientMessageId());
+            if (sent != null)
+            {
+                ClientMessageSended?.Invoke(this, sent);
+            }
         }
 
         /// <summary>

@@ -230,7 +230,7 @@ namespace BankServer.Erib
             // The thanks programme: the bonus balance grows by one point per hundred roubles spent by card.
             Erib.Map(app, bank, "/private/thanks/bonus.do", call => new ThanksBonusResponse
             {
-                Url = $"https://thanks.online.example/sbrf-mobile/bonus?clientId={bank.Customer.Login}&balance={Points(bank)}",
+                Url = $"https://thanks.online.example/sbrf-mobile/bonus?clientId={bank.Customer.Login}",
             });
             Erib.Map(app, bank, "/private/thanks/info.do", call => new ThanksResponse
             {
