@@ -484,7 +484,7 @@ internal static class Program
                 "ObjectsList", "PartnerName", "TypeString", "Address", "WorkingTime", "Phone",
                 // A payment field as its input shows it: the typed value, the chosen item and the items to choose from.
                 "Value", "DisplayedValue", "SumValue", "SelectedItem", "AvailableValues", "Buy", "Sell",
-                "Message", "OwnerType", "ServerState", "ClientState", "Subject", "Body" }
+                "Message", "OwnerType", "ServerState", "Subject", "Body" }
             .Select(name => value.GetType().GetProperty(name))
             .Where(p => p != null && p.GetIndexParameters().Length == 0 && p.GetValue(value) != null)
             .Select(p => p.Name + "=" + Describe(p.GetValue(value), depth - 1));
@@ -542,8 +542,22 @@ internal static class Program
 
             if (args.Length == 0 && (target is IList && int.TryParse(path.Last(), out _) || target?.GetType().GetProperty(path.Last()) != null))
             {
-                // A property or listed item typed alone is looked at closer, as its control shows it: "BalanceInfo.Money".
-                Console.WriteLine($"{words[0]} = {Describe(Reach(path), 2)}");
+                // A property or listed item typed alone is looked at closer, with each of its properties: "BalanceInfo.Money".
+                var seen = Reach(path);
+                var parts = seen == null || seen is IEnumerable || seen.GetType().GetMethod("ToString", Type.EmptyTypes).DeclaringType != typeof(object)
+                    ? new List<string>()
+                    : seen.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0).Select(p =>
+                    {
+                        try
+                        {
+                            return p.Name + "=" + Describe(p.GetValue(seen), 1);
+                        }
+                        catch (Exception e)
+                        {
+                            return p.Name + ": [failed] " + (e.InnerException ?? e).Message;
+                        }
+                    }).ToList();
+                Console.WriteLine($"{words[0]} = " + (parts.Count == 0 ? Describe(seen, 2) : seen.GetType().Name + " " + string.Join(", ", parts)));
                 return;
             }
 
