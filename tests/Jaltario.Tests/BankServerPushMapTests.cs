@@ -50,11 +50,11 @@ namespace Jaltario.Tests
             }
             var list = container.GetInstance<PushListViewModel>();
             ((IActivate)list).Activate();
-            await Until(() => list.Items.OfType<PushItemViewModel>().Any());
-
-            var push = list.Items.OfType<PushItemViewModel>().Single();
-            Assert.StartsWith("Visa Classic 1234: Перевод между своими счетами 1\u00a0000,00 RUB, Сохраняй 1122.", push.Text);
-            await Until(() => pushService.UnreadCount == 1);
+            // The device's earlier sign-ins (other tests) may have fetched pushes of their own.
+            const string text = "Visa Classic 1234: Перевод между своими счетами 1\u00a0000,00 RUB, Сохраняй 1122.";
+            await Until(() => list.Items.OfType<PushItemViewModel>().Any(p => p.Text.StartsWith(text)));
+            Assert.False(list.Items.OfType<PushItemViewModel>().Single(p => p.Text.StartsWith(text)).DbPush.IsRead);
+            await Until(() => pushService.UnreadCount > 0);
 
             // Leaving the list marks it read, here and on the server.
             ((IDeactivate)list).Deactivate(false);
