@@ -27,7 +27,6 @@ namespace Jaltario.Tests
             return server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode;
         }
 
-        /// <summary>The app registered with the server's customer and signed in, as a user does.</summary>
         /// <summary>The configuration, downloaded as the menu downloads it (the call does not wait).</summary>
         private static async Task<IAppConfigurations> Configuration(SimpleContainer container)
         {
