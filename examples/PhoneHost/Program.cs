@@ -247,14 +247,10 @@ internal static class Program
         var text = new StringBuilder($"{indent}== {screen.GetType().Name}" + (_windowManager.HasShow(screen) ? " (dialog)" : "") + "\n");
         foreach (var property in Properties(screen.GetType()))
         {
-            object value;
-            try
+            var value = Read(property, screen);
+            if (value is Failed)
             {
-                value = property.GetValue(screen);
-            }
-            catch (Exception e)
-            {
-                text.Append($"{indent}  {property.Name}: [failed] {(e.InnerException ?? e).Message}\n");
+                text.Append($"{indent}  {property.Name}: {value}\n");
                 continue;
             }
 
@@ -461,7 +457,7 @@ internal static class Program
         return null;
     }
 
-    private static string Describe(object value, int depth)
+    private static string Describe(object value, int depth, bool everyProperty = false)
     {
         if (value == null)
         {
@@ -480,15 +476,35 @@ internal static class Program
             return value.ToString()?.Replace("\n", " ");
         }
 
-        var parts = new[] { "Name", "Title", "Header", "Label", "Text", "Description", "Number", "Balance", "Amount", "Content",
+        var properties = everyProperty ? value.GetType().GetProperties() : new[] { "Name", "Title", "Header", "Label", "Text", "Description", "Number", "Balance", "Amount", "Content",
                 "ObjectsList", "PartnerName", "TypeString", "Address", "WorkingTime", "Phone",
                 // A payment field as its input shows it: the typed value, the chosen item and the items to choose from.
                 "Value", "DisplayedValue", "SumValue", "SelectedItem", "AvailableValues", "Buy", "Sell",
                 "Message", "OwnerType", "ServerState", "Subject", "Body" }
-            .Select(name => value.GetType().GetProperty(name))
-            .Where(p => p != null && p.GetIndexParameters().Length == 0 && p.GetValue(value) != null)
-            .Select(p => p.Name + "=" + Describe(p.GetValue(value), depth - 1));
+            .Select(name => value.GetType().GetProperty(name));
+        var parts = properties.Where(p => p != null && p.GetIndexParameters().Length == 0)
+            .Select(p => (p.Name, Value: Read(p, value)))
+            .Where(p => p.Value != null)
+            .Select(p => p.Name + "=" + Describe(p.Value, depth - 1));
         return value.GetType().Name + " " + string.Join(", ", parts);
+    }
+
+    /// <summary>A property's value, or what its getter failed with.</summary>
+    private static object Read(PropertyInfo property, object owner)
+    {
+        try
+        {
+            return property.GetValue(owner);
+        }
+        catch (Exception e)
+        {
+            return new Failed((e.InnerException ?? e).Message);
+        }
+    }
+
+    private sealed record Failed(string Message)
+    {
+        public override string ToString() => "[failed] " + Message;
     }
 
     /// <summary>
@@ -543,21 +559,7 @@ internal static class Program
             if (args.Length == 0 && (target is IList && int.TryParse(path.Last(), out _) || target?.GetType().GetProperty(path.Last()) != null))
             {
                 // A property or listed item typed alone is looked at closer, with each of its properties: "BalanceInfo.Money".
-                var seen = Reach(path);
-                var parts = seen == null || seen is IEnumerable || seen.GetType().GetMethod("ToString", Type.EmptyTypes).DeclaringType != typeof(object)
-                    ? new List<string>()
-                    : seen.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0).Select(p =>
-                    {
-                        try
-                        {
-                            return p.Name + "=" + Describe(p.GetValue(seen), 1);
-                        }
-                        catch (Exception e)
-                        {
-                            return p.Name + ": [failed] " + (e.InnerException ?? e).Message;
-                        }
-                    }).ToList();
-                Console.WriteLine($"{words[0]} = " + (parts.Count == 0 ? Describe(seen, 2) : seen.GetType().Name + " " + string.Join(", ", parts)));
+                Console.WriteLine($"{words[0]} = {Describe(Reach(path), 2, everyProperty: true)}");
                 return;
             }
 
