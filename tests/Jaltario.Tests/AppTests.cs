@@ -362,6 +362,31 @@ namespace Jaltario.Tests
         }
     }
 
+    internal static class TestApp
+    {
+        /// <summary>
+        /// The app's container, configured as App.Configure configures it, with the root frame in the window;
+        /// <paramref name="replace"/> swaps a registered service before anything resolves it.
+        /// </summary>
+        public static SimpleContainer Create(Action<SimpleContainer> replace = null)
+        {
+            var container = ContainerHelper.Create();
+            container.ConfigureSingletons();
+            container.ConfigurePages();
+            replace?.Invoke(container);
+            PlatformDispatcher.Configure(new XamlDispatcher());
+            var rootFrame = new Frame();
+            Window.Current.Content = rootFrame;
+            ContainerHelper.RegistrateNavigationService(container, rootFrame);
+            container.ConfigureGeneralGroups();
+
+            IoC.GetInstance = container.GetInstance;
+            IoC.GetAllInstances = service => container.GetAllInstances(service);
+            IoC.BuildUp = container.BuildUp;
+            return container;
+        }
+    }
+
     internal static class NavigationTestExtensions
     {
         public static object CurrentViewModel(this IAdvancedNavigationService navigation)

@@ -3,12 +3,8 @@ using BankServer;
 using BankServer.Csa;
 using Caliburn.Micro;
 using Jaltario.Common.Services;
-using Jaltario.Core;
 using Jaltario.Stands;
-using Jaltario.Utils;
 using Microsoft.AspNetCore.Builder;
-using Windows.UI.Xaml;
-using Windows.UI.Xaml.Controls;
 using Xunit;
 
 namespace Jaltario.Tests
@@ -43,28 +39,10 @@ namespace Jaltario.Tests
             return host;
         }
 
-        /// <summary>The app's container, configured as the app's start configures it.</summary>
-        public SimpleContainer CreateApp()
-        {
-            var container = ContainerHelper.Create();
-            container.ConfigureSingletons();
-            container.ConfigurePages();
-            PlatformDispatcher.Configure(new XamlDispatcher());
-            var rootFrame = new Frame();
-            Window.Current.Content = rootFrame;
-            ContainerHelper.RegistrateNavigationService(container, rootFrame);
-            container.ConfigureGeneralGroups();
-
-            IoC.GetInstance = container.GetInstance;
-            IoC.GetAllInstances = service => container.GetAllInstances(service);
-            IoC.BuildUp = container.BuildUp;
-            return container;
-        }
-
         /// <summary>The app's container after the data file's customer registered this device with the SMS code and a PIN.</summary>
         public async Task<SimpleContainer> SignedIn()
         {
-            var container = CreateApp();
+            var container = TestApp.Create();
             var auth = container.GetInstance<IAuthService>();
             await auth.RegistrationLogin(Bank.Customer.Login);
             await auth.RegistrationSmsConfirm(Bank.State<CsaState>().Registrations.Values.Last().SmsCode);

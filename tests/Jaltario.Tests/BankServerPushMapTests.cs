@@ -31,7 +31,7 @@ namespace Jaltario.Tests
         public async Task Push_ATransferIsFetchedListedAndMarkedReadOnTheServer()
         {
             await using var server = await BankServerHost.Start();
-            var container = server.CreateApp();
+            var container = TestApp.Create();
             var auth = container.GetInstance<IAuthService>();
             await auth.RegistrationLogin(server.Bank.Customer.Login);
             await auth.RegistrationSmsConfirm(server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode);
@@ -67,7 +67,7 @@ namespace Jaltario.Tests
         public async Task GeoObjects_AreTheNearestFirst_OfTheKindsChosen()
         {
             await using var server = await BankServerHost.Start();
-            var map = server.CreateApp().GetInstance<IMapManager>();
+            var map = TestApp.Create().GetInstance<IMapManager>();
             var nikolskaya = 55.7581.CreateGeopoint(37.6231);
 
             var all = (await map.Cashmachines(nikolskaya, ObjType.atm | ObjType.branch | ObjType.ipk, 50)).Item1;
@@ -83,7 +83,7 @@ namespace Jaltario.Tests
         public async Task Partners_ListTheCategoriesTheirSubcategoriesAndTheNearestPoints()
         {
             await using var server = await BankServerHost.Start();
-            var map = server.CreateApp().GetInstance<IMapManager>();
+            var map = TestApp.Create().GetInstance<IMapManager>();
 
             Assert.Equal(new[] { "Продукты", "Кафе и рестораны", "Красота и здоровье" }, (await map.GetCategories()).Select(c => c.Name));
             Assert.Equal(new[] { "Супермаркеты", "Пекарни" }, (await map.GetCategoriesFilter("1")).Select(c => c.Name));

@@ -43,14 +43,14 @@ namespace Jaltario.Tests
         public async Task SignIn_RegistersWithTheSmsCodeAndAPin_ThenLogsInWithThePin()
         {
             await using var server = await BankServerHost.Start();
-            var auth = server.CreateApp().GetInstance<IAuthService>();
+            var auth = TestApp.Create().GetInstance<IAuthService>();
 
             await auth.RegistrationLogin("ivanov75");
             Assert.Equal(AuthState.PinSelectState, await auth.RegistrationSmsConfirm(SmsCode(server)));
             Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("13579"));
 
             // The app's next start signs in with the PIN alone.
-            var nextStart = server.CreateApp().GetInstance<IAuthService>();
+            var nextStart = TestApp.Create().GetInstance<IAuthService>();
             Assert.Equal(AuthState.AuthComplete, await nextStart.StartAuth("13579"));
         }
     
@@ -70,7 +70,7 @@ namespace Jaltario.Tests
                 ViewSuffixList = { "View", "Page" },
                 IncludeViewSuffixInViewModelNames = false
             });
-            var container = server.CreateApp();
+            var container = TestApp.Create();
             container.GetInstance<MainViewModel>().LoginClick();
             var registration = Assert.IsType<RegistrationViewModel>(container.GetInstance<IAdvancedNavigationService>().CurrentViewModel());
             var auth = container.GetInstance<IAuthService>();
@@ -96,7 +96,7 @@ namespace Jaltario.Tests
         public async Task SignIn_AWrongSmsCodeOrPin_IsRefused()
         {
             await using var server = await BankServerHost.Start();
-            var auth = server.CreateApp().GetInstance<IAuthService>();
+            var auth = TestApp.Create().GetInstance<IAuthService>();
 
             await auth.RegistrationLogin("ivanov75");
             var wrong = SmsCode(server) == "11111" ? "22222" : "11111";
@@ -105,7 +105,7 @@ namespace Jaltario.Tests
             Assert.Equal(AuthState.PinSelectState, await auth.RegistrationSmsConfirm(SmsCode(server)));
             Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("13579"));
 
-            var nextStart = server.CreateApp().GetInstance<IAuthService>();
+            var nextStart = TestApp.Create().GetInstance<IAuthService>();
             Assert.NotEqual(AuthState.AuthComplete, await nextStart.StartAuth("97531"));
         }
 
@@ -113,7 +113,7 @@ namespace Jaltario.Tests
         public async Task SelfRegistration_ByACardOfTheDataFile_GivesALoginThatRegistersTheApp()
         {
             await using var server = await BankServerHost.Start();
-            var container = server.CreateApp();
+            var container = TestApp.Create();
             var requests = container.GetInstance<IEribRequestManager>();
             var state = server.Bank.State<SelfRegistrationState>();
             var card = server.Bank.OfKind(BankServer.ProductKinds.Cards).First().Number;
@@ -138,7 +138,7 @@ namespace Jaltario.Tests
             await using var server = await BankServerHost.Start();
             server.Bank.Data["contactsMessage"] = "Проверьте номер телефона для SMS.";
             server.Bank.Customer.RegionId = null;
-            var auth = server.CreateApp().GetInstance<IAuthService>();
+            var auth = TestApp.Create().GetInstance<IAuthService>();
 
             await auth.RegistrationLogin("ivanov75");
             await auth.RegistrationSmsConfirm(SmsCode(server));

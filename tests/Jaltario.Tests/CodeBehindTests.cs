@@ -32,23 +32,14 @@ namespace Jaltario.Tests
         private static SimpleContainer CreateApp(IEribStandsFactory stands = null)
         {
             SynchronizationContext.SetSynchronizationContext(null);
-            PlatformDispatcher.Configure(new XamlDispatcher());
-            var container = ContainerHelper.Create();
-            container.ConfigureSingletons();
-            container.ConfigurePages();
-            if (stands != null)
+            return TestApp.Create(container =>
             {
-                container.UnregisterHandler(typeof(IEribStandsFactory), null);
-                container.Instance<IEribStandsFactory>(stands);
-            }
-            var rootFrame = new Frame();
-            Window.Current.Content = rootFrame;
-            ContainerHelper.RegistrateNavigationService(container, rootFrame);
-
-            IoC.GetInstance = container.GetInstance;
-            IoC.GetAllInstances = service => container.GetAllInstances(service);
-            IoC.BuildUp = container.BuildUp;
-            return container;
+                if (stands != null)
+                {
+                    container.UnregisterHandler(typeof(IEribStandsFactory), null);
+                    container.Instance<IEribStandsFactory>(stands);
+                }
+            });
         }
 
         private static void Tap(Button button)

@@ -21,29 +21,10 @@ namespace Jaltario.Tests
     [Collection("IoC")]
     public class DemoTests
     {
-        private static async Task<SimpleContainer> StartDemo()
-        {
-            var container = ContainerHelper.Create();
-            container.ConfigureSingletons();
-            container.ConfigurePages();
-            PlatformDispatcher.Configure(new XamlDispatcher());
-            // The app's start shows its root frame in the window; the demo marker is set on it.
-            var rootFrame = new Frame();
-            Window.Current.Content = rootFrame;
-            ContainerHelper.RegistrateNavigationService(container, rootFrame);
-
-            IoC.GetInstance = container.GetInstance;
-            IoC.GetAllInstances = service => container.GetAllInstances(service);
-            IoC.BuildUp = container.BuildUp;
-
-            await container.GetInstance<IDemoService>().StartDemoMode(CancellationToken.None);
-            return container;
-        }
-
         [Fact]
         public async Task Demo_SignsInTheDemoClient_AndListsItsCardsAccountsAndLoans()
         {
-            var container = await StartDemo();
+            var container = await ViewModelTests.StartDemo();
             Assert.True(container.GetInstance<IDemoService>().IsDemo);
 
             var productsManager = container.GetInstance<IProductsManager>();
@@ -69,7 +50,7 @@ namespace Jaltario.Tests
         [Fact]
         public async Task Demo_CardDetailsAndOperations_AreThoseOfTheChosenCard()
         {
-            var container = await StartDemo();
+            var container = await ViewModelTests.StartDemo();
             var products = await container.GetInstance<IProductsManager>().GetProductsAsync(false);
             var card = products.OfType<Card>().Single(c => c.Id == "1");
             var detailsManager = container.GetInstance<IProductDetailsManager>();
@@ -88,7 +69,7 @@ namespace Jaltario.Tests
         [Fact]
         public async Task Demo_LoanDetails_ShowTheRate_AndTheBalanceAreaHasTheAmountAndNextPayment()
         {
-            var container = await StartDemo();
+            var container = await ViewModelTests.StartDemo();
             var loan = (await container.GetInstance<IProductsManager>().GetLoansAsync(false)).Single(l => l.Id == "9");
             var detailsManager = container.GetInstance<IProductDetailsManager>();
 
@@ -107,7 +88,7 @@ namespace Jaltario.Tests
         [Fact]
         public async Task Demo_Rates_KeepTheRemoteRates_AndGiveThePairRate()
         {
-            var container = await StartDemo();
+            var container = await ViewModelTests.StartDemo();
             var rateManager = container.GetInstance<IRateManager>();
 
             var rates = await rateManager.GetRatesAsync(true);
@@ -122,7 +103,7 @@ namespace Jaltario.Tests
         [Fact]
         public async Task Demo_MyFinances_ReadTheBalancesOfTheMiniProducts()
         {
-            var container = await StartDemo();
+            var container = await ViewModelTests.StartDemo();
 
             // The total of the finances dashboard is the sum of these, read in the Russian format.
             var products = await container.GetInstance<Jaltario.Alf.IAlfManager>().GetMiniProducts();
@@ -133,7 +114,7 @@ namespace Jaltario.Tests
         [Fact]
         public async Task Demo_RefusesWhatItHasNoSampleFor()
         {
-            var container = await StartDemo();
+            var container = await ViewModelTests.StartDemo();
             var eribRequestManager = container.GetInstance<IEribRequestManager>();
 
             await Assert.ThrowsAsync<DemoAccessDeniedException>(() => eribRequestManager.PaymentConfirm("1", "token"));
@@ -142,7 +123,7 @@ namespace Jaltario.Tests
         [Fact]
         public async Task Demo_UfsSession_AndMobileBankNumbers_ComeFromTheDemoUfsStand()
         {
-            var container = await StartDemo();
+            var container = await ViewModelTests.StartDemo();
 
             var session = await container.GetInstance<IUfsRequestManager>().GetUfsSession();
             Assert.Equal("demo-ufs-session", session.Body.SessionId);

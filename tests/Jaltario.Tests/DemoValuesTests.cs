@@ -105,16 +105,7 @@ namespace Jaltario.Tests
                 Environment.SetEnvironmentVariable("JALTARIO_STAND_HOST", "http://127.0.0.1:9");
                 try
                 {
-                    var container = ContainerHelper.Create();
-                    container.ConfigureSingletons();
-                    container.ConfigurePages();
-                    PlatformDispatcher.Configure(new XamlDispatcher());
-                    var rootFrame = new Frame();
-                    Window.Current.Content = rootFrame;
-                    ContainerHelper.RegistrateNavigationService(container, rootFrame);
-                    IoC.GetInstance = container.GetInstance;
-                    IoC.GetAllInstances = service => container.GetAllInstances(service);
-                    IoC.BuildUp = container.BuildUp;
+                    var container = TestApp.Create();
 
                     var screen = Open<RegistrationViewModel>(container);
                     screen.StartRegistration("client01");

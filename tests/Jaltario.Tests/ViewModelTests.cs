@@ -34,10 +34,7 @@ namespace Jaltario.Tests
     {
         internal static async Task<SimpleContainer> StartDemo()
         {
-            var container = ContainerHelper.Create();
-            container.ConfigureSingletons();
-            container.ConfigurePages();
-            PlatformDispatcher.Configure(new XamlDispatcher());
+            var container = TestApp.Create();
             // The app's colour resources, which App.xaml's merged dictionaries would supply.
             var resources = Application.Current.Resources;
             resources[AppResourceDictionary.sbColorBlack3Key] = Color.FromArgb(255, 51, 51, 51);
@@ -48,13 +45,6 @@ namespace Jaltario.Tests
             resources[AppResourceDictionary.sbColorGray2Key] = Color.FromArgb(255, 204, 204, 204);
             resources[AppResourceDictionary.SbColorFailed] = Color.FromArgb(255, 220, 40, 40);
             resources[AppResourceDictionary.sbColorNewKey] = Color.FromArgb(255, 16, 137, 62);
-            var rootFrame = new Frame();
-            Window.Current.Content = rootFrame;
-            ContainerHelper.RegistrateNavigationService(container, rootFrame);
-
-            IoC.GetInstance = container.GetInstance;
-            IoC.GetAllInstances = service => container.GetAllInstances(service);
-            IoC.BuildUp = container.BuildUp;
 
             await container.GetInstance<IDemoService>().StartDemoMode(CancellationToken.None);
             return container;
