@@ -73,7 +73,7 @@ namespace Jaltario.Tests
         public void SelfRegistration_SendsTheCardNumber_AsItsFirstStep()
         {
             var stand = new RecordingStand();
-            CreateApp(new Stands(stand));
+            CreateApp(new ManagersTests.StandsFactory(stand));
 
             var page = new SelfRegistrationPage();
             var cardStep = (Grid)page.FindName("CardNumberInput");
@@ -102,7 +102,7 @@ namespace Jaltario.Tests
                     ? "<response><status><code>0</code></status><cardNumber>4276********1234</cardNumber><currency><code>RUB</code></currency></response>"
                     : "<response><status><code>0</code></status></response>"
             };
-            var container = CreateApp(new Stands(stand));
+            var container = CreateApp(new ManagersTests.StandsFactory(stand));
             var navigation = container.GetInstance<IAdvancedNavigationService>();
             navigation.NavigateToViewModel<P2PTransferFirstStepViewModel>(new P2PTransferParameters { IsOurTransfer = true });
             navigation.AuthComplete();
@@ -165,21 +165,6 @@ namespace Jaltario.Tests
             public string PartnersUrl => "";
             public IPrimaryServicePaymentIds PrimaryServicePaymentIds { get; } = new BasePrimaryServicePaymentIds();
             public IEribRequest Request => this;
-        }
-
-        private sealed class Stands : IEribStandsFactory
-        {
-            private readonly IEribStand _stand;
-
-            public Stands(IEribStand stand)
-            {
-                _stand = stand;
-            }
-
-            public IEribStand GetCurrentStand()
-            {
-                return _stand;
-            }
         }
     }
 }

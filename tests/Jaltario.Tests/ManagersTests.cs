@@ -410,7 +410,7 @@ namespace Jaltario.Tests
             public IEribRequest Request => this;
         }
 
-        private class StandsFactory : IEribStandsFactory
+        internal sealed class StandsFactory : IEribStandsFactory
         {
             private readonly IEribStand _stand;
 
