@@ -51,14 +51,16 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public void Rates_ShowTheMetalRates()
+        public void Rates_ShowTheCurrencyAndMetalRates()
         {
             OnUiThread(async () =>
             {
                 var container = await StartDemo();
 
                 var screen = Open<RatesViewModel>(container);
-                await Until(() => !string.IsNullOrEmpty(screen.Metalls[0].Buy));
+                await Until(() => screen.Currencies != null && screen.Metalls != null && !string.IsNullOrEmpty(screen.Metalls[0].Buy));
+
+                Assert.NotEmpty(screen.Currencies);
 
                 Assert.Equal(new[] { "5380,00", "5460,00" }, new[] { screen.Metalls[0].Buy, screen.Metalls[0].Sell });
                 Assert.Equal(new[] { "66,90", "70,10" }, new[] { screen.Metalls[1].Buy, screen.Metalls[1].Sell });

@@ -187,21 +187,6 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public void Rates_Activation_LoadsTheCurrencyAndMetalRates()
-        {
-            OnUiThread(async () =>
-            {
-                var container = await StartDemo();
-
-                var screen = Open<RatesViewModel>(container);
-                await Until(() => screen.Currencies != null);
-
-                Assert.NotEmpty(screen.Currencies);
-                Assert.NotEmpty(screen.Metalls);
-            });
-        }
-
-        [Fact]
         public void History_Load_ShowsTheFirstPageOfOperations()
         {
             OnUiThread(async () =>
