@@ -10,7 +10,9 @@ using Jaltario.Mail;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.DepositOpening;
 using Jaltario.Payments;
+using Jaltario.Utils;
 using Jaltario.ViewModels.Payments.DepositOpening;
+using Jaltario.ViewModels.Payments.Targets;
 using Xunit;
 
 namespace Jaltario.Tests
@@ -76,16 +78,28 @@ namespace Jaltario.Tests
         public async Task Goal_CreatedWithItsPictureAndConfirmed_IsListedWithItsAccount()
         {
             await using var server = await BankServerHost.Start();
-            var container = await server.SignedIn();
-            var targets = container.GetInstance<ITargetsManager>();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var goal = await container.GetInstance<ITargetsManager>().TargetCreateAsync(TargetType.OTHER, "Машина", "Новая", DateTimeOffset.Now.AddYears(2), "900 000,00", false, "", new byte[] { 1, 2, 3 });
+                var products = container.GetInstance<IProductsManager>();
+                await products.LoadTargets();
 
-            var goal = await targets.TargetCreateAsync(TargetType.OTHER, "Машина", "Новая", DateTimeOffset.Now.AddYears(2), "900 000,00", false, "", new byte[] { 1, 2, 3 });
-            Assert.True(await targets.TargetCreateConfirmAsync(goal.Id));
+                // The terms screen (opened once the sign-in completes, as the app resumes it) confirms the
+                // goal on Accept; the goals the menu lists are reloaded by then.
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                navigation.NavigateToViewModel<AccountTermsViewModel>(new AccountTermsViewModelParameter { Target = goal });
+                Assert.True(navigation.AuthComplete());
+                var terms = Assert.IsType<AccountTermsViewModel>(navigation.CurrentViewModel());
+                await ViewModelTests.Until(() => terms.Terms != null);
+                terms.AcceptClick();
+                await ViewModelTests.Until(() => products.GetTargets().Any(t => t.Id == goal.Id));
 
-            var listed = (await container.GetInstance<IProductsManager>().LoadTargets(true)).Single(t => t.Id == goal.Id);
-            Assert.Equal("Машина", listed.Name);
-            Assert.Equal(900000.00, listed.Amount.Amount);
-            Assert.Equal(TargetStatus.accountEnabled, listed.Status.Value);
+                var listed = products.GetTargets().Single(t => t.Id == goal.Id);
+                Assert.Equal("Машина", listed.Name);
+                Assert.Equal(900000.00, listed.Amount.Amount);
+                Assert.Equal(TargetStatus.accountEnabled, listed.Status.Value);
+            });
         }
 
         [Fact]

@@ -70,6 +70,18 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public void DepositTerm_TheChosenDepositsPeriods_BoundTheTermPicked()
+        {
+            CreateApp();
+            var periods = new System.Collections.ObjectModel.ObservableCollection<Jaltario.DepositOpening.Period> { new(0, 3, 0), new(1, 0, 0) };
+            var selector = new PeriodSelector { Periods = periods };
+
+            // A term past the deposit's longest is cut to it.
+            selector.SelectedPeriod = new Jaltario.DepositOpening.Period(3, 0, 0);
+            Assert.Equal(periods[1], selector.SelectedPeriod);
+        }
+
+        [Fact]
         public void SelfRegistration_SendsTheCardNumber_AsItsFirstStep()
         {
             var stand = new RecordingStand();

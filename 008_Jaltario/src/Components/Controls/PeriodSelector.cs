@@ -87,7 +87,8 @@ namespace Jaltario.Components.Controls
 
             // Detach from the old collection first. Otherwise its later changes would still
             // rebuild the controls.
-            _periods.CollectionChanged -= PeriodsOnCollectionChanged;
+            if (_periods != null)
+                _periods.CollectionChanged -= PeriodsOnCollectionChanged;
             // A collection that is not observable is copied once, so later changes to the source
             // are not tracked.
             _periods = (value as ObservableCollection<Period>) ?? new ObservableCollection<Period>(value);

@@ -109,6 +109,7 @@ namespace Jaltario.ViewModels.Payments.Targets
             if (token.IsCancellationRequested || !confirmed)
                 return;
 
+            await _targetsManager.UpdateTargetsList();
             AnalyticsManager.SendEvent("Goals New Creation Success");
             NavigationService.NavigateToViewModelAndDeletePrevious<TargetStatusViewModel>(Parameter.Target);
         }
