@@ -4,6 +4,7 @@
 using System.Globalization;
 using Jaltario.Common.Models;
 using Jaltario.Core;
+using Jaltario.DepositOpening;
 using Jaltario.Payments;
 using AppOperation = Jaltario.Common.Models.Operation;
 using AppRate = Jaltario.Common.Models.Rate;
@@ -31,11 +32,13 @@ namespace BankServer.Erib
             Erib.Map(app, bank, "/private/finances/targets/list.do", call =>
                 new TargetsListResponse { Targets = bank.OfKind(ProductKinds.Targets).Select(Target).ToArray() });
 
+            // My Finances adds the balances up as roubles, so each is given at the bank's buying rate
+            // (value keeps the product's own currency); a goal's account is one of the accounts.
             Erib.Map(app, bank, "/private/graphics/finance.do", call => new MiniProductListResponse
             {
-                Cards = bank.OfKind(ProductKinds.Cards).Select(Mini).ToArray(),
-                Accounts = bank.OfKind(ProductKinds.Accounts).Select(Mini).ToArray(),
-                ImAccounts = bank.OfKind(ProductKinds.Imas).Select(Mini).ToArray(),
+                Cards = bank.OfKind(ProductKinds.Cards).Select(p => Mini(p, bank)).ToArray(),
+                Accounts = bank.OfKind(ProductKinds.Accounts).Concat(bank.OfKind(ProductKinds.Targets)).Select(p => Mini(p, bank)).ToArray(),
+                ImAccounts = bank.OfKind(ProductKinds.Imas).Select(p => Mini(p, bank)).ToArray(),
             });
 
             Erib.Map(app, bank, "/private/cards/info.do", call => Find(call, ProductKinds.Cards, card => new DetailInfoResponse<CardDetail>
@@ -58,6 +61,9 @@ namespace BankServer.Erib
                     Description = account.Name,
                     Open = Date(account.OpenDate),
                     Close = Date(account.CloseDate),
+                    PeriodOrigin = account.OpenDate != null && account.CloseDate != null
+                        ? new Period(account.OpenDate.Value, account.CloseDate.Value).ToString()
+                        : null,
                     InterestRate = account.Rate?.ToString("0.00", CultureInfo.InvariantCulture),
                     MaxSumWrite = Erib.Money(account.Balance, account.Currency),
                     IrreducibleAmt = Erib.Money(0, account.Currency),
@@ -319,6 +325,14 @@ namespace BankServer.Erib
         public static ProductMini Mini(Product product)
         {
             return new ProductMini { Id = product.Id, Balance = product.Balance.ToString("0.00", Ru), Value = Erib.Money(product.Balance, product.Currency) };
+        }
+
+        /// <summary>The product's summary with its balance in roubles.</summary>
+        public static ProductMini Mini(Product product, Bank bank)
+        {
+            var mini = Mini(product);
+            mini.Balance = bank.Convert(product.Balance, product.Currency, "RUB").ToString("0.00", Ru);
+            return mini;
         }
 
         /// <summary>The product's state from the data file, or the kind's usual one.</summary>
