@@ -86,6 +86,8 @@ namespace Jaltario.Tests
             Assert.Equal("Машина", listed.Name);
             Assert.Equal(900000.00, listed.Amount.Amount);
             Assert.Equal(TargetStatus.accountEnabled, listed.Status.Value);
+            // A goal of a listed type is made without a name, as its screen sends it.
+            Assert.NotNull(await targets.TargetCreateAsync(TargetType.AUTO, null, null, DateTimeOffset.Now.AddYears(1), "500 000,00", false, "", null));
         }
 
         [Fact]

@@ -20,11 +20,19 @@ namespace BankServer.Erib
         /// <summary>The rate of a goal's account, percent.</summary>
         private const decimal Rate = 1.5m;
 
+        /// <summary>The goal types the app lists, by the names it shows; a goal of one of them needs no name of its own.</summary>
+        private static readonly Dictionary<string, string> TypeNames = new Dictionary<string, string>
+        {
+            ["AUTO"] = "Автомобиль", ["EDUCATION"] = "Образование", ["RESERVE"] = "Финансовый резерв", ["RENOVATION"] = "Ремонт",
+            ["VACATION"] = "Отдых", ["APPLIANCE"] = "Бытовая техника", ["FURNITURE"] = "Мебель", ["BUSINESS"] = "Свое дело",
+            ["ESTATE"] = "Недвижимость", ["HOLIDAYS"] = "Праздник",
+        };
+
         public static void Map(WebApplication app, Bank bank)
         {
             Erib.Map(app, bank, Path + "create.do", call =>
             {
-                var refusal = Check(call);
+                var refusal = Check(call, call["type"]);
                 if (refusal != null)
                 {
                     return Erib.Failed<TargetCreateResponse>(refusal);
@@ -47,7 +55,7 @@ namespace BankServer.Erib
 
             Erib.Map(app, bank, Path + "edit.do", call => Products.Find(call, ProductKinds.Targets, goal =>
             {
-                var refusal = Check(call);
+                var refusal = Check(call, goal.Type);
                 if (refusal != null)
                 {
                     return Erib.Failed<EmptyResponse>(refusal);
@@ -87,10 +95,10 @@ namespace BankServer.Erib
             });
         }
 
-        /// <summary>What the goal's form lacks, or null.</summary>
-        private static string Check(Call call)
+        /// <summary>What the form of a goal of the type lacks, or null.</summary>
+        private static string Check(Call call, string type)
         {
-            if (string.IsNullOrWhiteSpace(call["name"]))
+            if (string.IsNullOrWhiteSpace(call["name"]) && !TypeNames.ContainsKey(type ?? ""))
             {
                 return "Введите название цели.";
             }
@@ -104,7 +112,7 @@ namespace BankServer.Erib
         private static void Fill(Call call, Product goal)
         {
             goal.Type = call["type"] ?? goal.Type;
-            goal.Name = call["name"].Trim();
+            goal.Name = string.IsNullOrWhiteSpace(call["name"]) ? TypeNames[goal.Type] : call["name"].Trim();
             goal.Comment = call["comment"];
             goal.Amount = Claims.Amount(call["amount"]);
             goal.CloseDate = Products.ParseDate(call["date"]);
