@@ -106,6 +106,7 @@ namespace Jaltario.Tests
 
             var letter = (await mail.GetSentAsync()).First();
             Assert.Equal("Перевод", letter.Subject);
+            Assert.Equal(RecipientMailState.NEW, letter.RecipientState.Value);
             Assert.Equal(Convert.ToBase64String(new byte[] { 7, 7 }), await mail.GetAttachAsync(letter.Id));
         }
 

@@ -81,7 +81,8 @@ namespace BankServer.Erib
 
             Erib.Map(app, bank, Path + "show.do", call => Find(call, letter =>
             {
-                letter.Read = true;
+                // Read is the recipient's: the customer reads the bank's letters, not his own.
+                letter.Read |= letter.Direction == MailDirection.ADMIN;
                 return new MailShowResponse { Mail = Show(bank, letter) };
             }));
 
@@ -119,7 +120,6 @@ namespace BankServer.Erib
                     FileName = call.File == null ? null : call["fileName"],
                     File = call.File,
                     Draft = call.Operation == "save",
-                    Read = true,
                 };
                 Letters(bank).Add(letter);
                 return new MailShowResponse { Mail = Show(bank, letter) };
