@@ -79,7 +79,9 @@ namespace BankServer.Map
         {
             Erib.Erib.MapAt(app, bank, "/regions", false, call => new GeoObjectsResponse
             {
-                Regions = bank.Section<List<GeoObject>>("regions"),
+                // A region that is a city of its own (Москва, Санкт-Петербург) is left out: the app
+                // puts these cities at the top of the list itself.
+                Regions = bank.Section<List<GeoObject>>("regions").Where(r => !Cities(bank).Any(c => c.RegionId == r.Id && c.Name == r.Name)).ToList(),
             });
             Erib.Erib.MapAt(app, bank, "/cities", false, call => new GeoObjectsResponse
             {
