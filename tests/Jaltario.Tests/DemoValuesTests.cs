@@ -78,9 +78,9 @@ namespace Jaltario.Tests
                 await Until(() => screen.ExpensesForMonthSum != null && screen.AllFinancesSum != null);
 
                 Assert.Equal(Roubles(32601.05), screen.ExpensesForMonthSum);
-                // Cards 1, 2 and 7 (the credit card hidden), the goal's account 7, and accounts 5, 6
-                // and 8 with their dollars and euros in roubles.
-                Assert.Equal(Roubles(634511.00), screen.AllFinancesSum);
+                // Cards 1 and 2 (the credit card hidden; the additional card 7 shares card 1's account),
+                // the goal's account 7, and accounts 5, 6 and 8 with their dollars and euros in roubles.
+                Assert.Equal(Roubles(589280.50), screen.AllFinancesSum);
             });
         }
 
@@ -94,7 +94,7 @@ namespace Jaltario.Tests
                 var screen = Open<MyFinancesViewModel>(container);
                 await Until(() => screen.MiniProducts != null);
 
-                Assert.Equal(new[] { "card:1", "card:2", "card:4", "card:7", "account:7", "account:5", "account:6", "account:8" },
+                Assert.Equal(new[] { "card:1", "card:2", "card:4", "account:7", "account:5", "account:6", "account:8" },
                     screen.MiniProducts.Select(p => p.ProductId));
             });
         }
