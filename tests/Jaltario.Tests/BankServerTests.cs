@@ -160,6 +160,9 @@ namespace Jaltario.Tests
             Assert.Equal(48750.35, cards[0].Balance.Amount);
             Assert.Equal("4276 **** **** 1234", cards[0].NumberNative);
             Assert.Equal(2500.00, products.OfType<Account>().Single(a => a.Id == "5").Balance.Amount);
+            // My Finances adds the balances up as roubles: the dollars and the gold count at the bank's buying rate.
+            var finances = await container.GetInstance<Jaltario.Alf.IAlfManager>().GetMiniProducts();
+            Assert.Equal(new[] { 231000.00, 91875.00 }, finances.Where(p => p.ProductId is "account:5" or "im-account:6").Select(p => p.BalanceInDouble));
             Assert.Equal(300000.00, (await productsManager.GetLoansAsync(true)).Single().Amount.Amount);
 
             Assert.True(await container.GetInstance<IProductDetailsManager>().EditProductName(ProductType.cards, "2", "Для покупок"));
