@@ -99,6 +99,8 @@ namespace Jaltario.Tests
                 Assert.Equal("Машина", listed.Name);
                 Assert.Equal(900000.00, listed.Amount.Amount);
                 Assert.Equal(TargetStatus.accountEnabled, listed.Status.Value);
+                // A goal of a listed type is made without a name, as its screen sends it.
+                Assert.NotNull(await container.GetInstance<ITargetsManager>().TargetCreateAsync(TargetType.AUTO, null, null, DateTimeOffset.Now.AddYears(1), "500 000,00", false, "", null));
             });
         }
 
@@ -118,6 +120,7 @@ namespace Jaltario.Tests
 
             var letter = (await mail.GetSentAsync()).First();
             Assert.Equal("Перевод", letter.Subject);
+            Assert.Equal(RecipientMailState.NEW, letter.RecipientState.Value);
             Assert.Equal(Convert.ToBase64String(new byte[] { 7, 7 }), await mail.GetAttachAsync(letter.Id));
         }
 
