@@ -59,8 +59,14 @@ internal static class Program
     {
         Console.OutputEncoding = Encoding.UTF8;
 
-        // The phone's regional settings.
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("ru-RU");
+        // The phone's regional settings: its ru-RU gives numbers two fraction digits and short month names without the
+        // dot that .NET's ICU data adds. Money formats with a ru-RU of its own, which on the phone is this same data.
+        var culture = (CultureInfo)CultureInfo.GetCultureInfo("ru-RU").Clone();
+        culture.NumberFormat.NumberDecimalDigits = 2;
+        culture.DateTimeFormat.AbbreviatedMonthNames = culture.DateTimeFormat.AbbreviatedMonthNames.Select(m => m.TrimEnd('.')).ToArray();
+        culture.DateTimeFormat.AbbreviatedMonthGenitiveNames = culture.DateTimeFormat.AbbreviatedMonthGenitiveNames.Select(m => m.TrimEnd('.')).ToArray();
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
+        typeof(Jaltario.Common.Models.Money).GetField("_ruCultureInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, culture);
 
         // The phone's message boxes: shown here, answered with the button the stand-in chooses (the first).
         MessageDialog.Shown += (dialog, command) =>
