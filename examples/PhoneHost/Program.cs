@@ -25,6 +25,7 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -283,7 +284,9 @@ internal static class Program
             {
                 if (value is ISupportIncrementalLoading incremental && incremental.HasMoreItems && Loaded.Add(incremental))
                 {
-                    // A list view asks an incremental list for its first items when it is shown.
+                    // A list view asks an incremental list for its first items when it is shown, and again once the
+                    // list is reset (a refresh).
+                    ((INotifyCollectionChanged)incremental).CollectionChanged += Reset;
                     _ = incremental.LoadMoreItemsAsync(20);
                 }
 
@@ -293,7 +296,7 @@ internal static class Program
                 {
                     Items.Add(item);
                     text.Append($"{indent}    [{Items.Count}] {Describe(item, 2)}\n");
-                    if (item.GetType().GetProperty("Content")?.GetValue(item) is Screen content && !seen.Contains(content))
+                    if (item?.GetType().GetProperty("Content")?.GetValue(item) is Screen content && !seen.Contains(content))
                     {
                         // A group that shows a screen in the list, e.g. the menu's rates.
                         text.Append(Render(content, indent + "      ", seen, loading));
@@ -330,6 +333,18 @@ internal static class Program
         }
 
         return text.ToString();
+    }
+
+    /// <summary>
+    /// A list that is reset (a refresh) is asked for its first items again when it is next shown.
+    /// </summary>
+    private static void Reset(object list, NotifyCollectionChangedEventArgs e)
+    {
+        if (e.Action == NotifyCollectionChangedAction.Reset)
+        {
+            ((INotifyCollectionChanged)list).CollectionChanged -= Reset;
+            Loaded.Remove(list);
+        }
     }
 
     /// <summary>
