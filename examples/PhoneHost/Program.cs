@@ -368,7 +368,9 @@ internal static class Program
                 {
                     if (groups != null)
                     {
-                        text.Append($"{indent}{Describe(group.GetType().GetProperty("Key")?.GetValue(group) ?? group, 1)}:\n");
+                        // The group's header shows its key, or the label of a group that has none (the payments').
+                        var header = group.GetType().GetProperty("Key") ?? group.GetType().GetProperty("Label");
+                        text.Append($"{indent}{Describe(header?.GetValue(group) ?? group, 1)}:\n");
                     }
 
                     foreach (var item in (group == list ? list.ShownItems : ((IEnumerable)group).Cast<object>()).Take(60))
