@@ -15,7 +15,8 @@
 // Acting: one line names a public method of the shown screen (a button; a unique start of the name will do) with its
 //   arguments after it, e.g. `DemoClick`, `Demo`, `ContinueOnClick`, `GeneralViewModel.SelectItem 3` (a number in a
 //   path is a place in a list: `Fields.2.TextField.Value=...`; an argument may be such a path). An argument that
-//   is no plain value is the number of an item listed on the screen ([3]). `SelectedIndex=1` sets a bound property
+//   is no plain value is the number of an item listed on the screen ([3]); a method that is not public is reached by
+//   its exact name, as an action message finds it (`NextStep 4`). `SelectedIndex=1` sets a bound property
 //   (a pivot swipe). An open dialog is the shown screen: `close` closes it as its close button does; message boxes
 //   get their first button. `back` presses the phone's Back button, `suspend` and `resume` suspend and resume the app,
 //   `pick <file>` answers the file picker the app opened (`pick` alone cancels it). `quit` (or the end of the input)
@@ -557,9 +558,9 @@ internal static class Program
     }
 
     /// <summary>
-    /// Calls the named action as its button would (a unique start of its name is enough), on the shown screen or on a
-    /// screen it shows ("Property.Action"); "Property=value" sets a bound property as its control would (a pivot's
-    /// SelectedIndex).
+    /// Calls the named action as its button would (a unique start of its name is enough; a method that is not public
+    /// by its exact name), on the shown screen or on a screen it shows ("Property.Action"); "Property=value" sets a
+    /// bound property as its control would (a pivot's SelectedIndex).
     /// </summary>
     private static void Tap(string line)
     {
@@ -586,10 +587,13 @@ internal static class Program
                 return;
             }
 
-            var methods = target == null ? new List<MethodInfo>() : Actions(target.GetType()).Where(m =>
-                m.GetParameters().Count(p => !p.IsOptional) <= args.Length && args.Length <= m.GetParameters().Length).ToList();
+            Func<MethodInfo, bool> fits = m => m.GetParameters().Count(p => !p.IsOptional) <= args.Length && args.Length <= m.GetParameters().Length;
+            var methods = target == null ? new List<MethodInfo>() : Actions(target.GetType()).Where(fits).ToList();
             var named = methods.Where(m => m.Name.Equals(path.Last(), StringComparison.OrdinalIgnoreCase)).ToList();
             named = named.Count > 0 ? named : methods.Where(m => m.Name.StartsWith(path.Last(), StringComparison.OrdinalIgnoreCase)).ToList();
+            // An action message finds its method by its exact name among all the view model's methods, public or not.
+            named = named.Count > 0 || target == null ? named
+                : target.GetType().GetRuntimeMethods().Where(m => !m.IsStatic && m.Name == path.Last() && fits(m)).ToList();
             if (named.Count != 1)
             {
                 Console.WriteLine($"no single action {words[0]} with {args.Length} argument(s) here");
