@@ -39,7 +39,8 @@ namespace Jaltario.Pages.Products
 {
     /// <summary>
     /// Page of the product detail view models: its title element anchors the call menu. Its header shows a card in
-    /// delivery with DeliveryControl (its calls to the bank and to the office routed to the card's screen).
+    /// delivery with DeliveryControl (its calls to the bank and to the office routed to the card's screen). Its pivot
+    /// calls LoadPivotItemData for the tab shown when the page opens and each time its selection changes.
     /// </summary>
     public sealed class ProductDetailsPage : Windows.UI.Xaml.Controls.Page
     {
@@ -69,7 +70,12 @@ namespace Jaltario.Pages.Products
                 {
                     if (args.PropertyName == "HeaderItems")
                         ShowHeader(details);
+                    // The pivot's SelectedIndex is bound to PivotSelectedIndex; its SelectionChanged loads the tab.
+                    if (args.PropertyName == nameof(details.PivotSelectedIndex))
+                        details.LoadPivotItemData();
                 };
+                // The pivot's Loaded loads the tab shown when the page opens.
+                details.LoadPivotItemData();
             };
         }
 
