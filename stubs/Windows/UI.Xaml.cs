@@ -556,7 +556,8 @@ namespace Windows.UI.Xaml.Media.Imaging
     }
 
     /// <summary>
-    /// Plain stand-in for rendering an element to pixels: nothing is drawn here, so rendering fails.
+    /// Plain stand-in for rendering an element to pixels: nothing is drawn here, so the picture is blank (transparent
+    /// BGRA pixels) at the element's size, one pixel per view pixel as on the stand-in's display.
     /// </summary>
     public sealed class RenderTargetBitmap : ImageSource
     {
@@ -566,12 +567,14 @@ namespace Windows.UI.Xaml.Media.Imaging
 
         public IAsyncAction RenderAsync(UIElement element)
         {
-            return AsyncOps.Action(Task.FromException(new NotSupportedException("Elements are not rendered here.")));
+            PixelWidth = (int)element.RenderSize.Width;
+            PixelHeight = (int)element.RenderSize.Height;
+            return AsyncOps.Done();
         }
 
         public IAsyncOperation<IBuffer> GetPixelsAsync()
         {
-            return AsyncOps.From(Task.FromException<IBuffer>(new NotSupportedException("Elements are not rendered here.")));
+            return AsyncOps.Result<IBuffer>(global::Windows.Storage.Streams.Buffer.Of(new byte[PixelWidth * PixelHeight * 4]));
         }
     }
 }
