@@ -15,7 +15,8 @@
 // Acting: one line names a public method of the shown screen (a button; a unique start of the name will do) with its
 //   arguments after it, e.g. `DemoClick`, `Demo`, `ContinueOnClick`, `GeneralViewModel.SelectItem 3` (a number in a
 //   path is a place in a list: `Fields.2.TextField.Value=...`; an argument may be such a path). An argument that
-//   is no plain value is the number of an item listed on the screen ([3]). `SelectedIndex=1` sets a bound property
+//   is no plain value is the number of an item listed on the screen ([3]); a method that is not public is reached by
+//   its exact name, as an action message finds it (`NextStep 4`). `SelectedIndex=1` sets a bound property
 //   (a pivot swipe). An open dialog is the shown screen: `close` closes it as its close button does; message boxes
 //   get their first button. `back` presses the phone's Back button, `suspend` and `resume` suspend and resume the app,
 //   `pick <file>` answers the file picker the app opened (`pick` alone cancels it). `quit` (or the end of the input)
@@ -25,6 +26,7 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -59,8 +61,14 @@ internal static class Program
     {
         Console.OutputEncoding = Encoding.UTF8;
 
-        // The phone's regional settings.
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("ru-RU");
+        // The phone's regional settings: its ru-RU gives numbers two fraction digits and short month names without the
+        // dot that .NET's ICU data adds. Money formats with a ru-RU of its own, which on the phone is this same data.
+        var culture = (CultureInfo)CultureInfo.GetCultureInfo("ru-RU").Clone();
+        culture.NumberFormat.NumberDecimalDigits = 2;
+        culture.DateTimeFormat.AbbreviatedMonthNames = culture.DateTimeFormat.AbbreviatedMonthNames.Select(m => m.TrimEnd('.')).ToArray();
+        culture.DateTimeFormat.AbbreviatedMonthGenitiveNames = culture.DateTimeFormat.AbbreviatedMonthGenitiveNames.Select(m => m.TrimEnd('.')).ToArray();
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
+        typeof(Jaltario.Common.Models.Money).GetField("_ruCultureInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, culture);
 
         // The phone's message boxes: shown here, answered with the button the stand-in chooses (the first).
         MessageDialog.Shown += (dialog, command) =>
@@ -277,7 +285,9 @@ internal static class Program
             {
                 if (value is ISupportIncrementalLoading incremental && incremental.HasMoreItems && Loaded.Add(incremental))
                 {
-                    // A list view asks an incremental list for its first items when it is shown.
+                    // A list view asks an incremental list for its first items when it is shown, and again once the
+                    // list is reset (a refresh).
+                    ((INotifyCollectionChanged)incremental).CollectionChanged += Reset;
                     _ = incremental.LoadMoreItemsAsync(20);
                 }
 
@@ -287,7 +297,7 @@ internal static class Program
                 {
                     Items.Add(item);
                     text.Append($"{indent}    [{Items.Count}] {Describe(item, 2)}\n");
-                    if (item.GetType().GetProperty("Content")?.GetValue(item) is Screen content && !seen.Contains(content))
+                    if (item?.GetType().GetProperty("Content")?.GetValue(item) is Screen content && !seen.Contains(content))
                     {
                         // A group that shows a screen in the list, e.g. the menu's rates.
                         text.Append(Render(content, indent + "      ", seen, loading));
@@ -327,6 +337,18 @@ internal static class Program
     }
 
     /// <summary>
+    /// A list that is reset (a refresh) is asked for its first items again when it is next shown.
+    /// </summary>
+    private static void Reset(object list, NotifyCollectionChangedEventArgs e)
+    {
+        if (e.Action == NotifyCollectionChangedAction.Reset)
+        {
+            ((INotifyCollectionChanged)list).CollectionChanged -= Reset;
+            Loaded.Remove(list);
+        }
+    }
+
+    /// <summary>
     /// The visible controls under an element: a list's items ([n], by group when grouped), text inputs (by name),
     /// buttons ([n]) and texts.
     /// </summary>
@@ -347,7 +369,9 @@ internal static class Program
                 {
                     if (groups != null)
                     {
-                        text.Append($"{indent}{Describe(group.GetType().GetProperty("Key")?.GetValue(group) ?? group, 1)}:\n");
+                        // The group's header shows its key, or the label of a group that has none (the payments').
+                        var header = group.GetType().GetProperty("Key") ?? group.GetType().GetProperty("Label");
+                        text.Append($"{indent}{Describe(header?.GetValue(group) ?? group, 1)}:\n");
                     }
 
                     foreach (var item in (group == list ? list.ShownItems : ((IEnumerable)group).Cast<object>()).Take(60))
@@ -534,9 +558,9 @@ internal static class Program
     }
 
     /// <summary>
-    /// Calls the named action as its button would (a unique start of its name is enough), on the shown screen or on a
-    /// screen it shows ("Property.Action"); "Property=value" sets a bound property as its control would (a pivot's
-    /// SelectedIndex).
+    /// Calls the named action as its button would (a unique start of its name is enough; a method that is not public
+    /// by its exact name), on the shown screen or on a screen it shows ("Property.Action"); "Property=value" sets a
+    /// bound property as its control would (a pivot's SelectedIndex).
     /// </summary>
     private static void Tap(string line)
     {
@@ -563,10 +587,13 @@ internal static class Program
                 return;
             }
 
-            var methods = target == null ? new List<MethodInfo>() : Actions(target.GetType()).Where(m =>
-                m.GetParameters().Count(p => !p.IsOptional) <= args.Length && args.Length <= m.GetParameters().Length).ToList();
+            Func<MethodInfo, bool> fits = m => m.GetParameters().Count(p => !p.IsOptional) <= args.Length && args.Length <= m.GetParameters().Length;
+            var methods = target == null ? new List<MethodInfo>() : Actions(target.GetType()).Where(fits).ToList();
             var named = methods.Where(m => m.Name.Equals(path.Last(), StringComparison.OrdinalIgnoreCase)).ToList();
             named = named.Count > 0 ? named : methods.Where(m => m.Name.StartsWith(path.Last(), StringComparison.OrdinalIgnoreCase)).ToList();
+            // An action message finds its method by its exact name among all the view model's methods, public or not.
+            named = named.Count > 0 || target == null ? named
+                : target.GetType().GetRuntimeMethods().Where(m => !m.IsStatic && m.Name == path.Last() && fits(m)).ToList();
             if (named.Count != 1)
             {
                 Console.WriteLine($"no single action {words[0]} with {args.Length} argument(s) here");
