@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Text;
 using BankServer.Csa;
 using BankServer.Ufs;
@@ -14,8 +15,10 @@ using Jaltario.MessengerNew;
 using Jaltario.MobileBank;
 using Jaltario.Pages.Menu;
 using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.Suggestions;
 using Jaltario.Utils;
+using Jaltario.ViewModels.Payments;
 using Jaltario.ViewModels.Telecom;
 using Jaltario.Workflow;
 using Xunit;
@@ -132,6 +135,19 @@ namespace Jaltario.Tests
                 var screen = Assert.IsType<TelecomInfoClientViewModel>(navigation.CurrentViewModel());
                 await ViewModelTests.Until(() => screen.ListFields != null);
                 Assert.Contains(screen.ListFields, f => f is FieldPhone);
+
+                // A card and the amount chosen, its Продолжить (found by name, as the action message finds it) and the
+                // payment's confirm: the masked number the bank handed out pays the phone, whose balance grows by the amount.
+                var source = screen.ListFields.OfType<FieldResource>().Single();
+                source.SelectedItem = source.AvailableValues.First();
+                screen.ListFields.OfType<FieldMoney>().Single().Value = "640";
+                screen.GetType().GetMethod("NextStep", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(screen, new object[] { null });
+                FieldButton Button(FieldButtonType type) => (navigation.CurrentViewModel() as PaymentViewModel)?.Fields?.OfType<FieldButton>().SingleOrDefault(b => b.Type == type);
+                await ViewModelTests.Until(() => Button(FieldButtonType.Confirm) != null);
+                ((PaymentViewModel)navigation.CurrentViewModel()).ButtonClick(Button(FieldButtonType.Confirm));
+                await ViewModelTests.Until(() => server.Bank.Operations.Any(o => o.Description?.StartsWith("Оплата услуг") == true));
+                await group.Load(true);
+                await ViewModelTests.Until(() => group.Items.OfType<MultiGroupItem>().Any(i => (i.Content as TelecomPhoneProduct)?.TelecomBalance.Money.Value == "894.3"));
 
                 Assert.Equal(BankServer.Erib.Alf.Points(server.Bank) + " Б", await container.GetInstance<IAlfManager>().ThanksAmount());
             });

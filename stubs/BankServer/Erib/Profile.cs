@@ -185,7 +185,7 @@ namespace BankServer.Erib
         }
 
         /// <summary>The customer's phone as the bank shows it: +7 (916) ***-**-67.</summary>
-        private static string MaskedPhone(Bank bank)
+        public static string MaskedPhone(Bank bank)
         {
             var phone = bank.Customer.Phone;
             return $"{phone.Substring(0, 2)} ({phone.Substring(2, 3)}) ***-**-{phone.Substring(phone.Length - 2)}";

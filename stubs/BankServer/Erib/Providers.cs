@@ -237,6 +237,8 @@ namespace BankServer.Erib
             foreach (var field in service.Fields)
             {
                 var value = Required(call, FieldName(field), $"Заполните поле «{field.Title}».").Trim();
+                // The customer's phone as the bank handed it out masked (the telecom list) stands for the phone.
+                value = value == Profile.MaskedPhone(call.Bank) ? call.Bank.Customer.Phone : value;
                 if (field.Mask != null && !Regex.IsMatch(value, field.Mask))
                 {
                     throw new Refusal($"Поле «{field.Title}» заполнено неверно.", FieldName(field));
@@ -246,8 +248,13 @@ namespace BankServer.Erib
             var amount = Amount(call, "amount");
             CheckBalance(from, amount);
             var requisites = string.Join(", ", filled.Select(f => f.Value));
+            // A payment to the telecom provider tops up the balance of the phone it names.
+            var phone = provider.Id == call.Bank.Data["telecomProviderId"]?.ToString()
+                ? Ufs.MobileBankArea.TelecomPhones(call.Bank).FirstOrDefault(p => filled.Any(f => f.Value == p.Phone))
+                : null;
             return new Transfer
             {
+                Execute = phone == null ? null : () => phone.Balance += amount,
                 From = from,
                 Amount = amount,
                 Counterpart = provider.Name,

@@ -1,8 +1,8 @@
 // Stands in for the UFS mobile bank service (/mbperson/ufsapi/mobile/v1/card/phone/...: the
 // phones joined to the customer's cards and their package, changed by update), the telecom
 // operator's balance service (/v2/GetClientBalance, for the phones of the data file's
-// "telecomPhones", named as the ERIB telecom list names them) and the bonus programme's balance
-// (/sbrf-mobile/api/participant/info, the one the node's thanks pages show).
+// "telecomPhones", named as the ERIB telecom list names them, topped up by payments to the telecom provider) and
+// the bonus programme's balance (/sbrf-mobile/api/participant/info, the one the node's thanks pages show).
 using System.Text.RegularExpressions;
 using Jaltario.MobileBank;
 using Jaltario.RequestManagers.Ufs;
@@ -23,6 +23,7 @@ namespace BankServer.Ufs
     public sealed class MobileBankState
     {
         public List<CardPhone> Phones;
+        public List<TelecomPhoneData> TelecomPhones;
     }
 
     /// <summary>A line of "telecomPhones": the phone, its money and the operator's packages left and in all.</summary>
@@ -90,7 +91,7 @@ namespace BankServer.Ufs
             Ufs.Map(app, bank, "/v2/GetClientBalance", c =>
             {
                 // The phones come as the ERIB telecom list hands them out: the number in base64.
-                var phones = bank.Section<List<TelecomPhoneData>>("telecomPhones") ?? new List<TelecomPhoneData>();
+                var phones = TelecomPhones(bank);
                 var balances = new List<TelecomBalance>();
                 foreach (var asked in (c.Body["phones"] as JArray)?.Select(p => p.ToString()) ?? Enumerable.Empty<string>())
                 {
@@ -125,6 +126,13 @@ namespace BankServer.Ufs
         {
             var state = bank.State<MobileBankState>();
             return state.Phones ??= bank.Data["mobileBank"]?["phones"]?.ToObject<List<CardPhone>>() ?? new List<CardPhone>();
+        }
+
+        /// <summary>The phones of "telecomPhones", whose balance a service payment to the telecom provider tops up.</summary>
+        public static List<TelecomPhoneData> TelecomPhones(Bank bank)
+        {
+            var state = bank.State<MobileBankState>();
+            return state.TelecomPhones ??= bank.Section<List<TelecomPhoneData>>("telecomPhones") ?? new List<TelecomPhoneData>();
         }
 
         private static string Decoded(string encrypted)
