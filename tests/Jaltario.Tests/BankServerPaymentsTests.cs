@@ -9,8 +9,10 @@ using Jaltario.Components.Navigators;
 using Jaltario.ServicePayment;
 using Jaltario.Utils;
 using Jaltario.Common.Managers;
+using Jaltario.Common.Models;
 using Jaltario.Common.Services;
 using Jaltario.Payments;
+using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.TemplatePayment;
@@ -68,16 +70,23 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task TransferByPhone_ReachesAnotherClient_AndCurrencyIsSoldAtTheBanksRate()
+        public async Task TransferByPhone_ReachesAnotherClient_AndCurrencyAndMetalAreSoldAtTheBanksRate()
         {
             await using var server = await BankServerHost.Start();
-            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var pay = container.GetInstance<IPayService>();
             var card = server.Bank.Product("1").Balance;
 
-            await erib.RurPaymentInit(PaymentFormType.RurPayment, false, false);
-            var saved = await erib.PaymentSave(Fields("receiverSubType", "ourPhone", "externalPhoneNumber", "+7 (903) 111-22-33",
-                "fromResource", "card:1", "sellAmount", "500", "messageToReceiver", "На подарок"), PaymentFormType.RurPayment);
-            var done = await Confirmed(erib, saved);
+            // The transfer by phone as the app's own step fills it: the document (and a template made of it) is one by phone.
+            var parameters = new PayParameters { PaymentType = PaymentFormType.Rurpayment };
+            parameters.FieldPrepareParameters.PreSelectedFromResource = "card:1";
+            parameters.AddCustomParameter(new RurPaymentParams { Type = RurPaymentReceiverSubType.Phone, Number = "9031112233" });
+            var form = await pay.Start(parameters);
+            form.ResultFields.Single(f => f.Name == "sellAmount").Value = "500";
+            var document = await pay.Next(form);
+            Assert.Equal("ourPhone", server.Bank.Documents[document.ResultResponse.Document.Id].Fields["receiverSubType"]);
+            var done = (await pay.Confirm(document)).ResultResponse;
             Assert.Equal("Анна Сергеевна К.", done.Document.RurPaymentDocument.ReceiverName.SingleTypeValue.Value);
             Assert.Equal(card - 500, server.Bank.Product("1").Balance);
 
@@ -85,6 +94,20 @@ namespace Jaltario.Tests
             var rubles = server.Bank.Product("2").Balance;
             await Confirmed(erib, await erib.PaymentSave(Fields("fromResource", "account:5", "toResource", "card:2", "sellAmount", "100"), PaymentFormType.InternalPayment));
             Assert.Equal(rubles + 100 * server.Bank.Rate("USD").Buy, server.Bank.Product("2").Balance);
+
+            // Selling from the metal account's page: it is the source, a rouble card gets 2 g at the bank's buying rate.
+            var sale = new PayParameters { PaymentType = PaymentFormType.ImaSellOrBuy };
+            sale.FieldPrepareParameters.PreSelectedFromResource = "im-account:6";
+            sale.AddCustomParameter(new ImaPaymentParams { AmountType = ExactAmountType.ChargeOffFieldExact, Metall = Metall.aurum });
+            form = await pay.Start(sale);
+            Assert.Equal("im-account:6", form.ResultFields.Single(f => f.Name == "fromResource").Value);
+            // The destination the screen shows (its first rouble product).
+            var to = server.Bank.Product(form.ResultFields.OfType<FieldResource>().Single(f => f.Name == "toResource").SelectedItem.Value.Split(':')[1]);
+            var (metal, money) = (server.Bank.Product("6").Balance, to.Balance);
+            form.ResultFields.OfType<FieldImaMass>().Single().Nominal = "2";
+            Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
+            Assert.Equal(metal - 2, server.Bank.Product("6").Balance);
+            Assert.Equal(money + 2 * server.Bank.Rate("AUR").Buy, to.Balance);
         }
 
         [Fact]

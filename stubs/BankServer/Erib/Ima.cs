@@ -191,8 +191,10 @@ namespace BankServer.Erib
                     {
                         DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
                         DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
-                        FromResource = Claims.Resource("fromResource", "Счет списания", products),
-                        ToResource = Claims.Resource("toResource", "Счет зачисления", products, bank.OfKind(ProductKinds.Imas).FirstOrDefault()?.Id),
+                        // Selling, the app presets the metal account as the source, buying as the target (it
+                        // fills only an empty choice): no product is selected.
+                        FromResource = Claims.Resource("fromResource", "Счет списания", products, ""),
+                        ToResource = Claims.Resource("toResource", "Счет зачисления", products, ""),
                         BuyAmount = Claims.Money("buyAmount", "Сумма зачисления", null, null, true),
                         SellAmount = Claims.Money("sellAmount", "Сумма списания", null, null, true),
                         ExactAmount = Claims.Text("exactAmount", "Точная сумма", null, false),

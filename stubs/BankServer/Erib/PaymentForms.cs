@@ -246,6 +246,10 @@ namespace BankServer.Erib
             var from = Resource("fromResource", "Списать с", Sources(bank));
             var account = Text("receiverAccountExternal", "Счет получателя", null, true);
             account.Type = new FieldTypeHolder(FieldType.integer);
+            var subType = List("receiverSubType", "Получатель", ("ourCard", "Клиенту банка по номеру карты"), ("ourPhone", "Клиенту банка по номеру телефона"),
+                ("ourAccount", "Клиенту банка по номеру счета"), ("externalAccount", "В другой банк по реквизитам"));
+            // The step the customer chose presets the receiver's kind, which fills only an empty choice: none is selected.
+            Array.ForEach(subType.MultiTypeValue.AvailableValues, v => v.Selected = false);
             return new InitialData
             {
                 RurPaymentChoiceType = RurPaymentChoiceType.RurPayment,
@@ -253,8 +257,7 @@ namespace BankServer.Erib
                 {
                     DocumentNumber = Text("documentNumber", "Номер документа", bank.NextId(), true, false, false),
                     DocumentDate = Text("documentDate", "Дата документа", DateTime.Today.ToString("dd.MM.yyyy"), true, false, false),
-                    ReceiverSubType = List("receiverSubType", "Получатель", ("ourCard", "Клиенту банка по номеру карты"), ("ourPhone", "Клиенту банка по номеру телефона"),
-                        ("ourAccount", "Клиенту банка по номеру счета"), ("externalAccount", "В другой банк по реквизитам")),
+                    ReceiverSubType = subType,
                     CardFields = new CardFields
                     {
                         FromResource = from,
