@@ -163,7 +163,7 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task Payment_WithAnEmptyRequiredFieldOrOverTheBalance_IsRefusedAndMovesNothing()
+        public async Task Payment_WithAnEmptyRequiredFieldOverTheBalanceOrFromACardInDelivery_IsRefusedAndMovesNothing()
         {
             await using var server = await BankServerHost.Start();
             var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
@@ -175,6 +175,14 @@ namespace Jaltario.Tests
 
             var over = await erib.PaymentSave(Fields("fromResource", "card:2", "toResource", "account:4", "sellAmount", (card + 1).ToString()), PaymentFormType.InternalPayment);
             Assert.Equal("fromResource", over.Status.Errors.Single().ElementId);
+            Assert.Equal(card, server.Bank.Product("2").Balance);
+
+            // A card not issued yet is offered as no source, and pays nothing.
+            server.Bank.Product("2").State = "delivery";
+            var init = await erib.PaymentInit(PaymentFormType.InternalPayment);
+            Assert.DoesNotContain(init.InitialData.InternalPayment.FromResource.MultiTypeValue.AvailableValues, v => v.Value == "card:2");
+            var undelivered = await erib.PaymentSave(Fields("fromResource", "card:2", "toResource", "account:4", "sellAmount", "100"), PaymentFormType.InternalPayment);
+            Assert.Equal("fromResource", undelivered.Status.Errors.Single().ElementId);
             Assert.Equal(card, server.Bank.Product("2").Balance);
         }
 

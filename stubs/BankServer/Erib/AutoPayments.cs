@@ -256,7 +256,7 @@ namespace BankServer.Erib
 
         private static P2PAutoTransferClaimFields TransferFields(Bank bank)
         {
-            var cards = bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked" && c.Currency == "RUB").ToList();
+            var cards = bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked" && c.State != "delivery" && c.Currency == "RUB").ToList();
             return new P2PAutoTransferClaimFields
             {
                 FromResource = Resource("fromResource", "Списать с", cards),

@@ -777,6 +777,10 @@ namespace BankServer.Erib
             {
                 throw new Refusal("Карта заблокирована, выберите другую.", field);
             }
+            if (product.State == "delivery")
+            {
+                throw new Refusal("Карта еще не выдана, выберите другую.", field);
+            }
             return product;
         }
 
@@ -810,10 +814,10 @@ namespace BankServer.Erib
 
         // ---- The app's fields ----
 
-        /// <summary>The cards and accounts money can leave, active ones only.</summary>
+        /// <summary>The cards and accounts money can leave, active ones only (a card in delivery is not issued yet).</summary>
         public static IEnumerable<Product> Sources(Bank bank)
         {
-            return bank.Products.Where(p => (p.Kind == ProductKinds.Cards && p.State != "blocked") || p.Kind == ProductKinds.Accounts);
+            return bank.Products.Where(p => (p.Kind == ProductKinds.Cards && p.State != "blocked" && p.State != "delivery") || p.Kind == ProductKinds.Accounts);
         }
 
         public static string ResourceValue(Product product)
