@@ -6,6 +6,7 @@ using Jaltario.Common;
 using Jaltario.Common.Configuration;
 using Jaltario.Common.Interfaces;
 using Jaltario.Components.Navigators;
+using Jaltario.Crowdgifting;
 using Jaltario.ServicePayment;
 using Jaltario.Utils;
 using Jaltario.Common.Managers;
@@ -140,6 +141,31 @@ namespace Jaltario.Tests
             Assert.Same(found, (await found.Execute(new ServicesPaymentParameters())).Payments.Single());
             var provider = new ProviderPaymentElementViewModel(new ServicesPaymentElement { Id = found.GetPaymentData().ProviderId, Type = ServicesPaymentType.provider });
             Assert.IsType<ServicePaymentElementViewModel>((await provider.Execute(new ServicesPaymentParameters())).Payments.Single());
+        }
+
+        [Fact]
+        public async Task MoneyRequest_OfASenderInTheAddressBook_IsAnsweredWithTheRecommendedAmount()
+        {
+            var dataRoot = Environment.GetEnvironmentVariable("JALTARIO_DATA");
+            Directory.CreateDirectory(dataRoot);
+            File.WriteAllText(Path.Combine(dataRoot, "contacts.json"), "[{\"firstName\":\"Анна\",\"lastName\":\"К.\",\"phones\":[\"+7 903 111-22-33\"]}]");
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var requests = container.GetInstance<ICrowdgiftingManager>();
+            var cards = server.Bank.OfKind(ProductKinds.Cards).Sum(c => c.Balance);
+
+            // A sender in the address book is a known one, whose request the app pays.
+            var request = (await requests.GetCrowdgiftingIncomingItemList()).Single(r => r.Message.StartsWith("Верни"));
+            Assert.False(request.IsUnknown);
+            // As the request's screen opens it (read) and SendMoney pays it.
+            await requests.ReadIncomingItem(request.Id);
+            var parameters = new PayParameters { PaymentType = PaymentFormType.IncomingCrowdgiftingRurPayment };
+            parameters.AddCustomParameter(new RurPaymentParams { Type = RurPaymentReceiverSubType.Phone, Number = "9031112233", IncomingCrowdgifting = request, RequiredSum = "800" });
+            var pay = container.GetInstance<IPayService>();
+            Assert.True((await pay.Confirm(await pay.Next(await pay.Start(parameters)))).IsSuccess);
+
+            Assert.Equal(cards - 800, server.Bank.OfKind(ProductKinds.Cards).Sum(c => c.Balance));
+            Assert.DoesNotContain(await requests.GetCrowdgiftingIncomingItemList(), r => r.Id == request.Id);
         }
 
         private class HistoryNavigator : PaymentNavigator

@@ -35,6 +35,10 @@ namespace BankServer.Erib
     {
         public List<FundRequest> Incoming;
         public readonly List<FundRequest> Outgoing = new List<FundRequest>();
+        /// <summary>The incoming request the customer opened last (read.do): the one a transfer of the form RurPaymentCrowdgifting answers.</summary>
+        public FundRequest Opened;
+        /// <summary>The request each such transfer answers, by the transaction token its form was given.</summary>
+        public readonly Dictionary<string, string> Answering = new Dictionary<string, string>();
     }
 
     public static class Crowdgifting
@@ -95,6 +99,7 @@ namespace BankServer.Erib
             Erib.Map(app, bank, Path + "incoming/read.do", call => Incoming(call, r =>
             {
                 if (r.State == "Не прочитан") r.State = "Прочитан";
+                State(call.Bank).Opened = r;
                 return Erib.Ok();
             }));
             Erib.Map(app, bank, Path + "incoming/reject.do", call => Incoming(call, r =>
@@ -109,29 +114,26 @@ namespace BankServer.Erib
                 {
                     return Erib.Failed<CrowdgiftinPaymentResponse>("Запрос уже обработан.");
                 }
-                var client = Clients.ByPhone(call.Bank, r.From);
-                var data = PaymentForms.RurInit(call);
-                data.Form = new PaymentFormHolder(PaymentFormType.RurPayment);
-                data.RurPayment.CardFields.IsFundPayment = PaymentForms.Text("isFundPayment", null, "true", false, false, false);
-                data.RurPayment.CardFields.FundResponseId = PaymentForms.Text("fundResponseId", null, r.Id, false, false, false);
-                var values = new Dictionary<string, string>
-                {
-                    ["receiverSubType"] = "ourPhone",
-                    ["externalPhoneNumber"] = client.Phone,
-                    ["sellAmount"] = call["amount"] ?? PaymentForms.Format(r.RequiredAmount),
-                    ["messageToReceiver"] = call["message"],
-                };
-                if (call["resource"] != null)
-                {
-                    values["fromResource"] = call["resource"].Contains(':') ? call["resource"] : "card:" + call["resource"];
-                }
                 return new CrowdgiftinPaymentResponse
                 {
-                    InitialData = PaymentForms.Prefill(data, values),
+                    InitialData = Answer(call, r, call["amount"] ?? PaymentForms.Format(r.RequiredAmount)),
                     RequestIsClosed = r.Closed && call["confirmed"] != "true",
                     TransactionToken = call.Bank.NextId(),
                 };
             }));
+            // The app answers the request it shows (sending the recommended amount) as a transfer by phone under
+            // a form of its own, naming no request: the one the customer opened is answered.
+            Payments.OnStep(bank, "RurPaymentCrowdgifting", "init", call =>
+            {
+                var state = State(call.Bank);
+                if (state.Opened == null)
+                {
+                    return Erib.Failed<PaymentResponse>("Запрос не найден.");
+                }
+                var token = call.Bank.NextId();
+                state.Answering[token] = state.Opened.Id;
+                return new PaymentResponse { InitialData = Answer(call, state.Opened, PaymentForms.Format(state.Opened.RecommendedAmount)), TransactionToken = token };
+            });
             Erib.Map(app, bank, Path + "outgoing/list.do", call => new CrowdgiftingOutgoingListResponse
             {
                 OugoingRequests = State(call.Bank).Outgoing.Select(r => Outgoing(call.Bank, r)).ToArray(),
@@ -169,6 +171,27 @@ namespace BankServer.Erib
             return state;
         }
 
+        /// <summary>The transfer by phone to a request's sender, prefilled with the amount (RurPayment).</summary>
+        private static InitialData Answer(Call call, FundRequest r, string amount)
+        {
+            var data = PaymentForms.RurInit(call);
+            data.Form = new PaymentFormHolder(PaymentFormType.RurPayment);
+            data.RurPayment.CardFields.IsFundPayment = PaymentForms.Text("isFundPayment", null, "true", false, false, false);
+            data.RurPayment.CardFields.FundResponseId = PaymentForms.Text("fundResponseId", null, r.Id, false, false, false);
+            var values = new Dictionary<string, string>
+            {
+                ["receiverSubType"] = "ourPhone",
+                ["externalPhoneNumber"] = Clients.ByPhone(call.Bank, r.From).Phone,
+                ["sellAmount"] = amount,
+                ["messageToReceiver"] = call["message"],
+            };
+            if (call["resource"] != null)
+            {
+                values["fromResource"] = call["resource"].Contains(':') ? call["resource"] : "card:" + call["resource"];
+            }
+            return PaymentForms.Prefill(data, values);
+        }
+
         private static object Incoming(Call call, Func<FundRequest, object> reply)
         {
             var request = State(call.Bank).Incoming.FirstOrDefault(r => r.Id == call["id"]);
@@ -180,10 +203,15 @@ namespace BankServer.Erib
             return decimal.TryParse((text ?? "").Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out amount) && amount > 0;
         }
 
-        /// <summary>The customer's transfer by an incoming request was executed: the request is satisfied.</summary>
-        public static void Satisfied(Bank bank, string requestId)
+        /// <summary>
+        /// The customer's transfer by an incoming request was executed: the request (named, or answered by the
+        /// form given this transaction token) is satisfied.
+        /// </summary>
+        public static void Satisfied(Bank bank, string requestId, string token)
         {
-            var request = State(bank).Incoming.FirstOrDefault(r => r.Id == requestId);
+            var state = State(bank);
+            requestId ??= token == null ? null : state.Answering.GetValueOrDefault(token);
+            var request = state.Incoming.FirstOrDefault(r => r.Id == requestId);
             if (request != null)
             {
                 request.State = "Удовлетворен";
@@ -202,7 +230,8 @@ namespace BankServer.Erib
                 CloseDate = r.CloseDate,
                 Message = r.Message,
                 Fio = Clients.ByPhone(bank, r.From)?.Name,
-                Phones = new[] { r.From },
+                // In the form the app's address book holds its numbers: 7 and ten digits.
+                Phones = new[] { "7" + Clients.Phone(r.From) },
                 RequestState = r.Closed ? "Закрыт" : "Открыт",
             };
         }

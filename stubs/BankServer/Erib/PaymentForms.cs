@@ -356,7 +356,7 @@ namespace BankServer.Erib
                 Execute = () =>
                 {
                     if (client != null) client.Balance += amount;
-                    Crowdgifting.Satisfied(bank, call["fundResponseId"]);
+                    Crowdgifting.Satisfied(bank, call["fundResponseId"], call["transactionToken"]);
                 },
                 View = d =>
                 {
