@@ -246,6 +246,10 @@ namespace BankServer.Erib
             var from = Resource("fromResource", "Списать с", Sources(bank));
             var account = Text("receiverAccountExternal", "Счет получателя", null, true);
             account.Type = new FieldTypeHolder(FieldType.integer);
+            var subType = List("receiverSubType", "Получатель", ("ourCard", "Клиенту банка по номеру карты"), ("ourPhone", "Клиенту банка по номеру телефона"),
+                ("ourAccount", "Клиенту банка по номеру счета"), ("externalAccount", "В другой банк по реквизитам"));
+            // The step the customer chose presets the receiver's kind, which fills only an empty choice: none is selected.
+            Array.ForEach(subType.MultiTypeValue.AvailableValues, v => v.Selected = false);
             return new InitialData
             {
                 RurPaymentChoiceType = RurPaymentChoiceType.RurPayment,
@@ -253,8 +257,7 @@ namespace BankServer.Erib
                 {
                     DocumentNumber = Text("documentNumber", "Номер документа", bank.NextId(), true, false, false),
                     DocumentDate = Text("documentDate", "Дата документа", DateTime.Today.ToString("dd.MM.yyyy"), true, false, false),
-                    ReceiverSubType = List("receiverSubType", "Получатель", ("ourCard", "Клиенту банка по номеру карты"), ("ourPhone", "Клиенту банка по номеру телефона"),
-                        ("ourAccount", "Клиенту банка по номеру счета"), ("externalAccount", "В другой банк по реквизитам")),
+                    ReceiverSubType = subType,
                     CardFields = new CardFields
                     {
                         FromResource = from,
@@ -353,7 +356,7 @@ namespace BankServer.Erib
                 Execute = () =>
                 {
                     if (client != null) client.Balance += amount;
-                    Crowdgifting.Satisfied(bank, call["fundResponseId"]);
+                    Crowdgifting.Satisfied(bank, call["fundResponseId"], call["transactionToken"]);
                 },
                 View = d =>
                 {
@@ -774,6 +777,10 @@ namespace BankServer.Erib
             {
                 throw new Refusal("Карта заблокирована, выберите другую.", field);
             }
+            if (product.State == "delivery")
+            {
+                throw new Refusal("Карта еще не выдана, выберите другую.", field);
+            }
             return product;
         }
 
@@ -807,10 +814,10 @@ namespace BankServer.Erib
 
         // ---- The app's fields ----
 
-        /// <summary>The cards and accounts money can leave, active ones only.</summary>
+        /// <summary>The cards and accounts money can leave, active ones only (a card in delivery is not issued yet).</summary>
         public static IEnumerable<Product> Sources(Bank bank)
         {
-            return bank.Products.Where(p => (p.Kind == ProductKinds.Cards && p.State != "blocked") || p.Kind == ProductKinds.Accounts);
+            return bank.Products.Where(p => (p.Kind == ProductKinds.Cards && p.State != "blocked" && p.State != "delivery") || p.Kind == ProductKinds.Accounts);
         }
 
         public static string ResourceValue(Product product)
