@@ -8,6 +8,7 @@ using Jaltario.Api.MessengerNew;
 using Jaltario.Common.Configuration;
 using Jaltario.Common.Models;
 using Jaltario.Common.Services;
+using Jaltario.Core.Interfaces;
 using Jaltario.GeneralGroups;
 using Jaltario.Gosuslugi;
 using Jaltario.Messenger;
@@ -17,6 +18,7 @@ using Jaltario.Pages.Menu;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.Suggestions;
+using Jaltario.Telecom;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Payments;
 using Jaltario.ViewModels.Telecom;
@@ -150,6 +152,11 @@ namespace Jaltario.Tests
                 await ViewModelTests.Until(() => group.Items.OfType<MultiGroupItem>().Any(i => (i.Content as TelecomPhoneProduct)?.TelecomBalance.Money.Value == "894.3"));
 
                 Assert.Equal(BankServer.Erib.Alf.Points(server.Bank) + " Б", await container.GetInstance<IAlfManager>().ThanksAmount());
+
+                // A sign-out keeps the menu's groups, and with them the phones: their refill still names its provider.
+                var telecom = container.GetInstance<ITelecomManager>();
+                ((ICleanable)telecom).Clean(CleaningState.Auth);
+                Assert.Equal(server.Bank.Data["telecomProviderId"].ToString(), telecom.GetProviderId());
             });
         }
 

@@ -46,7 +46,6 @@ namespace Jaltario.Core.Interfaces
 		UserSpecific = Auth,
 		Authorization = Auth,
 		Prepare = Auth,
-		NewAccount = Auth,
 		Second = Auth,
 		Hard = Auth,
 		All = Auth,
@@ -67,6 +66,7 @@ namespace Jaltario.Core.Interfaces
 		Deep = Registration,
 		CleanPermanentCache = Registration,
 		SwitchUser = Registration,
+		NewAccount = Registration,
 		FactoryReset = Registration,
 		TotalReset = Registration
 	}
