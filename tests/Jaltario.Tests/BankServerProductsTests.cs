@@ -122,6 +122,8 @@ namespace Jaltario.Tests
             Assert.Equal("Перевод", letter.Subject);
             Assert.Equal(RecipientMailState.NEW, letter.RecipientState.Value);
             Assert.Equal(Convert.ToBase64String(new byte[] { 7, 7 }), await mail.GetAttachAsync(letter.Id));
+            // A letter of the bank's not read yet is new in the inbox.
+            Assert.Equal(ViewModelTests.Text("новое"), (await mail.GetInboxAsync()).Single(m => m.Subject == "Новые условия по вкладам").StateText);
         }
 
         [Fact]

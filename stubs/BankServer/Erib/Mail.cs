@@ -151,7 +151,7 @@ namespace BankServer.Erib
                     RecipientState = new EnumHolder<RecipientMailState>(l.Draft ? RecipientMailState.DRAFT
                         : Letters(bank).Any(a => a.ParentId == l.Id) ? RecipientMailState.ANSWER
                         : l.Read ? RecipientMailState.READ : RecipientMailState.NEW),
-                    State = new EnumHolder<MailState>(l.Draft ? MailState.CLIENT_DRAFT : l.Read ? MailState.none : MailState.NEW),
+                    State = new EnumHolder<MailState>(l.Draft ? MailState.CLIENT_DRAFT : l.Direction == MailDirection.CLIENT && !l.Read ? MailState.NEW : MailState.none),
                     Type = Type(l),
                     Direction = l.Direction,
                 }).ToArray(),
