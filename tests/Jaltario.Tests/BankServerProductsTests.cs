@@ -100,7 +100,7 @@ namespace Jaltario.Tests
                 Assert.Equal(900000.00, listed.Amount.Amount);
                 Assert.Equal(TargetStatus.accountEnabled, listed.Status.Value);
                 // A goal of a listed type is made without a name, as its screen sends it.
-                Assert.NotNull(await container.GetInstance<ITargetsManager>().TargetCreateAsync(TargetType.AUTO, null, null, DateTimeOffset.Now.AddYears(1), "500 000,00", false, "", null));
+                Assert.Equal("Автомобиль", (await container.GetInstance<ITargetsManager>().TargetCreateAsync(TargetType.AUTO, null, null, DateTimeOffset.Now.AddYears(1), "500 000,00", false, "", null)).Name);
             });
         }
 

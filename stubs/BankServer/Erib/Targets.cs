@@ -20,13 +20,9 @@ namespace BankServer.Erib
         /// <summary>The rate of a goal's account, percent.</summary>
         private const decimal Rate = 1.5m;
 
-        /// <summary>The goal types the app lists, by the names it shows; a goal of one of them needs no name of its own.</summary>
-        private static readonly Dictionary<string, string> TypeNames = new Dictionary<string, string>
-        {
-            ["AUTO"] = "Автомобиль", ["EDUCATION"] = "Образование", ["RESERVE"] = "Финансовый резерв", ["RENOVATION"] = "Ремонт",
-            ["VACATION"] = "Отдых", ["APPLIANCE"] = "Бытовая техника", ["FURNITURE"] = "Мебель", ["BUSINESS"] = "Свое дело",
-            ["ESTATE"] = "Недвижимость", ["HOLIDAYS"] = "Праздник",
-        };
+        /// <summary>The goal types the app lists, by the names it shows (its own list); a goal of one of them needs no name of its own.</summary>
+        private static readonly Dictionary<string, string> TypeNames = new Jaltario.Api.Common.Managers.TargetsManager(null, null, null, null)
+            .GetTargetsDictionary().Where(t => t.Type.Value != TargetType.OTHER).ToDictionary(t => t.Type.Value.ToString(), t => t.Description);
 
         public static void Map(WebApplication app, Bank bank)
         {
