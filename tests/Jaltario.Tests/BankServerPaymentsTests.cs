@@ -17,6 +17,10 @@ using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.TemplatePayment;
+using Jaltario.Components.Controls;
+using Jaltario.ViewModels.Payments;
+using Jaltario.ViewModels.Payments.Crowdgifting;
+using Jaltario.ViewModels.Payments.P2PTransfer;
 using Xunit;
 
 namespace Jaltario.Tests
@@ -143,6 +147,14 @@ namespace Jaltario.Tests
             Assert.IsType<ServicePaymentElementViewModel>((await provider.Execute(new ServicesPaymentParameters())).Payments.Single());
         }
 
+        /// <summary>A screen opened once signed in by the services: the frame shows it when sign-in completes.</summary>
+        private static T Opened<T>(IAdvancedNavigationService navigation, object parameter)
+        {
+            navigation.NavigateToViewModel<T>(parameter);
+            Assert.True(navigation.AuthComplete());
+            return Assert.IsType<T>(navigation.CurrentViewModel());
+        }
+
         [Fact]
         public async Task MoneyRequest_OfASenderInTheAddressBook_IsAnsweredWithTheRecommendedAmount()
         {
@@ -150,22 +162,57 @@ namespace Jaltario.Tests
             Directory.CreateDirectory(dataRoot);
             File.WriteAllText(Path.Combine(dataRoot, "contacts.json"), "[{\"firstName\":\"Анна\",\"lastName\":\"К.\",\"phones\":[\"+7 903 111-22-33\"]}]");
             await using var server = await BankServerHost.Start();
-            var container = await server.SignedIn();
-            var requests = container.GetInstance<ICrowdgiftingManager>();
-            var cards = server.Bank.OfKind(ProductKinds.Cards).Sum(c => c.Balance);
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var requests = container.GetInstance<ICrowdgiftingManager>();
+                var card = server.Bank.Product("1").Balance;
 
-            // A sender in the address book is a known one, whose request the app pays.
-            var request = (await requests.GetCrowdgiftingIncomingItemList()).Single(r => r.Message.StartsWith("Верни"));
-            Assert.False(request.IsUnknown);
-            // As the request's screen opens it (read) and SendMoney pays it.
-            await requests.ReadIncomingItem(request.Id);
-            var parameters = new PayParameters { PaymentType = PaymentFormType.IncomingCrowdgiftingRurPayment };
-            parameters.AddCustomParameter(new RurPaymentParams { Type = RurPaymentReceiverSubType.Phone, Number = "9031112233", IncomingCrowdgifting = request, RequiredSum = "800" });
-            var pay = container.GetInstance<IPayService>();
-            Assert.True((await pay.Confirm(await pay.Next(await pay.Start(parameters)))).IsSuccess);
+                // A sender in the address book is a known one, whose request the app pays.
+                var request = (await requests.GetCrowdgiftingIncomingItemList()).Single(r => r.Message.StartsWith("Верни"));
+                Assert.False(request.IsUnknown);
+                // Its screen, a card chosen on it and SendMoney: the payment page opens on the confirm step the screen reached.
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                var screen = Opened<IncomingDetailsCrowdgiftingViewModel>(navigation, new CrowdgiftingParameter { CrowdgiftingItem = request });
+                await ViewModelTests.Until(() => screen.Field != null);
+                screen.Field.SelectedItem = screen.Field.AvailableValues.Single(v => v.Value == "card:1");
+                screen.SendMoney();
+                await ViewModelTests.Until(() => (navigation.CurrentViewModel() as PaymentViewModel)?.Step != null);
+                var payment = (PaymentViewModel)navigation.CurrentViewModel();
+                Assert.Equal("card:1", payment.Fields.Single(f => f.Name == "fromResource").Value);
+                payment.ButtonClick(payment.Fields.OfType<FieldButton>().Single(b => b.Type == FieldButtonType.Confirm));
+                await ViewModelTests.Until(() => server.Bank.Product("1").Balance == card - 800);
 
-            Assert.Equal(cards - 800, server.Bank.OfKind(ProductKinds.Cards).Sum(c => c.Balance));
-            Assert.DoesNotContain(await requests.GetCrowdgiftingIncomingItemList(), r => r.Id == request.Id);
+                Assert.DoesNotContain(await requests.GetCrowdgiftingIncomingItemList(), r => r.Id == request.Id);
+            });
+        }
+
+        [Fact]
+        public async Task TransferByCardNumber_OfABankClient_OpensTheCardFormAndIsPaid()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var card = server.Bank.Product("1").Balance;
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                var screen = Opened<P2PTransferFirstStepViewModel>(navigation, new P2PTransferParameters { IsOurTransfer = true, PreSelectedFromResource = "card:1" });
+                screen.PaymentType = TextBoxValidationType.CardNumber;
+                screen.SearchText = "4276380044445555";
+                screen.AppBarButtonNextClick();
+
+                // The card form: the source, the amount and the receiver's card, which confirms.
+                FieldButton Button(FieldButtonType type) => (navigation.CurrentViewModel() as PaymentViewModel)?.Fields?.OfType<FieldButton>().SingleOrDefault(b => b.Type == type);
+                await ViewModelTests.Until(() => Button(FieldButtonType.InitialData) != null);
+                var payment = (PaymentViewModel)navigation.CurrentViewModel();
+                Assert.Equal("4276380044445555", payment.Fields.Single(f => f.Name == "externalCardNumber").Value);
+                payment.Fields.Single(f => f.Name == "sellAmount").Value = "700";
+                payment.ButtonClick(Button(FieldButtonType.InitialData));
+                await ViewModelTests.Until(() => Button(FieldButtonType.Confirm) != null);
+                payment.ButtonClick(Button(FieldButtonType.Confirm));
+                await ViewModelTests.Until(() => server.Bank.Product("1").Balance == card - 700);
+                Assert.Contains(server.Bank.Documents.Values, d => d.Fields.GetValueOrDefault("receiverSubType") == "ourCard" && d.Fields.GetValueOrDefault("externalCardNumber") == "4276380044445555");
+            });
         }
 
         private class HistoryNavigator : PaymentNavigator

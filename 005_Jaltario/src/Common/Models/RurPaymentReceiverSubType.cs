@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Serialization;
 
 namespace Jaltario.Common.Models
 {
@@ -49,11 +50,14 @@ namespace Jaltario.Common.Models
         Sbp = 2048,
         /// <summary>
         /// Other names the callers use. A step's SubType is the set of subtypes it serves
-        /// (SubType.HasFlag), so the card, external-card and account steps name unions.
+        /// (SubType.HasFlag), so the card, external-card and account steps name unions. A bank
+        /// client's card (Card) is ourCard, routed to the card step as P2PCard; OurCard, which the
+        /// card step tells apart from it, is sent as ourCard too.
         /// </summary>
         None = none,
         Unknown = none,
-        OurCard = ourCard,
+        [XmlEnum("ourCard")]
+        OurCard = ourCard | crowdgifting,
         P2PCard = ourCard,
         CardNumber = ourCard,
         Phone = ourPhone,
@@ -61,7 +65,7 @@ namespace Jaltario.Common.Models
         PhoneBan = ourPhone,
         Contact = ourPhone,
         Crowdgifting = crowdgifting,
-        Card = ourCard | crowdgifting,
+        Card = ourCard,
         CardByLinkedData = ourCard | ourPhone,
         MasterCardExternalCard = masterCardExternalCard,
         Common = masterCardExternalCard,

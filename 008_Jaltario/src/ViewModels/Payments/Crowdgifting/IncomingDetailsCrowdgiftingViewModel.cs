@@ -136,7 +136,7 @@ namespace Jaltario.ViewModels.Payments.Crowdgifting
             var summ = Item.RecommendedSum.ToServerString();
             // Field is built only for known senders, so this relies on SetupCardChooser having run
             // and a card being selected.
-            var resourceId = Field.SelectedItem.Product.Id;
+            var resourceId = Field.SelectedItem.Product.ProductId;
             // Only the first phone of the request is used; with no phone at all nothing is started
             // and the screen stays as it is.
             var phone = Item.Phones.FirstOrDefault();
