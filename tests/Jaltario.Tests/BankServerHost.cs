@@ -2,9 +2,16 @@ using System.Linq;
 using BankServer;
 using BankServer.Csa;
 using Caliburn.Micro;
+using Jaltario.Common.Configuration;
+using Jaltario.Common.Manager;
 using Jaltario.Common.Services;
 using Jaltario.Stands;
+using Jaltario.Utils;
+using Jaltario.ViewModels;
+using Jaltario.ViewModels.Auth;
 using Microsoft.AspNetCore.Builder;
+using Windows.UI;
+using Windows.UI.Xaml;
 using Xunit;
 
 namespace Jaltario.Tests
@@ -47,6 +54,52 @@ namespace Jaltario.Tests
             await auth.RegistrationLogin(Bank.Customer.Login);
             await auth.RegistrationSmsConfirm(Bank.State<CsaState>().Registrations.Values.Last().SmsCode);
             Assert.Equal(AuthState.RegistrationComplete, await auth.CreatePin("24680"));
+            return container;
+        }
+
+        /// <summary>
+        /// The start screen's login, registration and PIN as the registration screen runs them
+        /// (on the UI thread); the frame then shows the menu. <paramref name="registered"/>: a later
+        /// start, whose PIN alone signs in and whose configuration (downloaded by the last start) is
+        /// known as the menu opens.
+        /// </summary>
+        public async Task<SimpleContainer> SignedInFromTheStartScreen(bool registered = false)
+        {
+            // Pages find their view models by the names App.Configure maps.
+            ViewModelLocator.ConfigureTypeMappings(new TypeMappingConfiguration
+            {
+                DefaultSubNamespaceForViewModels = "ViewModels",
+                DefaultSubNamespaceForViews = "Pages",
+                ViewModelSuffix = "ViewModel",
+                ViewSuffixList = { "View", "Page" },
+                IncludeViewSuffixInViewModelNames = false
+            });
+            var container = TestApp.Create();
+            // The colours of App.xaml that the product pages read.
+            Application.Current.Resources[AppResourceDictionary.sbColorBlack3Key] = Color.FromArgb(255, 51, 51, 51);
+            Application.Current.Resources[AppResourceDictionary.SbColorGreenKey] = Color.FromArgb(255, 33, 160, 56);
+            container.GetInstance<MainViewModel>().LoginClick();
+            var registration = Assert.IsType<RegistrationViewModel>(container.GetInstance<IAdvancedNavigationService>().CurrentViewModel());
+            var auth = container.GetInstance<IAuthService>();
+            AuthState state;
+            if (registered)
+            {
+                state = await auth.StartAuth("24680");
+                var configurations = container.GetInstance<IAppConfigurations>();
+                configurations.LoadConfiguration();
+                for (var i = 0; i < 100 && !configurations.ExtendedPermissionEnabled; i++)
+                {
+                    await Task.Delay(50);
+                }
+            }
+            else
+            {
+                await auth.RegistrationLogin(Bank.Customer.Login);
+                await auth.RegistrationSmsConfirm(Bank.State<CsaState>().Registrations.Values.Last().SmsCode);
+                state = await auth.CreatePin("24680");
+            }
+            // The registration screen takes the state its PIN keyboard gets from the service.
+            registration.PageState = state;
             return container;
         }
 

@@ -12,6 +12,7 @@ using Jaltario.DepositOpening;
 using Jaltario.Payments;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Payments.DepositOpening;
+using Jaltario.ViewModels.Products;
 using Jaltario.ViewModels.Payments.Targets;
 using Xunit;
 
@@ -101,6 +102,38 @@ namespace Jaltario.Tests
                 Assert.Equal(TargetStatus.accountEnabled, listed.Status.Value);
                 // A goal of a listed type is made without a name, as its screen sends it.
                 Assert.Equal("Автомобиль", (await container.GetInstance<ITargetsManager>().TargetCreateAsync(TargetType.AUTO, null, null, DateTimeOffset.Now.AddYears(1), "500 000,00", false, "", null)).Name);
+            });
+        }
+
+        [Fact]
+        public async Task CreditCard_ClaimedFromItsOffer_IsInDelivery_AndItsPageShowsTheDeliveryStatus()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedInFromTheStartScreen();
+                // As the offer's StartPayment, the office picked on the map and «Заказать карту» run it.
+                var erib = container.GetInstance<IEribRequestManager>();
+                var office = (await erib.LoanCardOfferOffice(null)).OfficeList[1];
+                var parameters = new PayParameters { PaymentType = PaymentFormType.LoanCardOffer, Header = "ОФОРМЛЕНИЕ КРЕДИТНОЙ КАРТЫ" };
+                parameters.AddCustomParameter(new LoanCardOfferParams { CardOfferOptions = (await erib.LoanCardOfferInit()).LoanCardOfferStage.Single(), ServerOffice = office });
+                var pay = container.GetInstance<IPayService>();
+                Assert.True((await pay.Confirm(await pay.Next(await pay.Start(parameters)))).IsSuccess);
+
+                // The menu's configuration turns the card delivery on.
+                await ViewModelTests.Until(() => container.GetInstance<IAppConfigurations>().CardDelivery);
+                var card = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Card>().Single(c => c.Name == "Visa Gold");
+                Assert.True(card.IsDelivery);
+                // As the menu opens a card.
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                navigation.NavigateToViewModel<ProductDetailsViewModel>(card, card.ProductType.ToString());
+                var page = Assert.IsType<CardDetailsViewModel>(navigation.CurrentViewModel());
+                page.LoadPivotItemData();
+                await ViewModelTests.Until(() => page.HeaderItems?.OfType<DeliveryData>().Any() == true);
+                var delivery = page.HeaderItems.OfType<DeliveryData>().Single().DeliveryDetails;
+                Assert.Equal(DeliveryStatusCode.Manufactured, delivery.CardStatus.Code.Value);
+                Assert.Equal(DateTime.Today.AddDays(7), delivery.CardReadyDate.Value.Date);
+                Assert.Contains(office.Address, delivery.OfficeAddress);
             });
         }
 

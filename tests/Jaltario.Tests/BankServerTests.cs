@@ -9,7 +9,6 @@ using Jaltario.Payments;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.Utils;
 using Jaltario.ViewModels;
-using Jaltario.ViewModels.Auth;
 using Jaltario.ViewModels.Payments;
 using Xunit;
 
@@ -55,39 +54,13 @@ namespace Jaltario.Tests
         }
     
 
-        /// <summary>
-        /// The start screen's login, registration and PIN as the registration screen runs them
-        /// (on the UI thread); the frame then shows the menu.
-        /// </summary>
-        private static async Task<SimpleContainer> SignedInFromTheStartScreen(BankServerHost server)
-        {
-            // Pages find their view models by the names App.Configure maps.
-            ViewModelLocator.ConfigureTypeMappings(new TypeMappingConfiguration
-            {
-                DefaultSubNamespaceForViewModels = "ViewModels",
-                DefaultSubNamespaceForViews = "Pages",
-                ViewModelSuffix = "ViewModel",
-                ViewSuffixList = { "View", "Page" },
-                IncludeViewSuffixInViewModelNames = false
-            });
-            var container = TestApp.Create();
-            container.GetInstance<MainViewModel>().LoginClick();
-            var registration = Assert.IsType<RegistrationViewModel>(container.GetInstance<IAdvancedNavigationService>().CurrentViewModel());
-            var auth = container.GetInstance<IAuthService>();
-            await auth.RegistrationLogin(server.Bank.Customer.Login);
-            await auth.RegistrationSmsConfirm(SmsCode(server));
-            // The registration screen takes the state its PIN keyboard gets from the service.
-            registration.PageState = await auth.CreatePin("24680");
-            return container;
-        }
-
         [Fact]
         public async Task SignIn_FromTheStartScreensLogin_EndsOnTheMenu()
         {
             await using var server = await BankServerHost.Start();
             ViewModelTests.OnUiThread(async () =>
             {
-                var container = await SignedInFromTheStartScreen(server);
+                var container = await server.SignedInFromTheStartScreen();
                 Assert.IsType<MenuViewModel>(container.GetInstance<IAdvancedNavigationService>().CurrentViewModel());
             });
         }
@@ -203,7 +176,7 @@ namespace Jaltario.Tests
             await using var server = await BankServerHost.Start();
             ViewModelTests.OnUiThread(async () =>
             {
-                var container = await SignedInFromTheStartScreen(server);
+                var container = await server.SignedInFromTheStartScreen();
                 OperationHistoryNavigator.Init(container.CreateChildContainer());
                 var erib = container.GetInstance<IEribRequestManager>();
                 var saved = await erib.PaymentSave(new Dictionary<string, string> { ["fromResource"] = "card:1", ["toResource"] = "account:4", ["sellAmount"] = "100" }, PaymentFormType.InternalPayment);

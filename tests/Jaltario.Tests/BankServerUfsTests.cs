@@ -6,6 +6,7 @@ using Caliburn.Micro;
 using Jaltario.Alf;
 using Jaltario.Api.MessengerNew;
 using Jaltario.Common.Configuration;
+using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
 using Jaltario.Common.Services;
 using Jaltario.Core.Interfaces;
@@ -21,6 +22,7 @@ using Jaltario.Suggestions;
 using Jaltario.Telecom;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Payments;
+using Jaltario.ViewModels.Products;
 using Jaltario.ViewModels.Telecom;
 using Jaltario.Workflow;
 using Xunit;
@@ -109,6 +111,34 @@ namespace Jaltario.Tests
 
             await mobileBank.LoadCardInfoAsync(true);
             Assert.True(mobileBank.GetNumbers("2").Single().IsLinked);
+        }
+
+        [Fact]
+        public async Task MobileBank_OfferedOnTheCardsPage_OpensWithTheCardsPhoneAndPackage()
+        {
+            await using var server = await BankServerHost.Start();
+            await server.SignedIn();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                // The next start's menu reads the extended permissions, which register the mobile bank through UFS.
+                var container = await server.SignedInFromTheStartScreen(registered: true);
+                await ViewModelTests.Until(() => container.GetInstance<IUserConfigurations>().MobileBankRegistration == PermissionValue.Ufs);
+                var card = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Card>().Single(c => c.Id == "1");
+                // As the menu opens a card.
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                navigation.NavigateToViewModel<ProductDetailsViewModel>(card, card.ProductType.ToString());
+                var page = Assert.IsType<CardDetailsViewModel>(navigation.CurrentViewModel());
+                page.LoadPivotItemData();
+                await ViewModelTests.Until(() => page.FooterItems?.Count > 0);
+                page.FooterItems.Single(f => f.Text == ViewModelTests.Text("СМС-\nуведомления")).Click();
+
+                var mobileBank = Assert.IsType<MobileBankViewModel>(navigation.CurrentViewModel());
+                await ViewModelTests.Until(() => mobileBank.Items != null);
+                var phone = mobileBank.Items.OfType<PhoneNumberItem>().Single();
+                Assert.Equal("1", phone.CardId);
+                Assert.Equal("79161234567", phone.OriginalPhoneNumber);
+                Assert.True(phone.IsLinked);
+            });
         }
 
         [Fact]

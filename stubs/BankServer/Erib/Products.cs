@@ -96,11 +96,16 @@ namespace BankServer.Erib
                 },
             }));
 
+            // A card being made is ready five working days (a week) after its claim, in the office the claim chose.
             Erib.Map(app, bank, "/private/cards/deliveryCard.do", call => Find(call, ProductKinds.Cards, card =>
                 new DetailInfoDeliveryCardResponse
                 {
-                    CardStatus = new DeliveryCardStatus { StatusDescription = card.State == "delivery" ? "Карта изготавливается" : "Карта выдана" },
-                    OfficeAddress = bank.Section<BankDetails>("bankDetails")?.OfficeAddress,
+                    CardStatus = card.State == "delivery"
+                        ? new DeliveryCardStatus { Code = new EnumHolder<DeliveryStatusCode>(DeliveryStatusCode.ERIB_IR_INPRODUCTION), StatusDescription = "Карта изготавливается" }
+                        : new DeliveryCardStatus { Code = new EnumHolder<DeliveryStatusCode>(DeliveryStatusCode.ERIB_IR_READY), StatusDescription = "Карта выдана" },
+                    CardReadyDate = card.State == "delivery" ? Date(card.OpenDate?.AddDays(7)) : null,
+                    OfficeAddress = bank.Documents.Values.Select(d => d.Tag).OfType<CardClaim>().FirstOrDefault(c => c.Card == card)?.Place
+                        ?? bank.Section<BankDetails>("bankDetails")?.OfficeAddress,
                 }));
 
             foreach (var kind in new[] { "cards", "accounts", "ima" })
@@ -252,6 +257,8 @@ namespace BankServer.Erib
                 Type = new EnumHolder<CardType>(State(card.Type, CardType.debit)),
                 Balance = Erib.Money(card.Balance, card.Currency),
                 State = new EnumHolder<CardState>(State(card.State, CardState.active)),
+                // The processing centre's status of a card being made starts with "H", which the app shows as in delivery.
+                StatusWay4 = card.State == "delivery" ? "H" : null,
                 CardAccount = card.CardAccount,
                 AdditionalCardType = new EnumHolder<AdditionalCardType>(AdditionalCardType.none),
             };
