@@ -20,8 +20,8 @@
 //   (a pivot swipe). An open dialog is the shown screen: `close` closes it as its close button does; message boxes
 //   get their first button. `back` presses the phone's Back button, `suspend` and `resume` suspend and resume the app,
 //   `pick <file>` answers the file picker the app opened (`pick` alone cancels it). `quit` (or the end of the input)
-//   ends it. Under `shown:` the screen's page lists what its controls show (list items and buttons numbered [n],
-//   inputs by name): `tap <n>` taps one, `type <Name> <text>` types into an input.
+//   ends it. Under `shown:` the screen's page lists what its controls show (list items, buttons and a chart's segments
+//   numbered [n], inputs by name): `tap <n>` taps one, `type <Name> <text>` types into an input.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -350,7 +350,7 @@ internal static class Program
 
     /// <summary>
     /// The visible controls under an element: a list's items ([n], by group when grouped), text inputs (by name),
-    /// buttons ([n]) and texts.
+    /// buttons and a chart's segments ([n]) and texts.
     /// </summary>
     private static void RenderView(DependencyObject element, string indent, StringBuilder text)
     {
@@ -386,6 +386,11 @@ internal static class Program
             case Button button:
                 Items.Add(button);
                 text.Append($"{indent}[{Items.Count}] button {Describe(button.Content, 1)}{(button.IsEnabled ? "" : " (disabled)")}\n");
+                return;
+            case Windows.UI.Xaml.Shapes.Path segment when segment.IsHitTestVisible:
+                // A drawn figure a finger can tap: a chart's segment, listed before its label.
+                Items.Add(segment);
+                text.Append($"{indent}[{Items.Count}] segment\n");
                 return;
             case TextBox box:
                 text.Append($"{indent}{box.Name ?? "text box"}: \"{box.Text}\"\n");
@@ -427,6 +432,10 @@ internal static class Program
             else if (ShownIn.TryGetValue(item, out var list))
             {
                 list.ClickItem(item);
+            }
+            else if (item is UIElement element)
+            {
+                element.RaiseTapped();
             }
 
             return true;

@@ -1,6 +1,7 @@
 // Plain stand-ins for the XAML pages of these screens, which are not in the first commit. Their view models reach
 // into the attached page for a named element (GetView() as XPage), so each page holds those elements (and the product
-// page the card delivery's control); whoever shows the screen attaches it with the elements it renders.
+// page the card delivery's control); whoever shows the screen attaches it with the elements it renders. The My
+// Finances page holds the products' chart.
 using System.Linq;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
@@ -31,6 +32,44 @@ namespace Jaltario.Pages.Alf
         public TextBox GetDivideAmountTextBox()
         {
             return DivideAmountTextBox;
+        }
+    }
+
+    /// <summary>
+    /// Page of MyFinancesViewModel: the chart (PieChart, its ItemsSource bound to MiniProducts and ShowCredits to
+    /// IsCreditsShowing) and under it the chart's CurrentItem, the segment tapped (turned to the top), whose tap passes
+    /// it to ProductOnTap.
+    /// </summary>
+    public sealed class MyFinancesPage : Windows.UI.Xaml.Controls.Page
+    {
+        private readonly PieChart _chart = new PieChart();
+        private readonly Button _current = new Button { Visibility = Visibility.Collapsed };
+
+        public MyFinancesPage()
+        {
+            var page = new StackPanel();
+            page.Children.Add(_chart);
+            page.Children.Add(_current);
+            Content = page;
+            _chart.RegisterPropertyChangedCallback(PieChart.CurrentItemProperty, (sender, property) =>
+            {
+                _current.Content = _chart.CurrentItem;
+                _current.Visibility = _chart.CurrentItem == null ? Visibility.Collapsed : Visibility.Visible;
+            });
+            _current.Click += (sender, e) => (DataContext as ViewModels.Alf.MyFinancesViewModel)?.ProductOnTap(_chart.CurrentItem);
+            Loaded += (sender, e) =>
+            {
+                if (!(DataContext is ViewModels.Alf.MyFinancesViewModel finances))
+                    return;
+                void Apply()
+                {
+                    _chart.ItemsSource = finances.MiniProducts;
+                    _chart.ShowCredits = finances.IsCreditsShowing;
+                }
+
+                Apply();
+                finances.PropertyChanged += (s, args) => Apply();
+            };
         }
     }
 }

@@ -4,7 +4,7 @@
 // inputs, lists, pickers, flyouts, dialogs and storyboards. Elements hold their properties and raise their events;
 // nothing is drawn or laid out. A storyboard sets its animations' final values when it begins and raises Completed
 // once its duration has passed. The host's touch input is stood in for by the automation peers
-// (ButtonAutomationPeer.Invoke), ListViewBase.ClickItem and MenuFlyoutItem.Tap.
+// (ButtonAutomationPeer.Invoke), ListViewBase.ClickItem, MenuFlyoutItem.Tap and UIElement.RaiseTapped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -423,6 +423,8 @@ namespace Windows.UI.Xaml.Controls
 
         public HorizontalAlignment HorizontalContentAlignment { get; set; } = HorizontalAlignment.Left;
 
+        public VerticalAlignment VerticalContentAlignment { get; set; } = VerticalAlignment.Top;
+
         /// <summary>
         /// Control templates are not loaded: no template is applied and no part is found.
         /// </summary>
@@ -551,6 +553,19 @@ namespace Windows.UI.Xaml.Controls
     public class StackPanel : Panel
     {
         public Orientation Orientation { get; set; }
+    }
+
+    public class Canvas : Panel
+    {
+        public static void SetLeft(UIElement element, double length)
+        {
+            element.SetAttached("Canvas.Left", length);
+        }
+
+        public static void SetTop(UIElement element, double length)
+        {
+            element.SetAttached("Canvas.Top", length);
+        }
     }
 
     public class Grid : Panel
@@ -1119,11 +1134,30 @@ namespace Windows.UI.Xaml.Media.Animation
         }
     }
 
+    public enum EasingMode
+    {
+        EaseOut = 0,
+        EaseIn = 1,
+        EaseInOut = 2
+    }
+
+    public enum ClockState
+    {
+        Active = 0,
+        Filling = 1,
+        Stopped = 2
+    }
+
     public abstract class EasingFunctionBase : DependencyObject
     {
+        public EasingMode EasingMode { get; set; }
     }
 
     public sealed class QuadraticEase : EasingFunctionBase
+    {
+    }
+
+    public sealed class CubicEase : EasingFunctionBase
     {
     }
 
@@ -1167,15 +1201,35 @@ namespace Windows.UI.Xaml.Media.Animation
             KeyFrames.Count == 0 ? DependencyProperty.UnsetValue : KeyFrames.OrderBy(k => k.KeyTime.TimeSpan).Last().Value;
     }
 
+    public sealed class EasingDoubleKeyFrame : DependencyObject
+    {
+        public KeyTime KeyTime { get; set; }
+        public double Value { get; set; }
+        public EasingFunctionBase EasingFunction { get; set; }
+    }
+
+    public sealed class DoubleAnimationUsingKeyFrames : Timeline
+    {
+        public IList<EasingDoubleKeyFrame> KeyFrames { get; } = new List<EasingDoubleKeyFrame>();
+
+        internal override TimeSpan Length =>
+            KeyFrames.Select(k => k.KeyTime.TimeSpan).DefaultIfEmpty(TimeSpan.Zero).Max() + (BeginTime ?? TimeSpan.Zero);
+
+        internal override object FinalValue =>
+            KeyFrames.Count == 0 ? DependencyProperty.UnsetValue : KeyFrames.OrderBy(k => k.KeyTime.TimeSpan).Last().Value;
+    }
+
     /// <summary>
-    /// Begin sets each animated property of its target to the animation's final value (nothing moves in
-    /// between) and raises Completed, on the thread that began it, once the longest animation's time has
-    /// passed; Stop puts the values back.
+    /// Begin sets each animated property of its target (a path such as "(UIElement.RenderTransform).(RotateTransform.Angle)"
+    /// is followed from the target) to the animation's final value (nothing moves in between) and raises Completed, on
+    /// the thread that began it, once the longest animation's time has passed; Pause holds Completed back, Stop puts
+    /// the values back.
     /// </summary>
     public sealed class Storyboard : Timeline
     {
         private readonly List<Action> _undo = new List<Action>();
         private int _run;
+        private ClockState _state = ClockState.Stopped;
 
         public IList<Timeline> Children { get; } = new List<Timeline>();
 
@@ -1201,7 +1255,11 @@ namespace Windows.UI.Xaml.Media.Animation
             foreach (var child in Children)
             {
                 var target = child.GetAttached("Storyboard.Target");
-                var property = target?.GetType().GetProperty(GetTargetProperty(child) ?? string.Empty);
+                var names = (GetTargetProperty(child) ?? string.Empty).Split(new[] { ")." }, StringSplitOptions.None)
+                    .Select(step => step.Trim('(', ')').Split('.').Last()).ToList();
+                for (var i = 0; i < names.Count - 1; i++)
+                    target = target?.GetType().GetProperty(names[i])?.GetValue(target);
+                var property = target?.GetType().GetProperty(names.Last());
                 var value = child.FinalValue;
                 if (property == null || value == DependencyProperty.UnsetValue)
                     continue;
@@ -1211,6 +1269,7 @@ namespace Windows.UI.Xaml.Media.Animation
             }
 
             var run = ++_run;
+            _state = ClockState.Active;
             var length = Children.Select(c => c.Length).DefaultIfEmpty(TimeSpan.Zero).Max();
             var context = SynchronizationContext.Current;
             Task.Delay(length).ContinueWith(_ =>
@@ -1222,9 +1281,20 @@ namespace Windows.UI.Xaml.Media.Animation
             });
         }
 
+        public void Pause()
+        {
+            _run++;
+        }
+
+        public ClockState GetCurrentState()
+        {
+            return _state;
+        }
+
         public void Stop()
         {
             _run++;
+            _state = ClockState.Stopped;
             for (var i = _undo.Count - 1; i >= 0; i--)
                 _undo[i]();
             _undo.Clear();
@@ -1232,8 +1302,10 @@ namespace Windows.UI.Xaml.Media.Animation
 
         private void RaiseCompleted(int run)
         {
-            if (run == _run)
-                Completed?.Invoke(this, null);
+            if (run != _run)
+                return;
+            _state = ClockState.Filling;
+            Completed?.Invoke(this, null);
         }
     }
 }

@@ -120,6 +120,14 @@ namespace Windows.UI.Xaml
         public bool IsHitTestVisible { get; set; } = true;
 
         public event Input.TappedEventHandler Tapped;
+
+        /// <summary>
+        /// The host's touch: a finger tapped the element.
+        /// </summary>
+        public void RaiseTapped()
+        {
+            Tapped?.Invoke(this, new Input.TappedRoutedEventArgs { OriginalSource = this });
+        }
     }
 
     public partial class FrameworkElement : UIElement
@@ -425,6 +433,13 @@ namespace Windows.UI.Xaml.Media
         public double Y { get; set; }
     }
 
+    public sealed class RotateTransform : Transform
+    {
+        public double Angle { get; set; }
+        public double CenterX { get; set; }
+        public double CenterY { get; set; }
+    }
+
     public class ImageSource : DependencyObject
     {
     }
@@ -460,6 +475,11 @@ namespace Windows.UI.Xaml.Media
 
     public class PathSegment : DependencyObject
     {
+    }
+
+    public sealed class LineSegment : PathSegment
+    {
+        public Point Point { get; set; }
     }
 
     public sealed class ArcSegment : PathSegment
@@ -591,6 +611,10 @@ namespace Windows.UI.Xaml.Shapes
     public sealed class Path : Shape
     {
         public Geometry Data { get; set; }
+    }
+
+    public sealed class Ellipse : Shape
+    {
     }
 }
 

@@ -3,7 +3,9 @@ using Jaltario.Common.Interfaces;
 using Jaltario.Components;
 using Jaltario.Components.Controls;
 using Jaltario.Core;
+using Jaltario.Common.Models;
 using Jaltario.Pages;
+using Jaltario.Pages.Alf;
 using Jaltario.Pages.Auth;
 using Jaltario.Pages.Payments.P2PTransfer;
 using Jaltario.Contacts;
@@ -14,7 +16,9 @@ using Jaltario.Requests.Erib;
 using Jaltario.Stands.Erib;
 using Jaltario.Utils;
 using Jaltario.ViewModels;
+using Jaltario.ViewModels.Alf;
 using Jaltario.ViewModels.Payments;
+using Jaltario.ViewModels.Products;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Automation.Peers;
 using Windows.UI.Xaml.Controls;
@@ -135,6 +139,30 @@ namespace Jaltario.Tests
             var start = stand.Requests.Single(r => r.Path.EndsWith("/private/payments/payment.do"));
             Assert.Equal("RurPayment", start.Fields["form"]);
             Assert.Equal("init", start.Fields["operation"]);
+        }
+
+        [Fact]
+        public void MyFinances_ACardTappedOnTheChart_OpensItsDetails()
+        {
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await ViewModelTests.StartDemo();
+                var finances = ViewModelTests.Open<MyFinancesViewModel>(container);
+                var page = new MyFinancesPage { DataContext = finances };
+                page.RaiseLoaded();
+                var chart = page.FindChild<PieChart>(null);
+                await ViewModelTests.Until(() => chart.CurrentItem != null);
+
+                // A segment's Tag is its product's place in MiniProducts; the tapped one turns to the top and is the
+                // chart's CurrentItem, which the page passes to ProductOnTap.
+                var place = finances.MiniProducts.IndexOf(finances.MiniProducts.Single(p => p.ProductId == "card:1"));
+                ((Canvas)chart.FindName("root")).Children.OfType<Windows.UI.Xaml.Shapes.Path>().Single(p => (int)p.Tag == place).RaiseTapped();
+                await ViewModelTests.Until(() => chart.CurrentItem is Card);
+                Tap(((Panel)page.Content).Children.OfType<Button>().Single());
+
+                var details = Assert.IsType<CardDetailsViewModel>(container.GetInstance<IAdvancedNavigationService>().CurrentViewModel());
+                Assert.Equal("card:1", details.Product.ProductId);
+            });
         }
 
         /// <summary>

@@ -143,6 +143,15 @@ namespace Jaltario.Pages.Alf
         #endregion
 
         #region Life cycle
+        public PieChart()
+        {
+            InitializeComponent();
+            // InitPieSegments adds to the segment lists and GetColors reads the saved colours.
+            ShowProducts = new List<ProductSegment>();
+            ShowProductsWithCredits = new List<ProductSegment>();
+            _savedColors = new Dictionary<int, string>();
+        }
+
         private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
         {
             userControl.PointerPressed += OnPointerPressed;
@@ -193,7 +202,7 @@ namespace Jaltario.Pages.Alf
                         
                 // Metal accounts show the item's balance text with the ruble sign instead of the
                 // product's balance.
-                if (product.ProductType == ProductType.Metal)
+                if (product.ProductType == ProductType.Ima)
                 {
                     realAmount = savedRealAmount + " " + LocalizeStrings.Get("₽");
                 }
@@ -650,11 +659,11 @@ namespace Jaltario.Pages.Alf
             {
                 name = n < 5 ? LocalizeStrings.Get("Вклады") : LocalizeStrings.Get("вкладов");
             }
-            if (segment.ProductType == ProductType.Credit)
+            if (segment.ProductType == ProductType.Loan)
             {
                 name = n < 5 ? LocalizeStrings.Get("Кредиты") : LocalizeStrings.Get("кредитов");
             }
-            if (segment.ProductType == ProductType.Metal)
+            if (segment.ProductType == ProductType.Ima)
             {
                 name = n < 5 ? LocalizeStrings.Get("Металлические счета") : LocalizeStrings.Get("металлических счетов");
             }
@@ -675,11 +684,11 @@ namespace Jaltario.Pages.Alf
             {
                 title = LocalizeStrings.Get("Вклады");
             }
-            if (segment.ProductType == ProductType.Credit)
+            if (segment.ProductType == ProductType.Loan)
             {
                 title = LocalizeStrings.Get("Кредиты");
             }
-            if (segment.ProductType == ProductType.Metal)
+            if (segment.ProductType == ProductType.Ima)
             {
                 title = LocalizeStrings.Get("Металлические счета");
             }
@@ -697,11 +706,11 @@ namespace Jaltario.Pages.Alf
             {
                 icon = "/Resources/Images/icn_depos.png";
             }
-            if (segment.ProductType == ProductType.Credit)
+            if (segment.ProductType == ProductType.Loan)
             {
                 icon = "/Resources/Images/icn_cred.png";
             }
-            if (segment.ProductType == ProductType.Metal)
+            if (segment.ProductType == ProductType.Ima)
             {
                 icon = "/Resources/Images/Ima/icn_OMS_Ag.png";
             }
