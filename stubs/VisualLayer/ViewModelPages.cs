@@ -1,7 +1,7 @@
 // Plain stand-ins for the XAML pages of these screens, which are not in the first commit. Their view models reach
 // into the attached page for a named element (GetView() as XPage), so each page holds those elements (and the product
 // page the card delivery's control); whoever shows the screen attaches it with the elements it renders. The My
-// Finances page holds the products' chart.
+// Finances page holds the products' chart, and the product and mail pages' pivots load the tab swiped to.
 using System.Linq;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
@@ -175,6 +175,27 @@ namespace Jaltario.Pages.Payments.Bill
         public UIElement GetCapturedElement()
         {
             return _capturedElement;
+        }
+    }
+}
+
+namespace Jaltario.Pages.Mail
+{
+    /// <summary>
+    /// Page of MailViewModel: its pivot's SelectedIndex is bound to PivotSelectedIndex, and while the page is shown its
+    /// SelectionChanged calls RefreshState, which loads the folder swiped to.
+    /// </summary>
+    public sealed class MailPage : Windows.UI.Xaml.Controls.Page
+    {
+        public MailPage()
+        {
+            System.ComponentModel.PropertyChangedEventHandler swiped = (sender, e) =>
+            {
+                if (e.PropertyName == nameof(ViewModels.Mail.MailViewModel.PivotSelectedIndex))
+                    ((ViewModels.Mail.MailViewModel)sender).RefreshState();
+            };
+            Loaded += (sender, e) => ((ViewModels.Mail.MailViewModel)DataContext).PropertyChanged += swiped;
+            Unloaded += (sender, e) => ((ViewModels.Mail.MailViewModel)DataContext).PropertyChanged -= swiped;
         }
     }
 }
