@@ -1,6 +1,7 @@
 // Plain stand-ins for the XAML pages of these screens, which are not in the first commit. Their view models reach
 // into the attached page for a named element (GetView() as XPage), so each page holds those elements (and the product
-// page the card delivery's control); whoever shows the screen attaches it with the elements it renders.
+// page the card delivery's control); whoever shows the screen attaches it with the elements it renders. The My
+// Finances page holds the products' chart, and the product and mail pages' pivots load the tab swiped to.
 using System.Linq;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
@@ -31,6 +32,44 @@ namespace Jaltario.Pages.Alf
         public TextBox GetDivideAmountTextBox()
         {
             return DivideAmountTextBox;
+        }
+    }
+
+    /// <summary>
+    /// Page of MyFinancesViewModel: the chart (PieChart, its ItemsSource bound to MiniProducts and ShowCredits to
+    /// IsCreditsShowing) and under it the chart's CurrentItem, the segment tapped (turned to the top), whose tap passes
+    /// it to ProductOnTap.
+    /// </summary>
+    public sealed class MyFinancesPage : Windows.UI.Xaml.Controls.Page
+    {
+        private readonly PieChart _chart = new PieChart();
+        private readonly Button _current = new Button { Visibility = Visibility.Collapsed };
+
+        public MyFinancesPage()
+        {
+            var page = new StackPanel();
+            page.Children.Add(_chart);
+            page.Children.Add(_current);
+            Content = page;
+            _chart.RegisterPropertyChangedCallback(PieChart.CurrentItemProperty, (sender, property) =>
+            {
+                _current.Content = _chart.CurrentItem;
+                _current.Visibility = _chart.CurrentItem == null ? Visibility.Collapsed : Visibility.Visible;
+            });
+            _current.Click += (sender, e) => (DataContext as ViewModels.Alf.MyFinancesViewModel)?.ProductOnTap(_chart.CurrentItem);
+            Loaded += (sender, e) =>
+            {
+                if (!(DataContext is ViewModels.Alf.MyFinancesViewModel finances))
+                    return;
+                void Apply()
+                {
+                    _chart.ItemsSource = finances.MiniProducts;
+                    _chart.ShowCredits = finances.IsCreditsShowing;
+                }
+
+                Apply();
+                finances.PropertyChanged += (s, args) => Apply();
+            };
         }
     }
 }
@@ -136,6 +175,27 @@ namespace Jaltario.Pages.Payments.Bill
         public UIElement GetCapturedElement()
         {
             return _capturedElement;
+        }
+    }
+}
+
+namespace Jaltario.Pages.Mail
+{
+    /// <summary>
+    /// Page of MailViewModel: its pivot's SelectedIndex is bound to PivotSelectedIndex, and while the page is shown its
+    /// SelectionChanged calls RefreshState, which loads the folder swiped to.
+    /// </summary>
+    public sealed class MailPage : Windows.UI.Xaml.Controls.Page
+    {
+        public MailPage()
+        {
+            System.ComponentModel.PropertyChangedEventHandler swiped = (sender, e) =>
+            {
+                if (e.PropertyName == nameof(ViewModels.Mail.MailViewModel.PivotSelectedIndex))
+                    ((ViewModels.Mail.MailViewModel)sender).RefreshState();
+            };
+            Loaded += (sender, e) => ((ViewModels.Mail.MailViewModel)DataContext).PropertyChanged += swiped;
+            Unloaded += (sender, e) => ((ViewModels.Mail.MailViewModel)DataContext).PropertyChanged -= swiped;
         }
     }
 }
