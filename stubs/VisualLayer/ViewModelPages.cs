@@ -57,19 +57,17 @@ namespace Jaltario.Pages.Alf
                 _current.Visibility = _chart.CurrentItem == null ? Visibility.Collapsed : Visibility.Visible;
             });
             _current.Click += (sender, e) => (DataContext as ViewModels.Alf.MyFinancesViewModel)?.ProductOnTap(_chart.CurrentItem);
+            System.ComponentModel.PropertyChangedEventHandler apply = (sender, e) =>
+            {
+                _chart.ItemsSource = ((ViewModels.Alf.MyFinancesViewModel)sender).MiniProducts;
+                _chart.ShowCredits = ((ViewModels.Alf.MyFinancesViewModel)sender).IsCreditsShowing;
+            };
             Loaded += (sender, e) =>
             {
-                if (!(DataContext is ViewModels.Alf.MyFinancesViewModel finances))
-                    return;
-                void Apply()
-                {
-                    _chart.ItemsSource = finances.MiniProducts;
-                    _chart.ShowCredits = finances.IsCreditsShowing;
-                }
-
-                Apply();
-                finances.PropertyChanged += (s, args) => Apply();
+                apply(DataContext, null);
+                ((ViewModels.Alf.MyFinancesViewModel)DataContext).PropertyChanged += apply;
             };
+            Unloaded += (sender, e) => ((ViewModels.Alf.MyFinancesViewModel)DataContext).PropertyChanged -= apply;
         }
     }
 }

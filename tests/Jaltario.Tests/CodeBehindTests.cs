@@ -160,8 +160,27 @@ namespace Jaltario.Tests
                 await ViewModelTests.Until(() => chart.CurrentItem is Card);
                 Tap(((Panel)page.Content).Children.OfType<Button>().Single());
 
-                var details = Assert.IsType<CardDetailsViewModel>(container.GetInstance<IAdvancedNavigationService>().CurrentViewModel());
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                var details = Assert.IsType<CardDetailsViewModel>(navigation.CurrentViewModel());
                 Assert.Equal("card:1", details.Product.ProductId);
+
+                // Over 19 segments the chart merges the smallest of a type: the merged one (drawn first) is a list of its
+                // products, which opens the products list, where a product opens its details.
+                navigation.GoBack();
+                page.RaiseUnloaded();
+                var card = finances.MiniProducts[place];
+                finances.MiniProducts = new System.Collections.ObjectModel.ObservableCollection<ProductMini>(Enumerable.Repeat(card, 21));
+                page = new MyFinancesPage { DataContext = finances };
+                page.RaiseLoaded();
+                chart = page.FindChild<PieChart>(null);
+                await ViewModelTests.Until(() => chart.CurrentItem != null);
+                ((Canvas)chart.FindName("root")).Children.OfType<Windows.UI.Xaml.Shapes.Path>().First().RaiseTapped();
+                await ViewModelTests.Until(() => chart.CurrentItem is ListProduct);
+                Tap(((Panel)page.Content).Children.OfType<Button>().Single());
+                var list = Assert.IsType<ProductsListViewModel>(navigation.CurrentViewModel());
+                Assert.Equal(3, list.Products.Count);
+                list.ProductOnTap(list.Products[0]);
+                Assert.Equal("card:1", Assert.IsType<CardDetailsViewModel>(navigation.CurrentViewModel()).Product.ProductId);
             });
         }
 
