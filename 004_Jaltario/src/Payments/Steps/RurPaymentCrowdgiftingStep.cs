@@ -17,7 +17,7 @@ namespace Jaltario.Payments.Steps
 	/// </summary>
 	public class RurPaymentCrowdgiftingStep : RurPaymentOurCardStep
 	{
-		protected override RurPaymentReceiverSubType SubType => RurPaymentReceiverSubType.Card;
+		protected override RurPaymentReceiverSubType SubType => RurPaymentReceiverSubType.Card | RurPaymentReceiverSubType.Crowdgifting;
 
         private readonly ICrowdgiftingManager _crowdgiftingManager;
 
@@ -80,7 +80,7 @@ namespace Jaltario.Payments.Steps
                 (FieldViewModel field) =>
                     {
                         field.Visible = false;
-                        // The receiver subtype is sent as OurCard, although SubType reports Card.
+                        // The receiver subtype is sent as OurCard, although SubType reports Card and Crowdgifting.
                         field.Value = RurPaymentReceiverSubType.OurCard.ToServerString();
                     }
             );
