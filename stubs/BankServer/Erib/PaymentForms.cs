@@ -202,7 +202,7 @@ namespace BankServer.Erib
             {
                 InternalPayment = new InternalPaymentInitialData
                 {
-                    FromResource = Resource("fromResource", "Списать с", Sources(bank)),
+                    FromResource = Resource("fromResource", "Списать с", Sources(bank).Concat(bank.OfKind(ProductKinds.Targets))),
                     ToResource = Resource("toResource", "Зачислить на", Sources(bank).Concat(bank.OfKind(ProductKinds.Targets))),
                     BuyAmount = MoneyField("buyAmount", "Сумма зачисления", null, "RUB", false),
                     SellAmount = MoneyField("sellAmount", "Сумма списания", null, "RUB", true),
