@@ -1,7 +1,13 @@
 using Caliburn.Micro;
+using Jaltario.Common.Manager;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
+using Jaltario.Common.Services;
+using Jaltario.ViewModels.Products;
+using Windows.UI;
+using Windows.UI.Xaml;
 using Jaltario.Payments;
+using Jaltario.Utils;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Xunit;
@@ -35,6 +41,31 @@ namespace Jaltario.Tests
             Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
 
             Assert.Equal(balance - 5000, server.Bank.Product("8").Balance);
+        }
+
+        [Fact]
+        public async Task Deposit_Renamed_KeepsItsKindsTerms_NoTopUpNorWithdrawal()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedInFromTheStartScreen();
+                // App.xaml's colour of the close button.
+                Application.Current.Resources[AppResourceDictionary.sbColorOrKey] = Color.FromArgb(255, 242, 140, 0);
+                var products = container.GetInstance<IProductsManager>();
+                var deposit = (await products.GetProductsAsync(true)).OfType<Account>().Single(a => a.Id == "4");
+                // As the rename dialog's Save sends it; then the menu opens the deposit.
+                Assert.True(await container.GetInstance<IProductDetailsManager>().EditProductName(deposit.ProductType, deposit.Id, "Копилка"));
+                deposit = (await products.GetProductsAsync(true)).OfType<Account>().Single(a => a.Id == "4");
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                navigation.NavigateToViewModel<ProductDetailsViewModel>(deposit, deposit.ProductType.ToString());
+                var page = Assert.IsType<AccountDetailsViewModel>(navigation.CurrentViewModel());
+                page.LoadPivotItemData();
+                await ViewModelTests.Until(() => page.FooterItems != null);
+
+                Assert.Equal("Копилка", page.Product.Name);
+                Assert.DoesNotContain(page.FooterItems, f => f.Text == "Пополнить" || f.Text == "Вывести");
+            });
         }
     }
 }

@@ -58,7 +58,8 @@ namespace BankServer.Erib
             {
                 Detail = new AccountDetail
                 {
-                    Description = account.Name,
+                    // A deposit's kind (the app finds its terms by it) is the name it was opened under, kept when renamed.
+                    Description = account.Kind == ProductKinds.Accounts ? account.Type ?? account.Name : account.Name,
                     Open = Date(account.OpenDate),
                     Close = Date(account.CloseDate),
                     PeriodOrigin = account.OpenDate != null && account.CloseDate != null
@@ -140,6 +141,10 @@ namespace BankServer.Erib
                     if (string.IsNullOrWhiteSpace(call["name"]))
                     {
                         return Erib.Failed<EmptyResponse>("Введите название продукта.", elementId: "name");
+                    }
+                    if (product.Kind == ProductKinds.Accounts)
+                    {
+                        product.Type ??= product.Name;
                     }
                     product.Name = call["name"].Trim();
                     return Erib.Ok();
