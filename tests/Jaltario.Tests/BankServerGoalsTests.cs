@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using Jaltario.Api.Common.Managers;
 using Jaltario.Common.Manager;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
@@ -66,6 +67,21 @@ namespace Jaltario.Tests
                 Assert.Equal("Копилка", page.Product.Name);
                 Assert.DoesNotContain(page.FooterItems, f => f.Text == "Пополнить" || f.Text == "Вывести");
             });
+        }
+    
+
+        [Fact]
+        public async Task Goal_GivenAPicture_ShowsItAfterANewSignIn()
+        {
+            await using var server = await BankServerHost.Start();
+            // As the goal's edit screen sends the picture picked for it.
+            var targets = (await server.SignedIn()).GetInstance<ITargetsManager>();
+            Assert.True(await targets.TargetEditAsync("8", "Отпуск", "Море летом", DateTimeOffset.Now.AddYears(1), "120 000,00", new byte[] { 1, 2, 3 }));
+
+            // The next sign-in's menu loads the goals.
+            var products = (await server.SignedIn()).GetInstance<IProductsManager>();
+            await products.LoadTargets();
+            Assert.EndsWith("/images/goals/8.png", products.GetTargets().Single(t => t.Id == "8").StaticImageUrl);
         }
     }
 }

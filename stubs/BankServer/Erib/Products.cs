@@ -30,7 +30,7 @@ namespace BankServer.Erib
             });
 
             Erib.Map(app, bank, "/private/finances/targets/list.do", call =>
-                new TargetsListResponse { Targets = bank.OfKind(ProductKinds.Targets).Select(Target).ToArray() });
+                new TargetsListResponse { Targets = bank.OfKind(ProductKinds.Targets).Select(goal => Targets.Reply(bank, goal)).ToArray() });
 
             // My Finances adds the balances up as roubles, so each is given at the bank's buying rate
             // (value keeps the product's own currency); a goal's account is one of the accounts.

@@ -118,7 +118,8 @@ namespace BankServer.Erib
             }
         }
 
-        private static Target Reply(Bank bank, Product goal)
+        /// <summary>The goal as the app reads it, with the picture the customer gave it, if any.</summary>
+        public static Target Reply(Bank bank, Product goal)
         {
             var target = Products.Target(goal);
             if (bank.State<GoalPictures>().ContainsKey(goal.Id))
