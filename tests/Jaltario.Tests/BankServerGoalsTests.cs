@@ -83,5 +83,31 @@ namespace Jaltario.Tests
             await products.LoadTargets();
             Assert.EndsWith("/images/goals/8.png", products.GetTargets().Single(t => t.Id == "8").StaticImageUrl);
         }
+    
+
+        [Fact]
+        public async Task CreditCard_DebtHelp_ShowsTheReportsDate_AndThePageTheDebt()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedInFromTheStartScreen();
+                var card = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Card>().Single(c => c.Id == "3");
+                // As the menu opens the card; its debt's «Как погасить задолженность» opens the help.
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                navigation.NavigateToViewModel<ProductDetailsViewModel>(card, card.ProductType.ToString());
+                var page = Assert.IsType<CardDetailsViewModel>(navigation.CurrentViewModel());
+                page.LoadPivotItemData();
+                await ViewModelTests.Until(() => page.DebtInfo != null);
+                Assert.Equal(15000.00, page.DebtInfo.Items.Single(i => i.Title == ViewModelTests.Text("Задолженность на сегодня")).Value is Money debt ? debt.Amount : 0);
+                page.DebtHelpClick();
+
+                // The help's text gives the report's date and the minimum payment's.
+                var help = Assert.IsType<DebtDetailsHelpViewModel>(navigation.CurrentViewModel());
+                var report = help.Parameter.DebtInfoResult.DebtInfo.LastBillingDate.Value;
+                Assert.InRange(report, DateTime.Today.AddMonths(-1).AddDays(1), DateTime.Today);
+                Assert.Equal(report.AddDays(20), help.Parameter.MinPaymentDate.Value);
+            });
+        }
     }
 }

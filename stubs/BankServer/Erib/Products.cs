@@ -51,6 +51,7 @@ namespace BankServer.Erib
                     OfficeName = bank.Section<BankDetails>("bankDetails")?.OfficeName,
                     AccountNumber = card.CardAccount,
                     ExpireDate = card.ExpireDate,
+                    CreditType = card.Type == "credit" ? Credit(bank, card) : null,
                 },
             }));
 
@@ -315,6 +316,43 @@ namespace BankServer.Erib
                 NextPayAmount = loan.NextPayAmount == null ? null : Erib.Money(loan.NextPayAmount.Value, loan.Currency),
                 NextPayDate = Date(loan.NextPayDate),
                 State = new EnumHolder<LoanState>(State(loan.State, LoanState.open)),
+            };
+        }
+
+        /// <summary>
+        /// A credit card's debt: its limit (Amount, or the balance it was issued with) less its balance. The bank
+        /// reports it monthly on the day the card was opened; the minimum payment, 5% of the report's debt, is due
+        /// 20 days after the report.
+        /// </summary>
+        private static CreditType Credit(Bank bank, Product card)
+        {
+            var limit = card.Amount ?? card.Balance;
+            var open = card.OpenDate ?? DateTime.Today;
+            var months = 0;
+            while (open.AddMonths(months + 1) <= DateTime.Today)
+            {
+                months++;
+            }
+            var report = open.AddMonths(months);
+            var onReport = Math.Max(0, limit - card.Balance + bank.OperationsOf(card).Where(o => o.Date >= report).Sum(o => o.AmountFor(card)));
+            var minimum = Math.Round(onReport * 0.05m, 2);
+            return new CreditType
+            {
+                Limit = Erib.Money(limit, card.Currency),
+                OwnSum = Erib.Money(Math.Max(0, card.Balance - limit), card.Currency),
+                MinPayment = Erib.Money(minimum, card.Currency),
+                MinPaymentDate = Date(report.AddDays(20)),
+                DebtInfoResult = new CreditCardDebtInfoBase
+                {
+                    DebtInfo = new CreditCardDebtInfo
+                    {
+                        OpenDate = Date(card.OpenDate),
+                        LastBillingDate = Date(report),
+                        TotalOnReport = Erib.Money(onReport, card.Currency),
+                        MandPaymOnReport = Erib.Money(minimum, card.Currency),
+                        DebtOnToday = Erib.Money(Math.Max(0, limit - card.Balance), card.Currency),
+                    },
+                },
             };
         }
 
