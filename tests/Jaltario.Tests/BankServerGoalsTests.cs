@@ -4,13 +4,13 @@ using Jaltario.Common.Manager;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
 using Jaltario.Common.Services;
+using Jaltario.Payments;
+using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
+using Jaltario.Utils;
 using Jaltario.ViewModels.Products;
 using Windows.UI;
 using Windows.UI.Xaml;
-using Jaltario.Payments;
-using Jaltario.Utils;
-using Jaltario.Payments.ViewModels;
-using Jaltario.Payments.ViewModels.CustomFields;
 using Xunit;
 
 namespace Jaltario.Tests
