@@ -236,7 +236,16 @@ namespace Jaltario.ViewModels.Payments
 
         private async void ShowAgreements(FieldButton button)
         {
-            var agreements = await AddTask(Step.GetAggreements());
+            var step = Step;
+            var agreements = await AddTask(step.GetAggreements());
+            // A claim has its terms only once its document exists: the button goes on to it, and
+            // shows the terms there.
+            if (!agreements.IsCanceled && (agreements.Result == null || agreements.Result.Count == 0))
+            {
+                await MoveTo(token => _payService.Next(step, token));
+                if (!ReferenceEquals(Step, step))
+                    agreements = await AddTask(Step.GetAggreements());
+            }
             if (agreements.IsCanceled || agreements.Result == null || agreements.Result.Count == 0)
                 return;
 
@@ -244,7 +253,7 @@ namespace Jaltario.ViewModels.Payments
                 .WithParam(vm => vm.Terms, agreements.Result.Select(t => t.Text).ToList())
                 .WithParam(vm => vm.ActionGoOut, accepted =>
                 {
-                    if (accepted)
+                    if (accepted && ReferenceEquals(Step, step))
                         Next();
                 })
                 .ShowAsync();

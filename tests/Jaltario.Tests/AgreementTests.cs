@@ -1,0 +1,54 @@
+using Caliburn.Micro;
+using Jaltario.Common;
+using Jaltario.Common.Managers;
+using Jaltario.Common.Models;
+using Jaltario.Common.Services;
+using Jaltario.Utils;
+using Jaltario.Payments;
+using Jaltario.Payments.Steps;
+using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
+using Jaltario.ViewModels.Payments;
+using Jaltario.ViewModels.Payments.Targets;
+using Xunit;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// Claims confirmed with the bank's terms (the offer, its accept box) and the organisation
+    /// transfer's receipt, through the app's payment screen and steps against the in-process server.
+    /// </summary>
+    [Collection("IoC")]
+    public class AgreementTests
+    {
+        [Fact]
+        public async Task InterestDestinationChange_GoesOnToTheOffer_AndIsConfirmedWithItsAcceptBox()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var account = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Account>().Single(a => a.Id == "4");
+                var parameters = new PayParameters { PaymentType = PaymentFormType.AccountChangeInterestDestination };
+                parameters.AddCustomParameter(new AccountChangeInterestDestinationClaimParams { Account = account });
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                navigation.NavigateToViewModel<PaymentViewModel>(parameters);
+                Assert.True(navigation.AuthComplete());
+                var payment = Assert.IsType<PaymentViewModel>(navigation.CurrentViewModel());
+                FieldButton Button(FieldButtonType type) => payment.Fields?.OfType<FieldButton>().SingleOrDefault(b => b.Type == type);
+                await ViewModelTests.Until(() => Button(FieldButtonType.AgreementButton) != null);
+                var destination = payment.Fields.OfType<FieldAccountPercentTransfer>().Single();
+                destination.SelectedItem = destination.AvailableValues.Single(v => v.Value == "card:1");
+
+                // «Перейти к оферте»: the claim is saved and its terms are shown; accepted, the box and «Подтвердить» execute it.
+                payment.ButtonClick(Button(FieldButtonType.AgreementButton));
+                IList<object> Dialogs() => ((WindowManager)container.GetInstance<IWindowManager>()).Dialogs;
+                await ViewModelTests.Until(() => Dialogs().OfType<TermsViewModel>().Any());
+                Dialogs().OfType<TermsViewModel>().Single().AppBarButtonOkClick();
+                payment.Fields.OfType<FieldAcceptAggreement>().Single().IsChecked = true;
+                payment.ButtonClick(Button(FieldButtonType.Confirm));
+                await ViewModelTests.Until(() => server.Bank.Documents.Values.Any(d => d.Form == "AccountChangeInterestDestinationClaim" && d.State == "executed"));
+            });
+        }
+    }
+}
