@@ -50,5 +50,23 @@ namespace Jaltario.Tests
                 await ViewModelTests.Until(() => server.Bank.Documents.Values.Any(d => d.Form == "AccountChangeInterestDestinationClaim" && d.State == "executed"));
             });
         }
+
+        [Fact]
+        public async Task MetalAccountClaim_AwaitingConfirmation_ShowsItsAcceptBox_AndOpensTheAccount()
+        {
+            await using var server = await BankServerHost.Start();
+            var pay = (await server.SignedIn()).GetInstance<IPayService>();
+            var parameters = new PayParameters { PaymentType = PaymentFormType.IMAPaymentOpenForm };
+            parameters.AddCustomParameter(new ImaOpeningParams { Metall = Metall.argentum, ImaOpenId = "2" });
+            var form = await pay.Start(parameters);
+            form.ResultFields.OfType<FieldImaMass>().Single().Nominal = "10";
+
+            var claim = await pay.Next(form);
+            var accept = claim.ResultFields.OfType<FieldAcceptAggreement>().Single();
+            Assert.True(accept.Visible);
+            accept.IsChecked = true;
+            Assert.True((await pay.Confirm(claim)).IsSuccess);
+            Assert.Contains(server.Bank.OfKind(BankServer.ProductKinds.Imas), p => p.Currency == "ARG" && p.Balance == 10);
+        }
     }
 }

@@ -178,9 +178,9 @@ namespace Jaltario.Payments.Steps
             {
                 field.CheckedChangedListener = ConfirmButton.CheckAgreementChanged;
                 field.IsChecked = false;
-                // The terms checkbox shows only once the claim is executed, and it starts
+                // The terms checkbox shows on the claim awaiting confirmation, and it starts
                 // unchecked.
-                field.Visible = document.Status.Value == PaymentState.Executed;
+                field.Visible = document.Status.Value == PaymentState.Registered;
                 // The checkbox is registered so it can be hidden later with the other fields of
                 // this kind.
                 AddNeedHideField(acceptField);

@@ -192,9 +192,9 @@ namespace Jaltario.Payments.Steps
                     {
                         field.CheckedChangedListener = ConfirmButton.CheckAgreementChanged;
                         field.IsChecked = false;
-                        // The checkbox is shown only for executed documents, and it starts
-                        // unchecked.
-                        field.Visible = document.Status.Value == PaymentState.Executed;
+                        // The checkbox is shown only for documents awaiting confirmation, and
+                        // it starts unchecked.
+                        field.Visible = document.Status.Value == PaymentState.Registered;
                         AddNeedHideField(acceptField);
 				    }
             );
