@@ -68,5 +68,29 @@ namespace Jaltario.Tests
             Assert.True((await pay.Confirm(claim)).IsSuccess);
             Assert.Contains(server.Bank.OfKind(BankServer.ProductKinds.Imas), p => p.Currency == "ARG" && p.Balance == 10);
         }
+
+        [Fact]
+        public async Task OrganisationTransfer_Executed_HasItsReceipt()
+        {
+            await using var server = await BankServerHost.Start();
+            var pay = (await server.SignedIn()).GetInstance<IPayService>();
+            var form = await pay.Start(new PayParameters { PaymentType = PaymentFormType.JurPayment });
+            void Type(PayStep step, string name, string value) => step.ResultFields.Single(f => f.Name == name).Value = value;
+            Type(form, "fromResource", "card:1");
+            Type(form, "receiverAccount", "40702810900000012345");
+            Type(form, "receiverINN", "7701234567");
+            Type(form, "receiverBIC", "044525225");
+            Type(form, "receiverName", "ООО Ромашка");
+            var document = await pay.Next(form);
+            Type(document, "buyAmount", "1500");
+            Type(document, "ground", "Оплата по счету 17");
+            var done = await pay.Confirm(await pay.Next(document));
+            Assert.True(done.IsSuccess);
+
+            var receipt = (await done.GetBillAsync()).OfType<FieldBill>().Select(f => f.Value).ToList();
+            Assert.Contains("ООО Ромашка", receipt);
+            Assert.Contains("7701234567", receipt);
+            Assert.Contains("40702810900000012345", receipt);
+        }
     }
 }

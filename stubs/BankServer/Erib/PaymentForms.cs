@@ -710,6 +710,16 @@ namespace BankServer.Erib
                         KeyFields = document.Fields.Where(f => f.Key.StartsWith("field(")).Select(f => Text(f.Key, f.Key.Substring(6).TrimEnd(')'), f.Value, false, false)).ToArray(),
                     };
                     break;
+                case PaymentFormType.JurPayment:
+                    check.JurPaymentCheck = new JurPaymentCheck
+                    {
+                        FromResource = from, Amount = amount, Comission = commission, AuthCode = authCode, ReceiverName = receiver,
+                        ReceiverInn = Text("receiverINN", "ИНН получателя", document.Fields["receiverINN"], false, false),
+                        ReceiverAccount = Text("receiverAccount", "Счет получателя", document.Fields["receiverAccount"], false, false),
+                        ReceiverBic = Text("receiverBIC", "БИК банка получателя", document.Fields["receiverBIC"], false, false),
+                        Ground = Text("ground", "Назначение платежа", document.Fields["ground"], false, false),
+                    };
+                    break;
             }
             return check;
         }

@@ -230,6 +230,28 @@ namespace Jaltario.Payments.Steps
             AddFieldRequired(document.JurPaymentDocument.PaymentDetails.TaxPayment, list);
             return list;
         }               
+
+        public override bool BillToList(DocumentCheck documentCheck, List<FieldViewModel> list)
+        {
+            var check = documentCheck.JurPaymentCheck;
+            // Returning false tells the caller this check is not an organisation transfer's
+            // receipt and leaves the list unchanged.
+            if (check == null)
+            {
+                return false;
+            }
+
+            AddBillField(check.FromResource, list);
+            AddBillField(check.ReceiverName, list);
+            AddBillField(check.ReceiverInn, list);
+            AddBillField(check.ReceiverAccount, list);
+            AddBillField(check.ReceiverBic, list);
+            AddBillField(check.Amount, list);
+            AddBillField(check.Comission, list);
+            AddBillField(check.Ground, list);
+            AddBillField(check.AuthCode, list);
+            return true;
+        }
         #endregion
     }
 }
