@@ -1,6 +1,8 @@
 using Caliburn.Micro;
+using Jaltario.Alf;
 using Jaltario.Common.Services;
 using Jaltario.Mail;
+using Jaltario.RequestManagers.Erib;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Mail;
 using Xunit;
@@ -42,6 +44,26 @@ namespace Jaltario.Tests
                 await ViewModelTests.Until(() => navigation.CurrentViewModel() == view);
                 Assert.Equal("RE: Новые условия по вкладам", (await mail.GetSentAsync()).First().Subject);
             });
+        }
+
+        [Fact]
+        public async Task AlfOperation_Split_ShowsItsPartInTheOtherCategory_AndKeepsTheRest()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+            var from = DateTime.Today.AddDays(-30);
+            var cinema = (await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today })).Operations.Single(o => o.Comment == "Кинотеатр Октябрь");
+            var health = cinema.AvailableCategories.Single(c => c.Name == "Здоровье");
+
+            // As the split's confirm sends it: the part split off, with a negative sum.
+            var part = new AlfSimpleOperation { CategoryId = health.Id, Sum = -1000, Title = cinema.Comment };
+            Assert.Equal(0, (await erib.AlfFinancesOperationsEdit(cinema.Id, cinema.Comment, cinema.CategoryId, new List<AlfSimpleOperation> { part })).Status.Code);
+
+            var categories = (await erib.AlfFinancesOperationCategories(from, DateTime.Today, true, true)).Categories;
+            Assert.Equal(1000.00, categories.Single(c => c.Name == "Здоровье").NationalSum.Amount);
+            Assert.Equal(2299.00, categories.Single(c => c.Name == "Развлечения").NationalSum.Amount);
+            var listed = (await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, categoryId = health.Id })).Operations;
+            Assert.Equal(-1000.00, Assert.Single(listed).NationalAmount.Amount);
         }
     }
 }

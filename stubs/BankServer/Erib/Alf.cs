@@ -3,7 +3,8 @@
 // programme (/private/thanks/...). Operations are the ledger's: spending is what left the
 // customer's cards, income what came to them from outside. The bank's categories are the data
 // file's "alfCategories"; an operation's category is the one its ledger entry names, else the
-// usual one for its kind, until the customer moves it.
+// usual one for its kind, until the customer moves it. A part split off an operation is listed and
+// counted in its own category, and the operation keeps the rest.
 using System.Globalization;
 using Jaltario.Alf;
 using Jaltario.Common.Models;
@@ -21,6 +22,16 @@ namespace BankServer.Erib
         public bool CanEdit;
     }
 
+    /// <summary>A part the customer split off an operation into another category (Sum in roubles).</summary>
+    public sealed class AlfPart
+    {
+        public string Id;
+        public string OperationId;
+        public string CategoryId;
+        public string Title;
+        public decimal Sum;
+    }
+
     public sealed class AlfState
     {
         public bool Connected;
@@ -28,6 +39,7 @@ namespace BankServer.Erib
         public List<AlfGroup> Categories;
         /// <summary>The category and comment the customer gave an operation, by operation id.</summary>
         public readonly Dictionary<string, (string CategoryId, string Comment)> Edits = new Dictionary<string, (string, string)>();
+        public readonly List<AlfPart> Parts = new List<AlfPart>();
     }
 
     public static class Alf
@@ -88,6 +100,17 @@ namespace BankServer.Erib
             return bank.Convert(Math.Abs(operation.AmountFor(card)), card.Currency, "RUB");
         }
 
+        private static IEnumerable<AlfPart> Parts(Bank bank, Operation operation)
+        {
+            return State(bank).Parts.Where(p => p.OperationId == operation.Id);
+        }
+
+        /// <summary>What the operation keeps, in roubles, once its parts are split off.</summary>
+        private static decimal Rest(Bank bank, Operation operation)
+        {
+            return Rubles(bank, operation, operation.From ?? operation.To) - Parts(bank, operation).Sum(p => p.Sum);
+        }
+
         private static IEnumerable<Operation> Period(Bank bank, Call call)
         {
             var from = Products.ParseDate(call["from"]) ?? DateTime.MinValue;
@@ -144,8 +167,9 @@ namespace BankServer.Erib
                         category.Name = name;
                         break;
                     default:
-                        // The operations of a category removed go back to their usual ones.
+                        // The operations of a category removed go back to their usual ones, its parts to their operations.
                         state.Categories.Remove(category);
+                        state.Parts.RemoveAll(p => p.CategoryId == category.Id);
                         foreach (var id in state.Edits.Where(e => e.Value.CategoryId == category.Id).Select(e => e.Key).ToList())
                         {
                             state.Edits[id] = (null, state.Edits[id].Comment);
@@ -169,7 +193,8 @@ namespace BankServer.Erib
                         Name = c.Name,
                         IncomeTypeString = c.IncomeType,
                         CanEdit = c.CanEdit,
-                        NationalSum = Erib.Money(spending.Where(o => Category(bank, o) == c).Sum(o => Rubles(bank, o, o.From)), "RUB"),
+                        NationalSum = Erib.Money(spending.Where(o => Category(bank, o) == c).Sum(o => Rest(bank, o))
+                            + spending.SelectMany(o => Parts(bank, o)).Where(p => p.CategoryId == c.Id).Sum(p => p.Sum), "RUB"),
                     }).ToList(),
                 };
             });
@@ -180,28 +205,32 @@ namespace BankServer.Erib
                 int.TryParse(call["paginationOffset"], out var offset);
                 var size = int.TryParse(call["paginationSize"], out var value) ? value : int.MaxValue;
                 var categories = State(bank).Categories;
+                // Each operation with what it keeps (unless it kept nothing), then its parts.
                 var operations = Period(bank, call)
                     .Where(o => IsIncome(o) == income)
-                    .Where(o => call["categoryId"] == null || Category(bank, o).Id == call["categoryId"])
-                    .Where(o => call["selectedCardId"] == null || (o.From ?? o.To).Id == call["selectedCardId"])
-                    .Where(o => call["excludeCategories"] == null || o.To == null || o.From == null);
+                    .SelectMany(o => Parts(bank, o).Select(p => (Operation: o, Part: p, Category: categories.First(c => c.Id == p.CategoryId)))
+                        .Prepend((o, null, Category(bank, o))).Where(e => e.Part != null || Rest(bank, o) != 0))
+                    .Where(e => call["categoryId"] == null || e.Category.Id == call["categoryId"])
+                    .Where(e => call["selectedCardId"] == null || (e.Operation.From ?? e.Operation.To).Id == call["selectedCardId"])
+                    .Where(e => call["excludeCategories"] == null || e.Operation.To == null || e.Operation.From == null);
                 return new AlfFinancesOperationListResponse
                 {
                     AlfServiceStatus = Status(bank),
-                    Operations = operations.Skip(offset).Take(size).Select(o =>
+                    Operations = operations.Skip(offset).Take(size).Select(e =>
                     {
+                        var (o, part, category) = e;
                         var card = o.From ?? o.To;
-                        var category = Category(bank, o);
+                        var rubles = part?.Sum ?? Rest(bank, o);
                         return new AlfOperation
                         {
-                            Id = long.Parse(o.Id),
+                            Id = long.Parse(part?.Id ?? o.Id),
                             Date = new DateTimeHolder(o.Date),
-                            Comment = State(bank).Edits.TryGetValue(o.Id, out var edit) && edit.Comment != null ? edit.Comment : o.Counterpart ?? o.Description,
+                            Comment = part != null ? part.Title : State(bank).Edits.TryGetValue(o.Id, out var edit) && edit.Comment != null ? edit.Comment : o.Counterpart ?? o.Description,
                             CategoryId = category.Id,
                             CategoryName = category.Name,
                             CardNumber = card.Number.Substring(card.Number.Length - 4),
-                            CardAmount = Erib.Money(o.AmountFor(card), card.Currency),
-                            NationalAmount = Erib.Money(Math.Sign(o.AmountFor(card)) * Rubles(bank, o, card), "RUB"),
+                            CardAmount = Erib.Money(o.AmountFor(card) * rubles / Rubles(bank, o, card), card.Currency),
+                            NationalAmount = Erib.Money(Math.Sign(o.AmountFor(card)) * rubles, "RUB"),
                             AvailableCategories = categories.Where(c => c.IncomeType == category.IncomeType)
                                 .Select(c => new AlfCategory { Id = c.Id, Name = c.Name, IncomeTypeString = c.IncomeType, CanEdit = c.CanEdit }).ToList(),
                         };
@@ -222,6 +251,23 @@ namespace BankServer.Erib
                 {
                     return Erib.Failed<EmptyResponse>("Выберите категорию.", elementId: "categoryId");
                 }
+                // The parts split off (operations[i]: title, categoryId, a signed sum in roubles) go to their categories.
+                var parts = new List<AlfPart>();
+                for (var i = 0; call[$"operations[{i}].categoryId"] != null; i++)
+                {
+                    var partCategory = state.Categories.FirstOrDefault(c => c.Id == call[$"operations[{i}].categoryId"]);
+                    if (partCategory == null || partCategory.IncomeType != category.IncomeType)
+                    {
+                        return Erib.Failed<EmptyResponse>("Выберите категорию.", elementId: $"operations[{i}].categoryId");
+                    }
+                    decimal.TryParse(call[$"operations[{i}].sum"], NumberStyles.Number, CultureInfo.InvariantCulture, out var sum);
+                    parts.Add(new AlfPart { Id = bank.NextId(), OperationId = operation.Id, CategoryId = partCategory.Id, Title = call[$"operations[{i}].title"], Sum = Math.Abs(sum) });
+                }
+                if (parts.Any(p => p.Sum == 0) || parts.Sum(p => p.Sum) > Rest(bank, operation))
+                {
+                    return Erib.Failed<EmptyResponse>("Сумма части должна быть больше нуля и не больше суммы операции.", elementId: "operations[0].sum");
+                }
+                state.Parts.AddRange(parts);
                 state.Edits[operation.Id] = (category.Id, string.IsNullOrWhiteSpace(call["comment"]) ? null : call["comment"].Trim());
                 state.Modified = DateTime.Now;
                 return Erib.Ok();
