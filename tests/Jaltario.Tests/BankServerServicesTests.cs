@@ -1,10 +1,14 @@
 using Caliburn.Micro;
 using Jaltario.Alf;
 using Jaltario.Common.Services;
+using Jaltario.Gosuslugi;
 using Jaltario.Mail;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Mail;
+using Jaltario.ViewModels.Workflow;
+using Jaltario.ViewModels.Workflow.Fields.Widgets.Gov;
+using Jaltario.Workflow;
 using Xunit;
 
 namespace Jaltario.Tests
@@ -64,6 +68,30 @@ namespace Jaltario.Tests
             Assert.Equal(2299.00, categories.Single(c => c.Name == "Развлечения").NationalSum.Amount);
             var listed = (await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, categoryId = health.Id })).Operations;
             Assert.Equal(-1000.00, Assert.Single(listed).NationalAmount.Amount);
+        }
+
+        [Fact]
+        public async Task PensionStatement_OfferedByItsPromo_IsSentToTheEmailTyped_AndAnEmptyOneIsRefused()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var list = await container.GetInstance<IGosuslugiRequestManager>(FlowType.PensionStatement.ToString()).ListAsync();
+            Assert.Equal("Заказать выписку", list.Body.Promo.Button.Title);
+
+            object Fields(string id, string value) => new { fields = new Dictionary<string, string> { { id, value } } };
+            var workflow = container.GetInstance<IWorkflowService>();
+            await workflow.StartAsync(FlowType.PensionStatement, null);
+            await workflow.SendEventAsync("next", Fields("personal:snils", "112-233-445 95"));
+            await workflow.SendEventAsync("skip", Fields("email:address", ""));
+            var step = await workflow.SendEventAsync("next", Fields("confirm:agree", "true"));
+
+            // The finished statement's document widget, as the workflow screen builds it, offers the e-mail.
+            var screen = container.GetInstance<IWorkflowConverter>().ConvertScreensToViewModels(step.WorkflowStep.Screens, out _).Single();
+            screen.SetReferences(step.WorkflowStep.References);
+            Assert.Contains(screen.Fields.OfType<GosDocumentActionCustomWidget>().Single().Items, a => a.ActionType == "sendEmail");
+            Assert.Equal(WorkflowResponseType.ValidationError, (await workflow.SendEventAsync("sendEmail", Fields("sent:inputEmail", " "))).ResponseType);
+            step = await workflow.SendEventAsync("sendEmail", Fields("sent:inputEmail", "petr@post.example"));
+            Assert.Contains(step.WorkflowStep.Screens[0].Widgets, w => w.Fields[0].Value == "petr@post.example");
         }
     }
 }

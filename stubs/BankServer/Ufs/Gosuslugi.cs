@@ -2,7 +2,8 @@
 // pension transfer and pension statement applications, the workflow gate that walks an
 // application through its screens (cmd=START, then cmd=EVENT next/skip/update/rollback/exit by
 // pid), the address and region suggestions (from the data file's "gosServices") and the finished
-// application's document.
+// application's document, which the pension statement also sends to an e-mail typed (sendEmail).
+// The pension statement with no applications lists its promo, whose start begins a new one.
 using System.Text;
 using System.Text.RegularExpressions;
 using Jaltario.Core.Validation.Validators;
@@ -27,6 +28,8 @@ namespace BankServer.Ufs
         public DateTime LastEdited = DateTime.Now;
         /// <summary>Set when the application was sent: its number at the fund.</summary>
         public string Number;
+        /// <summary>Set when the document was sent by e-mail: the address.</summary>
+        public string EmailedTo;
     }
 
     public sealed class GosState
@@ -97,8 +100,19 @@ namespace BankServer.Ufs
                 Status = a.Number == null ? DocumentStatusType.Saved : flow == "pensionStatement" ? DocumentStatusType.ExecutedEpgu : DocumentStatusType.DispatchedEpgu,
                 StatusDescription = a.Number == null ? "Черновик" : $"Заявление № {a.Number} отправлено в Пенсионный фонд",
                 LastEdited = a.LastEdited.ToString("dd.MM.yyyy'T'HH:mm:ss"),
-            });
-            return new UfsContainer<ListResponse> { Success = true, Body = new ListResponse { Documents = documents.ToList() } };
+            }).ToList();
+            var promo = documents.Count == 0 && flow == "pensionStatement" ? new Promo
+            {
+                Title = "Выписка из Пенсионного фонда",
+                ImageStyle = ImageStyleType.PensionStatement,
+                Button = new PromoButton { Title = "Заказать выписку" },
+                Fields = new List<PromoField>
+                {
+                    new PromoField { Title = "Без визита в фонд", Value = "Сведения о вашем пенсионном счете за несколько минут" },
+                    new PromoField { Title = "Документ под рукой", Value = "Готовую выписку можно открыть в приложении или отправить на e-mail" },
+                },
+            } : null;
+            return new UfsContainer<ListResponse> { Success = true, Body = new ListResponse { Documents = documents, Promo = promo } };
         }
 
         private static string Title(string flow) =>
@@ -153,6 +167,19 @@ namespace BankServer.Ufs
             }
             var steps = Steps(bank, flow);
             var step = steps[application.Step];
+            // The finished statement's document goes to the e-mail typed in its action's dialog.
+            if (name == "sendEmail" && step.State == "sent" && flow == "pensionStatement")
+            {
+                var email = fields?["sent:inputEmail"]?.ToString().Trim();
+                var refusal = Check(step.Widgets(application), new Dictionary<string, string> { { "sent:inputEmail", email } });
+                if (refusal != null)
+                {
+                    return Error(flow, pid, "FIELD_VALIDATION_ERROR", refusal);
+                }
+                application.EmailedTo = email;
+                Console.WriteLine($"e-mail to {email}: {Title(flow)} № {application.Number}, the document attached");
+                return StepReply(bank, application);
+            }
             if (name == "exit" || application.Step == steps.Count - 1)
             {
                 // Leaving keeps a draft in the list; a sent application has nothing more to do.
@@ -293,7 +320,15 @@ namespace BankServer.Ufs
                 "documentActions", new Reference { Items = new List<ReferenceItem>
                 {
                     new ReferenceItem { Title = "Открыть документ", Properties = Properties(("actionType", "openDocument")) },
-                } }
+                }.Concat(application.Flow == "pensionTransfer" ? new ReferenceItem[0] : new[]
+                {
+                    new ReferenceItem
+                    {
+                        Title = "Отправить на e-mail",
+                        Properties = Properties(("actionType", "sendEmail"), ("screenTitle", "Отправить выписку"), ("screenDescription", "Выписка придет на указанный адрес электронной почты."),
+                            ("eventButtonTitle", "Отправить"), ("eventName", "sendEmail")),
+                    },
+                }).ToList() }
             },
         };
 
@@ -435,9 +470,13 @@ namespace BankServer.Ufs
                 {
                     Type = WidgetType.GosDocumentActionCustom,
                     Properties = Properties(("referenceId", "documentActions"), ("documentUrl", $"{Root}/{a.Flow.ToLowerInvariant()}/application/document?pid={a.Pid}"), ("documentName", documentName)),
-                    Fields = new List<Field>(),
+                    // The statement's e-mail action asks for the address in this field.
+                    Fields = a.Flow == "pensionTransfer" ? new List<Field>() : new List<Field>
+                    {
+                        Input("sent:inputEmail", FieldType.Text, "E-mail", Required("Введите адрес электронной почты").Append(new ValidatorItem { Type = ValidatorType.Regexp, Value = "^[^@\\s]+@[^@\\s]+\\.[^@\\s]+$", Message = "Неверный адрес электронной почты" }).ToList()),
+                    },
                 },
-            },
+            }.Concat(a.EmailedTo == null ? new List<Widget>() : new List<Widget> { Info("Отправлено на e-mail", a.EmailedTo) }).ToList(),
         };
 
         /// <summary>What the application says, line by line: the titles of the fields given and their values.</summary>
