@@ -1,11 +1,16 @@
 using Caliburn.Micro;
 using Jaltario.Alf;
+using Jaltario.Common.Configuration;
 using Jaltario.Common.Services;
 using Jaltario.Gosuslugi;
 using Jaltario.Mail;
+using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Mail;
+using Jaltario.ViewModels.Payments;
+using Jaltario.ViewModels.Payments.ServicesPaymentRecommended;
 using Jaltario.ViewModels.Workflow;
 using Jaltario.ViewModels.Workflow.Fields.Widgets.Gov;
 using Jaltario.Workflow;
@@ -92,6 +97,40 @@ namespace Jaltario.Tests
             Assert.Equal(WorkflowResponseType.ValidationError, (await workflow.SendEventAsync("sendEmail", Fields("sent:inputEmail", " "))).ResponseType);
             step = await workflow.SendEventAsync("sendEmail", Fields("sent:inputEmail", "petr@post.example"));
             Assert.Contains(step.WorkflowStep.Screens[0].Widgets, w => w.Fields[0].Value == "petr@post.example");
+        }
+
+        [Fact]
+        public async Task Marketplace_IsOn_AndAProviderPickedThereIsPaid()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var configurations = container.GetInstance<IAppConfigurations>();
+                configurations.LoadConfiguration();
+                await ViewModelTests.Until(() => configurations.MarketplaceIsEnabled);
+                var card = server.Bank.Product("3").Balance;
+
+                // Рекомендуем, a category, its provider: the provider's payment form, filled and confirmed.
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                var categories = Opened<RecommendedCategoriesViewModel>(navigation, null);
+                await ViewModelTests.Until(() => categories.CategoriesList != null);
+                categories.SelectCategory(categories.CategoriesList.Single(c => c.Title == "ЖКХ и домашний телефон"));
+                var providers = Assert.IsType<RecommendedProvidersViewModel>(navigation.CurrentViewModel());
+                await ViewModelTests.Until(() => providers.ProvidersList != null);
+                providers.SelectProvider(providers.ProvidersList.Single());
+                FieldButton Button(FieldButtonType type) => (navigation.CurrentViewModel() as PaymentViewModel)?.Fields?.OfType<FieldButton>().SingleOrDefault(b => b.Type == type);
+                await ViewModelTests.Until(() => Button(FieldButtonType.InitialData) != null);
+                var payment = (PaymentViewModel)navigation.CurrentViewModel();
+                var source = payment.Fields.OfType<FieldResource>().Single();
+                source.SelectedItem = source.AvailableValues.Single(v => v.Value == "card:3");
+                payment.Fields.Single(f => f.Name == "field(account)").Value = "1234567890";
+                payment.Fields.Single(f => f.Name == "amount").Value = "850";
+                payment.ButtonClick(Button(FieldButtonType.InitialData));
+                await ViewModelTests.Until(() => Button(FieldButtonType.Confirm) != null);
+                payment.ButtonClick(Button(FieldButtonType.Confirm));
+                await ViewModelTests.Until(() => server.Bank.Product("3").Balance == card - 850);
+            });
         }
     }
 }

@@ -1,9 +1,13 @@
 // Stands in for the bank's static configuration server (https://stat.online.example/PhizIC-res/
 // mapicfg/...): the app's main configuration, built from the data file's "configuration" params,
 // where "{server}" (scheme, host and port) and "{host}" (host and port) stand for this server's
-// own address, so the UFS host and the push servers it names are this server too.
+// own address, so the UFS host and the push servers it names are this server too. The marketplace
+// (newmarketplace) is on, and its promo file (promo/{node}.promo_2_wp.xml) recommends the data
+// file's provider categories with their providers.
+using BankServer.Erib;
 using Jaltario.Common.Configuration;
 using Jaltario.Common.Configuration.AppConfigSetting;
+using Jaltario.ServicePayment;
 using Newtonsoft.Json.Linq;
 
 namespace BankServer.Config
@@ -13,7 +17,31 @@ namespace BankServer.Config
         public static void Map(WebApplication app, Bank bank)
         {
             Erib.Erib.MapAt(app, bank, "/PhizIC-res/mapicfg/windowsconfiguration_prom.xml", false, call =>
-                new AppConfigSettings { Parameters = OwnAddress(bank.Data["configuration"], call.Http.Request).ToObject<List<Param>>() });
+                new AppConfigSettings { Parameters = OwnAddress(bank.Data["configuration"], call.Http.Request).ToObject<List<Param>>()
+                    .Append(new Param { Name = "newmarketplace", Enabled = true }).ToList() });
+
+            Erib.Erib.MapAt(app, bank, "/PhizIC-res/mapicfg/promo/{node}.promo_2_wp.xml", false, call =>
+            {
+                var providers = Providers.All(bank);
+                return new ServicesRecommendedResponce
+                {
+                    Categories = bank.Section<List<ProviderCategory>>("providerCategories").Select(c => new CategoryRecommended
+                    {
+                        Id = c.Id,
+                        Title = c.Title,
+                        Description = string.Join(", ", providers.Where(p => p.CategoryId == c.Id).Select(p => p.Name)),
+                        IsEnabled = providers.Any(p => p.CategoryId == c.Id),
+                    }).ToArray(),
+                    Providers = providers.Select(p => new ProviderRecommended
+                    {
+                        Id = p.Id,
+                        BillingId = p.Billing,
+                        Title = p.Name,
+                        Description = string.Join(", ", p.Services.Select(s => s.Name)),
+                        Category = p.CategoryId,
+                    }).ToArray(),
+                };
+            });
         }
 
         /// <summary>The data file's section with {server} and {host} replaced by the address the request came to.</summary>
