@@ -1,0 +1,136 @@
+using Caliburn.Micro;
+using Jaltario.Alf;
+using Jaltario.Common.Configuration;
+using Jaltario.Common.Services;
+using Jaltario.Gosuslugi;
+using Jaltario.Mail;
+using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
+using Jaltario.RequestManagers.Erib;
+using Jaltario.Utils;
+using Jaltario.ViewModels.Mail;
+using Jaltario.ViewModels.Payments;
+using Jaltario.ViewModels.Payments.ServicesPaymentRecommended;
+using Jaltario.ViewModels.Workflow;
+using Jaltario.ViewModels.Workflow.Fields.Widgets.Gov;
+using Jaltario.Workflow;
+using Xunit;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// The bank's letters, personal finance, the pension statement and the marketplace against the
+    /// replacement bank server, started in this process, through the app's own screens.
+    /// </summary>
+    [Collection("IoC")]
+    public class BankServerServicesTests
+    {
+        private static T Opened<T>(IAdvancedNavigationService navigation, object parameter)
+        {
+            navigation.NavigateToViewModel<T>(parameter);
+            Assert.True(navigation.AuthComplete());
+            return Assert.IsType<T>(navigation.CurrentViewModel());
+        }
+
+        [Fact]
+        public async Task BanksLetter_Answered_IsListedUnderSent()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var mail = container.GetInstance<IMailManager>();
+                var letter = (await mail.GetInboxAsync()).Single(m => m.Subject == "Новые условия по вкладам");
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                var view = Opened<ViewMailViewModel>(navigation, new MailParametrs { MailListItem = letter, MailListFolder = MailListFolder.inbox });
+                await ViewModelTests.Until(() => view.Mail != null);
+
+                // The answer's form takes the way of answering the letter carries.
+                view.ClickRespondButton();
+                var answer = Assert.IsType<NewMailViewModel>(navigation.CurrentViewModel());
+                await ViewModelTests.Until(() => answer.EmailAddress != null);
+                answer.SendMailClick();
+                await ViewModelTests.Until(() => navigation.CurrentViewModel() == view);
+                Assert.Equal("RE: Новые условия по вкладам", (await mail.GetSentAsync()).First().Subject);
+            });
+        }
+
+        [Fact]
+        public async Task AlfOperation_Split_ShowsItsPartInTheOtherCategory_AndKeepsTheRest()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+            var from = DateTime.Today.AddDays(-30);
+            var cinema = (await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today })).Operations.Single(o => o.Comment == "Кинотеатр Октябрь");
+            var health = cinema.AvailableCategories.Single(c => c.Name == "Здоровье");
+
+            // As the split's confirm sends it: the part split off, with a negative sum.
+            var part = new AlfSimpleOperation { CategoryId = health.Id, Sum = -1000, Title = cinema.Comment };
+            Assert.Equal(0, (await erib.AlfFinancesOperationsEdit(cinema.Id, cinema.Comment, cinema.CategoryId, new List<AlfSimpleOperation> { part })).Status.Code);
+
+            var categories = (await erib.AlfFinancesOperationCategories(from, DateTime.Today, true, true)).Categories;
+            Assert.Equal(1000.00, categories.Single(c => c.Name == "Здоровье").NationalSum.Amount);
+            Assert.Equal(2299.00, categories.Single(c => c.Name == "Развлечения").NationalSum.Amount);
+            var listed = (await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, categoryId = health.Id })).Operations;
+            Assert.Equal(-1000.00, Assert.Single(listed).NationalAmount.Amount);
+        }
+
+        [Fact]
+        public async Task PensionStatement_OfferedByItsPromo_IsSentToTheEmailTyped_AndAnEmptyOneIsRefused()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var list = await container.GetInstance<IGosuslugiRequestManager>(FlowType.PensionStatement.ToString()).ListAsync();
+            Assert.Equal("Заказать выписку", list.Body.Promo.Button.Title);
+
+            object Fields(string id, string value) => new { fields = new Dictionary<string, string> { { id, value } } };
+            var workflow = container.GetInstance<IWorkflowService>();
+            await workflow.StartAsync(FlowType.PensionStatement, null);
+            await workflow.SendEventAsync("next", Fields("personal:snils", "112-233-445 95"));
+            await workflow.SendEventAsync("skip", Fields("email:address", ""));
+            var step = await workflow.SendEventAsync("next", Fields("confirm:agree", "true"));
+
+            // The finished statement's document widget, as the workflow screen builds it, offers the e-mail.
+            var screen = container.GetInstance<IWorkflowConverter>().ConvertScreensToViewModels(step.WorkflowStep.Screens, out _).Single();
+            screen.SetReferences(step.WorkflowStep.References);
+            Assert.Contains(screen.Fields.OfType<GosDocumentActionCustomWidget>().Single().Items, a => a.ActionType == "sendEmail");
+            Assert.Equal(WorkflowResponseType.ValidationError, (await workflow.SendEventAsync("sendEmail", Fields("sent:inputEmail", " "))).ResponseType);
+            step = await workflow.SendEventAsync("sendEmail", Fields("sent:inputEmail", "petr@post.example"));
+            Assert.Contains(step.WorkflowStep.Screens[0].Widgets, w => w.Fields[0].Value == "petr@post.example");
+        }
+
+        [Fact]
+        public async Task Marketplace_IsOn_AndAProviderPickedThereIsPaid()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var configurations = container.GetInstance<IAppConfigurations>();
+                configurations.LoadConfiguration();
+                await ViewModelTests.Until(() => configurations.MarketplaceIsEnabled);
+                var card = server.Bank.Product("3").Balance;
+
+                // Рекомендуем, a category, its provider: the provider's payment form, filled and confirmed.
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                var categories = Opened<RecommendedCategoriesViewModel>(navigation, null);
+                await ViewModelTests.Until(() => categories.CategoriesList != null);
+                categories.SelectCategory(categories.CategoriesList.Single(c => c.Title == "ЖКХ и домашний телефон"));
+                var providers = Assert.IsType<RecommendedProvidersViewModel>(navigation.CurrentViewModel());
+                await ViewModelTests.Until(() => providers.ProvidersList != null);
+                providers.SelectProvider(providers.ProvidersList.Single());
+                FieldButton Button(FieldButtonType type) => (navigation.CurrentViewModel() as PaymentViewModel)?.Fields?.OfType<FieldButton>().SingleOrDefault(b => b.Type == type);
+                await ViewModelTests.Until(() => Button(FieldButtonType.InitialData) != null);
+                var payment = (PaymentViewModel)navigation.CurrentViewModel();
+                var source = payment.Fields.OfType<FieldResource>().Single();
+                source.SelectedItem = source.AvailableValues.Single(v => v.Value == "card:3");
+                payment.Fields.Single(f => f.Name == "field(account)").Value = "1234567890";
+                payment.Fields.Single(f => f.Name == "amount").Value = "850";
+                payment.ButtonClick(Button(FieldButtonType.InitialData));
+                await ViewModelTests.Until(() => Button(FieldButtonType.Confirm) != null);
+                payment.ButtonClick(Button(FieldButtonType.Confirm));
+                await ViewModelTests.Until(() => server.Bank.Product("3").Balance == card - 850);
+            });
+        }
+    }
+}
