@@ -31,6 +31,7 @@ namespace BankServer
             Products.Map(app, bank);
             Images.Map(app, bank);
             PaymentForms.Map(app, bank);
+            AccountClosing.Map(app, bank);
             Templates.Map(app, bank);
             AutoPayments.Map(app, bank);
             Providers.Map(app, bank);

@@ -700,6 +700,9 @@ namespace BankServer.Erib
                 case PaymentFormType.RurPayment:
                     check.RurPaymentCheck = new RurPaymentCheck { FromResource = from, Receiver = receiver, Amount = amount, Comission = commission, AuthCode = authCode };
                     break;
+                case PaymentFormType.AccountClosingPayment:
+                    check.AccountClosingPaymentCheck = new AccountClosingPaymentCheck { FromResource = from, Receiver = receiver, Amount = amount };
+                    break;
                 case PaymentFormType.LoanPayment:
                     check.LoanPaymentCheck = new LoanPaymentCheck { FromAccountSelect = from, AgreementNumber = Text("agreementNumber", "Договор", transfer.To.Number, false, false), Amount = amount };
                     break;
