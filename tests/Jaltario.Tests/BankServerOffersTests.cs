@@ -1,5 +1,6 @@
 using Caliburn.Micro;
-using Jaltario.Common.Services;
+using Jaltario.Common.Managers;
+using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.Payments;
 using Jaltario.Payments.Steps;
 using Jaltario.Payments.ViewModels;
@@ -36,6 +37,28 @@ namespace Jaltario.Tests
             Assert.Null(server.Bank.Product("4"));
             var check = await container.GetInstance<IEribRequestManager>().PaymentCheck(done.ResultResponse.Document.Id);
             Assert.True(PayStep.GetStep(check.Check.Form, parameters).BillToList(check.Check, new List<FieldViewModel>()));
+        }
+
+        [Fact]
+        public async Task InterestSentToACard_IsShownOnTheDepositsPage_AndABlockedCardIsNotOffered()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            server.Bank.Product("2").State = "blocked";
+            var account = (await container.GetInstance<IEribRequestManager>().ProductsList()).Accounts.Single(a => a.Id == "4");
+
+            // The deposit page's «interest» button: the destination chosen among the cards, then confirmed.
+            var pay = container.GetInstance<IPayService>();
+            var parameters = new PayParameters { PaymentType = PaymentFormType.AccountChangeInterestDestination };
+            parameters.AddCustomParameter(new AccountChangeInterestDestinationClaimParams { Account = account });
+            var form = await pay.Start(parameters);
+            var destination = form.ResultFields.OfType<FieldAccountPercentTransfer>().Single();
+            Assert.DoesNotContain(destination.AvailableValues, v => v.Value == "card:2");
+            destination.Value = "card:1";
+            Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
+
+            var details = await container.GetInstance<IProductDetailsManager>().GetDetails(account, true);
+            Assert.Contains(details, d => d.Contains("**** 1234"));
         }
     }
 }

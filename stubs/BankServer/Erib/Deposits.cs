@@ -271,7 +271,8 @@ namespace BankServer.Erib
                         DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
                         AccountId = Claims.Text("accountId", "Вклад", Claims.ResourceId(account), false),
                         PercentTransferSource = InterestSource(source),
-                        PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards), card),
+                        // A blocked card takes no interest.
+                        PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked"), card),
                     },
                 });
             });
@@ -458,7 +459,7 @@ namespace BankServer.Erib
                 DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
                 DocumentDate = Claims.Date("documentDate", "Дата документа", document.Date),
                 PercentTransferSource = InterestSource(source),
-                PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards), cardId, false),
+                PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked"), cardId, false),
             };
         }
     }

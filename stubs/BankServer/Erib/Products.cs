@@ -69,6 +69,9 @@ namespace BankServer.Erib
                     IrreducibleAmt = Erib.Money(0, account.Currency),
                     Prolongation = account.CloseDate != null,
                     CanChangePercentDestination = account.Kind == ProductKinds.Accounts,
+                    // The card the interest goes to, once a change of destination executed.
+                    PercentCard = bank.State<DepositsState>().InterestDestinations.TryGetValue(account.Id, out var destination) && destination.Source == "card"
+                        ? bank.Product(destination.CardId)?.Number : null,
                 },
             });
             Erib.Map(app, bank, "/private/accounts/info.do", accountInfo);
