@@ -1,4 +1,9 @@
 using Caliburn.Micro;
+using Jaltario.Common.Configuration;
+using Jaltario.Utils;
+using Jaltario.GeneralGroups;
+using Jaltario.Pages.Menu;
+using Jaltario.ViewModels.Payments;
 using Jaltario.Common.Managers;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.Payments;
@@ -59,6 +64,64 @@ namespace Jaltario.Tests
 
             var details = await container.GetInstance<IProductDetailsManager>().GetDetails(account, true);
             Assert.Contains(details, d => d.Contains("**** 1234"));
+        }
+
+        [Fact]
+        public async Task RecommendedOperations_ListTheCustomersOwnPayments_AndOneIsRepeatedToItsExecutedDocument()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var configurations = container.GetInstance<IAppConfigurations>();
+            configurations.LoadConfiguration();
+            for (var i = 0; i < 100 && !configurations.NextBestAction; i++)
+            {
+                await Task.Delay(50);
+            }
+            Assert.True(configurations.NextBestAction);
+
+            // The group's list: the customer's payment to a provider, repeated as the group's tap repeats it.
+            var operation = (await container.GetInstance<INextBestActionManager>().GetPrefferedOperationsAsync(true)).First();
+            Assert.Equal("Мобильная связь", operation.To);
+            var parameters = new PayParameters { PaymentType = PaymentFormType.Transfer, StartPaymentType = PaymentFormType.Transfer };
+            parameters.AddCustomParameter(new RepeatPaymentParams { Operation = operation, Type = operation.Type.Value, IsFromNextBestAction = true });
+            var pay = container.GetInstance<IPayService>();
+            var form = await pay.Start(parameters);
+            form.ResultFields.Single(f => f.Name == "field(RecIdentifier)").Value = "+79161234567";
+            form.ResultFields.Single(f => f.Name == "amount").Value = "300";
+            var card = server.Bank.Product("2").Balance;
+            Assert.Equal(PaymentState.Executed, (await pay.Confirm(await pay.Next(form))).ResultResponse.Document.Status.Value);
+            Assert.Equal(card - 300, server.Bank.Product("2").Balance);
+        }
+
+        [Fact]
+        public async Task Banners_OfTheConfiguration_OpenTheirLink_AndTheProvidersPaymentPaidToItsEnd()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var configurations = container.GetInstance<IAppConfigurations>();
+                configurations.LoadConfiguration();
+                await ViewModelTests.Until(() => configurations.BannersGroupEnabled);
+                var group = container.GetInstance<IGeneralGroupsManager>().GetEnabledGroups().OfType<BannersGroup>().Single();
+                var banners = group.Items.Where(i => i.Content is BannerViewModel).ToList();
+                Assert.Equal(2, banners.Count);
+
+                // The service banner's tap opens the provider's payment, which is paid to its end.
+                group.SelectItem(banners[1]);
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                Assert.True(navigation.AuthComplete());
+                await ViewModelTests.Until(() => (navigation.CurrentViewModel() as PaymentViewModel)?.Step != null);
+                var payment = (PaymentViewModel)navigation.CurrentViewModel();
+                var from = payment.Fields.OfType<FieldResource>().Single();
+                from.SelectedItem = from.AvailableValues.Single(v => v.Value == "card:1");
+                payment.Fields.Single(f => f.Name == "field(contract)").Value = "1234567";
+                payment.Fields.Single(f => f.Name == "amount").Value = "700";
+                payment.ButtonClick(payment.Fields.OfType<FieldButton>().Single());
+                await ViewModelTests.Until(() => payment.Fields.OfType<FieldButton>().Any(b => b.Type == FieldButtonType.Confirm));
+                payment.ButtonClick(payment.Fields.OfType<FieldButton>().Single(b => b.Type == FieldButtonType.Confirm));
+                await ViewModelTests.Until(() => server.Bank.Operations[0].Counterpart == "Домашний интернет Сеть");
+            });
         }
     }
 }

@@ -178,6 +178,8 @@ namespace BankServer.Erib
                 {
                     // The history is the customer's own payments: money that came in from outside is only in the statements.
                     Operations = bank.Operations.Where(o => o.From != null && o.Date >= from && o.Date < to)
+                        // Recommended operations are picked among those the customer can repeat: a card purchase (paid to no provider) is none.
+                        .Where(o => call["isNextBestAction"] != "true" || o.Form != "RurPayJurSB" || Providers.All(bank).Any(p => p.Name == o.Counterpart))
                         .Skip(offset).Take(size).Select(o => History(o)).ToArray(),
                 };
             });
