@@ -3,6 +3,7 @@ using Jaltario.Common.Configuration;
 using Jaltario.Utils;
 using Jaltario.GeneralGroups;
 using Jaltario.Pages.Menu;
+using Jaltario.ServicePayment;
 using Jaltario.ViewModels.Payments;
 using Jaltario.Common.Managers;
 using Jaltario.Payments.ViewModels.CustomFields;
@@ -122,6 +123,38 @@ namespace Jaltario.Tests
                 payment.ButtonClick(payment.Fields.OfType<FieldButton>().Single(b => b.Type == FieldButtonType.Confirm));
                 await ViewModelTests.Until(() => server.Bank.Operations[0].Counterpart == "Домашний интернет Сеть");
             });
+        }
+
+        [Fact]
+        public async Task ProvidersOfTheAppsOwnForms_OpenTheirSteps_AndArePaidToTheirExecutedDocuments()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var pay = container.GetInstance<IPayService>();
+            Assert.Contains("iTunes", (await erib.iTunesGetLicense()).Text);
+
+            // Each provider found by search opens the step its name picks, and is paid as the user fills it.
+            foreach (var (search, step, identifier, amount) in new[]
+            {
+                ("iTunes", typeof(RurPayJurItunesStep), "9161234567", typeof(FieldItunesNominal)),
+                ("Яндекс", typeof(RurPayJurYandexStep), "41001234567890", typeof(FieldMoney)),
+                ("Билайн", typeof(RurPayJurBeelineStep), "9035556677", typeof(FieldMoney)),
+            })
+            {
+                var parameters = new PayParameters { PaymentType = PaymentFormType.RurPayJurSB, StartPaymentType = PaymentFormType.RurPayJurSB };
+                parameters.FieldPrepareParameters.PreSelectedFromResource = "card:1";
+                parameters.AddCustomParameter(new RurPayJurParams { ServicePayment = new ServicePaymentElementViewModel((await erib.ProviderServicesSearch(search, null, false, false)).Payments.Single()) });
+                var form = await pay.Start(parameters);
+                Assert.IsType(step, form);
+                form.ResultFields.Single(f => f.Name == "field(RecIdentifier)").Value = identifier;
+                var sum = form.ResultFields.Single(f => f.Name == "amount");
+                Assert.IsType(amount, sum);
+                sum.Value = "700";
+                var card = server.Bank.Product("1").Balance;
+                Assert.Equal(PaymentState.Executed, (await pay.Confirm(await pay.Next(form))).ResultResponse.Document.Status.Value);
+                Assert.Equal(card - 700, server.Bank.Product("1").Balance);
+            }
         }
     }
 }

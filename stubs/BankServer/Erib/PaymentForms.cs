@@ -78,7 +78,7 @@ namespace BankServer.Erib
                     "deposit" => "Условия размещения вклада",
                     "percentChange" => "Порядок изменения процентной ставки",
                     "imaLicense" => "Условия обслуживания обезличенного металлического счета",
-                    "itunes" => "Условия оплаты кодов пополнения магазина приложений",
+                    "itunes" => $"Условия оплаты кодов пополнения {Providers.All(call.Bank).FirstOrDefault(p => p.Name.Contains("iTunes"))?.Name ?? "магазина приложений"}",
                     _ => "Условия операции",
                 };
                 if (call["id"] != null && document == null)

@@ -29,6 +29,8 @@ namespace BankServer.Erib
     {
         public string Id;
         public string Name;
+        /// <summary>The title of the amount field, when the service names it its own way (a gift card's nominal).</summary>
+        public string AmountTitle;
         public List<ProviderField> Fields = new List<ProviderField>();
     }
 
@@ -208,7 +210,7 @@ namespace BankServer.Erib
         {
             var (provider, service) = Find(call);
             var fields = service.Fields.Select(f => Text(FieldName(f), f.Title, null, true)).ToList();
-            var amount = MoneyField("amount", "Сумма", null, "RUB", true);
+            var amount = MoneyField("amount", service.AmountTitle ?? "Сумма", null, "RUB", true);
             amount.IsSum = true;
             fields.Add(amount);
             return new InitialData
@@ -267,7 +269,7 @@ namespace BankServer.Erib
                     PaymentDetails = new PaymentDetails
                     {
                         ExternalFields = filled.Select(f => Text(FieldName(f.Field), f.Field.Title, f.Value, false, false))
-                            .Append(MoneyField("amount", "Сумма", amount, "RUB", true, false)).ToArray(),
+                            .Append(MoneyField("amount", service.AmountTitle ?? "Сумма", amount, "RUB", true, false)).ToArray(),
                         Commission = Erib.Money(0, "RUB"),
                     },
                 },
