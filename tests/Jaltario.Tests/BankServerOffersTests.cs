@@ -1,16 +1,16 @@
 using Caliburn.Micro;
 using Jaltario.Common.Configuration;
-using Jaltario.Utils;
+using Jaltario.Common.Managers;
 using Jaltario.GeneralGroups;
 using Jaltario.Pages.Menu;
-using Jaltario.ServicePayment;
-using Jaltario.ViewModels.Payments;
-using Jaltario.Common.Managers;
-using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.Payments;
 using Jaltario.Payments.Steps;
 using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.RequestManagers.Erib;
+using Jaltario.ServicePayment;
+using Jaltario.Utils;
+using Jaltario.ViewModels.Payments;
 using Xunit;
 
 namespace Jaltario.Tests
