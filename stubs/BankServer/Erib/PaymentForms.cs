@@ -78,7 +78,7 @@ namespace BankServer.Erib
                     "deposit" => "Условия размещения вклада",
                     "percentChange" => "Порядок изменения процентной ставки",
                     "imaLicense" => "Условия обслуживания обезличенного металлического счета",
-                    "itunes" => "Условия оплаты кодов пополнения магазина приложений",
+                    "itunes" => $"Условия оплаты кодов пополнения {Providers.All(call.Bank).FirstOrDefault(p => p.Name.Contains("iTunes"))?.Name ?? "магазина приложений"}",
                     _ => "Условия операции",
                 };
                 if (call["id"] != null && document == null)
@@ -699,6 +699,9 @@ namespace BankServer.Erib
                     break;
                 case PaymentFormType.RurPayment:
                     check.RurPaymentCheck = new RurPaymentCheck { FromResource = from, Receiver = receiver, Amount = amount, Comission = commission, AuthCode = authCode };
+                    break;
+                case PaymentFormType.AccountClosingPayment:
+                    check.AccountClosingPaymentCheck = new AccountClosingPaymentCheck { FromResource = from, Receiver = receiver, Amount = amount };
                     break;
                 case PaymentFormType.LoanPayment:
                     check.LoanPaymentCheck = new LoanPaymentCheck { FromAccountSelect = from, AgreementNumber = Text("agreementNumber", "Договор", transfer.To.Number, false, false), Amount = amount };

@@ -71,6 +71,9 @@ namespace BankServer.Erib
                     IrreducibleAmt = Erib.Money(0, account.Currency),
                     Prolongation = account.CloseDate != null,
                     CanChangePercentDestination = account.Kind == ProductKinds.Accounts,
+                    // The card the interest goes to, once a change of destination executed.
+                    PercentCard = bank.State<DepositsState>().InterestDestinations.TryGetValue(account.Id, out var destination) && destination.Source == "card"
+                        ? bank.Product(destination.CardId)?.Number : null,
                 },
             });
             Erib.Map(app, bank, "/private/accounts/info.do", accountInfo);
@@ -181,6 +184,8 @@ namespace BankServer.Erib
                 {
                     // The history is the customer's own payments: money that came in from outside is only in the statements.
                     Operations = bank.Operations.Where(o => o.From != null && o.Date >= from && o.Date < to)
+                        // Recommended operations are picked among those the customer can repeat: a card purchase (paid to no provider) is none.
+                        .Where(o => call["isNextBestAction"] != "true" || o.Form != "RurPayJurSB" || Providers.All(bank).Any(p => p.Name == o.Counterpart))
                         .Skip(offset).Take(size).Select(o => History(o)).ToArray(),
                 };
             });
