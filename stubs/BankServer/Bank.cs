@@ -256,14 +256,14 @@ namespace BankServer
         public string State;
         public DateTime? OpenDate;
         public DateTime? CloseDate;
-        /// <summary>Cards: debit or credit, the account behind it, main card, expiry (MM/yyyy).</summary>
+        /// <summary>Cards: debit or credit, the account behind it, main card, expiry (MM/yyyy); a renamed deposit: its kind.</summary>
         public string Type;
         public string CardAccount;
         public bool IsMain;
         public string ExpireDate;
         /// <summary>Accounts and loans: the interest rate, percent.</summary>
         public decimal? Rate;
-        /// <summary>Loans: the amount lent, the next payment; goals: the amount aimed at.</summary>
+        /// <summary>Loans: the amount lent, the next payment; goals: the amount aimed at; credit cards: the limit.</summary>
         public decimal? Amount;
         public decimal? NextPayAmount;
         public string RepaymentMethod;
