@@ -300,7 +300,8 @@ namespace BankServer.Erib
             var reply = Reply(document);
             reply.ConfirmStage = null;
             reply.Document.CreateP2PAutoTransferClaim = TransferView(call.Bank, document.Id, from, to, client, values.GetValueOrDefault("sellAmount"),
-                DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), client == null ? $"На карту {Products.Title(to)}" : $"Переводы {client.Name}", values.GetValueOrDefault("messageToReceiver"), true);
+                DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), client == null ? $"На карту {Products.Title(to)}" : $"Переводы {client.Name}", values.GetValueOrDefault("messageToReceiver"), true,
+                values.GetValueOrDefault("receiverSubType"));
             return reply;
         }
 
@@ -310,17 +311,19 @@ namespace BankServer.Erib
         }
 
         private static P2PAutoTransferClaimFields TransferView(Bank bank, string id, Product from, Product to, Client client, string amount, string start,
-            string name, string message, bool editable)
+            string name, string message, bool editable, string subType)
         {
             var fields = TransferFields(bank);
             fields.DocumentNumber = Text("documentNumber", "Номер документа", id, true, false, false);
             fields.DocumentDate = Text("documentDate", "Дата документа", DateTime.Today.ToString("dd.MM.yyyy"), true, false, false);
             fields.FromResource = Resource("fromResource", "Списать с", new[] { from }, from);
             fields.Receiver.ReceiverType.SingleTypeValue.Value = client == null ? "several" : "ph";
-            fields.Receiver.ReceiverSubType.SingleTypeValue.Value = client == null ? "severalCard" : "ourPhone";
+            // A client is named as the request named him: by card (ourCard) or by phone (ourPhone).
+            var byCard = subType == "ourCard";
+            fields.Receiver.ReceiverSubType.SingleTypeValue.Value = client == null ? "severalCard" : byCard ? "ourCard" : "ourPhone";
             fields.Receiver.ToResource = to == null ? null : Resource("toResource", "Зачислить на", new[] { to }, to);
-            fields.Receiver.ExternalPhoneNumber.SingleTypeValue.Value = client?.Phone;
-            fields.Receiver.ExternalCardNumber.SingleTypeValue.Value = client?.Card;
+            fields.Receiver.ExternalPhoneNumber.SingleTypeValue.Value = byCard ? null : client?.Phone;
+            fields.Receiver.ExternalCardNumber.SingleTypeValue.Value = byCard ? client?.Card : null;
             fields.MessageToReceiver = client == null ? null : Text("messageToReceiver", "Сообщение получателю", message, false, editable);
             var period = List("longOfferEventType", "Периодичность", ("ONCE_IN_MONTH", "Ежемесячно"), ("ONCE_IN_WEEK", "Еженедельно"));
             period.Editable = editable;
@@ -367,7 +370,7 @@ namespace BankServer.Erib
                 Amount = amount,
                 From = from,
                 Receiver = client?.Name ?? Products.Title(to),
-                Requisite = client?.Phone ?? to.Number,
+                Requisite = (values.GetValueOrDefault("receiverSubType") == "ourCard" ? client?.Card : client?.Phone) ?? to.Number,
             };
             var document = Payments.Create(call.Bank, TransferForm);
             foreach (var value in values.Where(v => v.Key != "operation" && v.Key != "transactionToken")) document.Fields[value.Key] = value.Value;
@@ -376,7 +379,8 @@ namespace BankServer.Erib
             {
                 Description = $"Автоперевод «{autoPayment.Name}»",
                 Execute = () => call.Bank.State<AutoPaymentsState>().AutoPayments.Add(autoPayment),
-                View = d => d.CreateP2PAutoTransferClaim = TransferView(call.Bank, d.Id, from, to, client, Format(amount), start, autoPayment.Name, call["messageToReceiver"], false),
+                View = d => d.CreateP2PAutoTransferClaim = TransferView(call.Bank, d.Id, from, to, client, Format(amount), start, autoPayment.Name, call["messageToReceiver"], false,
+                    values.GetValueOrDefault("receiverSubType")),
             };
             return Reply(document);
         }

@@ -186,7 +186,7 @@ namespace BankServer.Erib
             {
                 Document = reply,
                 TransactionToken = document.Id,
-                Autopayable = document.State == "executed" && (form == PaymentFormType.RurPayJurSB || form == PaymentFormType.RurPayment),
+                Autopayable = document.State == "executed" && (form == PaymentFormType.RurPayJurSB || form == PaymentFormType.RurPayment || form == PaymentFormType.InternalPayment),
                 ConfirmStage = document.State == "saved"
                     ? new ConfirmStage { ConfirmType = new[] { new Strategy { Type = new EnumHolder<ConfType>(ConfType.none), Order = "1" } } }
                     : null,

@@ -404,13 +404,13 @@ namespace Jaltario.Components.Controls
                 {
                     var param = new PayParameters
                     {
-                        PaymentType = PaymentFormType.AutoPayment,
+                        PaymentType = PaymentFormType.AutoTransferCreate,
                         Header = LocalizeStrings.Get("ПОДКЛЮЧЕНИЕ АВТОПЕРЕВОДА")
                     };
 
                     // Autopayment setup opens the generic payment screen. The actual form type, a
                     // transfer between own accounts, travels as a custom parameter, while
-                    // PaymentType marks the flow as an autopayment.
+                    // PaymentType marks the flow as an autotransfer.
                     param.AddCustomParameter(
                         new AutoPaymentParams
                         {

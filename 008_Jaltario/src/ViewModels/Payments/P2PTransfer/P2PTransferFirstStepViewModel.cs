@@ -650,7 +650,7 @@ namespace Jaltario.ViewModels.Payments.P2PTransfer
 
             var paraparameters = new PayParameters
             {
-                PaymentType = PaymentFormType.Autopayment,
+                PaymentType = PaymentFormType.AutoTransferCreate,
                 Header = LocalizeStrings.Get("ПОДКЛЮЧЕНИЕ АВТОПЕРЕВОДА")
             };
             paraparameters.AddCustomParameter(new AutoPaymentParams
