@@ -8,6 +8,7 @@ using Jaltario.Components.Controls;
 using Jaltario.Payments;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
+using Jaltario.RequestManagers.Erib;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Payments;
 using Jaltario.ViewModels.Payments.P2PTransfer;
@@ -84,6 +85,63 @@ namespace Jaltario.Tests
             Assert.True((await pay.Confirm(await pay.Next(document))).IsSuccess);
 
             Assert.Contains(await Listed(container), a => a.Amount.Amount == 1200 && a.Type.Value == AutoPaymentType.autoTransfer);
+        }
+
+        private static Dictionary<string, string> Fields(params string[] pairs)
+        {
+            var fields = new Dictionary<string, string>();
+            for (var i = 0; i < pairs.Length; i += 2) fields[pairs[i]] = pairs[i + 1];
+            return fields;
+        }
+
+        /// <summary>Runs a form of an autopayment's page (edit with the values given, or pause, resume, delete) through the app's step and confirms it.</summary>
+        private static async Task Changed(SimpleContainer container, PaymentFormType type, string id, params string[] values)
+        {
+            var pay = container.GetInstance<IPayService>();
+            var parameters = new PayParameters { PaymentType = type };
+            parameters.AddCustomParameter(new AutoPaymentParams { Id = id });
+            var form = await pay.Start(parameters);
+            for (var i = 0; i < values.Length; i += 2) form.ResultFields.Single(f => f.Name == values[i]).Value = values[i + 1];
+            Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
+        }
+
+        [Fact]
+        public async Task ServiceAutoPayment_IsEditedAndDeleted_FromItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var saved = await erib.PaymentSave(Fields("receiverINN", "7740000076", "fromResource", "card:1", "field(RecIdentifier)", "9161234567",
+                "sellAmount", "300", "autoPaymentType", "ONCE_IN_MONTH", "autoPaymentStartDate", "5", "autoPaymentName", "Мой телефон"), PaymentFormType.CreateAutoPaymentPayment);
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+            var id = (await Listed(container)).Single().Id;
+
+            await Changed(container, PaymentFormType.AutoPaymentPhoneEdit, id, "sellAmount", "450");
+            Assert.Equal(450, (await Listed(container)).Single().Amount.Amount);
+            await Changed(container, PaymentFormType.AutoPaymentPhoneRemoval, id);
+            Assert.Empty(await Listed(container));
+        }
+
+        [Fact]
+        public async Task AutoTransfer_ToAClient_IsEditedPausedResumedAndDeleted_FromItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var draft = await erib.PaymentMakeLongOffer(Fields("receiverType", "ph", "receiverSubType", "ourPhone", "externalPhoneNumber", "9031112233", "fromResource", "card:1"));
+            var saved = await erib.PaymentSave(Fields("transactionToken", draft.TransactionToken, "fromResource", "card:1", "sellAmount", "350",
+                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), "autoSubName", "Анне"), PaymentFormType.CreateP2PAutoTransferClaim);
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+            var id = (await Listed(container)).Single().Id;
+
+            await Changed(container, PaymentFormType.AutoPaymentTransferEdit, id, "sellAmount", "500");
+            Assert.Equal(500, (await Listed(container)).Single().Amount.Amount);
+            await Changed(container, PaymentFormType.AutoPaymentTransferAdjournment, id);
+            Assert.Equal(AutoPaymentStatus.Paused, (await Listed(container)).Single().Status.Value);
+            await Changed(container, PaymentFormType.AutoPaymentTransferRecovery, id);
+            Assert.Equal(AutoPaymentStatus.ACTIVE, (await Listed(container)).Single().Status.Value);
+            await Changed(container, PaymentFormType.AutoPaymentTransferRemoval, id);
+            Assert.Empty(await Listed(container));
         }
     }
 }

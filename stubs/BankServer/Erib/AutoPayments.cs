@@ -30,6 +30,8 @@ namespace BankServer.Erib
         public string Requisite;
         public string Status = "ACTIVE";
         public DateTime Created = DateTime.Now;
+        /// <summary>An autotransfer's fields as saved (its receiver, first date, period, message).</summary>
+        public Dictionary<string, string> Fields = new Dictionary<string, string>();
     }
 
     public sealed class AutoPaymentsState
@@ -86,6 +88,27 @@ namespace BankServer.Erib
             Payments.OnStep(bank, "RurPayJurSB", "makeLongOffer", makeLongOffer);
             Payments.OnStep(bank, "InternalPayment", "makeLongOffer", makeLongOffer);
             Payments.OnStep(bank, "RurPayment", "makeLongOffer", makeLongOffer);
+
+            // An autopayment's page: edit and delete a service autopayment; edit, pause, resume and delete an autotransfer.
+            Change(bank, "EditAutoPaymentPayment", (call, a) => new InitialData { EditAutoPaymentPayment = EditView<EditAutoPaymentPaymentInitialData>(call.Bank, a, null, true) },
+                (call, a) => EditSave(call, a));
+            Change(bank, "RefuseAutoPaymentPayment", (call, a) => new InitialData { RefuseAutoPaymentPayment = RefuseView<RefuseAutoPaymentPaymentInitialData>(a) },
+                (call, a) => new Transfer
+                {
+                    Description = $"Отключение автоплатежа «{a.Name}»",
+                    Execute = () => call.Bank.State<AutoPaymentsState>().AutoPayments.Remove(a),
+                    View = d => d.RefuseAutoPaymentDocument = RefuseView<RefuseAutoPaymentDocument>(a),
+                });
+            foreach (var kind in new[] { P2PAutoTransferClaimType.EditP2PAutoTransferClaim, P2PAutoTransferClaimType.DelayP2PAutoTransferClaim,
+                         P2PAutoTransferClaimType.RecoveryP2PAutoTransferClaim, P2PAutoTransferClaimType.CloseP2PAutoTransferClaim })
+            {
+                var edit = kind == P2PAutoTransferClaimType.EditP2PAutoTransferClaim;
+                Change(bank, kind.ToString(), (call, a) => new InitialData
+                {
+                    EditP2PAutoTransferClaim = TransferChangeView(call, a, Format(a.Amount), a.Name, NextTransfer(a), edit),
+                    P2PAutoTransferClaimType = kind,
+                }, (call, a) => TransferChange(call, a, kind));
+            }
 
             Erib.Map(app, bank, "/private/regularpayments/list.do", call => new AutoPaymentListResponse
             {
@@ -371,6 +394,7 @@ namespace BankServer.Erib
                 From = from,
                 Receiver = client?.Name ?? Products.Title(to),
                 Requisite = (values.GetValueOrDefault("receiverSubType") == "ourCard" ? client?.Card : client?.Phone) ?? to.Number,
+                Fields = values,
             };
             var document = Payments.Create(call.Bank, TransferForm);
             foreach (var value in values.Where(v => v.Key != "operation" && v.Key != "transactionToken")) document.Fields[value.Key] = value.Value;
@@ -383,6 +407,170 @@ namespace BankServer.Erib
                     values.GetValueOrDefault("receiverSubType")),
             };
             return Reply(document);
+        }
+
+        // ---- Changing an autopayment: edit, pause, resume, delete ----
+
+        /// <summary>
+        /// A form that changes the autopayment named by id: init answers it as the form's step reads it (the draft keeps
+        /// the id), save checks the change and keeps it for confirm.do, which applies it.
+        /// </summary>
+        private static void Change(Bank bank, string form, Func<Call, AutoPayment, InitialData> init, Func<Call, AutoPayment, Transfer> save)
+        {
+            Payments.OnStep(bank, form, "init", call => Wrap(() =>
+            {
+                var a = Find(call) ?? throw new Refusal("Автоплатеж не найден.");
+                var draft = Payments.Create(call.Bank, form);
+                draft.Fields["id"] = a.Id;
+                var data = init(call, a);
+                data.Form = new PaymentFormHolder(Enum.Parse<PaymentFormType>(form));
+                return new PaymentResponse { InitialData = data, TransactionToken = draft.Id };
+            }));
+            Payments.OnStep(bank, form, "save", call => Wrap(() =>
+            {
+                var id = Draft(call)?.Fields.GetValueOrDefault("id") ?? call["linkId"];
+                var a = call.Bank.State<AutoPaymentsState>().AutoPayments.FirstOrDefault(x => x.Id == id) ?? throw new Refusal("Автоплатеж не найден.");
+                var transfer = save(call, a);
+                var document = Payments.Create(call.Bank, form);
+                foreach (var field in call.Fields.Where(f => f.Key != "operation" && f.Key != "form" && f.Key != "transactionToken")) document.Fields[field.Key] = field.Value;
+                document.State = "saved";
+                document.Tag = transfer;
+                return Reply(document);
+            }));
+            Payments.OnConfirm(bank, form, (call, document) => Execute(call.Bank, document));
+        }
+
+        /// <summary>A service autopayment's edit form (and its document): the amount, the day or threshold and the name.</summary>
+        private static T EditView<T>(Bank bank, AutoPayment a, (decimal Amount, int Day, decimal? FloorLimit, string Name)? changed, bool editable) where T : new()
+        {
+            var (amount, day, floorLimit, name) = changed ?? (a.Amount, a.Day, a.FloorLimit, a.Name);
+            var parameters = new EditAutoPaymentParameters
+            {
+                ExecutionEventType = Text("autoPaymentType", "Тип автоплатежа", a.EventType, true, false),
+                Periodic = a.EventType == "REDUSE_OF_BALANCE" ? null : new EditAutoPaymentParametersPeriodic
+                {
+                    AutoPaymentStartDate = Text("autoPaymentStartDate", "Число месяца", day.ToString(), true, editable),
+                    FirstPaymentDate = Text("firstPaymentDate", "Дата ближайшего платежа", NextDay(day).ToString("dd.MM.yyyy"), false, false),
+                },
+                ReduseOfBalance = a.EventType != "REDUSE_OF_BALANCE" ? null : new EditAutoPaymentParametersReduseOfBalance
+                {
+                    AutoPaymentFloorLimit = MoneyField("floorLimit", "Порог баланса", floorLimit, "RUB", true, editable),
+                },
+                AutoPaymentName = Text("autoPaymentName", "Название автоплатежа", name, true, editable),
+            };
+            var fields = new Dictionary<string, object>
+            {
+                ["Recipient"] = Text("recipient", null, a.Receiver, true, false, false),
+                ["ReceiverName"] = Text("receiverName", "Получатель", a.Receiver, true, false),
+                ["FromResource"] = Resource("fromResource", "Списать с", new[] { a.From }, a.From),
+                ["RequisiteName"] = Text("requisiteName", null, "Реквизиты", true, false, false),
+                ["Requisite"] = Text("requisite", "Реквизиты", a.Requisite, true, false),
+                ["Amount"] = MoneyField("sellAmount", "Сумма", amount, "RUB", true, editable),
+                ["AutoPaymentParameters"] = parameters,
+            };
+            return Fill<T>(fields);
+        }
+
+        /// <summary>A service autopayment's delete form (and its document): what is being switched off.</summary>
+        private static T RefuseView<T>(AutoPayment a) where T : new()
+        {
+            return Fill<T>(new Dictionary<string, object>
+            {
+                ["CardId"] = Text("cardId", null, ResourceValue(a.From), true, false, false),
+                ["Card"] = Resource("card", "Списать с", new[] { a.From }, a.From),
+                ["ReceiverName"] = Text("receiverName", "Получатель", a.Receiver, true, false),
+                ["Requisite"] = Text("requisite", "Реквизиты", a.Requisite, true, false),
+                ["Amount"] = MoneyField("sellAmount", "Сумма", a.Amount, "RUB", true, false),
+                ["ExecutionEventType"] = Text("autoPaymentType", "Тип автоплатежа", a.EventType, true, false),
+                ["AutoPaymentFloorLimit"] = a.FloorLimit == null ? null : MoneyField("floorLimit", "Порог баланса", a.FloorLimit, "RUB", true, false),
+                ["AutoPaymentStartDate"] = a.EventType == "REDUSE_OF_BALANCE" ? null : Text("autoPaymentStartDate", "Число месяца", a.Day.ToString(), false, false),
+                ["AutoPaymentName"] = Text("autoPaymentName", "Название автоплатежа", a.Name, true, false),
+            });
+        }
+
+        /// <summary>The app's form or document class, its public fields set by name (the form's and the document's classes share them).</summary>
+        private static T Fill<T>(Dictionary<string, object> values) where T : new()
+        {
+            var data = new T();
+            foreach (var member in typeof(T).GetFields()) if (values.TryGetValue(member.Name, out var value)) member.SetValue(data, value);
+            foreach (var member in typeof(T).GetProperties()) if (values.TryGetValue(member.Name, out var value)) member.SetValue(data, value);
+            return data;
+        }
+
+        private static Transfer EditSave(Call call, AutoPayment a)
+        {
+            var amount = Amount(call, "sellAmount");
+            var name = Required(call, "autoPaymentName", "Укажите название автоплатежа.");
+            var day = a.Day;
+            if (a.EventType == "ONCE_IN_MONTH" && (!int.TryParse(call["autoPaymentStartDate"] ?? a.Day.ToString(), out day) || day < 1 || day > 28))
+            {
+                throw new Refusal("Укажите число месяца от 1 до 28.", "autoPaymentStartDate");
+            }
+            var floorLimit = a.EventType == "REDUSE_OF_BALANCE" ? Amount(call, "floorLimit") : a.FloorLimit;
+            return new Transfer
+            {
+                Description = $"Изменение автоплатежа «{name}»",
+                Execute = () => (a.Amount, a.Day, a.FloorLimit, a.Name) = (amount, day, floorLimit, name),
+                View = d => d.EditAutoPaymentDocument = EditView<EditAutoPaymentDocument>(call.Bank, a, (amount, day, floorLimit, name), false),
+            };
+        }
+
+        /// <summary>The next transfer's date: the first one, or the one the period reaches after today.</summary>
+        private static string NextTransfer(AutoPayment a)
+        {
+            var date = DateTime.TryParseExact(a.Fields.GetValueOrDefault("longOfferStartDate"), "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var first) ? first : DateTime.Today;
+            while (date <= DateTime.Today) date = a.EventType == "ONCE_IN_WEEK" ? date.AddDays(7) : date.AddMonths(1);
+            return date.ToString("dd.MM.yyyy");
+        }
+
+        /// <summary>An autotransfer as its edit, pause, resume or delete form shows it.</summary>
+        private static P2PAutoTransferClaimFields TransferChangeView(Call call, AutoPayment a, string amount, string name, string start, bool editable)
+        {
+            var (to, client) = TransferReceiver(call, a.Fields);
+            var fields = TransferView(call.Bank, a.Id, a.From, to, client, amount, start, name, a.Fields.GetValueOrDefault("messageToReceiver"), editable,
+                a.Fields.GetValueOrDefault("receiverSubType"));
+            fields.Number = Text("number", "Номер", a.Id, true, false, false);
+            fields.AutoSubDetails.Always.NextPayDate = Text("nextPayDate", "Дата ближайшего перевода", start, false, false);
+            Prefill(fields.AutoSubDetails.Always, new Dictionary<string, string> { ["longOfferEventType"] = a.EventType });
+            return fields;
+        }
+
+        /// <summary>Checks an autotransfer's change (the edit's amount, name and first date) and keeps it for confirm.do.</summary>
+        private static Transfer TransferChange(Call call, AutoPayment a, P2PAutoTransferClaimType kind)
+        {
+            var (amount, name, start, eventType) = (a.Amount, a.Name, NextTransfer(a), a.EventType);
+            if (kind == P2PAutoTransferClaimType.EditP2PAutoTransferClaim)
+            {
+                amount = Amount(call, "sellAmount");
+                name = Required(call, "autoSubName", "Укажите название автоперевода.");
+                start = call["longOfferStartDate"] ?? start;
+                if (!DateTime.TryParseExact(start, "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var first) || first <= DateTime.Today)
+                {
+                    throw new Refusal("Дата ближайшего перевода должна быть позже сегодняшней.", "longOfferStartDate");
+                }
+                eventType = call["longOfferEventType"] == "ONCE_IN_WEEK" ? "ONCE_IN_WEEK" : call["longOfferEventType"] == null ? a.EventType : "ONCE_IN_MONTH";
+            }
+            var autoPayments = call.Bank.State<AutoPaymentsState>().AutoPayments;
+            return new Transfer
+            {
+                Description = $"Автоперевод «{name}»: {kind}",
+                Execute = kind switch
+                {
+                    P2PAutoTransferClaimType.DelayP2PAutoTransferClaim => () => a.Status = "Paused",
+                    P2PAutoTransferClaimType.RecoveryP2PAutoTransferClaim => () => a.Status = "ACTIVE",
+                    P2PAutoTransferClaimType.CloseP2PAutoTransferClaim => () => autoPayments.Remove(a),
+                    _ => () =>
+                    {
+                        (a.Amount, a.Name, a.EventType, a.Day) = (amount, name, eventType, DateTime.ParseExact(start, "dd.MM.yyyy", CultureInfo.InvariantCulture).Day);
+                        a.Fields["longOfferStartDate"] = start;
+                    },
+                },
+                View = d =>
+                {
+                    d.EditP2PAutoTransferClaim = TransferChangeView(call, a, Format(amount), name, start, false);
+                    d.P2PAutoTransferClaimType = Enum.Parse<P2PAutoTransferClaimDocumentType>(kind + "Document");
+                },
+            };
         }
 
         /// <summary>The next date (after today) with this day of the month.</summary>
