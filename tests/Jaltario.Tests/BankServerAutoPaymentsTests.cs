@@ -143,5 +143,26 @@ namespace Jaltario.Tests
             await Changed(container, PaymentFormType.AutoPaymentTransferRemoval, id);
             Assert.Empty(await Listed(container));
         }
+
+        [Fact]
+        public async Task AutoTransfer_ToAnOwnCard_ShowsItsCardAndItsRunsOnItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var draft = await erib.PaymentMakeLongOffer(Fields("receiverType", "several", "receiverSubType", "severalCard", "fromResource", "card:1", "toResource", "card:2"));
+            var saved = await erib.PaymentSave(Fields("transactionToken", draft.TransactionToken, "fromResource", "card:1", "toResource", "card:2", "sellAmount", "900",
+                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), "autoSubName", "Копилка"), PaymentFormType.CreateP2PAutoTransferClaim);
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+            var run = await erib.PaymentSave(Fields("fromResource", "card:1", "toResource", "card:2", "sellAmount", "900"), PaymentFormType.InternalPayment);
+            await erib.PaymentConfirm(run.Document.Id, run.TransactionToken);
+
+            var manager = container.GetInstance<IAutoPaymentManager>();
+            var autoTransfer = (await Listed(container)).Single();
+            var page = await manager.GetDetailsAsync(autoTransfer);
+            Assert.Equal("card:2", page.Header.Product2.ProductId);
+            Assert.Contains(page.Details, d => d.Contains("900"));
+            Assert.Equal("Исполнен", (await manager.GetOperationsAsync(autoTransfer, 0)).Single().StatusText);
+        }
     }
 }

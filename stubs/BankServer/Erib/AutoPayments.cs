@@ -124,9 +124,10 @@ namespace BankServer.Erib
                     Status = new EnumHolder<AutoPaymentStatus>(Enum.Parse<AutoPaymentStatus>(a.Status)),
                 }).ToArray(),
             });
-            foreach (var kind in new[] { "autopayments", "autosubscriptions" })
+            // A service autopayment's page; an autotransfer's (autoTransfer, autoSubscription) is answered below in its own shape.
+            const string area = "autopayments";
             {
-                Erib.Map(app, bank, $"/private/{kind}/info.do", call =>
+                Erib.Map(app, bank, $"/private/{area}/info.do", call =>
                 {
                     var a = Find(call);
                     return a == null ? Erib.Failed<AutoPaymentsAutopaymentDetailsResponse>("Автоплатеж не найден.") : new AutoPaymentsAutopaymentDetailsResponse
@@ -147,20 +148,16 @@ namespace BankServer.Erib
                         },
                     };
                 });
-                Erib.Map(app, bank, $"/private/{kind}/abstract.do", call =>
+                Erib.Map(app, bank, $"/private/{area}/abstract.do", call =>
                 {
                     var a = Find(call);
                     if (a == null)
                     {
                         return Erib.Failed<AutoPaymentsAutoPaymentsGraphResponse>("Автоплатеж не найден.");
                     }
-                    // The payments made so far: the executed operations to the same receiver since it was set up.
-                    var offset = int.TryParse(call["paginationOffset"], out var o) ? o : 0;
-                    var size = int.TryParse(call["paginationSize"], out var s) && s > 0 ? s : int.MaxValue;
                     return new AutoPaymentsAutoPaymentsGraphResponse
                     {
-                        Elements = call.Bank.Operations.Where(op => op.Date >= a.Created && op.From == a.From && op.Counterpart == a.Receiver)
-                            .Skip(offset).Take(size).Select(op => new AutoPaymentsGraphElement
+                        Elements = Runs(call, a).Select(op => new AutoPaymentsGraphElement
                             {
                                 Date = new DateTimeHolder(op.Date),
                                 Amount = Erib.Money(op.Amount, op.Currency),
@@ -169,6 +166,67 @@ namespace BankServer.Erib
                     };
                 });
             }
+            Erib.Map(app, bank, "/private/autosubscriptions/info.do", call =>
+            {
+                var a = Find(call);
+                return a == null ? Erib.Failed<AutoSubscriptionAutoPaymentsDetailsResponse>("Автоплатеж не найден.") : new AutoSubscriptionAutoPaymentsDetailsResponse
+                {
+                    Reseiver = SubscriptionReceiver(call, a),
+                    PaymentResource = ResourceValue(a.From),
+                    AutoSubDetails = new AutoSubscriptionAutoSubDetails
+                    {
+                        Status = new EnumHolder<AutoPaymentStatus>(Enum.Parse<AutoPaymentStatus>(a.Status)),
+                        StartDate = a.Created.ToString("dd.MM.yyyy"),
+                        Name = a.Name,
+                        ExecutionEventDescription = Describe(a),
+                        ExecutionEventType = new EnumHolder<ExecutionEventType>(Enum.Parse<ExecutionEventType>(a.EventType)),
+                        Always = new Always { NextPayDate = NextTransfer(a), Amount = Erib.Money(a.Amount, "RUB") },
+                    },
+                    PaymentDetails = new AutoSubscriptionPaymentDetails
+                    {
+                        Amount = Erib.Money(a.Amount, "RUB"),
+                        Fields = a.Fields.GetValueOrDefault("receiverSubType") == "ourPhone" ? new[] { Text("externalPhoneNumber", "Номер телефона", a.Requisite, false, false) } : null,
+                    },
+                };
+            });
+            Erib.Map(app, bank, "/private/autosubscriptions/abstract.do", call =>
+            {
+                var a = Find(call);
+                return a == null ? Erib.Failed<SubscriptionAutoPaymentsGraphResponse>("Автоплатеж не найден.") : new SubscriptionAutoPaymentsGraphResponse
+                {
+                    Elements = Runs(call, a).Select(op => new SubscriptionGraphElement
+                    {
+                        Id = op.Id,
+                        Date = new DateTimeHolder(op.Date),
+                        Amount = Erib.Money(op.Amount, op.Currency),
+                        Status = new EnumHolder<SubscriptionGraphElementStatus>(SubscriptionGraphElementStatus.DONE),
+                    }).ToArray(),
+                };
+            });
+        }
+
+        /// <summary>
+        /// The payments made so far, a page of them: the executed operations from the same product to the same receiver
+        /// (or own card) since it was set up.
+        /// </summary>
+        private static IEnumerable<Operation> Runs(Call call, AutoPayment a)
+        {
+            var offset = int.TryParse(call["paginationOffset"], out var o) ? o : 0;
+            var size = int.TryParse(call["paginationSize"], out var s) && s > 0 ? s : int.MaxValue;
+            return call.Bank.Operations.Where(op => op.Date >= a.Created && op.From == a.From && (op.Counterpart == a.Receiver || op.To?.Number == a.Requisite))
+                .Skip(offset).Take(size);
+        }
+
+        /// <summary>An autotransfer's receiver on its page: the own card it credits, or the client (by card or phone).</summary>
+        private static AutoSubscriptionAutoPaymentReseiver SubscriptionReceiver(Call call, AutoPayment a)
+        {
+            var (to, client) = TransferReceiver(call, a.Fields);
+            return new AutoSubscriptionAutoPaymentReseiver
+            {
+                Name = a.Receiver,
+                CardNumber = client != null && a.Fields.GetValueOrDefault("receiverSubType") == "ourCard" ? a.Requisite : null,
+                PaymentProduct = to == null ? null : new AutoSubscriptionReseiverProductType { Cards = new[] { Products.Card(to) } },
+            };
         }
 
         /// <summary>The autopayment draft of a service payment being filled (next with makeLongOffer).</summary>
