@@ -164,5 +164,31 @@ namespace Jaltario.Tests
             Assert.Contains(page.Details, d => d.Contains("900"));
             Assert.Equal("Исполнен", (await manager.GetOperationsAsync(autoTransfer, 0)).Single().StatusText);
         }
+
+        [Fact]
+        public async Task AutoTransfer_ToAnotherBanksAccount_IsMadeOfTheTransfer_AndEditedAndPausedOnItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var transfer = await erib.PaymentSave(Fields("fromResource", "card:1", "receiverSubType", "externalAccount", "receiverAccountExternal", "40817810500001234567",
+                "receiverSurname", "Петров", "receiverFirstName", "Иван", "receiverBIC", "044525974", "ground", "Аренда", "sellAmount", "5000"), PaymentFormType.RurPayment);
+            await erib.PaymentConfirm(transfer.Document.Id, transfer.TransactionToken);
+
+            // «создать автоперевод» on the finished transfer.
+            var parameters = new PayParameters { PaymentType = PaymentFormType.Autopayment };
+            parameters.AddCustomParameter(new AutoPaymentParams { Id = transfer.Document.Id });
+            var pay = container.GetInstance<IPayService>();
+            var form = await pay.Start(parameters);
+            Assert.True(form.IsSuccess);
+            Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
+            var made = (await Listed(container)).Single();
+            Assert.Equal(AutoPaymentType.autoSubscription, made.Type.Value);
+
+            await Changed(container, PaymentFormType.AutoPaymentTransferExternBankEdit, made.Id, "sellAmount", "6000");
+            await Changed(container, PaymentFormType.AutoPaymentTransferToOtherBankAdjournment, made.Id);
+            var listed = (await Listed(container)).Single();
+            Assert.Equal((6000.0, AutoPaymentStatus.Paused), (listed.Amount.Amount, listed.Status.Value));
+        }
     }
 }

@@ -9,6 +9,8 @@ using Jaltario.Core;
 using Jaltario.Payments;
 using static BankServer.Erib.PaymentForms;
 using PayBankDetails = Jaltario.Payments.BankDetails;
+using AppBank = Jaltario.Payments.Bank;
+using PaymentDocument = Jaltario.Payments.Document;
 using AppAutoPaymentParameters = Jaltario.AutoPayments.AutoPaymentParameters;
 using FormAutoPaymentParameters = Jaltario.Payments.AutoPaymentParameters;
 
@@ -43,6 +45,7 @@ namespace BankServer.Erib
     {
         private const string Form = "CreateAutoPaymentPayment";
         private const string TransferForm = "CreateP2PAutoTransferClaim";
+        private const string SubscriptionForm = "CreateAutoSubscriptionPayment";
 
         public static void Map(WebApplication app, Bank bank)
         {
@@ -68,6 +71,11 @@ namespace BankServer.Erib
                 if (call["id"] == null)
                 {
                     return call["receiverType"] != null ? TransferDraft(call, call.Fields) : Save(call);
+                }
+                // A transfer to another bank's account makes an autotransfer of its own kind (autoSubscription).
+                if (call["longOfferType"] == "p2p" && source?.Form == "RurPayment" && source.Fields.GetValueOrDefault("receiverAccountExternal") != null)
+                {
+                    return SubscriptionDraft(call, source.Fields);
                 }
                 if (call["longOfferType"] == "p2p" && (source?.Form == "InternalPayment" || source?.Form == "RurPayment"))
                 {
@@ -107,7 +115,33 @@ namespace BankServer.Erib
                 {
                     EditP2PAutoTransferClaim = TransferChangeView(call, a, Format(a.Amount), a.Name, NextTransfer(a), edit),
                     P2PAutoTransferClaimType = kind,
-                }, (call, a) => TransferChange(call, a, kind));
+                }, (call, a) => TransferChange(call, a, kind.ToString(), (d, amount, name, start) =>
+                {
+                    d.EditP2PAutoTransferClaim = TransferChangeView(call, a, amount, name, start, false);
+                    d.P2PAutoTransferClaimType = Enum.Parse<P2PAutoTransferClaimDocumentType>(kind + "Document");
+                }));
+            }
+
+            // An autotransfer to another bank's account: made of such a transfer's document, then edited, paused, resumed, deleted on its page.
+            Payments.OnStep(bank, SubscriptionForm, "save", call => Wrap(() => SaveSubscription(call)));
+            Payments.OnConfirm(bank, SubscriptionForm, (call, document) => Execute(call.Bank, document));
+            Change(bank, "EditAutoSubscriptionPayment", (call, a) => new InitialData
+            {
+                EditAutoSubscriptionPayment = SubscriptionView<EditAutoSubscriptionPaymentInitialData>(call.Bank, a, a.Fields, Format(a.Amount), NextTransfer(a), a.Name, a.EventType, true),
+            }, (call, a) => TransferChange(call, a, "Edit", (d, amount, name, start) =>
+                d.EditAutoSubscriptionDocument = SubscriptionView<EditAutoSubscriptionDocument>(call.Bank, a, a.Fields, amount, start, name, a.EventType, false)));
+            foreach (var state in new[] { EditStateAutoSubscriptionChoiceType.DelayAutoSubscriptionPayment, EditStateAutoSubscriptionChoiceType.RecoveryAutoSubscriptionPayment,
+                         EditStateAutoSubscriptionChoiceType.CloseAutoSubscriptionPayment })
+            {
+                Change(bank, state.ToString(), (call, a) => new InitialData
+                {
+                    EditStateAutoSubscriptionPayment = SubscriptionView<CloseAutoSubscriptionPaymentInitialData>(call.Bank, a, a.Fields, Format(a.Amount), NextTransfer(a), a.Name, a.EventType, false),
+                    EditStateAutoSubscriptionChoiceType = state,
+                }, (call, a) => TransferChange(call, a, state.ToString(), (d, amount, name, start) =>
+                {
+                    d.EditStateAutoSubscriptionDocument = SubscriptionView<CloseAutoSubscriptionDocument>(call.Bank, a, a.Fields, amount, start, name, a.EventType, false);
+                    d.EditStateAutoSubscriptionDocumentChoiceType = Enum.Parse<EditStateAutoSubscriptionDocumentChoiceType>(state.ToString().Replace("Payment", "Document"));
+                }));
             }
 
             Erib.Map(app, bank, "/private/regularpayments/list.do", call => new AutoPaymentListResponse
@@ -220,6 +254,19 @@ namespace BankServer.Erib
         /// <summary>An autotransfer's receiver on its page: the own card it credits, or the client (by card or phone).</summary>
         private static AutoSubscriptionAutoPaymentReseiver SubscriptionReceiver(Call call, AutoPayment a)
         {
+            if (a.Type == "autoSubscription")
+            {
+                return new AutoSubscriptionAutoPaymentReseiver
+                {
+                    Name = a.Receiver,
+                    Account = a.Requisite,
+                    Inn = a.Fields.GetValueOrDefault("receiverINN"),
+                    Bank = new AutoSubscriptionReseiverBank
+                    {
+                        Name = a.Fields.GetValueOrDefault("bank"), Bic = a.Fields.GetValueOrDefault("receiverBIC"), Account = a.Fields.GetValueOrDefault("receiverCorAccount"),
+                    },
+                };
+            }
             var (to, client) = TransferReceiver(call, a.Fields);
             return new AutoSubscriptionAutoPaymentReseiver
             {
@@ -593,11 +640,14 @@ namespace BankServer.Erib
             return fields;
         }
 
-        /// <summary>Checks an autotransfer's change (the edit's amount, name and first date) and keeps it for confirm.do.</summary>
-        private static Transfer TransferChange(Call call, AutoPayment a, P2PAutoTransferClaimType kind)
+        /// <summary>
+        /// Checks an autotransfer's change (the edit's amount, name and first date) and keeps it for confirm.do: kind is the
+        /// form (Edit..., Delay..., Recovery..., Close...), view shows the change (amount, name, next date) in the document.
+        /// </summary>
+        private static Transfer TransferChange(Call call, AutoPayment a, string kind, Action<PaymentDocument, string, string, string> view)
         {
             var (amount, name, start, eventType) = (a.Amount, a.Name, NextTransfer(a), a.EventType);
-            if (kind == P2PAutoTransferClaimType.EditP2PAutoTransferClaim)
+            if (kind.StartsWith("Edit"))
             {
                 amount = Amount(call, "sellAmount");
                 name = Required(call, "autoSubName", "Укажите название автоперевода.");
@@ -612,23 +662,119 @@ namespace BankServer.Erib
             return new Transfer
             {
                 Description = $"Автоперевод «{name}»: {kind}",
-                Execute = kind switch
-                {
-                    P2PAutoTransferClaimType.DelayP2PAutoTransferClaim => () => a.Status = "Paused",
-                    P2PAutoTransferClaimType.RecoveryP2PAutoTransferClaim => () => a.Status = "ACTIVE",
-                    P2PAutoTransferClaimType.CloseP2PAutoTransferClaim => () => autoPayments.Remove(a),
-                    _ => () =>
+                Execute = kind.StartsWith("Delay") ? () => a.Status = "Paused"
+                    : kind.StartsWith("Recovery") ? () => a.Status = "ACTIVE"
+                    : kind.StartsWith("Close") ? () => autoPayments.Remove(a)
+                    : () =>
                     {
                         (a.Amount, a.Name, a.EventType, a.Day) = (amount, name, eventType, DateTime.ParseExact(start, "dd.MM.yyyy", CultureInfo.InvariantCulture).Day);
                         a.Fields["longOfferStartDate"] = start;
                     },
-                },
-                View = d =>
+                View = d => view(d, Format(amount), name, start),
+            };
+        }
+
+        // ---- Autotransfers to another bank's account (autoSubscription) ----
+
+        /// <summary>The autotransfer's draft made of a transfer to another bank's account: its receiver's requisites, the amount, first date, period and name.</summary>
+        private static PaymentResponse SubscriptionDraft(Call call, Dictionary<string, string> values)
+        {
+            var document = Payments.Create(call.Bank, SubscriptionForm);
+            foreach (var value in values.Where(v => v.Key != "operation" && v.Key != "id" && v.Key != "transactionToken")) document.Fields[value.Key] = value.Value;
+            var reply = Reply(document);
+            reply.ConfirmStage = null;
+            reply.Document.CreateAutoSubscriptionDocument = SubscriptionView<CreateAutoSubscriptionDocument>(call.Bank, null, values, values.GetValueOrDefault("sellAmount"),
+                DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), $"Переводы {SubscriptionName(values)}", "ONCE_IN_MONTH", true);
+            return reply;
+        }
+
+        private static string SubscriptionName(Dictionary<string, string> values)
+        {
+            return $"{values.GetValueOrDefault("receiverSurname")} {values.GetValueOrDefault("receiverFirstName")} {values.GetValueOrDefault("receiverPatrName")}".Trim();
+        }
+
+        /// <summary>
+        /// An autotransfer to another bank's account as its create, edit, pause, resume and delete forms (and documents) show it:
+        /// the receiver's requisites, the source, the purpose, and its type (ALWAYS), period, next date, amount and name.
+        /// </summary>
+        private static T SubscriptionView<T>(Bank bank, AutoPayment a, Dictionary<string, string> values, string amount, string start, string name, string eventType, bool editable)
+            where T : new()
+        {
+            var from = Product(bank, values.GetValueOrDefault("fromResource"));
+            var receiver = new PayBankDetails
+            {
+                Name = Text("receiverName", "Получатель", SubscriptionName(values), true, false),
+                Account = Text("receiverAccountExternal", "Счет получателя", values.GetValueOrDefault("receiverAccountExternal"), true, false),
+                Inn = Text("receiverINN", "ИНН получателя", values.GetValueOrDefault("receiverINN"), false, false),
+                ChoiseType = InnChoise.inn,
+                Bank = new AppBank
                 {
-                    d.EditP2PAutoTransferClaim = TransferChangeView(call, a, Format(amount), name, start, false);
-                    d.P2PAutoTransferClaimType = Enum.Parse<P2PAutoTransferClaimDocumentType>(kind + "Document");
+                    Name = Text("bank", "Банк получателя", values.GetValueOrDefault("bank"), false, false),
+                    Bic = Text("receiverBIC", "БИК банка получателя", values.GetValueOrDefault("receiverBIC"), true, false),
+                    CorAccount = Text("receiverCorAccount", "Корр. счет", values.GetValueOrDefault("receiverCorAccount"), false, false),
+                    ChoiseType = BicChoise.bic,
                 },
             };
+            var period = List("longOfferEventType", "Периодичность", ("ONCE_IN_MONTH", "Ежемесячно"), ("ONCE_IN_WEEK", "Еженедельно"));
+            period.Editable = editable;
+            var parameters = new AutoSubParameters
+            {
+                StartDate = Text("startDate", "Дата регистрации", (a?.Created ?? DateTime.Today).ToString("dd.MM.yyyy"), true, false),
+                Type = Text("autoSubType", "Тип", "ALWAYS", true, false),
+                Always = new AutoSubDetails
+                {
+                    EventType = Prefill(period, new Dictionary<string, string> { ["longOfferEventType"] = eventType }),
+                    NextPayDate = Text("longOfferStartDate", "Дата ближайшего перевода", start, true, editable),
+                    Amount = MoneyField("sellAmount", "Сумма перевода", ParseAmount(amount), "RUB", true, editable),
+                },
+                Name = Text("autoSubName", "Название", name, true, editable),
+            };
+            return Fill<T>(new Dictionary<string, object>
+            {
+                ["Number"] = Text("number", "Номер", a?.Id, true, false, false),
+                ["Receiver"] = typeof(T) == typeof(CreateAutoSubscriptionDocument) ? new Receiver { Name = receiver.Name, BankDetails = receiver } : receiver,
+                ["FromResource"] = Resource("fromResource", "Списать с", new[] { from }, from),
+                ["PaymentDetails"] = new PaymentDetails { ExternalFields = new[] { Text("ground", "Назначение платежа", values.GetValueOrDefault("ground"), true, false) } },
+                ["AutoSubParameters"] = parameters,
+                ["AutoSubDetails"] = parameters,
+            });
+        }
+
+        /// <summary>Checks the filled autotransfer to another bank's account and keeps it as a document waiting for confirm.do.</summary>
+        private static PaymentResponse SaveSubscription(Call call)
+        {
+            var values = new Dictionary<string, string>(Draft(call)?.Fields ?? throw new Refusal("Документ не найден."));
+            foreach (var field in call.Fields.Where(f => f.Key != "operation" && f.Key != "form" && f.Key != "transactionToken")) values[field.Key] = field.Value;
+            var amount = Amount(call, "sellAmount");
+            var start = Required(call, "longOfferStartDate", "Укажите дату ближайшего перевода.");
+            if (!DateTime.TryParseExact(start, "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var first) || first <= DateTime.Today)
+            {
+                throw new Refusal("Дата ближайшего перевода должна быть позже сегодняшней.", "longOfferStartDate");
+            }
+            var autoPayment = new AutoPayment
+            {
+                Id = call.Bank.NextId(),
+                Name = Required(call, "autoSubName", "Укажите название автоперевода."),
+                Type = "autoSubscription",
+                EventType = call["longOfferEventType"] == "ONCE_IN_WEEK" ? "ONCE_IN_WEEK" : "ONCE_IN_MONTH",
+                Day = first.Day,
+                Amount = amount,
+                From = Source(call, "fromResource"),
+                Receiver = SubscriptionName(values),
+                Requisite = values.GetValueOrDefault("receiverAccountExternal"),
+                Fields = values,
+            };
+            var document = Payments.Create(call.Bank, SubscriptionForm);
+            foreach (var value in values) document.Fields[value.Key] = value.Value;
+            document.State = "saved";
+            document.Tag = new Transfer
+            {
+                Description = $"Автоперевод «{autoPayment.Name}»",
+                Execute = () => call.Bank.State<AutoPaymentsState>().AutoPayments.Add(autoPayment),
+                View = d => d.CreateAutoSubscriptionDocument = SubscriptionView<CreateAutoSubscriptionDocument>(call.Bank, null, values, Format(amount), start,
+                    autoPayment.Name, autoPayment.EventType, false),
+            };
+            return Reply(document);
         }
 
         /// <summary>The next date (after today) with this day of the month.</summary>
