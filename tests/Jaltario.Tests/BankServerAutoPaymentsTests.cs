@@ -1,0 +1,194 @@
+using Caliburn.Micro;
+using Jaltario.AutoPayments;
+using Jaltario.Common;
+using Jaltario.Common.Configuration;
+using Jaltario.Common.Models;
+using Jaltario.Common.Services;
+using Jaltario.Components.Controls;
+using Jaltario.Payments;
+using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
+using Jaltario.RequestManagers.Erib;
+using Jaltario.Utils;
+using Jaltario.ViewModels.Payments;
+using Jaltario.ViewModels.Payments.P2PTransfer;
+using Windows.UI.Xaml.Controls;
+using Xunit;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// Autopayments and autotransfers of the app against the replacement bank server (stubs/BankServer),
+    /// started in this process, through the app's own screens and steps.
+    /// </summary>
+    [Collection("IoC")]
+    public class BankServerAutoPaymentsTests
+    {
+        /// <summary>The Автоплатежи list, which shows autotransfers once the configuration enables them.</summary>
+        private static async Task<IEnumerable<RegularPayment>> Listed(SimpleContainer container)
+        {
+            var configurations = container.GetInstance<IAppConfigurations>();
+            configurations.LoadConfiguration();
+            await ViewModelTests.Until(() => configurations.P2PAutoTransfer);
+            return await container.GetInstance<IAutoPaymentManager>().GetAutoPaymentListAsync(true);
+        }
+
+        [Fact]
+        public async Task AutoTransfer_ToAClientsCard_FromTheAutoPaymentsPage_IsCreatedByCard()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                navigation.NavigateToViewModel<P2PTransferFirstStepViewModel>(new P2PTransferParameters { IsOurTransfer = true, IsAutoTransfer = true, Type = TextBoxValidationType.Auto });
+                Assert.True(navigation.AuthComplete());
+                var screen = (P2PTransferFirstStepViewModel)navigation.CurrentViewModel();
+                screen.PaymentType = TextBoxValidationType.CardNumber;
+                screen.SearchText = "4276380044445555";
+                screen.AppBarButtonNextClick();
+
+                FieldButton Button(FieldButtonType type) => (navigation.CurrentViewModel() as PaymentViewModel)?.Fields?.OfType<FieldButton>().SingleOrDefault(b => b.Type == type);
+                await ViewModelTests.Until(() => Button(FieldButtonType.InitialData) != null);
+                var payment = (PaymentViewModel)navigation.CurrentViewModel();
+                payment.Fields.OfType<FieldMoney>().Single().Value = "450";
+                var from = payment.Fields.OfType<FieldResource>().Single();
+                from.SelectedItem = from.AvailableValues.First();
+                payment.ButtonClick(Button(FieldButtonType.InitialData));
+                await ViewModelTests.Until(() => Button(FieldButtonType.NextStepPayment) != null);
+                Assert.Equal("4276380044445555", payment.Fields.Single(f => f.Name == "externalCardNumber").Value);
+                payment.ButtonClick(Button(FieldButtonType.NextStepPayment));
+                await ViewModelTests.Until(() => Button(FieldButtonType.Confirm) != null);
+                payment.ButtonClick(Button(FieldButtonType.Confirm));
+
+                Assert.Contains(await Listed(container), a => a.Amount.Amount == 450 && a.Type.Value == AutoPaymentType.autoTransfer);
+            });
+        }
+
+        [Fact]
+        public async Task AutoTransfer_BetweenOwnCards_FromTheAutoPaymentsList_IsCreated()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var list = new PaymentsListControl { IsAutoPayment = true, ShowAutoTransfer = true };
+            PayParameters parameters = null;
+            list.ItemSelected += (sender, e) => parameters = (PayParameters)e.Parameter;
+            list.RaiseLoaded();
+            var view = (ListView)list.Content;
+            view.ClickItem(view.ShownItems.OfType<PaymentItem>().Single(i => i.Name == "Между своими счетами"));
+
+            var pay = container.GetInstance<IPayService>();
+            var form = await pay.Start(parameters);
+            Assert.True(form.IsSuccess);
+            var document = await pay.Next(form);
+            document.ResultFields.Single(f => f.Name == "sellAmount").Value = "1200";
+            Assert.True((await pay.Confirm(await pay.Next(document))).IsSuccess);
+
+            Assert.Contains(await Listed(container), a => a.Amount.Amount == 1200 && a.Type.Value == AutoPaymentType.autoTransfer);
+        }
+
+        private static Dictionary<string, string> Fields(params string[] pairs)
+        {
+            var fields = new Dictionary<string, string>();
+            for (var i = 0; i < pairs.Length; i += 2) fields[pairs[i]] = pairs[i + 1];
+            return fields;
+        }
+
+        /// <summary>Runs a form of an autopayment's page (edit with the values given, or pause, resume, delete) through the app's step and confirms it.</summary>
+        private static async Task Changed(SimpleContainer container, PaymentFormType type, string id, params string[] values)
+        {
+            var pay = container.GetInstance<IPayService>();
+            var parameters = new PayParameters { PaymentType = type };
+            parameters.AddCustomParameter(new AutoPaymentParams { Id = id });
+            var form = await pay.Start(parameters);
+            for (var i = 0; i < values.Length; i += 2) form.ResultFields.Single(f => f.Name == values[i]).Value = values[i + 1];
+            Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
+        }
+
+        [Fact]
+        public async Task ServiceAutoPayment_IsEditedAndDeleted_FromItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var saved = await erib.PaymentSave(Fields("receiverINN", "7740000076", "fromResource", "card:1", "field(RecIdentifier)", "9161234567",
+                "sellAmount", "300", "autoPaymentType", "ONCE_IN_MONTH", "autoPaymentStartDate", "5", "autoPaymentName", "Мой телефон"), PaymentFormType.CreateAutoPaymentPayment);
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+            var id = (await Listed(container)).Single().Id;
+
+            await Changed(container, PaymentFormType.AutoPaymentPhoneEdit, id, "sellAmount", "450");
+            Assert.Equal(450, (await Listed(container)).Single().Amount.Amount);
+            await Changed(container, PaymentFormType.AutoPaymentPhoneRemoval, id);
+            Assert.Empty(await Listed(container));
+        }
+
+        [Fact]
+        public async Task AutoTransfer_ToAClient_IsEditedPausedResumedAndDeleted_FromItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var draft = await erib.PaymentMakeLongOffer(Fields("receiverType", "ph", "receiverSubType", "ourPhone", "externalPhoneNumber", "9031112233", "fromResource", "card:1"));
+            var saved = await erib.PaymentSave(Fields("transactionToken", draft.TransactionToken, "fromResource", "card:1", "sellAmount", "350",
+                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), "autoSubName", "Анне"), PaymentFormType.CreateP2PAutoTransferClaim);
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+            var id = (await Listed(container)).Single().Id;
+
+            await Changed(container, PaymentFormType.AutoPaymentTransferEdit, id, "sellAmount", "500");
+            Assert.Equal(500, (await Listed(container)).Single().Amount.Amount);
+            await Changed(container, PaymentFormType.AutoPaymentTransferAdjournment, id);
+            Assert.Equal(AutoPaymentStatus.Paused, (await Listed(container)).Single().Status.Value);
+            await Changed(container, PaymentFormType.AutoPaymentTransferRecovery, id);
+            Assert.Equal(AutoPaymentStatus.ACTIVE, (await Listed(container)).Single().Status.Value);
+            await Changed(container, PaymentFormType.AutoPaymentTransferRemoval, id);
+            Assert.Empty(await Listed(container));
+        }
+
+        [Fact]
+        public async Task AutoTransfer_ToAnOwnCard_ShowsItsCardAndItsRunsOnItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var draft = await erib.PaymentMakeLongOffer(Fields("receiverType", "several", "receiverSubType", "severalCard", "fromResource", "card:1", "toResource", "card:2"));
+            var saved = await erib.PaymentSave(Fields("transactionToken", draft.TransactionToken, "fromResource", "card:1", "toResource", "card:2", "sellAmount", "900",
+                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), "autoSubName", "Копилка"), PaymentFormType.CreateP2PAutoTransferClaim);
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+            var run = await erib.PaymentSave(Fields("fromResource", "card:1", "toResource", "card:2", "sellAmount", "900"), PaymentFormType.InternalPayment);
+            await erib.PaymentConfirm(run.Document.Id, run.TransactionToken);
+
+            var manager = container.GetInstance<IAutoPaymentManager>();
+            var autoTransfer = (await Listed(container)).Single();
+            var page = await manager.GetDetailsAsync(autoTransfer);
+            Assert.Equal("card:2", page.Header.Product2.ProductId);
+            Assert.Contains(page.Details, d => d.Contains("900"));
+            Assert.Equal("Исполнен", (await manager.GetOperationsAsync(autoTransfer, 0)).Single().StatusText);
+        }
+
+        [Fact]
+        public async Task AutoTransfer_ToAnotherBanksAccount_IsMadeOfTheTransfer_AndEditedAndPausedOnItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var transfer = await erib.PaymentSave(Fields("fromResource", "card:1", "receiverSubType", "externalAccount", "receiverAccountExternal", "40817810500001234567",
+                "receiverSurname", "Петров", "receiverFirstName", "Иван", "receiverBIC", "044525974", "ground", "Аренда", "sellAmount", "5000"), PaymentFormType.RurPayment);
+            await erib.PaymentConfirm(transfer.Document.Id, transfer.TransactionToken);
+
+            // «создать автоперевод» on the finished transfer.
+            var parameters = new PayParameters { PaymentType = PaymentFormType.Autopayment };
+            parameters.AddCustomParameter(new AutoPaymentParams { Id = transfer.Document.Id });
+            var pay = container.GetInstance<IPayService>();
+            var form = await pay.Start(parameters);
+            Assert.True(form.IsSuccess);
+            Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
+            var made = (await Listed(container)).Single();
+            Assert.Equal(AutoPaymentType.autoSubscription, made.Type.Value);
+
+            await Changed(container, PaymentFormType.AutoPaymentTransferExternBankEdit, made.Id, "sellAmount", "6000");
+            await Changed(container, PaymentFormType.AutoPaymentTransferToOtherBankAdjournment, made.Id);
+            var listed = (await Listed(container)).Single();
+            Assert.Equal((6000.0, AutoPaymentStatus.Paused), (listed.Amount.Amount, listed.Status.Value));
+        }
+    }
+}
