@@ -337,5 +337,29 @@ namespace Jaltario.Tests
                 Assert.Equal(Text("Минимальный платеж"), debt.PaymentAutocompletionItems[0].Title);
             });
         }
+
+        [Fact]
+        public async Task ForgotPin_AfterADigitTyped_TheNewPinStartsEmpty()
+        {
+            await using var server = await BankServerHost.Start();
+            OnUiThread(async () =>
+            {
+                var screen = Open<Jaltario.ViewModels.Auth.RegistrationViewModel>(await server.SignedIn());
+                await Until(() => screen.PageState == Jaltario.Common.Services.AuthState.SixthStep);
+                screen.PinKeyboardClick("2");
+                screen.ForgotPasswordButtonOnClick();
+                await Until(() => screen.PageState == Jaltario.Common.Services.AuthState.FirstStep);
+                screen.StartRegistration(server.Bank.Customer.Login);
+                await Until(() => screen.PageState == Jaltario.Common.Services.AuthState.ThirdStep);
+                screen.RegistrationSmsConfirm(server.Bank.State<BankServer.Csa.CsaState>().Registrations.Values.Last().SmsCode);
+                await Until(() => screen.PageState == Jaltario.Common.Services.AuthState.FourthStep);
+                foreach (var digit in "1357913579")
+                {
+                    screen.PinKeyboardClick(digit.ToString());
+                }
+
+                await Until(() => server.Bank.State<BankServer.Csa.CsaState>().Registrations.Values.Last().Pin == "13579");
+            });
+        }
     }
 }

@@ -700,9 +700,11 @@ namespace Jaltario.ViewModels.Auth
         public async void ForgotPasswordButtonOnClick()
         {
             var dialog = await _messageDialogService.ShowDialog(LocalizeStrings.Get("Чтобы восстановить 5-значный код, введите ваш логин и потом придумайте новый код"), LocalizeStrings.Get("ок"), LocalizeStrings.Get("отмена"));
-            // Confirming restarts from login entry so a new code can be created.
+            // Confirming restarts from login entry so a new code can be created, starting from an
+            // empty code (digits typed before the dialog are dropped).
             if (dialog == DialogResult.Yes)
             {
+                PinString = string.Empty;
                 PageState = AuthState.FirstStep;
             }
         }
