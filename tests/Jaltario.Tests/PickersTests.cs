@@ -1,0 +1,80 @@
+using Caliburn.Micro;
+using Jaltario.Components.Controls;
+using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
+using Jaltario.Pages.Payments;
+using Jaltario.Pages.Payments.P2PTransfer;
+using Jaltario.ServicePayment;
+using Jaltario.Utils;
+using Jaltario.ViewModels;
+using Jaltario.ViewModels.Payments;
+using Jaltario.ViewModels.Payments.P2PTransfer;
+using Jaltario.ViewModels.Payments.ServicesPayment;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Automation.Peers;
+using Windows.UI.Xaml.Controls;
+using Xunit;
+
+namespace Jaltario.Tests
+{
+    /// <summary>
+    /// The pickers a payment form's fields open from its page, against the replacement bank server.
+    /// </summary>
+    [Collection("IoC")]
+    public class PickersTests
+    {
+        /// <summary>Taps the only picker button of the form's page and waits for the picker it opens.</summary>
+        private static async Task<T> Picker<T>(IAdvancedNavigationService navigation, PaymentPage page)
+        {
+            page.DataContext = navigation.CurrentViewModel();
+            page.RaiseLoaded();
+            new ButtonAutomationPeer(((StackPanel)page.Content).Children.OfType<Button>().Single()).Invoke();
+            page.RaiseUnloaded();
+            await ViewModelTests.Until(() => navigation.CurrentViewModel() is T);
+            return (T)navigation.CurrentViewModel();
+        }
+
+        private static async Task Pay(PaymentViewModel form, FieldButtonType next)
+        {
+            form.ButtonClick(form.Fields.OfType<FieldButton>().Single(b => b.Type == next));
+            await ViewModelTests.Until(() => form.Fields.OfType<FieldButton>().Any(b => b.Type == FieldButtonType.Confirm));
+            form.ButtonClick(form.Fields.OfType<FieldButton>().Single(b => b.Type == FieldButtonType.Confirm));
+        }
+
+        [Fact]
+        public async Task RequisitesTransfer_BankFieldOpensTheBankList_TheBankFoundFillsItAndIsPaidTo()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var navigation = (await server.SignedIn()).GetInstance<IAdvancedNavigationService>();
+                var card = server.Bank.Product("1").Balance;
+                navigation.NavigateToViewModel<P2PTransferFirstStepViewModel>(new P2PTransferParameters { Type = TextBoxValidationType.AccountNumber, PreSelectedFromResource = "card:1" });
+                Assert.True(navigation.AuthComplete());
+                var first = (P2PTransferFirstStepViewModel)navigation.CurrentViewModel();
+                first.SearchText = "40817810099910004312";
+                first.AppBarButtonNextClick();
+                await ViewModelTests.Until(() => (navigation.CurrentViewModel() as P2PTransferAccountViewModel)?.Fields != null);
+                var form = (P2PTransferAccountViewModel)navigation.CurrentViewModel();
+
+                // The bank list's search narrows it to the credit banks; the first one tapped fills the form.
+                var page = new SelectBankPage { DataContext = await Picker<SelectBankViewModel>(navigation, new P2PTransferAccountPage()) };
+                page.RaiseLoaded();
+                page.Control.Children.OfType<TextBox>().Single().Text = "кредит";
+                var banks = page.Control.Children.OfType<LiveSearchListView>().Single();
+                await ViewModelTests.Until(() => banks.ShownItems.Count() == 2);
+                banks.ClickItem(banks.ShownItems.First());
+                await ViewModelTests.Until(() => navigation.CurrentViewModel() == form);
+                Assert.Equal(new[] { "АО Альфа-Кредит", "044525593", "30101810200000000593" },
+                    new[] { "bank", "receiverBIC", "receiverCorAccount" }.Select(n => form.Fields.Single(f => f.Name == n).Value));
+
+                foreach (var (name, value) in new[] { ("receiverSurname", "Петров"), ("receiverFirstName", "Пётр"), ("ground", "Возврат долга") })
+                    form.Fields.Single(f => f.Name == name).Value = value;
+                form.Fields.OfType<FieldBuySellAmount>().Single().Value = "1500";
+                await Pay(form, FieldButtonType.NextStepPayment);
+                await ViewModelTests.Until(() => server.Bank.Product("1").Balance == card - 1500);
+                Assert.Contains(server.Bank.Documents.Values, d => d.Fields.GetValueOrDefault("receiverBIC") == "044525593");
+            });
+        }
+    }
+}
