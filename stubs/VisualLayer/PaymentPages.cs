@@ -1,8 +1,8 @@
 // Stand-ins for the payment pages, whose XAML is not in the first commit. The payment form's page shows the fields of
 // the step (PaymentViewModel.Fields); where a field's template (FieldTemplateSelector) opens a picker on a tap, the
-// page holds a button for that field: a FieldBankInfo opens the bank list (SelectBankViewModel) with that field as its
-// Parameter, which the picker fills. The bank list's page filters the banks by the search text as its
-// LiveSearchListView does, and a bank tapped goes to SelectBank.
+// page holds a button for that field: a FieldBankInfo opens the bank list (SelectBankViewModel) and a FieldPhone the
+// address book (SelectPhoneViewModel), each with that field as its Parameter, which the picker fills. The bank list's
+// page filters the banks by the search text as its LiveSearchListView does, and a bank tapped goes to SelectBank.
 using System.ComponentModel;
 using System.Linq;
 using Caliburn.Micro;
@@ -11,6 +11,7 @@ using Jaltario.Utils;
 using Jaltario.Components.Controls;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
+using Jaltario.ViewModels;
 using Jaltario.ViewModels.Payments;
 using Jaltario.ViewModels.Payments.P2PTransfer;
 using Windows.UI.Xaml.Controls;
@@ -44,13 +45,17 @@ namespace Jaltario.Pages.Payments
         private void Show(System.Collections.Generic.IEnumerable<FieldViewModel> fields)
         {
             _fields.Children.Clear();
-            foreach (var field in (fields ?? Enumerable.Empty<FieldViewModel>()).Where(f => f.Visible && f.Editable && f is FieldBankInfo))
+            foreach (var field in (fields ?? Enumerable.Empty<FieldViewModel>()).Where(f => f.Visible && f.Editable && (f is FieldBankInfo || f is FieldPhone)))
             {
-                // The bank's template shows the bank's name.
-                var button = new Button { Content = ((FieldBankInfo)field).Bank };
+                // The bank's template shows the bank's name; the phone's its number.
+                var button = new Button { Content = (field as FieldBankInfo)?.Bank ?? field };
                 button.Click += (sender, e) =>
                 {
-                    IoC.Get<IAdvancedNavigationService>().NavigateToViewModel<SelectBankViewModel>((FieldBankInfo)field);
+                    var navigation = IoC.Get<IAdvancedNavigationService>();
+                    if (field is FieldBankInfo bank)
+                        navigation.NavigateToViewModel<SelectBankViewModel>(bank);
+                    else
+                        navigation.NavigateToViewModel<SelectPhoneViewModel>(field);
                 };
                 _fields.Children.Add(button);
             }

@@ -34,9 +34,9 @@ namespace Jaltario.Tests
             return (T)navigation.CurrentViewModel();
         }
 
-        private static async Task Pay(PaymentViewModel form, FieldButtonType next)
+        private static async Task Pay(PaymentViewModel form)
         {
-            form.ButtonClick(form.Fields.OfType<FieldButton>().Single(b => b.Type == next));
+            form.ButtonClick(form.Fields.OfType<FieldButton>().Single());
             await ViewModelTests.Until(() => form.Fields.OfType<FieldButton>().Any(b => b.Type == FieldButtonType.Confirm));
             form.ButtonClick(form.Fields.OfType<FieldButton>().Single(b => b.Type == FieldButtonType.Confirm));
         }
@@ -71,9 +71,42 @@ namespace Jaltario.Tests
                 foreach (var (name, value) in new[] { ("receiverSurname", "Петров"), ("receiverFirstName", "Пётр"), ("ground", "Возврат долга") })
                     form.Fields.Single(f => f.Name == name).Value = value;
                 form.Fields.OfType<FieldBuySellAmount>().Single().Value = "1500";
-                await Pay(form, FieldButtonType.NextStepPayment);
+                await Pay(form);
                 await ViewModelTests.Until(() => server.Bank.Product("1").Balance == card - 1500);
                 Assert.Contains(server.Bank.Documents.Values, d => d.Fields.GetValueOrDefault("receiverBIC") == "044525593");
+            });
+        }
+
+        [Fact]
+        public async Task MobilePayment_PhoneFieldOpensTheAddressBook_TheContactPickedIsPaid()
+        {
+            var dataRoot = Environment.GetEnvironmentVariable("JALTARIO_DATA");
+            Directory.CreateDirectory(dataRoot);
+            File.WriteAllText(Path.Combine(dataRoot, "contacts.json"), "[{\"firstName\":\"Анна\",\"lastName\":\"К.\",\"phones\":[\"+7 903 111-22-33\"]}]");
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var navigation = (await server.SignedIn()).GetInstance<IAdvancedNavigationService>();
+                navigation.NavigateToViewModel<ServicesPaymentViewModel>(new ServicesPaymentParameters { Id = "274", CategoryId = "274", Title = "Мобильная связь" });
+                Assert.True(navigation.AuthComplete());
+                var providers = (ServicesPaymentViewModel)navigation.CurrentViewModel();
+                await ViewModelTests.Until(() => providers.PaymentElements?.Count > 0);
+                providers.PaymentElementSelected(providers.PaymentElements.Single());
+                await ViewModelTests.Until(() => (navigation.CurrentViewModel() as PaymentViewModel)?.Fields != null);
+                var form = (PaymentViewModel)navigation.CurrentViewModel();
+
+                // The phone field's button opens the address book; the contact picked fills the number.
+                var book = await Picker<SelectPhoneViewModel>(navigation, new PaymentPage());
+                await ViewModelTests.Until(() => book.ContactsList?.Count > 0);
+                book.ContactSelected(new ContactSelectedEventArgs(book.ContactsList.Single()));
+                await ViewModelTests.Until(() => navigation.CurrentViewModel() == form);
+                Assert.Equal("9031112233", form.Fields.OfType<FieldPhone>().Single().Value);
+
+                var source = form.Fields.OfType<FieldResource>().Single();
+                source.SelectedItem = source.AvailableValues.First();
+                form.Fields.Single(f => f.Name == "amount").Value = "300";
+                await Pay(form);
+                await ViewModelTests.Until(() => server.Bank.Documents.Values.Any(d => d.State == "executed" && d.Fields.GetValueOrDefault("field(RecIdentifier)") == "9031112233"));
             });
         }
     }
