@@ -91,7 +91,7 @@ namespace Jaltario.Tests
                 Assert.True(navigation.AuthComplete());
                 var providers = (ServicesPaymentViewModel)navigation.CurrentViewModel();
                 await ViewModelTests.Until(() => providers.PaymentElements?.Count > 0);
-                providers.PaymentElementSelected(providers.PaymentElements.Single());
+                providers.PaymentElementSelected(providers.PaymentElements.First());
                 await ViewModelTests.Until(() => (navigation.CurrentViewModel() as PaymentViewModel)?.Fields != null);
                 var form = (PaymentViewModel)navigation.CurrentViewModel();
 
