@@ -45,7 +45,7 @@ namespace BankServer.Erib
         {
             var bank = call.Bank;
             var from = Product(call, "fromResource", "Выберите вклад или цель.");
-            if (from.Kind != ProductKinds.Accounts && from.Kind != ProductKinds.Targets)
+            if (!Closable(bank).Contains(from))
             {
                 throw new Refusal("Выберите вклад или цель.", "fromResource");
             }

@@ -159,47 +159,44 @@ namespace BankServer.Erib
                 }).ToArray(),
             });
             // A service autopayment's page; an autotransfer's (autoTransfer, autoSubscription) is answered below in its own shape.
-            const string area = "autopayments";
+            Erib.Map(app, bank, "/private/autopayments/info.do", call =>
             {
-                Erib.Map(app, bank, $"/private/{area}/info.do", call =>
+                var a = Find(call);
+                return a == null ? Erib.Failed<AutoPaymentsAutopaymentDetailsResponse>("Автоплатеж не найден.") : new AutoPaymentsAutopaymentDetailsResponse
                 {
-                    var a = Find(call);
-                    return a == null ? Erib.Failed<AutoPaymentsAutopaymentDetailsResponse>("Автоплатеж не найден.") : new AutoPaymentsAutopaymentDetailsResponse
+                    ReceiverName = a.Receiver,
+                    RequisiteName = "Реквизиты",
+                    Requisite = a.Requisite,
+                    Amount = Erib.Money(a.Amount, "RUB"),
+                    PaymentResource = ResourceValue(a.From),
+                    AutoPaymentParameters = new AppAutoPaymentParameters
                     {
-                        ReceiverName = a.Receiver,
-                        RequisiteName = "Реквизиты",
-                        Requisite = a.Requisite,
-                        Amount = Erib.Money(a.Amount, "RUB"),
-                        PaymentResource = ResourceValue(a.From),
-                        AutoPaymentParameters = new AppAutoPaymentParameters
+                        Status = new EnumHolder<AutoPaymentStatus>(Enum.Parse<AutoPaymentStatus>(a.Status)),
+                        ExecutionEventDescription = Describe(a),
+                        ExecutionEventType = new EnumHolder<ExecutionEventType>(Enum.Parse<ExecutionEventType>(a.EventType)),
+                        FloorLimit = a.FloorLimit == null ? null : Erib.Money(a.FloorLimit.Value, "RUB"),
+                        StartDate = a.Day,
+                        Name = a.Name,
+                    },
+                };
+            });
+            Erib.Map(app, bank, "/private/autopayments/abstract.do", call =>
+            {
+                var a = Find(call);
+                if (a == null)
+                {
+                    return Erib.Failed<AutoPaymentsAutoPaymentsGraphResponse>("Автоплатеж не найден.");
+                }
+                return new AutoPaymentsAutoPaymentsGraphResponse
+                {
+                    Elements = Runs(call, a).Select(op => new AutoPaymentsGraphElement
                         {
-                            Status = new EnumHolder<AutoPaymentStatus>(Enum.Parse<AutoPaymentStatus>(a.Status)),
-                            ExecutionEventDescription = Describe(a),
-                            ExecutionEventType = new EnumHolder<ExecutionEventType>(Enum.Parse<ExecutionEventType>(a.EventType)),
-                            FloorLimit = a.FloorLimit == null ? null : Erib.Money(a.FloorLimit.Value, "RUB"),
-                            StartDate = a.Day,
-                            Name = a.Name,
-                        },
-                    };
-                });
-                Erib.Map(app, bank, $"/private/{area}/abstract.do", call =>
-                {
-                    var a = Find(call);
-                    if (a == null)
-                    {
-                        return Erib.Failed<AutoPaymentsAutoPaymentsGraphResponse>("Автоплатеж не найден.");
-                    }
-                    return new AutoPaymentsAutoPaymentsGraphResponse
-                    {
-                        Elements = Runs(call, a).Select(op => new AutoPaymentsGraphElement
-                            {
-                                Date = new DateTimeHolder(op.Date),
-                                Amount = Erib.Money(op.Amount, op.Currency),
-                                Status = new EnumHolder<GraphElementStatus>(GraphElementStatus.SUCCESS),
-                            }).ToArray(),
-                    };
-                });
-            }
+                            Date = new DateTimeHolder(op.Date),
+                            Amount = Erib.Money(op.Amount, op.Currency),
+                            Status = new EnumHolder<GraphElementStatus>(GraphElementStatus.SUCCESS),
+                        }).ToArray(),
+                };
+            });
             Erib.Map(app, bank, "/private/autosubscriptions/info.do", call =>
             {
                 var a = Find(call);
@@ -474,6 +471,14 @@ namespace BankServer.Erib
             return decimal.TryParse(text?.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out var value) ? value : null;
         }
 
+        /// <summary>An autotransfer's first date (dd.MM.yyyy), which must come after today.</summary>
+        private static DateTime FirstTransferDate(string start)
+        {
+            return Products.ParseDate(start) is DateTime first && first > DateTime.Today
+                ? first
+                : throw new Refusal("Дата ближайшего перевода должна быть позже сегодняшней.", "longOfferStartDate");
+        }
+
         private static PaymentResponse SaveTransfer(Call call)
         {
             var draft = Draft(call) ?? throw new Refusal("Документ не найден.");
@@ -483,10 +488,7 @@ namespace BankServer.Erib
             var from = Source(call, "fromResource");
             var amount = Amount(call, "sellAmount");
             var start = Required(call, "longOfferStartDate", "Укажите дату ближайшего перевода.");
-            if (!DateTime.TryParseExact(start, "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var first) || first <= DateTime.Today)
-            {
-                throw new Refusal("Дата ближайшего перевода должна быть позже сегодняшней.", "longOfferStartDate");
-            }
+            var first = FirstTransferDate(start);
             var eventType = call["longOfferEventType"] ?? "ONCE_IN_MONTH";
             var autoPayment = new AutoPayment
             {
@@ -623,7 +625,7 @@ namespace BankServer.Erib
         /// <summary>The next transfer's date: the first one, or the one the period reaches after today.</summary>
         private static string NextTransfer(AutoPayment a)
         {
-            var date = DateTime.TryParseExact(a.Fields.GetValueOrDefault("longOfferStartDate"), "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var first) ? first : DateTime.Today;
+            var date = Products.ParseDate(a.Fields.GetValueOrDefault("longOfferStartDate")) ?? DateTime.Today;
             while (date <= DateTime.Today) date = a.EventType == "ONCE_IN_WEEK" ? date.AddDays(7) : date.AddMonths(1);
             return date.ToString("dd.MM.yyyy");
         }
@@ -646,16 +648,13 @@ namespace BankServer.Erib
         /// </summary>
         private static Transfer TransferChange(Call call, AutoPayment a, string kind, Action<PaymentDocument, string, string, string> view)
         {
-            var (amount, name, start, eventType) = (a.Amount, a.Name, NextTransfer(a), a.EventType);
+            var (amount, name, start, eventType, day) = (a.Amount, a.Name, NextTransfer(a), a.EventType, a.Day);
             if (kind.StartsWith("Edit"))
             {
                 amount = Amount(call, "sellAmount");
                 name = Required(call, "autoSubName", "Укажите название автоперевода.");
                 start = call["longOfferStartDate"] ?? start;
-                if (!DateTime.TryParseExact(start, "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var first) || first <= DateTime.Today)
-                {
-                    throw new Refusal("Дата ближайшего перевода должна быть позже сегодняшней.", "longOfferStartDate");
-                }
+                day = FirstTransferDate(start).Day;
                 eventType = call["longOfferEventType"] == "ONCE_IN_WEEK" ? "ONCE_IN_WEEK" : call["longOfferEventType"] == null ? a.EventType : "ONCE_IN_MONTH";
             }
             var autoPayments = call.Bank.State<AutoPaymentsState>().AutoPayments;
@@ -667,7 +666,7 @@ namespace BankServer.Erib
                     : kind.StartsWith("Close") ? () => autoPayments.Remove(a)
                     : () =>
                     {
-                        (a.Amount, a.Name, a.EventType, a.Day) = (amount, name, eventType, DateTime.ParseExact(start, "dd.MM.yyyy", CultureInfo.InvariantCulture).Day);
+                        (a.Amount, a.Name, a.EventType, a.Day) = (amount, name, eventType, day);
                         a.Fields["longOfferStartDate"] = start;
                     },
                 View = d => view(d, Format(amount), name, start),
@@ -747,10 +746,7 @@ namespace BankServer.Erib
             foreach (var field in call.Fields.Where(f => f.Key != "operation" && f.Key != "form" && f.Key != "transactionToken")) values[field.Key] = field.Value;
             var amount = Amount(call, "sellAmount");
             var start = Required(call, "longOfferStartDate", "Укажите дату ближайшего перевода.");
-            if (!DateTime.TryParseExact(start, "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var first) || first <= DateTime.Today)
-            {
-                throw new Refusal("Дата ближайшего перевода должна быть позже сегодняшней.", "longOfferStartDate");
-            }
+            var first = FirstTransferDate(start);
             var autoPayment = new AutoPayment
             {
                 Id = call.Bank.NextId(),
