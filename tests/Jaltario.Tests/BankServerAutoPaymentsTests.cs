@@ -190,5 +190,56 @@ namespace Jaltario.Tests
             var listed = (await Listed(container)).Single();
             Assert.Equal((6000.0, AutoPaymentStatus.Paused), (listed.Amount.Amount, listed.Status.Value));
         }
+
+        [Fact]
+        public async Task AutoTransfer_Weekly_ItsDocumentShowsThePeriodChosen()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var draft = await erib.PaymentMakeLongOffer(Fields("receiverType", "ph", "receiverSubType", "ourCard", "externalCardNumber", "4276380044445555", "fromResource", "card:1"));
+            var saved = await erib.PaymentSave(Fields("transactionToken", draft.TransactionToken, "fromResource", "card:1", "sellAmount", "500", "longOfferEventType", "ONCE_IN_WEEK",
+                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), "autoSubName", "Анне"), PaymentFormType.CreateP2PAutoTransferClaim);
+
+            var period = saved.Document.CreateP2PAutoTransferClaim.AutoSubDetails.Always.LongOfferEventType;
+            Assert.Equal("ONCE_IN_WEEK", period.MultiTypeValue.AvailableValues.Single(v => v.Selected).Value);
+        }
+
+        [Fact]
+        public async Task AutoTransfer_EditedPeriod_IsShownOnTheDocumentBeforeConfirm()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var draft = await erib.PaymentMakeLongOffer(Fields("receiverType", "ph", "receiverSubType", "ourPhone", "externalPhoneNumber", "9031112233", "fromResource", "card:1"));
+            var saved = await erib.PaymentSave(Fields("transactionToken", draft.TransactionToken, "fromResource", "card:1", "sellAmount", "350",
+                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), "autoSubName", "Анне"), PaymentFormType.CreateP2PAutoTransferClaim);
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+
+            var pay = container.GetInstance<IPayService>();
+            var parameters = new PayParameters { PaymentType = PaymentFormType.AutoPaymentTransferEdit };
+            parameters.AddCustomParameter(new AutoPaymentParams { Id = (await Listed(container)).Single().Id });
+            var form = await pay.Start(parameters);
+            form.ResultFields.Single(f => f.Name == "longOfferEventType").Value = "ONCE_IN_WEEK";
+            var document = await pay.Next(form);
+            Assert.Equal("ONCE_IN_WEEK", document.ResultFields.Single(f => f.Name == "longOfferEventType").Value);
+        }
+
+        [Fact]
+        public async Task AutoTransfer_MadeOfATransferByItsCreditedAmount_CarriesTheAmount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var transfer = await erib.PaymentSave(Fields("fromResource", "card:1", "receiverSubType", "externalAccount", "receiverAccountExternal", "40817810500001234567",
+                "receiverSurname", "Петров", "receiverFirstName", "Иван", "receiverBIC", "044525974", "ground", "Аренда", "exactAmount", "DestinationFieldExact", "buyAmount", "2000"),
+                PaymentFormType.RurPayment);
+            await erib.PaymentConfirm(transfer.Document.Id, transfer.TransactionToken);
+
+            var parameters = new PayParameters { PaymentType = PaymentFormType.Autopayment };
+            parameters.AddCustomParameter(new AutoPaymentParams { Id = transfer.Document.Id });
+            var form = await container.GetInstance<IPayService>().Start(parameters);
+            Assert.Equal(2000m, decimal.Parse(form.ResultFields.Single(f => f.Name == "sellAmount").Value, System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }

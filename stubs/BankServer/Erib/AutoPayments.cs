@@ -113,11 +113,11 @@ namespace BankServer.Erib
                 var edit = kind == P2PAutoTransferClaimType.EditP2PAutoTransferClaim;
                 Change(bank, kind.ToString(), (call, a) => new InitialData
                 {
-                    EditP2PAutoTransferClaim = TransferChangeView(call, a, Format(a.Amount), a.Name, NextTransfer(a), edit),
+                    EditP2PAutoTransferClaim = TransferChangeView(call, a, Format(a.Amount), a.Name, NextTransfer(a), a.EventType, edit),
                     P2PAutoTransferClaimType = kind,
-                }, (call, a) => TransferChange(call, a, kind.ToString(), (d, amount, name, start) =>
+                }, (call, a) => TransferChange(call, a, kind.ToString(), (d, amount, name, start, eventType) =>
                 {
-                    d.EditP2PAutoTransferClaim = TransferChangeView(call, a, amount, name, start, false);
+                    d.EditP2PAutoTransferClaim = TransferChangeView(call, a, amount, name, start, eventType, false);
                     d.P2PAutoTransferClaimType = Enum.Parse<P2PAutoTransferClaimDocumentType>(kind + "Document");
                 }));
             }
@@ -128,8 +128,8 @@ namespace BankServer.Erib
             Change(bank, "EditAutoSubscriptionPayment", (call, a) => new InitialData
             {
                 EditAutoSubscriptionPayment = SubscriptionView<EditAutoSubscriptionPaymentInitialData>(call.Bank, a, a.Fields, Format(a.Amount), NextTransfer(a), a.Name, a.EventType, true),
-            }, (call, a) => TransferChange(call, a, "Edit", (d, amount, name, start) =>
-                d.EditAutoSubscriptionDocument = SubscriptionView<EditAutoSubscriptionDocument>(call.Bank, a, a.Fields, amount, start, name, a.EventType, false)));
+            }, (call, a) => TransferChange(call, a, "Edit", (d, amount, name, start, eventType) =>
+                d.EditAutoSubscriptionDocument = SubscriptionView<EditAutoSubscriptionDocument>(call.Bank, a, a.Fields, amount, start, name, eventType, false)));
             foreach (var state in new[] { EditStateAutoSubscriptionChoiceType.DelayAutoSubscriptionPayment, EditStateAutoSubscriptionChoiceType.RecoveryAutoSubscriptionPayment,
                          EditStateAutoSubscriptionChoiceType.CloseAutoSubscriptionPayment })
             {
@@ -137,9 +137,9 @@ namespace BankServer.Erib
                 {
                     EditStateAutoSubscriptionPayment = SubscriptionView<CloseAutoSubscriptionPaymentInitialData>(call.Bank, a, a.Fields, Format(a.Amount), NextTransfer(a), a.Name, a.EventType, false),
                     EditStateAutoSubscriptionChoiceType = state,
-                }, (call, a) => TransferChange(call, a, state.ToString(), (d, amount, name, start) =>
+                }, (call, a) => TransferChange(call, a, state.ToString(), (d, amount, name, start, eventType) =>
                 {
-                    d.EditStateAutoSubscriptionDocument = SubscriptionView<CloseAutoSubscriptionDocument>(call.Bank, a, a.Fields, amount, start, name, a.EventType, false);
+                    d.EditStateAutoSubscriptionDocument = SubscriptionView<CloseAutoSubscriptionDocument>(call.Bank, a, a.Fields, amount, start, name, eventType, false);
                     d.EditStateAutoSubscriptionDocumentChoiceType = Enum.Parse<EditStateAutoSubscriptionDocumentChoiceType>(state.ToString().Replace("Payment", "Document"));
                 }));
             }
@@ -510,8 +510,8 @@ namespace BankServer.Erib
             {
                 Description = $"Автоперевод «{autoPayment.Name}»",
                 Execute = () => call.Bank.State<AutoPaymentsState>().AutoPayments.Add(autoPayment),
-                View = d => d.CreateP2PAutoTransferClaim = TransferView(call.Bank, d.Id, from, to, client, Format(amount), start, autoPayment.Name, call["messageToReceiver"], false,
-                    values.GetValueOrDefault("receiverSubType")),
+                View = d => d.CreateP2PAutoTransferClaim = Prefill(TransferView(call.Bank, d.Id, from, to, client, Format(amount), start, autoPayment.Name, call["messageToReceiver"], false,
+                    values.GetValueOrDefault("receiverSubType")), new Dictionary<string, string> { ["longOfferEventType"] = autoPayment.EventType }),
             };
             return Reply(document);
         }
@@ -631,22 +631,22 @@ namespace BankServer.Erib
         }
 
         /// <summary>An autotransfer as its edit, pause, resume or delete form shows it.</summary>
-        private static P2PAutoTransferClaimFields TransferChangeView(Call call, AutoPayment a, string amount, string name, string start, bool editable)
+        private static P2PAutoTransferClaimFields TransferChangeView(Call call, AutoPayment a, string amount, string name, string start, string eventType, bool editable)
         {
             var (to, client) = TransferReceiver(call, a.Fields);
             var fields = TransferView(call.Bank, a.Id, a.From, to, client, amount, start, name, a.Fields.GetValueOrDefault("messageToReceiver"), editable,
                 a.Fields.GetValueOrDefault("receiverSubType"));
             fields.Number = Text("number", "Номер", a.Id, true, false, false);
             fields.AutoSubDetails.Always.NextPayDate = Text("nextPayDate", "Дата ближайшего перевода", start, false, false);
-            Prefill(fields.AutoSubDetails.Always, new Dictionary<string, string> { ["longOfferEventType"] = a.EventType });
+            Prefill(fields.AutoSubDetails.Always, new Dictionary<string, string> { ["longOfferEventType"] = eventType });
             return fields;
         }
 
         /// <summary>
         /// Checks an autotransfer's change (the edit's amount, name and first date) and keeps it for confirm.do: kind is the
-        /// form (Edit..., Delay..., Recovery..., Close...), view shows the change (amount, name, next date) in the document.
+        /// form (Edit..., Delay..., Recovery..., Close...), view shows the change (amount, name, next date, period) in the document.
         /// </summary>
-        private static Transfer TransferChange(Call call, AutoPayment a, string kind, Action<PaymentDocument, string, string, string> view)
+        private static Transfer TransferChange(Call call, AutoPayment a, string kind, Action<PaymentDocument, string, string, string, string> view)
         {
             var (amount, name, start, eventType, day) = (a.Amount, a.Name, NextTransfer(a), a.EventType, a.Day);
             if (kind.StartsWith("Edit"))
@@ -669,7 +669,7 @@ namespace BankServer.Erib
                         (a.Amount, a.Name, a.EventType, a.Day) = (amount, name, eventType, day);
                         a.Fields["longOfferStartDate"] = start;
                     },
-                View = d => view(d, Format(amount), name, start),
+                View = d => view(d, Format(amount), name, start, eventType),
             };
         }
 
@@ -682,7 +682,7 @@ namespace BankServer.Erib
             foreach (var value in values.Where(v => v.Key != "operation" && v.Key != "id" && v.Key != "transactionToken")) document.Fields[value.Key] = value.Value;
             var reply = Reply(document);
             reply.ConfirmStage = null;
-            reply.Document.CreateAutoSubscriptionDocument = SubscriptionView<CreateAutoSubscriptionDocument>(call.Bank, null, values, values.GetValueOrDefault("sellAmount"),
+            reply.Document.CreateAutoSubscriptionDocument = SubscriptionView<CreateAutoSubscriptionDocument>(call.Bank, null, values, values.GetValueOrDefault("sellAmount") ?? values.GetValueOrDefault("buyAmount"),
                 DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), $"Переводы {SubscriptionName(values)}", "ONCE_IN_MONTH", true);
             return reply;
         }
