@@ -19,9 +19,11 @@
 //   its exact name, as an action message finds it (`NextStep 4`). `SelectedIndex=1` sets a bound property
 //   (a pivot swipe). An open dialog is the shown screen: `close` closes it as its close button does; message boxes
 //   get their first button. `back` presses the phone's Back button, `suspend` and `resume` suspend and resume the app,
-//   `pick <file>` answers the file picker the app opened (`pick` alone cancels it). `quit` (or the end of the input)
-//   ends it. Under `shown:` the screen's page lists what its controls show (list items, buttons and a chart's segments
-//   numbered [n], inputs by name): `tap <n>` taps one, `type <Name> <text>` types into an input.
+//   `pick <file>` answers the file picker the app opened (`pick` alone cancels it), `pick <n>` the contact picker with
+//   its contact n. `quit` (or the end of the input) ends it. Under `shown:` the screen's page lists what its controls
+//   show (list items, buttons and a chart's segments numbered [n], inputs by name): `tap <n>` taps one, `hold <n>`
+//   holds a listed item (a contact's menu), `type <Name> <text>` types into an input. The SMS screen and the share
+//   pane are printed as `[sms]` and `[share]`.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -39,6 +41,9 @@ using Jaltario;
 using Jaltario.Common;
 using Jaltario.ViewModels;
 using Windows.ApplicationModel.Activation;
+using Windows.ApplicationModel.Chat;
+using Windows.ApplicationModel.Contacts;
+using Windows.ApplicationModel.DataTransfer;
 using Windows.Storage;
 using Windows.System;
 using Windows.UI.Popups;
@@ -73,6 +78,9 @@ internal static class Program
         // The phone's message boxes: shown here, answered with the button the stand-in chooses (the first).
         MessageDialog.Shown += (dialog, command) =>
             Console.WriteLine($"[message] {dialog.Title}: {dialog.Content} [{string.Join(" | ", dialog.Commands.Select(c => c.Label))}] -> {command.Label}");
+        // The phone's SMS screen and share pane: what they show.
+        ChatMessageManager.Shown += sms => Console.WriteLine($"[sms] to {string.Join(", ", sms.Recipients)}: {sms.Body}");
+        DataTransferManager.Shown += (title, text) => Console.WriteLine($"[share] {title}: {text}");
 
         // Application.Start: the app is made on the UI thread and launched there (a toast's argument, if any).
         Ui.Invoke(() =>
@@ -119,7 +127,13 @@ internal static class Program
                     Ui.Post(() => ApplicationHost.Resume(_app));
                     break;
                 default:
-                    if (line == "pick" || line.StartsWith("pick ", StringComparison.Ordinal))
+                    if ((line == "pick" || line.StartsWith("pick ", StringComparison.Ordinal)) && Ui.Invoke(() => ContactPicker.Open) is IReadOnlyList<Contact> contacts)
+                    {
+                        // The open contact picker hands back the contact chosen by its number (none: backed out).
+                        var place = line.Substring(4).Trim();
+                        Ui.Post(() => ContactPicker.Choose(place.Length == 0 ? null : contacts[int.Parse(place) - 1]));
+                    }
+                    else if (line == "pick" || line.StartsWith("pick ", StringComparison.Ordinal))
                     {
                         // The system file picker the app opened hands back the chosen file (none: cancelled) by
                         // activating the app with a continuation.
@@ -331,6 +345,16 @@ internal static class Program
             {
                 text.Append("  shown:\n").Append(shown);
             }
+
+            if (ContactPicker.Open != null)
+            {
+                // The contact picker over the app: the address book's contacts, chosen by number.
+                text.Append("  contact picker:\n");
+                for (var i = 0; i < ContactPicker.Open.Count; i++)
+                {
+                    text.Append($"    {i + 1}. {ContactPicker.Open[i].DisplayName} {string.Join(", ", ContactPicker.Open[i].Phones.Select(p => p.Number))}\n");
+                }
+            }
         }
 
         return text.ToString();
@@ -418,6 +442,14 @@ internal static class Program
     private static bool Touch(string line)
     {
         var words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 2 && words[0] == "hold" && int.TryParse(words[1], out var held) && held >= 1 && held <= Items.Count
+            && ShownIn.TryGetValue(Items[held - 1], out var holder))
+        {
+            // A finger held on a listed item (a contact opens its menu).
+            holder.HoldItem(Items[held - 1]);
+            return true;
+        }
+
         if (words.Length == 2 && words[0] == "tap" && int.TryParse(words[1], out var number) && number >= 1 && number <= Items.Count)
         {
             var item = Items[number - 1];

@@ -7,6 +7,7 @@ using System.ComponentModel;
 using Jaltario.Components.Controls;
 using Jaltario.Pages.Partners.Controls;
 using Jaltario.Pages.Payments.ServicesPayment.Controls;
+using Jaltario.ViewModels;
 using Jaltario.ViewModels.Partners;
 using Jaltario.ViewModels.Payments.DepositOpening;
 using Jaltario.ViewModels.Payments.Crowdgifting;
@@ -55,6 +56,24 @@ namespace Jaltario.Pages
         /// The control's events to the view model's handlers.
         /// </summary>
         protected abstract void Route(TViewModel viewModel);
+    }
+
+    /// <summary>
+    /// Page of SelectPhoneViewModel: the address book from which a payment field's phone is picked.
+    /// </summary>
+    public sealed class SelectPhonePage : ControlPage<SelectPhoneViewModel, ContactsListControl>
+    {
+        protected override void Apply(SelectPhoneViewModel viewModel)
+        {
+            Control.ItemsSource = viewModel.ContactsList;
+        }
+
+        protected override void Route(SelectPhoneViewModel viewModel)
+        {
+            Control.ContactSelected += (sender, e) => viewModel.ContactSelected(e);
+            Control.ContactAddToFavorite += (sender, e) => viewModel.ContactAddToFavorite(e);
+            Control.ContactDeleteFromFavorite += (sender, e) => viewModel.ContactDeleteFromFavorite(e);
+        }
     }
 }
 

@@ -1,7 +1,8 @@
 // Stand-in for the WinRT Windows.ApplicationModel (Package identity, .Resources ResourceLoader,
 // .Contacts, .Chat, .DataTransfer, .Activation); hands on to the app assembly (version, embedded
 // .resw string resources) and to the local data folder (contacts.json as the address book).
-// Sending SMS and the share UI get plain stand-ins.
+// The contact picker lists the address book for the host to choose from; the SMS screen and the
+// share UI send nothing and hand what they would show to the host.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -377,18 +378,35 @@ namespace Windows.ApplicationModel.Contacts
     }
 
     /// <summary>
-    /// Plain stand-in for the contact picker UI: with no user to choose, the pick is cancelled
-    /// (null), as when the user backs out.
+    /// The contact picker UI: PickContactAsync opens it over the address book (Open lists its
+    /// contacts, for the host to show) and completes with the contact the user chooses (Choose),
+    /// or null when the user backs out.
     /// </summary>
     public sealed class ContactPicker
     {
+        private static global::System.Threading.Tasks.TaskCompletionSource<Contact> _pick;
+
         public IList<ContactFieldType> DesiredFieldsWithContactFieldType { get; } = new List<ContactFieldType>();
 
         public string CommitButtonText { get; set; }
 
+        /// <summary>The contacts the open picker lists; null when no picker is open.</summary>
+        public static IReadOnlyList<Contact> Open { get; private set; }
+
         public IAsyncOperation<Contact> PickContactAsync()
         {
-            return AsyncOps.Result<Contact>(null);
+            Open = ContactStore.Read();
+            _pick = new global::System.Threading.Tasks.TaskCompletionSource<Contact>();
+            return AsyncOps.From(_pick.Task);
+        }
+
+        /// <summary>The user's choice in the open picker: one of its contacts, or null (backed out).</summary>
+        public static void Choose(Contact contact)
+        {
+            var pick = _pick;
+            Open = null;
+            _pick = null;
+            pick?.SetResult(contact);
         }
     }
 }
@@ -403,12 +421,16 @@ namespace Windows.ApplicationModel.Chat
     }
 
     /// <summary>
-    /// Plain stand-in for the SMS compose screen: no messaging app here, so nothing is sent.
+    /// Stand-in for the SMS compose screen: no messaging app here, so nothing is sent; the message
+    /// it would show (recipients and body) goes to Shown, for the host to show.
     /// </summary>
     public static class ChatMessageManager
     {
+        public static event Action<ChatMessage> Shown;
+
         public static IAsyncAction ShowComposeSmsMessageAsync(ChatMessage message)
         {
+            Shown?.Invoke(message);
             return AsyncOps.Done();
         }
     }
@@ -484,8 +506,9 @@ namespace Windows.ApplicationModel.DataTransfer
     }
 
     /// <summary>
-    /// Plain stand-in for the share charm: ShowShareUI asks the app for its data package, as the
-    /// system does; there is no target app here to receive it.
+    /// Stand-in for the share charm: ShowShareUI asks the app for its data package, as the
+    /// system does; there is no target app here to receive it, and what the share pane would show
+    /// (the package's title and text, or the app's failure text) goes to Shown, for the host to show.
     /// </summary>
     public sealed class DataTransferManager
     {
@@ -498,10 +521,15 @@ namespace Windows.ApplicationModel.DataTransfer
 
         public event TypedEventHandler<DataTransferManager, DataRequestedEventArgs> DataRequested;
 
+        public static event Action<string, string> Shown;
+
         public static void ShowShareUI()
         {
             var request = new DataRequest();
             Instance.DataRequested?.Invoke(Instance, new DataRequestedEventArgs(request));
+            object text;
+            request.Data.Contents.TryGetValue(StandardDataFormats.Text, out text);
+            Shown?.Invoke(request.Data.Properties.Title, request.FailureText ?? text as string);
         }
     }
 

@@ -4,7 +4,7 @@
 // inputs, lists, pickers, flyouts, dialogs and storyboards. Elements hold their properties and raise their events;
 // nothing is drawn or laid out. A storyboard sets its animations' final values when it begins and raises Completed
 // once its duration has passed. The host's touch input is stood in for by the automation peers
-// (ButtonAutomationPeer.Invoke), ListViewBase.ClickItem, MenuFlyoutItem.Tap and UIElement.RaiseTapped.
+// (ButtonAutomationPeer.Invoke), ListViewBase.ClickItem and HoldItem, MenuFlyoutItem.Tap and UIElement.RaiseTapped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -663,6 +663,15 @@ namespace Windows.UI.Xaml.Controls
         {
             if (IsItemClickEnabled)
                 ItemClick?.Invoke(this, new ItemClickEventArgs { ClickedItem = item, OriginalSource = this });
+        }
+
+        /// <summary>
+        /// The host's touch: a finger held on a shown item raises Holding on the element showing it (the item is its
+        /// DataContext), which bubbles up to the list.
+        /// </summary>
+        public void HoldItem(object item)
+        {
+            RaiseHolding(new ContentControl { DataContext = item, Content = item });
         }
     }
 

@@ -128,6 +128,16 @@ namespace Windows.UI.Xaml
         {
             Tapped?.Invoke(this, new Input.TappedRoutedEventArgs { OriginalSource = this });
         }
+
+        public event Input.HoldingEventHandler Holding;
+
+        /// <summary>
+        /// The host's touch: a finger held on source, an element inside this one, whose Holding bubbles up to it.
+        /// </summary>
+        internal void RaiseHolding(UIElement source)
+        {
+            Holding?.Invoke(this, new Input.HoldingRoutedEventArgs { OriginalSource = source });
+        }
     }
 
     public partial class FrameworkElement : UIElement
@@ -627,6 +637,12 @@ namespace Windows.UI.Xaml.Input
     public sealed class TappedRoutedEventArgs : RoutedEventArgs
     {
         public bool Handled { get; set; }
+    }
+
+    public delegate void HoldingEventHandler(object sender, HoldingRoutedEventArgs e);
+
+    public sealed class HoldingRoutedEventArgs : RoutedEventArgs
+    {
     }
 
     public sealed class KeyRoutedEventArgs : RoutedEventArgs

@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using Jaltario.Components.Controls;
+using Jaltario.Contacts;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.Pages.Payments;
@@ -74,6 +75,30 @@ namespace Jaltario.Tests
                 await Pay(form);
                 await ViewModelTests.Until(() => server.Bank.Product("1").Balance == card - 1500);
                 Assert.Contains(server.Bank.Documents.Values, d => d.Fields.GetValueOrDefault("receiverBIC") == "044525593");
+            });
+        }
+
+        [Fact]
+        public async Task TransferAddressBook_AHeldContactsMenuItem_MakesItAFavouriteOnTheServer()
+        {
+            var dataRoot = Environment.GetEnvironmentVariable("JALTARIO_DATA");
+            Directory.CreateDirectory(dataRoot);
+            File.WriteAllText(Path.Combine(dataRoot, "contacts.json"), "[{\"firstName\":\"Анна\",\"lastName\":\"К.\",\"phones\":[\"+7 903 111-22-33\"]}]");
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var navigation = (await server.SignedIn()).GetInstance<IAdvancedNavigationService>();
+                navigation.NavigateToViewModel<P2PTransferFirstStepViewModel>(new P2PTransferParameters { IsOurTransfer = true });
+                Assert.True(navigation.AuthComplete());
+                var page = new P2PTransferFirstStepPage { DataContext = navigation.CurrentViewModel() };
+                page.RaiseLoaded();
+                var contacts = (ListViewBase)page.Contacts.FindName("ContactsListView");
+                await ViewModelTests.Until(() => contacts.ShownItems.Any());
+
+                // A held contact opens the list's own menu on it, whose item makes it a favourite (contacts/edit.do).
+                contacts.HoldItem(contacts.ShownItems.OfType<ContactItem>().Single());
+                ((MenuFlyout)Windows.UI.Xaml.Controls.Primitives.FlyoutBase.Open).Items.OfType<MenuFlyoutItem>().Single().Tap();
+                await ViewModelTests.Until(() => server.Bank.State<BankServer.Erib.ContactsState>().Favourites.Contains("9031112233"));
             });
         }
 

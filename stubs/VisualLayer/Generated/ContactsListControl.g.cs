@@ -76,6 +76,15 @@ namespace Jaltario.Components.Controls
             GroupSelector.Closed += GroupSelectorClosed;
             ContactsListView.ItemClick += ItemClick;
             ContactsListView.ItemsSourceUpdated += LiveSearchListViewItemsSourceUpdated;
+
+            // The item template's hold trigger (OpenMenuFlyoutAction, in the pages' markup, which is not in the build):
+            // a held contact opens ContactMenuFlyout at its element, whose DataContext the menu's item inherits.
+            ContactsListView.Holding += (sender, e) =>
+            {
+                var held = (FrameworkElement)e.OriginalSource;
+                favoriteItem.DataContext = held.DataContext;
+                contactMenuFlyout.ShowAt(held);
+            };
         }
     }
 }
