@@ -50,6 +50,28 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task DepositClaim_EditedBeforeConfirm_OpensNothingUntilConfirmed()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var screen = container.GetInstance<DepositOpeningViewModel>();
+            ViewModelTests.OnUiThread(() => screen.Load());
+            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Пополняй");
+            screen.StartSum = 20000;
+            var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
+            parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
+            var pay = container.GetInstance<IPayService>();
+            var count = server.Bank.Products.Count;
+
+            // The document waiting for Подтвердить, edited: its form again, and no deposit yet.
+            var edited = await pay.Edit(await pay.Next(await pay.Start(parameters)));
+            Assert.NotNull(edited.ResultResponse.InitialData);
+            Assert.Equal(count, server.Bank.Products.Count);
+            Assert.True((await pay.Confirm(await pay.Next(edited))).IsSuccess);
+            Assert.Equal(count + 1, server.Bank.Products.Count);
+        }
+
+        [Fact]
         public async Task PromoCode_AWrongOneIsRefused_AValidOneRaisesTheRate()
         {
             await using var server = await BankServerHost.Start();

@@ -140,6 +140,16 @@ namespace BankServer.Erib
             };
         }
 
+        /// <summary>
+        /// Editing a claim (confirm.do, op=edit): its form again, filled as it was saved; a saved
+        /// claim waits for a new save, and nothing is executed.
+        /// </summary>
+        public static PaymentResponse Edit(Document document, InitialData data)
+        {
+            document.State = document.State == "saved" ? "draft" : document.State;
+            return Init(document, PaymentForms.Prefill(data, document.Fields));
+        }
+
         /// <summary>An init reply: the form's fields, with the document's id as the transaction token.</summary>
         public static PaymentResponse Init(Document document, InitialData data)
         {

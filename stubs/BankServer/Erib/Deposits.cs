@@ -226,6 +226,10 @@ namespace BankServer.Erib
             Payments.OnConfirm(bank, Form, (call, document) =>
             {
                 var claim = (DepositClaim)document.Tag;
+                if (call.Operation == "edit")
+                {
+                    return Claims.Edit(document, new InitialData { AccountOpeningClaim = InitialData(bank, document, claim, document.Fields.GetValueOrDefault("segment"), document.Fields.GetValueOrDefault("usePromoRate")) });
+                }
                 if (document.State == "saved")
                 {
                     var account = new Product
@@ -262,19 +266,7 @@ namespace BankServer.Erib
                 }
                 var document = Payments.Create(bank, InterestForm);
                 document.Tag = account;
-                var (source, card) = Destination(bank, account);
-                return Claims.Init(document, new InitialData
-                {
-                    AccountChangeInterestDestinationClaim = new AccountChangeInterestDestinationClaim
-                    {
-                        DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
-                        DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
-                        AccountId = Claims.Text("accountId", "Вклад", Claims.ResourceId(account), false),
-                        PercentTransferSource = InterestSource(source),
-                        // A blocked card takes no interest.
-                        PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked"), card),
-                    },
-                });
+                return Claims.Init(document, InterestFields(bank, document, account));
             });
 
             Payments.OnStep(bank, InterestForm, "save", call =>
@@ -286,7 +278,7 @@ namespace BankServer.Erib
                 }
                 var card = Claims.Chosen(bank, call["percentTransferCardSource"]);
                 var source = call["percentTransferSource"] == "card" && card != null ? "card" : "account";
-                document.Fields = new Dictionary<string, string> { ["source"] = source, ["card"] = card?.Id };
+                document.Fields = new Dictionary<string, string>(call.Fields) { ["source"] = source, ["card"] = card?.Id };
                 document.State = "saved";
                 return Claims.Reply(document, new AppDocument { AccountChangeInterestDestinationClaimDocument = InterestDocument(bank, document, source, card?.Id) });
             });
@@ -294,6 +286,10 @@ namespace BankServer.Erib
             Payments.OnConfirm(bank, InterestForm, (call, document) =>
             {
                 var account = (Product)document.Tag;
+                if (call.Operation == "edit")
+                {
+                    return Claims.Edit(document, InterestFields(bank, document, account));
+                }
                 if (document.State == "saved")
                 {
                     bank.State<DepositsState>().InterestDestinations[account.Id] = (document.Fields["source"], document.Fields["card"]);
@@ -416,6 +412,24 @@ namespace BankServer.Erib
                 PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards)),
                 Segment = Claims.Integer("segment", "Сегмент", segment ?? "0", false),
                 UsePromoRate = Claims.Text("usePromoRate", "Промо-ставка", usePromoRate ?? "false", false),
+            };
+        }
+
+        /// <summary>The interest destination claim's form: where the deposit's interest goes now.</summary>
+        private static InitialData InterestFields(Bank bank, Document document, Product account)
+        {
+            var (source, card) = Destination(bank, account);
+            return new InitialData
+            {
+                AccountChangeInterestDestinationClaim = new AccountChangeInterestDestinationClaim
+                {
+                    DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
+                    DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
+                    AccountId = Claims.Text("accountId", "Вклад", Claims.ResourceId(account), false),
+                    PercentTransferSource = InterestSource(source),
+                    // A blocked card takes no interest.
+                    PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked"), card),
+                },
             };
         }
 

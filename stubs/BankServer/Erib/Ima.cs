@@ -104,39 +104,7 @@ namespace BankServer.Erib
                 }
                 var document = Payments.Create(bank, OpenForm);
                 document.Tag = new MetalDeal { Offer = offer };
-                var office = Offices(bank).FirstOrDefault(o => o.IsIma) ?? new Office();
-                return Claims.Init(document, new InitialData
-                {
-                    IMAOpeningClaim = new IMAOpeningClaimInitialData
-                    {
-                        DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
-                        DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
-                        IMAId = Claims.Text("imaId", "Металл", offer.Id, false),
-                        IMAName = Claims.Text("imaName", "Металл", offer.Name),
-                        IMAType = Claims.Text("imaType", "Тип", offer.Currency, false),
-                        IMASubType = Claims.Text("imaSubType", "Подвид", "1", false),
-                        OpeningDate = Claims.Date("openingDate", "Дата открытия", DateTime.Today),
-                        BuyCurrency = Claims.Text("buyCurrency", "Металл", offer.Currency, false),
-                        BuyAmount = Claims.Money("buyAmount", "Масса, г", null, offer.Currency, true),
-                        Course = Claims.Number("course", "Курс покупки", Course(bank, offer.Currency)),
-                        FromResource = Claims.Resource("fromResource", "Счет списания", Claims.Sources(bank, "RUB")),
-                        // The office each source is held at (the customer's own), where the metal account opens.
-                        Offices = Claims.Sources(bank, "RUB").Select(p => new Office
-                        {
-                            Code = Claims.ResourceId(p), Name = office.Name, Address = office.Address, Tb = office.Tb, Osb = office.Osb,
-                            Vsp = office.Vsp, IsIma = office.IsIma, ParentSynchKey = office.ParentSynchKey,
-                        }).ToArray(),
-                        SellCurrency = Claims.Text("sellCurrency", "Валюта списания", "RUB", false),
-                        SellAmount = Claims.Money("sellAmount", "Сумма списания", null, "RUB", true),
-                        ExactAmount = Claims.Text("exactAmount", "Точная сумма", null, false),
-                        OperationCode = Claims.Text("operationCode", "Код операции", "{VO60070}", false),
-                        OfficeName = Claims.Text("officeName", "Отделение", office.Name),
-                        OfficeAddress = Claims.Text("officeAddress", "Адрес отделения", office.Address),
-                        Tb = Claims.Text("tb", "ТБ", office.Tb, false),
-                        Osb = Claims.Text("osb", "ОСБ", office.Osb, false),
-                        Vsp = Claims.Text("vsp", "ВСП", office.Vsp, false),
-                    },
-                });
+                return Claims.Init(document, OpeningFields(bank, document, offer));
             });
 
             Payments.OnStep(bank, OpenForm, "save", call =>
@@ -153,6 +121,7 @@ namespace BankServer.Erib
                 {
                     return refusal;
                 }
+                document.Fields = new Dictionary<string, string>(call.Fields);
                 document.State = "saved";
                 return Claims.Reply(document, new AppDocument { IMAOpeningClaimDocument = OpeningDocument(bank, document, deal) });
             });
@@ -160,6 +129,10 @@ namespace BankServer.Erib
             Payments.OnConfirm(bank, OpenForm, (call, document) =>
             {
                 var deal = (MetalDeal)document.Tag;
+                if (call.Operation == "edit")
+                {
+                    return Claims.Edit(document, OpeningFields(bank, document, deal.Offer));
+                }
                 if (document.State == "saved")
                 {
                     deal.To = new Product
@@ -184,23 +157,7 @@ namespace BankServer.Erib
             {
                 var document = Payments.Create(bank, PaymentForm);
                 document.Tag = new MetalDeal();
-                var products = Claims.Sources(bank).Concat(bank.OfKind(ProductKinds.Imas)).ToList();
-                return Claims.Init(document, new InitialData
-                {
-                    IMAPayment = new IMAPaymentInitialData
-                    {
-                        DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
-                        DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
-                        // Selling, the app presets the metal account as the source, buying as the target (it
-                        // fills only an empty choice): no product is selected.
-                        FromResource = Claims.Resource("fromResource", "Счет списания", products, ""),
-                        ToResource = Claims.Resource("toResource", "Счет зачисления", products, ""),
-                        BuyAmount = Claims.Money("buyAmount", "Сумма зачисления", null, null, true),
-                        SellAmount = Claims.Money("sellAmount", "Сумма списания", null, null, true),
-                        ExactAmount = Claims.Text("exactAmount", "Точная сумма", null, false),
-                        OperationCode = Claims.Text("operationCode", "Код операции", "{VO60070}", false),
-                    },
-                });
+                return Claims.Init(document, PaymentFields(bank, document));
             });
 
             Payments.OnStep(bank, PaymentForm, "save", call =>
@@ -221,6 +178,7 @@ namespace BankServer.Erib
                 {
                     return refusal;
                 }
+                document.Fields = new Dictionary<string, string>(call.Fields);
                 document.State = "saved";
                 return Claims.Reply(document, new AppDocument { IMAPaymentDocument = PaymentDocument(bank, document, deal) });
             });
@@ -228,6 +186,10 @@ namespace BankServer.Erib
             Payments.OnConfirm(bank, PaymentForm, (call, document) =>
             {
                 var deal = (MetalDeal)document.Tag;
+                if (call.Operation == "edit")
+                {
+                    return Claims.Edit(document, PaymentFields(bank, document));
+                }
                 var buying = deal.To.Kind == ProductKinds.Imas;
                 if (document.State == "saved" && !Execute(bank, document, deal, buying ? "Покупка металла" : "Продажа металла"))
                 {
@@ -235,6 +197,66 @@ namespace BankServer.Erib
                 }
                 return Claims.Reply(document, new AppDocument { IMAPaymentDocument = PaymentDocument(bank, document, deal) });
             });
+        }
+
+        /// <summary>The metal account opening claim's form for a metal of the data file.</summary>
+        private static InitialData OpeningFields(Bank bank, Document document, ImaOffer offer)
+        {
+            var office = Offices(bank).FirstOrDefault(o => o.IsIma) ?? new Office();
+            return new InitialData
+            {
+                IMAOpeningClaim = new IMAOpeningClaimInitialData
+                {
+                    DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
+                    DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
+                    IMAId = Claims.Text("imaId", "Металл", offer.Id, false),
+                    IMAName = Claims.Text("imaName", "Металл", offer.Name),
+                    IMAType = Claims.Text("imaType", "Тип", offer.Currency, false),
+                    IMASubType = Claims.Text("imaSubType", "Подвид", "1", false),
+                    OpeningDate = Claims.Date("openingDate", "Дата открытия", DateTime.Today),
+                    BuyCurrency = Claims.Text("buyCurrency", "Металл", offer.Currency, false),
+                    BuyAmount = Claims.Money("buyAmount", "Масса, г", null, offer.Currency, true),
+                    Course = Claims.Number("course", "Курс покупки", Course(bank, offer.Currency)),
+                    FromResource = Claims.Resource("fromResource", "Счет списания", Claims.Sources(bank, "RUB")),
+                    // The office each source is held at (the customer's own), where the metal account opens.
+                    Offices = Claims.Sources(bank, "RUB").Select(p => new Office
+                    {
+                        Code = Claims.ResourceId(p), Name = office.Name, Address = office.Address, Tb = office.Tb, Osb = office.Osb,
+                        Vsp = office.Vsp, IsIma = office.IsIma, ParentSynchKey = office.ParentSynchKey,
+                    }).ToArray(),
+                    SellCurrency = Claims.Text("sellCurrency", "Валюта списания", "RUB", false),
+                    SellAmount = Claims.Money("sellAmount", "Сумма списания", null, "RUB", true),
+                    ExactAmount = Claims.Text("exactAmount", "Точная сумма", null, false),
+                    OperationCode = Claims.Text("operationCode", "Код операции", "{VO60070}", false),
+                    OfficeName = Claims.Text("officeName", "Отделение", office.Name),
+                    OfficeAddress = Claims.Text("officeAddress", "Адрес отделения", office.Address),
+                    Tb = Claims.Text("tb", "ТБ", office.Tb, false),
+                    Osb = Claims.Text("osb", "ОСБ", office.Osb, false),
+                    Vsp = Claims.Text("vsp", "ВСП", office.Vsp, false),
+                },
+            };
+        }
+
+        /// <summary>The form of a purchase or sale of metal between the customer's products.</summary>
+        private static InitialData PaymentFields(Bank bank, Document document)
+        {
+            var products = Claims.Sources(bank).Concat(bank.OfKind(ProductKinds.Imas)).ToList();
+            return new InitialData
+            {
+                IMAPayment = new IMAPaymentInitialData
+                {
+                    DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
+                    DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
+                    // Selling, the app presets the metal account as the source, buying as the target (it
+                    // fills only an empty choice): no product is selected.
+                    FromResource = Claims.Resource("fromResource", "Счет списания", products, ""),
+                    ToResource = Claims.Resource("toResource", "Счет зачисления", products, ""),
+                    BuyAmount = Claims.Money("buyAmount", "Сумма зачисления", null, null, true),
+                    SellAmount = Claims.Money("sellAmount", "Сумма списания", null, null, true),
+                    ExactAmount = Claims.Text("exactAmount", "Точная сумма", null, false),
+                    OperationCode = Claims.Text("operationCode", "Код операции", "{VO60070}", false),
+                },
+            };
         }
 
         /// <summary>The document of a save: named by id, else by the transaction token init gave.</summary>
