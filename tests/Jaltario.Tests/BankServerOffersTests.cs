@@ -46,6 +46,19 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Closing_NeitherOffersNorCreditsADepositThatTakesNoTopUps()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var parameters = new PayParameters { PaymentType = PaymentFormType.AccountClosing };
+            (parameters.FieldPrepareParameters.PreSelectedFromResource, parameters.FieldPrepareParameters.PrepareAmountDouble) = ("account:5", 2500);
+            var form = await container.GetInstance<IPayService>().Start(parameters);
+            Assert.DoesNotContain(form.ResultFields.OfType<FieldResource>().Single(f => f.Name == "toResource").AvailableValues, v => v.Value == "account:4");
+            var saved = await container.GetInstance<IEribRequestManager>().PaymentSave(new Dictionary<string, string> { ["fromResource"] = "account:5", ["toResource"] = "account:4" }, PaymentFormType.AccountClosingPayment);
+            Assert.NotEqual(0, saved.Status.Code);
+        }
+
+        [Fact]
         public async Task InterestSentToACard_IsShownOnTheDepositsPage_AndABlockedCardIsNotOffered()
         {
             await using var server = await BankServerHost.Start();

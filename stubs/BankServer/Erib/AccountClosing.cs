@@ -22,6 +22,15 @@ namespace BankServer.Erib
             return bank.Products.Where(p => p.Kind == ProductKinds.Accounts || p.Kind == ProductKinds.Targets);
         }
 
+        /// <summary>
+        /// The products the money may go to: cards and accounts, but no deposit that takes no
+        /// top-ups (its kind, found by title among the data file's deposits, as the deposit's page decides).
+        /// </summary>
+        private static IEnumerable<Product> Receivers(Bank bank)
+        {
+            return Sources(bank).Where(p => p.Kind != ProductKinds.Accounts || Deposits.Offers(bank).FirstOrDefault(o => o.Title == (p.Type ?? p.Name))?.Incoming != false);
+        }
+
         // The form names no account: the app selects the one being closed and fills in its balance.
         private static InitialData Init(Call call)
         {
@@ -33,7 +42,7 @@ namespace BankServer.Erib
                     DocumentNumber = Text("documentNumber", "Номер документа", bank.NextId(), true, false, false),
                     DocumentDate = Text("documentDate", "Дата документа", DateTime.Today.ToString("dd.MM.yyyy"), true, false, false),
                     FromResource = Resource("fromResource", "Закрываемый вклад", Closable(bank)),
-                    ToResource = Resource("toResource", "Остаток средств перевести на", Sources(bank)),
+                    ToResource = Resource("toResource", "Остаток средств перевести на", Receivers(bank)),
                     ClosingDate = Text("closingDate", "Дата закрытия", DateTime.Today.ToString("dd.MM.yyyy"), true, false, false),
                     ChargeOffAmount = Text("chargeOffAmount", "Сумма при закрытии", null, true, false, false),
                     DestinationAmount = MoneyField("destinationAmount", "Сумма зачисления", null, "RUB", false, false),
@@ -52,7 +61,7 @@ namespace BankServer.Erib
             var goal = from.Kind == ProductKinds.Targets;
             // An empty account has nowhere to send its money: its destination is not asked for.
             var to = from.Balance < 0.01m ? null : Source(call, "toResource", "Выберите карту или счет зачисления.");
-            if (to == from)
+            if (to == from || (to != null && !Receivers(bank).Contains(to)))
             {
                 throw new Refusal("Выберите карту или счет зачисления.", "toResource");
             }
