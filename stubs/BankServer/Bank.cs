@@ -43,6 +43,7 @@ namespace BankServer
                     Counterpart = seed.Counterpart,
                     Description = seed.Description,
                     Category = seed.Category,
+                    Paid = seed.Paid,
                     Form = seed.Form ?? (seed.To == null ? "RurPayJurSB" : seed.From == null ? "ExternalPayment" : "InternalPayment"),
                 };
                 operation.Amount = seed.Amount;
@@ -287,6 +288,8 @@ namespace BankServer
         public string Counterpart;
         public string Description;
         public string Category;
+        /// <summary>A payment of the data file: what it paid, by the provider's field (RecIdentifier: the phone...).</summary>
+        public Dictionary<string, string> Paid;
         /// <summary>The payment form that made it (RurPayJurSB, InternalPayment...).</summary>
         public string Form;
         public string State = "EXECUTED";
@@ -312,5 +315,6 @@ namespace BankServer
         public string Description;
         public string Category;
         public string Form;
+        public Dictionary<string, string> Paid;
     }
 }

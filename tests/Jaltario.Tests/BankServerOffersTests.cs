@@ -81,7 +81,7 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task RecommendedOperations_ListTheCustomersOwnPayments_AndOneIsRepeatedToItsExecutedDocument()
+        public async Task RecommendedOperations_ListTheCustomersOwnPayments_AndOneIsRepeatedWithItsPhone_ToItsExecutedDocument()
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
@@ -100,7 +100,7 @@ namespace Jaltario.Tests
             parameters.AddCustomParameter(new RepeatPaymentParams { Operation = operation, Type = operation.Type.Value, IsFromNextBestAction = true });
             var pay = container.GetInstance<IPayService>();
             var form = await pay.Start(parameters);
-            form.ResultFields.Single(f => f.Name == "field(RecIdentifier)").Value = "+79161234567";
+            Assert.Equal("9161234567", form.ResultFields.Single(f => f.Name == "field(RecIdentifier)").Value);
             form.ResultFields.Single(f => f.Name == "amount").Value = "300";
             var card = server.Bank.Product("2").Balance;
             Assert.Equal(PaymentState.Executed, (await pay.Confirm(await pay.Next(form))).ResultResponse.Document.Status.Value);

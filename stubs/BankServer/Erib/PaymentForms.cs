@@ -737,7 +737,7 @@ namespace BankServer.Erib
 
         /// <summary>
         /// The fields of the document or history operation being repeated (an operation of the
-        /// data file has no document: its products, amount and provider stand for it).
+        /// data file has no document: its products, amount, provider and what it paid stand for it).
         /// </summary>
         public static Dictionary<string, string> CopiedFields(Call call)
         {
@@ -765,6 +765,10 @@ namespace BankServer.Erib
             if (provider != null)
             {
                 fields["recipient"] = provider.Id;
+                foreach (var paid in operation.Paid ?? new Dictionary<string, string>())
+                {
+                    fields[$"field({paid.Key})"] = paid.Value;
+                }
             }
             return fields;
         }
