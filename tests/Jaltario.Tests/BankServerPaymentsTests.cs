@@ -188,6 +188,17 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task OrganisationTransfer_SavedFromItsDraft_IsTheDraftsDocument()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+            var fields = Fields("fromResource", "card:1", "receiverAccount", "40702810900000001234", "receiverINN", "7701234567", "receiverBIC", "044525225", "receiverName", "ООО Вектор");
+            var draft = (await erib.JurPaymentFirstSave(fields)).Document.Id;
+            (fields["documentNumber"], fields["buyAmount"], fields["ground"]) = (draft, "1000", "Оплата по счету 12");
+            Assert.Equal(draft, (await erib.JurPaymentFirstSave(fields)).Document.Id);
+        }
+
+        [Fact]
         public async Task TransferByCardNumber_OfABankClient_OpensTheCardFormAndIsPaid()
         {
             await using var server = await BankServerHost.Start();
