@@ -188,6 +188,15 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task MoneyRequest_MadeYesterday_IsListedOnItsDay()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var request = (await container.GetInstance<ICrowdgiftingManager>().GetCrowdgiftingIncomingItemList()).Single(r => r.Message.StartsWith("Собираем"));
+            Assert.Equal(DateTime.Today.AddDays(-1), request.DateForSort.Date);
+        }
+
+        [Fact]
         public async Task OrganisationTransfer_SavedFromItsDraft_IsTheDraftsDocument()
         {
             await using var server = await BankServerHost.Start();

@@ -226,7 +226,8 @@ namespace BankServer.Erib
                 State = r.State,
                 RequiredSum = (double)r.RequiredAmount,
                 RecommendedSum = (double)r.RecommendedAmount,
-                CreateDate = new DateTimeHolder(r.Created),
+                // The day alone: the app takes the creation date for a bare date and shows the end of that day.
+                CreateDate = new DateTimeHolder(r.Created.Date),
                 CloseDate = r.CloseDate,
                 Message = r.Message,
                 Fio = Clients.ByPhone(bank, r.From)?.Name,
@@ -261,7 +262,7 @@ namespace BankServer.Erib
                 State = r.Closed ? "Закрыт" : "Открыт",
                 RequiredSum = (double)r.RequiredAmount,
                 RecommendedSum = (double)r.RecommendedAmount,
-                CreateDate = new DateTimeHolder(r.Created),
+                CreateDate = new DateTimeHolder(r.Created.Date),
                 CloseDate = r.CloseDate,
                 Message = r.Message,
                 AccumulatedSum = (double)accumulated,
