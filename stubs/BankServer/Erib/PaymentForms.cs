@@ -130,7 +130,9 @@ namespace BankServer.Erib
             try
             {
                 var transfer = save(call);
-                var document = Payments.Create(call.Bank, form);
+                // A save naming a draft the server gave (the organisation transfer's requisites step) fills that document.
+                var document = call["documentNumber"] is string number && call.Bank.Documents.TryGetValue(number, out var draft) && draft.Form == form && draft.State == "draft"
+                    ? draft : Payments.Create(call.Bank, form);
                 foreach (var field in call.Fields.Where(f => f.Key != "operation" && f.Key != "form" && f.Key != "transactionToken"))
                 {
                     document.Fields[field.Key] = field.Value;
@@ -737,7 +739,7 @@ namespace BankServer.Erib
 
         /// <summary>
         /// The fields of the document or history operation being repeated (an operation of the
-        /// data file has no document: its products, amount and provider stand for it).
+        /// data file has no document: its products, amount, provider and what it paid stand for it).
         /// </summary>
         public static Dictionary<string, string> CopiedFields(Call call)
         {
@@ -765,6 +767,10 @@ namespace BankServer.Erib
             if (provider != null)
             {
                 fields["recipient"] = provider.Id;
+                foreach (var paid in operation.Paid ?? new Dictionary<string, string>())
+                {
+                    fields[$"field({paid.Key})"] = paid.Value;
+                }
             }
             return fields;
         }
