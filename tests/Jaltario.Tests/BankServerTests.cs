@@ -171,6 +171,18 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Configuration_LinksTheLicenceAgreementToThisServer_WhichAnswersIt()
+        {
+            await using var server = await BankServerHost.Start();
+            var configurations = await Configuration(await server.SignedIn());
+
+            Assert.True(configurations.LicenseAgreement);
+            Assert.StartsWith(server.Url + "/", configurations.LicenseAgreementLink);
+            using var http = new HttpClient();
+            Assert.Contains("Лицензионное соглашение", await http.GetStringAsync(configurations.LicenseAgreementLink));
+        }
+
+        [Fact]
         public async Task History_AnOperationMadeInTheApp_OpensOnThePaymentScreenWithItsDetails()
         {
             await using var server = await BankServerHost.Start();

@@ -3,7 +3,8 @@
 // where "{server}" (scheme, host and port) and "{host}" (host and port) stand for this server's
 // own address, so the UFS host and the push servers it names are this server too. The marketplace
 // (newmarketplace) is on, and its promo file (promo/{node}.promo_2_wp.xml) recommends the data
-// file's provider categories with their providers.
+// file's provider categories with their providers. The licence agreement the configuration links
+// to is the data file's "licenseAgreement", as a page of this server.
 using BankServer.Erib;
 using Jaltario.Common.Configuration;
 using Jaltario.Common.Configuration.AppConfigSetting;
@@ -41,6 +42,13 @@ namespace BankServer.Config
                         Category = p.CategoryId,
                     }).ToArray(),
                 };
+            });
+
+            app.MapGet("/PhizIC-res/licenseAgreement.html", () =>
+            {
+                var licence = bank.Data["licenseAgreement"];
+                return Results.Content($"<html><head><title>{licence["title"]}</title></head><body><h1>{licence["title"]}</h1><p>{licence["text"]}</p></body></html>",
+                    "text/html; charset=utf-8");
             });
         }
 
