@@ -1,8 +1,11 @@
 using Caliburn.Micro;
+using Jaltario.Common;
 using Jaltario.Common.Configuration;
 using Jaltario.Common.Managers;
+using Jaltario.Core;
 using Jaltario.GeneralGroups;
 using Jaltario.Pages.Menu;
+using Jaltario.Pages.Menu.Controls;
 using Jaltario.Payments;
 using Jaltario.Payments.Steps;
 using Jaltario.Payments.ViewModels;
@@ -122,6 +125,33 @@ namespace Jaltario.Tests
                 await ViewModelTests.Until(() => payment.Fields.OfType<FieldButton>().Any(b => b.Type == FieldButtonType.Confirm));
                 payment.ButtonClick(payment.Fields.OfType<FieldButton>().Single(b => b.Type == FieldButtonType.Confirm));
                 await ViewModelTests.Until(() => server.Bank.Operations[0].Counterpart == "Домашний интернет Сеть");
+            });
+        }
+
+        [Fact]
+        public async Task Banner_WithADialog_ShowsIt_AndItsContinueOpensTheBannersLink()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                Uri opened = null;
+                container.UnregisterHandler<ISystemComponentsManager>();
+                container.RegisterInstance(typeof(ISystemComponentsManager), null,
+                    ManagersTests.Fake.Of<ISystemComponentsManager>(("BrowserStartAsync", a => Task.FromResult((opened = (Uri)a[0]) != null))));
+                var configurations = container.GetInstance<IAppConfigurations>();
+                configurations.LoadConfiguration();
+                await ViewModelTests.Until(() => configurations.BannersGroupEnabled);
+                var group = container.GetInstance<IGeneralGroupsManager>().GetEnabledGroups().OfType<BannersGroup>().Single();
+
+                group.SelectItem(group.Items.Single(i => (i.Content as BannerViewModel)?.HasDialog == true));
+                IList<object> Dialogs() => ((WindowManager)container.GetInstance<IWindowManager>()).Dialogs;
+                await ViewModelTests.Until(() => Dialogs().OfType<BannerInfoViewModel>().Any());
+                var dialog = Dialogs().OfType<BannerInfoViewModel>().Single();
+                Assert.Equal("Продолжить", dialog.DialogData.ButtonText);
+                dialog.ContinueButtonClick();
+                Assert.Equal("https://www.bank.example/promo/cashback", opened?.OriginalString);
+                Assert.DoesNotContain(dialog, Dialogs());
             });
         }
 
