@@ -1,6 +1,8 @@
 using Caliburn.Micro;
 using Jaltario.Alf;
 using Jaltario.Common.Configuration;
+using Jaltario.Common.Managers;
+using Jaltario.Common.Models;
 using Jaltario.Common.Services;
 using Jaltario.Gosuslugi;
 using Jaltario.Mail;
@@ -130,6 +132,28 @@ namespace Jaltario.Tests
                 await ViewModelTests.Until(() => Button(FieldButtonType.Confirm) != null);
                 payment.ButtonClick(Button(FieldButtonType.Confirm));
                 await ViewModelTests.Until(() => server.Bank.Product("3").Balance == card - 850);
+            });
+        }
+
+        [Fact]
+        public async Task BuyInsurance_AmongTheBankServices_OpensTheInsurersWhosePaymentFormOpens()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var configurations = container.GetInstance<IAppConfigurations>();
+                configurations.LoadConfiguration();
+                await ViewModelTests.Until(() => configurations.MarketplaceIsEnabled);
+                Assert.Contains(BankServiceType.Insurance, configurations.GeneralBankServices);
+
+                container.GetInstance<IBankServicesManager>().GetServiceByType(BankServiceType.Insurance).Invoke();
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                Assert.True(navigation.AuthComplete());
+                var providers = Assert.IsType<RecommendedProvidersViewModel>(navigation.CurrentViewModel());
+                await ViewModelTests.Until(() => providers.ProvidersList != null);
+                providers.SelectProvider(providers.ProvidersList.Single(p => p.Title == "СК Путешественник"));
+                await ViewModelTests.Until(() => (navigation.CurrentViewModel() as PaymentViewModel)?.Fields?.Any(f => f.Name == "field(passport)") == true);
             });
         }
     }
