@@ -135,6 +135,19 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task ProviderSearch_FindsThoseOfTheRegionSent_AndThoseOfEveryRegion()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+            async Task<string[]> Found(string search, string region) =>
+                (await erib.ProviderServicesSearch(search, region, false, false)).Payments.Select(p => p.Provider.Name).ToArray();
+
+            Assert.Equal(new[] { "Домашний интернет Сеть" }, await Found("Интернет", "77"));
+            Assert.Equal(new[] { "Интернет Нева" }, await Found("Интернет", "78"));
+            Assert.Equal(new[] { "iTunes Store" }, await Found("iTunes", "78"));
+        }
+
+        [Fact]
         public async Task ServiceFoundBySearch_OrProviderChosen_OpensThePaymentOfItsService()
         {
             await using var server = await BankServerHost.Start();

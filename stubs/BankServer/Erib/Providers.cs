@@ -1,6 +1,6 @@
 // Stands in for the node's dictionaries and service providers: national banks, the card issuer and
-// card currency, the providers of the data file (list, search, services) with their payment form
-// (RurPayJurSB), and the search of the payments history.
+// card currency, the providers of the data file (list, search in the region chosen, services) with
+// their payment form (RurPayJurSB), and the search of the payments history.
 using System.Text.RegularExpressions;
 using Jaltario.Common.Models;
 using Jaltario.Core;
@@ -22,6 +22,8 @@ namespace BankServer.Erib
         public string BankName;
         public string Billing;
         public bool AutoPayment;
+        /// <summary>The regions it serves (none: every region).</summary>
+        public List<string> Regions;
         public List<ProviderService> Services = new List<ProviderService>();
     }
 
@@ -128,7 +130,10 @@ namespace BankServer.Erib
             Erib.Map(app, bank, "/private/provider/search.do", call =>
             {
                 var text = (call["search"] ?? "").Trim();
+                // A region sent ("0": all of them) finds its own providers and those of every region.
+                var region = call["regionId"];
                 var found = All(call.Bank).Where(p => call["autoPayment"] != "true" || p.AutoPayment)
+                    .Where(p => p.Regions == null || string.IsNullOrEmpty(region) || region == "0" || p.Regions.Contains(region))
                     .Where(p => text.Length > 0 && (Contains(p.Name, text) || p.Inn == text || p.Services.Any(s => Contains(s.Name, text))));
                 return new ProviderAndOperationsSearchResponse
                 {
