@@ -78,6 +78,17 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Budget_CountsTheCashWithdrawnInItsOwnCategory()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+
+            // The category whose name the budget's cash switch shows and hides.
+            var categories = (await erib.AlfFinancesOperationCategories(DateTime.Today.AddDays(-30), DateTime.Today, true, true)).Categories;
+            Assert.Equal(5000.00, categories.Single(c => c.Name.ToLower() == "выдача наличных").NationalSum.Amount);
+        }
+
+        [Fact]
         public async Task PensionStatement_OfferedByItsPromo_IsSentToTheEmailTyped_AndAnEmptyOneIsRefused()
         {
             await using var server = await BankServerHost.Start();

@@ -220,7 +220,7 @@ namespace Jaltario.Tests
                 operations.AddRange(page);
             }
 
-            Assert.Equal(new[] { 10, 6 }, pages);
+            Assert.Equal(new[] { 10, 7 }, pages);
             Assert.Equal(server.Bank.Operations.Count(o => o.From != null), operations.Count);
             Assert.Equal("Оплата покупки", operations[0].Description);
             Assert.Equal("Visa Classic 1234", operations[0].From);
