@@ -171,6 +171,18 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Configuration_LinksTheLicenceAgreementToThisServer_WhichAnswersIt()
+        {
+            await using var server = await BankServerHost.Start();
+            var configurations = await Configuration(await server.SignedIn());
+
+            Assert.True(configurations.LicenseAgreement);
+            Assert.StartsWith(server.Url + "/", configurations.LicenseAgreementLink);
+            using var http = new HttpClient();
+            Assert.Contains("Лицензионное соглашение", await http.GetStringAsync(configurations.LicenseAgreementLink));
+        }
+
+        [Fact]
         public async Task History_AnOperationMadeInTheApp_OpensOnThePaymentScreenWithItsDetails()
         {
             await using var server = await BankServerHost.Start();
@@ -208,7 +220,7 @@ namespace Jaltario.Tests
                 operations.AddRange(page);
             }
 
-            Assert.Equal(new[] { 10, 6 }, pages);
+            Assert.Equal(new[] { 10, 7 }, pages);
             Assert.Equal(server.Bank.Operations.Count(o => o.From != null), operations.Count);
             Assert.Equal("Оплата покупки", operations[0].Description);
             Assert.Equal("Visa Classic 1234", operations[0].From);
