@@ -361,5 +361,22 @@ namespace Jaltario.Tests
                 await Until(() => server.Bank.State<BankServer.Csa.CsaState>().Registrations.Values.Last().Pin == "13579");
             });
         }
+
+        [Fact]
+        public void Postcard_WithOnlyItsCoverSet_DoesNotFlipToTheEmptyBack()
+        {
+            OnUiThread(async () =>
+            {
+                var container = TestApp.Create();
+                await container.GetInstance<Common.IImageManager>().Set(Common.Utils.ImageUrlHelper.GetPostcardImageKey(PostcardType.cover), new byte[] { 1 });
+                var screen = Open<Jaltario.ViewModels.Auth.RegistrationViewModel>(container);
+                await Until(() => screen.Postcard?.CoverPath != null);
+                screen.PageState = Jaltario.Common.Services.AuthState.WaitForStep3;
+
+                screen.RotatePostcard();
+
+                Assert.Equal(Jaltario.Common.Services.AuthState.WaitForStep3, screen.PageState);
+            });
+        }
     }
 }

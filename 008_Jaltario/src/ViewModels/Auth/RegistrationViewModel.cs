@@ -712,7 +712,7 @@ namespace Jaltario.ViewModels.Auth
         public void RotatePostcard()
         {
             // Flipping is disabled until both sides of the card have an image path.
-            if (Postcard.BackPath == string.Empty || Postcard.CoverPath == string.Empty)
+            if (string.IsNullOrEmpty(Postcard.BackPath) || string.IsNullOrEmpty(Postcard.CoverPath))
             {
                 return;
             }
