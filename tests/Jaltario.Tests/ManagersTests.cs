@@ -206,6 +206,20 @@ namespace Jaltario.Tests
                 Fake.Of<IHintedFieldsDataSource>(), Fake.Of<IGeneralGroupsStatisticsManager>());
         }
 
+        [Fact]
+        public void SignOut_KeepsThePostcardPictures_UntilTheSettingsAreReset()
+        {
+            var deleted = new List<Common.Image.DbImage>();
+            var images = new Common.Image.ImageManager(null, Fake.Of<IFilesService>(), Fake.Of<Common.Image.IImagesDataSource>(
+                ("GetAll", _ => (object)Task.FromResult(new List<Common.Image.DbImage> { new Common.Image.DbImage { Key = ImageUrlHelper.GetPostcardImageKey(PostcardType.cover), LocalPath = "cover" } })),
+                ("Delete", args => { deleted.Add((Common.Image.DbImage)args[0]); return (object)null; })));
+
+            images.Clean(Core.Interfaces.CleaningState.LogOut);
+            Assert.Empty(deleted);
+            images.Clean(Core.Interfaces.CleaningState.CleanPermanentCache);
+            Assert.Single(deleted);
+        }
+
         #endregion
 
         #region Push and goals
