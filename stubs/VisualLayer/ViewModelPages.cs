@@ -257,6 +257,16 @@ namespace Jaltario.Pages.Map
 
             Apply();
             map.PropertyChanged += (sender, e) => Apply();
+            // The map control shows the view model's centre and zoom, as the markup binds them.
+            _mapControl.Center = map.MapCenter;
+            _mapControl.ZoomLevel = map.ZoomLevel;
+            map.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(map.MapCenter))
+                    _mapControl.Center = map.MapCenter;
+                else if (e.PropertyName == nameof(map.ZoomLevel))
+                    _mapControl.ZoomLevel = map.ZoomLevel;
+            };
             _filter.RegisterPropertyChangedCallback(Controls.MapFilter.SettingProperty, (sender, property) =>
             {
                 if (!updating)
