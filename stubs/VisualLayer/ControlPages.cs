@@ -134,7 +134,8 @@ namespace Jaltario.Pages.Partners
 namespace Jaltario.Pages.Payments.DepositOpening
 {
     /// <summary>
-    /// Page of DepositOpeningViewModel: the view of the deposit chosen in its pivot (SelectedItem), bound to it.
+    /// Page of DepositOpeningViewModel: the view of the deposit chosen in its pivot (SelectedItem, the first deposit
+    /// when none is), bound to it.
     /// </summary>
     public sealed class DepositOpeningPage : Page
     {
@@ -150,13 +151,23 @@ namespace Jaltario.Pages.Payments.DepositOpening
                 if (opening == null || opening == _bound)
                     return;
                 _bound = opening;
+                SelectFirst(opening);
                 ShowSelected(opening);
                 opening.PropertyChanged += (s, args) =>
                 {
                     if (args.PropertyName == nameof(DepositOpeningViewModel.SelectedItem))
                         ShowSelected(opening);
+                    else if (args.PropertyName == nameof(DepositOpeningViewModel.DepositList))
+                        SelectFirst(opening);
                 };
             };
+        }
+
+        // A pivot shows its first item selected when none is.
+        private static void SelectFirst(DepositOpeningViewModel opening)
+        {
+            if (opening.SelectedItem == null && opening.DepositList?.Count > 0)
+                opening.SelectedItem = opening.DepositList[0];
         }
 
         private void ShowSelected(DepositOpeningViewModel opening)
