@@ -6,6 +6,7 @@ using Jaltario.Common.Configuration;
 using Jaltario.Common.Interfaces;
 using Jaltario.Common.Services;
 using Jaltario.Map;
+using Jaltario.RequestManagers.Erib;
 using Jaltario.ViewModels.Profile;
 using Xunit;
 
@@ -61,6 +62,23 @@ namespace Jaltario.Tests
             var kept = server.Bank.State<PushState>().Devices.Values.Single().Messages.Single();
             await Until(() => kept.Read);
             await Until(() => pushService.UnreadCount == 0);
+        }
+
+        [Fact]
+        public async Task Push_TheDeviceRegisteredAgain_IsPushedOnce_AndItsEarlierRegistrationNoLongerSignsIn()
+        {
+            await using var server = await BankServerHost.Start();
+            await server.SignedIn();
+            var earlier = server.Bank.State<CsaState>().Registrations.Values.Single().MGuid;
+            await server.SignedIn();
+
+            var erib = TestApp.Create().GetInstance<IEribRequestManager>();
+            Assert.NotEqual(0, (await erib.LoginGuidCSA(earlier, "phone", "device", "24680")).Status.Code);
+            lock (server.Bank)
+            {
+                server.Bank.Move(server.Bank.Product("1"), server.Bank.Product("4"), 1000m, "Перевод между своими счетами", "InternalPayment");
+            }
+            Assert.Single(server.Bank.State<PushState>().Devices.Values.Single().Messages);
         }
 
         [Fact]

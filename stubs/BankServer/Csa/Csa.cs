@@ -1,8 +1,9 @@
 // Stands in for the bank's sign-in service CSA (https://online.bank.example:4477/CSAMAPI/...),
 // a plain stand-in: the data file's login, or one chosen at self-registration (SelfRegistration.cs),
-// registers a device (mGUID); the SMS code is random and printed on this console, standing in for
-// the SMS gateway; the PIN set at registration is checked at each later login, which hands out a
-// one-time token for the node's postCSALogin.do.
+// registers a device (mGUID), a device's (devID) new registration replacing its earlier one; the
+// SMS code is random and printed on this console, standing in for the SMS gateway; the PIN set
+// at registration is checked at each later login, which hands out a one-time token for the node's
+// postCSALogin.do.
 using BankServer.Erib;
 using Jaltario.Common.Models;
 using Jaltario.Core;
@@ -56,6 +57,11 @@ namespace BankServer.Csa
                         if (!string.Equals(call["login"], bank.Customer.Login, StringComparison.OrdinalIgnoreCase) && !bank.State<CsaState>().Logins.Contains(call["login"] ?? string.Empty))
                         {
                             return Erib.Erib.Failed<RegisterAppResponse>("Неверный логин. Проверьте введенные данные.");
+                        }
+                        // A device's new registration replaces its earlier one, whose mGUID and PIN no longer sign in.
+                        foreach (var earlier in registrations.Values.Where(r => r.DeviceId == call["devID"]).ToList())
+                        {
+                            registrations.Remove(earlier.MGuid);
                         }
                         var registration = new Registration
                         {
