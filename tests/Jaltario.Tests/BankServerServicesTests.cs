@@ -7,6 +7,7 @@ using Jaltario.Mail;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.RequestManagers.Erib;
+using Jaltario.Telecom;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Mail;
 using Jaltario.ViewModels.Payments;
@@ -53,6 +54,14 @@ namespace Jaltario.Tests
                 await ViewModelTests.Until(() => navigation.CurrentViewModel() == view);
                 Assert.Equal("RE: Новые условия по вкладам", (await mail.GetSentAsync()).First().Subject);
             });
+        }
+
+        [Fact]
+        public async Task Telecom_ACustomerWithoutTelecomPhones_GetsNoPhones()
+        {
+            await using var server = await BankServerHost.Start();
+            server.Bank.Data["telecomPhones"] = new Newtonsoft.Json.Linq.JArray();
+            Assert.Empty(await (await server.SignedIn()).GetInstance<ITelecomManager>().GetPhoneList());
         }
 
         [Fact]

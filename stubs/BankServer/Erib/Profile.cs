@@ -1,7 +1,7 @@
 // Stands in for the node's customer profile: profile/info.do, the avatar (uploaded, cropped into
 // place, removed; served back under /avatar/{size}/{kind}/{path}), the regions (the data file's
 // "regions", those with a parentId under their parent) and the region chosen, the notification
-// settings and the device's push token, and the telecom phone list of the customer's own number.
+// settings and the device's push token, and the telecom phone list of the data file's "telecomPhones".
 using System.Text;
 using Jaltario.Common.Models;
 using Jaltario.Contacts;
@@ -153,12 +153,11 @@ namespace BankServer.Erib
             {
                 DaldaRexPhonesList = new DaldaRexPhonesList
                 {
-                    Phones = new List<TelecomPhone>
-                    {
-                        new TelecomPhone { MaskPhoneNumber = MaskedPhone(bank), EncryptPhoneNumber = Convert.ToBase64String(Encoding.UTF8.GetBytes(bank.Customer.Phone)) },
-                    },
-                    // What the customer paid for the phone last time, else 300.
-                    RecommendedSum = bank.Operations.FirstOrDefault(o => o.Description?.Contains(bank.Customer.Phone) == true)?.Amount.ToString("0") ?? "300",
+                    // The data file's "telecomPhones"; with none the app shows its non-client page.
+                    Phones = Ufs.MobileBankArea.TelecomPhones(bank)
+                        .Select(p => new TelecomPhone { MaskPhoneNumber = Masked(p.Phone), EncryptPhoneNumber = Convert.ToBase64String(Encoding.UTF8.GetBytes(p.Phone)) }).ToList(),
+                    // What the customer paid for one of the phones last time, else 300.
+                    RecommendedSum = bank.Operations.FirstOrDefault(o => Ufs.MobileBankArea.TelecomPhones(bank).Any(p => o.Description?.Contains(p.Phone) == true))?.Amount.ToString("0") ?? "300",
                     DaldaRexProviderID = bank.Data["telecomProviderId"]?.ToString(),
                 },
             });
@@ -187,7 +186,12 @@ namespace BankServer.Erib
         /// <summary>The customer's phone as the bank shows it: +7 (916) ***-**-67.</summary>
         public static string MaskedPhone(Bank bank)
         {
-            var phone = bank.Customer.Phone;
+            return Masked(bank.Customer.Phone);
+        }
+
+        /// <summary>A phone as the bank shows it.</summary>
+        public static string Masked(string phone)
+        {
             return $"{phone.Substring(0, 2)} ({phone.Substring(2, 3)}) ***-**-{phone.Substring(phone.Length - 2)}";
         }
     }

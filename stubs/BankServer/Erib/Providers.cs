@@ -239,8 +239,8 @@ namespace BankServer.Erib
             foreach (var field in service.Fields)
             {
                 var value = Required(call, FieldName(field), $"Заполните поле «{field.Title}».").Trim();
-                // The customer's phone as the bank handed it out masked (the telecom list) stands for the phone.
-                value = value == Profile.MaskedPhone(call.Bank) ? call.Bank.Customer.Phone : value;
+                // A phone as the bank handed it out masked (the telecom list) stands for the phone.
+                value = Ufs.MobileBankArea.TelecomPhones(call.Bank).FirstOrDefault(p => Profile.Masked(p.Phone) == value)?.Phone ?? value;
                 if (field.Mask != null && !Regex.IsMatch(value, field.Mask))
                 {
                     throw new Refusal($"Поле «{field.Title}» заполнено неверно.", FieldName(field));
