@@ -259,6 +259,8 @@ namespace BankServer
         /// <summary>Cards: debit or credit, the account behind it, main card, expiry (MM/yyyy); a renamed deposit: its kind.</summary>
         public string Type;
         public string CardAccount;
+        /// <summary>A card being made: its delivery stage (ERIB_IR_DELIVERING, ERIB_IR_CONTACTBANK...); in production when empty.</summary>
+        public string Delivery;
         public bool IsMain;
         public string ExpireDate;
         /// <summary>Accounts and loans: the interest rate, percent.</summary>

@@ -138,6 +138,14 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Card_InDeliveryAtTheDataFilesStage_AsksForACallToTheBank()
+        {
+            await using var server = await BankServerHost.Start();
+            var details = await (await server.SignedIn()).GetInstance<IProductDetailsManager>().GetDeliveryCardDetails("9");
+            Assert.Equal(DeliveryStatusCode.ContactWithBank, details.CardStatus.Code.Value);
+        }
+
+        [Fact]
         public async Task Letter_SentWithAnAttachment_IsListedInSent()
         {
             await using var server = await BankServerHost.Start();

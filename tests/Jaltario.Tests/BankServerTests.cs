@@ -129,7 +129,7 @@ namespace Jaltario.Tests
 
             var products = await productsManager.GetProductsAsync(true);
             var cards = products.OfType<Card>().ToList();
-            Assert.Equal(new[] { "1", "2", "3" }, cards.Select(c => c.Id));
+            Assert.Equal(new[] { "1", "2", "3", "9" }, cards.Select(c => c.Id));
             Assert.Equal(48750.35, cards[0].Balance.Amount);
             Assert.Equal("4276 **** **** 1234", cards[0].NumberNative);
             Assert.Equal(2500.00, products.OfType<Account>().Single(a => a.Id == "5").Balance.Amount);

@@ -15,6 +15,15 @@ namespace BankServer.Erib
     {
         private static readonly CultureInfo Ru = new CultureInfo("ru-RU");
 
+        /// <summary>What the bank says of each delivery stage of a card.</summary>
+        private static readonly Dictionary<DeliveryStatusCode, string> DeliveryStages = new Dictionary<DeliveryStatusCode, string>
+        {
+            [DeliveryStatusCode.ERIB_IR_INPRODUCTION] = "Карта изготавливается",
+            [DeliveryStatusCode.ERIB_IR_DELIVERING] = "Карта доставляется в отделение",
+            [DeliveryStatusCode.ERIB_IR_CONTACTBANK] = "Обратитесь в банк",
+            [DeliveryStatusCode.ERIB_IR_READY] = "Карта выдана",
+        };
+
         public static void Map(WebApplication app, Bank bank)
         {
             Erib.Map(app, bank, "/private/products/list.do", call =>
@@ -101,14 +110,15 @@ namespace BankServer.Erib
                 },
             }));
 
-            // A card being made is ready five working days (a week) after its claim, in the office the claim chose.
+            // A card being made is at the delivery stage the data file gives it, else in production, ready five
+            // working days (a week) after its claim, in the office the claim chose.
             Erib.Map(app, bank, "/private/cards/deliveryCard.do", call => Find(call, ProductKinds.Cards, card =>
                 new DetailInfoDeliveryCardResponse
                 {
                     CardStatus = card.State == "delivery"
-                        ? new DeliveryCardStatus { Code = new EnumHolder<DeliveryStatusCode>(DeliveryStatusCode.ERIB_IR_INPRODUCTION), StatusDescription = "Карта изготавливается" }
-                        : new DeliveryCardStatus { Code = new EnumHolder<DeliveryStatusCode>(DeliveryStatusCode.ERIB_IR_READY), StatusDescription = "Карта выдана" },
-                    CardReadyDate = card.State == "delivery" ? Date(card.OpenDate?.AddDays(7)) : null,
+                        ? DeliveryStage(Enum.Parse<DeliveryStatusCode>(card.Delivery ?? nameof(DeliveryStatusCode.ERIB_IR_INPRODUCTION)))
+                        : DeliveryStage(DeliveryStatusCode.ERIB_IR_READY),
+                    CardReadyDate = card.State == "delivery" && card.Delivery == null ? Date(card.OpenDate?.AddDays(7)) : null,
                     OfficeAddress = bank.Documents.Values.Select(d => d.Tag).OfType<CardClaim>().FirstOrDefault(c => c.Card == card)?.Place
                         ?? bank.Section<BankDetails>("bankDetails")?.OfficeAddress,
                 }));
@@ -253,6 +263,11 @@ namespace BankServer.Erib
         public static string Title(Product product)
         {
             return $"{product.Name} {product.Number?.Substring(Math.Max(0, product.Number.Length - 4))}";
+        }
+
+        private static DeliveryCardStatus DeliveryStage(DeliveryStatusCode code)
+        {
+            return new DeliveryCardStatus { Code = new EnumHolder<DeliveryStatusCode>(code), StatusDescription = DeliveryStages.GetValueOrDefault(code) };
         }
 
         public static Card Card(Product card)
