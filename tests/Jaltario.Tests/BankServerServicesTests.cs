@@ -4,6 +4,7 @@ using Jaltario.Common.Configuration;
 using Jaltario.Common.Services;
 using Jaltario.Gosuslugi;
 using Jaltario.Mail;
+using Jaltario.Messenger;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.RequestManagers.Erib;
@@ -62,6 +63,14 @@ namespace Jaltario.Tests
             await using var server = await BankServerHost.Start();
             server.Bank.Data["telecomPhones"] = new Newtonsoft.Json.Linq.JArray();
             Assert.Empty(await (await server.SignedIn()).GetInstance<ITelecomManager>().GetPhoneList());
+        }
+
+        [Fact]
+        public async Task OldChatsRating_HasAPointForEachOfTheFiveStars()
+        {
+            await using var server = await BankServerHost.Start();
+            var rating = await (await server.SignedIn()).GetInstance<IMessengerManager>().GetRatingAsync();
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, rating.Points.Select(p => p.No));
         }
 
         [Fact]
