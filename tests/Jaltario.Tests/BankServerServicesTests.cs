@@ -6,9 +6,11 @@ using Jaltario.Common.Models;
 using Jaltario.Common.Services;
 using Jaltario.Gosuslugi;
 using Jaltario.Mail;
+using Jaltario.Messenger;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.RequestManagers.Erib;
+using Jaltario.Telecom;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Mail;
 using Jaltario.ViewModels.Payments;
@@ -55,6 +57,22 @@ namespace Jaltario.Tests
                 await ViewModelTests.Until(() => navigation.CurrentViewModel() == view);
                 Assert.Equal("RE: Новые условия по вкладам", (await mail.GetSentAsync()).First().Subject);
             });
+        }
+
+        [Fact]
+        public async Task Telecom_ACustomerWithoutTelecomPhones_GetsNoPhones()
+        {
+            await using var server = await BankServerHost.Start();
+            server.Bank.Data["telecomPhones"] = new Newtonsoft.Json.Linq.JArray();
+            Assert.Empty(await (await server.SignedIn()).GetInstance<ITelecomManager>().GetPhoneList());
+        }
+
+        [Fact]
+        public async Task OldChatsRating_HasAPointForEachOfTheFiveStars()
+        {
+            await using var server = await BankServerHost.Start();
+            var rating = await (await server.SignedIn()).GetInstance<IMessengerManager>().GetRatingAsync();
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, rating.Points.Select(p => p.No));
         }
 
         [Fact]
