@@ -416,6 +416,11 @@ internal static class Program
                 Items.Add(segment);
                 text.Append($"{indent}[{Items.Count}] segment\n");
                 return;
+            case Image pin when pin.Tag != null && pin.Opacity > 0:
+                // A pin on the map: its image carries the point (or the merged points) it stands for.
+                Items.Add(pin);
+                text.Append($"{indent}[{Items.Count}] pin {Describe(pin.Tag, 1)}\n");
+                return;
             case TextBox box:
                 text.Append($"{indent}{box.Name ?? "text box"}: \"{box.Text}\"\n");
                 return;

@@ -783,6 +783,8 @@ namespace Windows.UI.Xaml.Media
                     return contentControl.Content is UIElement content ? new List<DependencyObject> { content } : new List<DependencyObject>();
                 case Border border:
                     return border.Child == null ? new List<DependencyObject>() : new List<DependencyObject> { border.Child };
+                case Windows.UI.Xaml.Controls.Maps.MapControl map:
+                    return map.Children.ToList();
                 default:
                     return new List<DependencyObject>();
             }
