@@ -192,7 +192,7 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task AutoTransfer_Weekly_ItsDocumentShowsThePeriodChosen()
+        public async Task AutoTransfer_Weekly_IsSavedAsItsDraftsDocument_WhichShowsThePeriodChosen()
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
@@ -203,6 +203,7 @@ namespace Jaltario.Tests
 
             var period = saved.Document.CreateP2PAutoTransferClaim.AutoSubDetails.Always.LongOfferEventType;
             Assert.Equal("ONCE_IN_WEEK", period.MultiTypeValue.AvailableValues.Single(v => v.Selected).Value);
+            Assert.Equal(draft.TransactionToken, saved.Document.Id);
         }
 
         [Fact]
