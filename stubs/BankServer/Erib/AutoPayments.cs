@@ -377,12 +377,6 @@ namespace BankServer.Erib
             return DocumentOrOperation(call) ?? (call["transactionToken"] is string token && call.Bank.Documents.TryGetValue(token, out var d) ? d : null);
         }
 
-        /// <summary>The document a save fills: the draft the server gave for the form, which keeps its number, or a new one.</summary>
-        private static Document Saved(Call call, string form)
-        {
-            return Draft(call) is Document draft && draft.Form == form && draft.State == "draft" ? draft : Payments.Create(call.Bank, form);
-        }
-
         // ---- Autotransfers to the customer's own card or to another client ----
 
         private static P2PAutoTransferClaimFields TransferFields(Bank bank)
@@ -509,7 +503,7 @@ namespace BankServer.Erib
                 Requisite = (values.GetValueOrDefault("receiverSubType") == "ourCard" ? client?.Card : client?.Phone) ?? to.Number,
                 Fields = values,
             };
-            var document = Saved(call, TransferForm);
+            var document = Payments.Saved(call.Bank, Draft(call), TransferForm);
             foreach (var value in values.Where(v => v.Key != "operation" && v.Key != "transactionToken")) document.Fields[value.Key] = value.Value;
             document.State = "saved";
             document.Tag = new Transfer
@@ -544,7 +538,7 @@ namespace BankServer.Erib
                 var id = Draft(call)?.Fields.GetValueOrDefault("id") ?? call["linkId"];
                 var a = call.Bank.State<AutoPaymentsState>().AutoPayments.FirstOrDefault(x => x.Id == id) ?? throw new Refusal("Автоплатеж не найден.");
                 var transfer = save(call, a);
-                var document = Saved(call, form);
+                var document = Payments.Saved(call.Bank, Draft(call), form);
                 foreach (var field in call.Fields.Where(f => f.Key != "operation" && f.Key != "form" && f.Key != "transactionToken")) document.Fields[field.Key] = field.Value;
                 document.State = "saved";
                 document.Tag = transfer;
@@ -766,7 +760,7 @@ namespace BankServer.Erib
                 Requisite = values.GetValueOrDefault("receiverAccountExternal"),
                 Fields = values,
             };
-            var document = Saved(call, SubscriptionForm);
+            var document = Payments.Saved(call.Bank, Draft(call), SubscriptionForm);
             foreach (var value in values) document.Fields[value.Key] = value.Value;
             document.State = "saved";
             document.Tag = new Transfer
@@ -822,7 +816,7 @@ namespace BankServer.Erib
                 Receiver = provider.Name,
                 Requisite = string.Join(", ", requisites.Values),
             };
-            var document = Saved(call, Form);
+            var document = Payments.Saved(call.Bank, Draft(call), Form);
             foreach (var field in merged.Where(f => f.Key != "operation" && f.Key != "transactionToken" && f.Key != "id")) document.Fields[field.Key] = field.Value;
             document.State = "saved";
             document.Tag = new Transfer

@@ -131,8 +131,7 @@ namespace BankServer.Erib
             {
                 var transfer = save(call);
                 // A save naming a draft the server gave (the organisation transfer's requisites step) fills that document.
-                var document = call["documentNumber"] is string number && call.Bank.Documents.TryGetValue(number, out var draft) && draft.Form == form && draft.State == "draft"
-                    ? draft : Payments.Create(call.Bank, form);
+                var document = Payments.Saved(call.Bank, call["documentNumber"] is string number ? call.Bank.Documents.GetValueOrDefault(number) : null, form);
                 foreach (var field in call.Fields.Where(f => f.Key != "operation" && f.Key != "form" && f.Key != "transactionToken"))
                 {
                     document.Fields[field.Key] = field.Value;

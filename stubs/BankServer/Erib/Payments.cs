@@ -71,6 +71,12 @@ namespace BankServer.Erib
             return document;
         }
 
+        /// <summary>The document a save fills: the draft the server gave for the form (which keeps its number), or else a new one.</summary>
+        public static Document Saved(Bank bank, Document draft, string form)
+        {
+            return draft != null && draft.Form == form && draft.State == "draft" ? draft : Create(bank, form);
+        }
+
         public static void Map(WebApplication app, Bank bank)
         {
             var table = Tables.GetOrCreateValue(bank);
