@@ -6,6 +6,7 @@ using Jaltario.Common.Models;
 using Jaltario.Common.Services;
 using Jaltario.Components.Controls;
 using Jaltario.Payments;
+using Jaltario.Payments.Steps;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.RequestManagers.Erib;
@@ -94,13 +95,28 @@ namespace Jaltario.Tests
             return fields;
         }
 
+        /// <summary>An autotransfer from card:1 to the receiver given, its draft saved with the first date tomorrow and the values given.</summary>
+        private static async Task<(PaymentResponse Draft, PaymentResponse Saved)> AutoTransferSaved(IEribRequestManager erib, string[] receiver, params string[] values)
+        {
+            var draft = await erib.PaymentMakeLongOffer(Fields(receiver.Concat(new[] { "fromResource", "card:1" }).ToArray()));
+            var saved = await erib.PaymentSave(Fields(new[] { "transactionToken", draft.TransactionToken, "fromResource", "card:1",
+                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy") }.Concat(values).ToArray()), PaymentFormType.CreateP2PAutoTransferClaim);
+            return (draft, saved);
+        }
+
+        /// <summary>The first step of a form the app starts for an autopayment (its page's forms) or for a document (the autotransfer made of it).</summary>
+        private static Task<PayStep> Started(SimpleContainer container, PaymentFormType type, string id)
+        {
+            var parameters = new PayParameters { PaymentType = type };
+            parameters.AddCustomParameter(new AutoPaymentParams { Id = id });
+            return container.GetInstance<IPayService>().Start(parameters);
+        }
+
         /// <summary>Runs a form of an autopayment's page (edit with the values given, or pause, resume, delete) through the app's step and confirms it.</summary>
         private static async Task Changed(SimpleContainer container, PaymentFormType type, string id, params string[] values)
         {
             var pay = container.GetInstance<IPayService>();
-            var parameters = new PayParameters { PaymentType = type };
-            parameters.AddCustomParameter(new AutoPaymentParams { Id = id });
-            var form = await pay.Start(parameters);
+            var form = await Started(container, type, id);
             for (var i = 0; i < values.Length; i += 2) form.ResultFields.Single(f => f.Name == values[i]).Value = values[i + 1];
             Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
         }
@@ -128,9 +144,8 @@ namespace Jaltario.Tests
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
             var erib = container.GetInstance<IEribRequestManager>();
-            var draft = await erib.PaymentMakeLongOffer(Fields("receiverType", "ph", "receiverSubType", "ourPhone", "externalPhoneNumber", "9031112233", "fromResource", "card:1"));
-            var saved = await erib.PaymentSave(Fields("transactionToken", draft.TransactionToken, "fromResource", "card:1", "sellAmount", "350",
-                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), "autoSubName", "Анне"), PaymentFormType.CreateP2PAutoTransferClaim);
+            var (_, saved) = await AutoTransferSaved(erib, new[] { "receiverType", "ph", "receiverSubType", "ourPhone", "externalPhoneNumber", "9031112233" },
+                "sellAmount", "350", "autoSubName", "Анне");
             await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
             var id = (await Listed(container)).Single().Id;
 
@@ -150,9 +165,8 @@ namespace Jaltario.Tests
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
             var erib = container.GetInstance<IEribRequestManager>();
-            var draft = await erib.PaymentMakeLongOffer(Fields("receiverType", "several", "receiverSubType", "severalCard", "fromResource", "card:1", "toResource", "card:2"));
-            var saved = await erib.PaymentSave(Fields("transactionToken", draft.TransactionToken, "fromResource", "card:1", "toResource", "card:2", "sellAmount", "900",
-                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), "autoSubName", "Копилка"), PaymentFormType.CreateP2PAutoTransferClaim);
+            var (_, saved) = await AutoTransferSaved(erib, new[] { "receiverType", "several", "receiverSubType", "severalCard", "toResource", "card:2" },
+                "toResource", "card:2", "sellAmount", "900", "autoSubName", "Копилка");
             await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
             var run = await erib.PaymentSave(Fields("fromResource", "card:1", "toResource", "card:2", "sellAmount", "900"), PaymentFormType.InternalPayment);
             await erib.PaymentConfirm(run.Document.Id, run.TransactionToken);
@@ -176,10 +190,8 @@ namespace Jaltario.Tests
             await erib.PaymentConfirm(transfer.Document.Id, transfer.TransactionToken);
 
             // «создать автоперевод» on the finished transfer.
-            var parameters = new PayParameters { PaymentType = PaymentFormType.Autopayment };
-            parameters.AddCustomParameter(new AutoPaymentParams { Id = transfer.Document.Id });
             var pay = container.GetInstance<IPayService>();
-            var form = await pay.Start(parameters);
+            var form = await Started(container, PaymentFormType.Autopayment, transfer.Document.Id);
             Assert.True(form.IsSuccess);
             Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
             var made = (await Listed(container)).Single();
@@ -197,9 +209,8 @@ namespace Jaltario.Tests
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
             var erib = container.GetInstance<IEribRequestManager>();
-            var draft = await erib.PaymentMakeLongOffer(Fields("receiverType", "ph", "receiverSubType", "ourCard", "externalCardNumber", "4276380044445555", "fromResource", "card:1"));
-            var saved = await erib.PaymentSave(Fields("transactionToken", draft.TransactionToken, "fromResource", "card:1", "sellAmount", "500", "longOfferEventType", "ONCE_IN_WEEK",
-                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), "autoSubName", "Анне"), PaymentFormType.CreateP2PAutoTransferClaim);
+            var (draft, saved) = await AutoTransferSaved(erib, new[] { "receiverType", "ph", "receiverSubType", "ourCard", "externalCardNumber", "4276380044445555" },
+                "sellAmount", "500", "longOfferEventType", "ONCE_IN_WEEK", "autoSubName", "Анне");
 
             var period = saved.Document.CreateP2PAutoTransferClaim.AutoSubDetails.Always.LongOfferEventType;
             Assert.Equal("ONCE_IN_WEEK", period.MultiTypeValue.AvailableValues.Single(v => v.Selected).Value);
@@ -212,17 +223,13 @@ namespace Jaltario.Tests
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
             var erib = container.GetInstance<IEribRequestManager>();
-            var draft = await erib.PaymentMakeLongOffer(Fields("receiverType", "ph", "receiverSubType", "ourPhone", "externalPhoneNumber", "9031112233", "fromResource", "card:1"));
-            var saved = await erib.PaymentSave(Fields("transactionToken", draft.TransactionToken, "fromResource", "card:1", "sellAmount", "350",
-                "longOfferStartDate", DateTime.Today.AddDays(1).ToString("dd.MM.yyyy"), "autoSubName", "Анне"), PaymentFormType.CreateP2PAutoTransferClaim);
+            var (_, saved) = await AutoTransferSaved(erib, new[] { "receiverType", "ph", "receiverSubType", "ourPhone", "externalPhoneNumber", "9031112233" },
+                "sellAmount", "350", "autoSubName", "Анне");
             await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
 
-            var pay = container.GetInstance<IPayService>();
-            var parameters = new PayParameters { PaymentType = PaymentFormType.AutoPaymentTransferEdit };
-            parameters.AddCustomParameter(new AutoPaymentParams { Id = (await Listed(container)).Single().Id });
-            var form = await pay.Start(parameters);
+            var form = await Started(container, PaymentFormType.AutoPaymentTransferEdit, (await Listed(container)).Single().Id);
             form.ResultFields.Single(f => f.Name == "longOfferEventType").Value = "ONCE_IN_WEEK";
-            var document = await pay.Next(form);
+            var document = await container.GetInstance<IPayService>().Next(form);
             Assert.Equal("ONCE_IN_WEEK", document.ResultFields.Single(f => f.Name == "longOfferEventType").Value);
         }
 
@@ -237,9 +244,7 @@ namespace Jaltario.Tests
                 PaymentFormType.RurPayment);
             await erib.PaymentConfirm(transfer.Document.Id, transfer.TransactionToken);
 
-            var parameters = new PayParameters { PaymentType = PaymentFormType.Autopayment };
-            parameters.AddCustomParameter(new AutoPaymentParams { Id = transfer.Document.Id });
-            var form = await container.GetInstance<IPayService>().Start(parameters);
+            var form = await Started(container, PaymentFormType.Autopayment, transfer.Document.Id);
             Assert.Equal(2000m, decimal.Parse(form.ResultFields.Single(f => f.Name == "sellAmount").Value, System.Globalization.CultureInfo.InvariantCulture));
         }
     }

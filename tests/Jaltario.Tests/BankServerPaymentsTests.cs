@@ -171,9 +171,7 @@ namespace Jaltario.Tests
         [Fact]
         public async Task MoneyRequest_OfASenderInTheAddressBook_IsAnsweredWithTheRecommendedAmount()
         {
-            var dataRoot = Environment.GetEnvironmentVariable("JALTARIO_DATA");
-            Directory.CreateDirectory(dataRoot);
-            File.WriteAllText(Path.Combine(dataRoot, "contacts.json"), "[{\"firstName\":\"Анна\",\"lastName\":\"К.\",\"phones\":[\"+7 903 111-22-33\"]}]");
+            PickersTests.WriteAddressBook();
             await using var server = await BankServerHost.Start();
             ViewModelTests.OnUiThread(async () =>
             {

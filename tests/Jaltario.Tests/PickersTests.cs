@@ -78,12 +78,18 @@ namespace Jaltario.Tests
             });
         }
 
-        [Fact]
-        public async Task TransferAddressBook_AHeldContactsMenuItem_MakesItAFavouriteOnTheServer()
+        /// <summary>The phone's address book (contacts.json in the data folder): Анна К., +7 903 111-22-33.</summary>
+        internal static void WriteAddressBook()
         {
             var dataRoot = Environment.GetEnvironmentVariable("JALTARIO_DATA");
             Directory.CreateDirectory(dataRoot);
             File.WriteAllText(Path.Combine(dataRoot, "contacts.json"), "[{\"firstName\":\"Анна\",\"lastName\":\"К.\",\"phones\":[\"+7 903 111-22-33\"]}]");
+        }
+
+        [Fact]
+        public async Task TransferAddressBook_AHeldContactsMenuItem_MakesItAFavouriteOnTheServer()
+        {
+            WriteAddressBook();
             await using var server = await BankServerHost.Start();
             ViewModelTests.OnUiThread(async () =>
             {
@@ -105,9 +111,7 @@ namespace Jaltario.Tests
         [Fact]
         public async Task MobilePayment_PhoneFieldOpensTheAddressBook_TheContactPickedIsPaid()
         {
-            var dataRoot = Environment.GetEnvironmentVariable("JALTARIO_DATA");
-            Directory.CreateDirectory(dataRoot);
-            File.WriteAllText(Path.Combine(dataRoot, "contacts.json"), "[{\"firstName\":\"Анна\",\"lastName\":\"К.\",\"phones\":[\"+7 903 111-22-33\"]}]");
+            WriteAddressBook();
             await using var server = await BankServerHost.Start();
             ViewModelTests.OnUiThread(async () =>
             {
