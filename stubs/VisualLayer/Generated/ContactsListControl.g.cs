@@ -1,6 +1,7 @@
 // Generated part of 008_Jaltario/src/Components/Controls/ContactsListControl.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the resources, visual states and elements the .xaml declares (the work of the XAML
-// loader), sets the x:Name fields and hooks up the events it names.
+// loader), sets the x:Name fields, applies the x:Uid entries and hooks up the events it names.
+using Windows.ApplicationModel.Resources;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media.Animation;
@@ -33,11 +34,14 @@ namespace Jaltario.Components.Controls
             contactMenuFlyout.Items.Add(favoriteItem);
             Resources["ContactMenuFlyout"] = contactMenuFlyout;
 
+            // x:Uid="<Uid>": the loader sets the element's properties from the entries "<Uid>.<Property>" of the
+            // app's resources.
+            var resources = ResourceLoader.GetForCurrentView();
             GroupSelector = new ContentDialog();
             ContactsListView = new LiveSearchListView { IsItemClickEnabled = true };
-            EmptyMessage = new TextBlock { Visibility = Visibility.Collapsed, TextWrapping = TextWrapping.Wrap };
+            EmptyMessage = new TextBlock { Text = resources.GetString("ContactsEmptyMessage/Text"), Visibility = Visibility.Collapsed, TextWrapping = TextWrapping.Wrap };
             NoAccessMessage = new Grid { Visibility = Visibility.Collapsed };
-            NoAccessMessage.Children.Add(new TextBlock { TextWrapping = TextWrapping.Wrap });
+            NoAccessMessage.Children.Add(new TextBlock { Text = resources.GetString("ContactsNoAccessMessage/Text"), TextWrapping = TextWrapping.Wrap });
 
             var root = new Grid();
             root.Children.Add(GroupSelector);
@@ -83,6 +87,9 @@ namespace Jaltario.Components.Controls
             {
                 var held = (FrameworkElement)e.OriginalSource;
                 favoriteItem.DataContext = held.DataContext;
+                // Text bound to the contact's MenuItemText (listed for the markup in the type info): «добавить в
+                // избранные» or «удалить из избранных».
+                favoriteItem.Text = (held.DataContext as Jaltario.Contacts.ContactItem)?.MenuItemText;
                 contactMenuFlyout.ShowAt(held);
             };
         }
