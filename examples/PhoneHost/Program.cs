@@ -114,7 +114,11 @@ internal static class Program
                 case "back":
                     Ui.Post(() =>
                     {
-                        if (!ApplicationHost.PressBack())
+                        if (Windows.UI.Xaml.Controls.Primitives.FlyoutBase.Open is { } open)
+                        {
+                            open.Hide();
+                        }
+                        else if (!ApplicationHost.PressBack())
                         {
                             _app.Exit();
                         }
@@ -458,7 +462,12 @@ internal static class Program
         if (words.Length == 2 && words[0] == "tap" && int.TryParse(words[1], out var number) && number >= 1 && number <= Items.Count)
         {
             var item = Items[number - 1];
-            if (item is Button button)
+            if (Windows.UI.Xaml.Controls.Primitives.FlyoutBase.Open is { } open && !(item is MenuFlyoutItem))
+            {
+                // A tap beside an open flyout only closes it, as the phone's light dismiss does.
+                open.Hide();
+            }
+            else if (item is Button button)
             {
                 new Windows.UI.Xaml.Automation.Peers.ButtonAutomationPeer(button).Invoke();
             }
