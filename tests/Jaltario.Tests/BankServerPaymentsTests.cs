@@ -148,6 +148,23 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task AllRegions_Chosen_TheCategoryListsTheProvidersOfEveryRegion()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var profile = container.GetInstance<IProfileManager>();
+            async Task<string[]> Listed() =>
+                (await container.GetInstance<IEribRequestManager>().ServicesPayments("282", false, 20, 0)).Elements.Select(e => e.Title).ToArray();
+
+            Assert.DoesNotContain("Интернет Нева", await Listed());
+            // As the region list's «Все регионы» does: it has no regions under it, and is chosen.
+            var all = (await profile.GetRegions())[0];
+            Assert.Empty(await profile.GetSubRegions(all.Id));
+            Assert.True(await profile.SetSelectedRegion(all));
+            Assert.Contains("Интернет Нева", await Listed());
+        }
+
+        [Fact]
         public async Task ServiceFoundBySearch_OrProviderChosen_OpensThePaymentOfItsService()
         {
             await using var server = await BankServerHost.Start();

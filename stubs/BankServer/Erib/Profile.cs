@@ -1,6 +1,6 @@
 // Stands in for the node's customer profile: profile/info.do, the avatar (uploaded, cropped into
 // place, removed; served back under /avatar/{size}/{kind}/{path}), the regions (the data file's
-// "regions", those with a parentId under their parent) and the region chosen, the notification
+// "regions", those with a parentId under their parent) and the region chosen ("0": all), the notification
 // settings and the device's push token, and the telecom phone list of the data file's "telecomPhones".
 using System.Text;
 using Jaltario.Common.Models;
@@ -38,6 +38,9 @@ namespace BankServer.Erib
 
     public static class Profile
     {
+        /// <summary>The app's first region, «Все регионы»: chosen, the customer pays the providers of every region.</summary>
+        public static readonly Region AllRegions = new Region { Id = "0", Name = "Все регионы" };
+
         public static void Map(WebApplication app, Bank bank)
         {
             Erib.Map(app, bank, "/private/profile/info.do", call =>
@@ -93,7 +96,8 @@ namespace BankServer.Erib
             {
                 var parent = call["parentId"];
                 var regions = (bank.Section<List<RegionSeed>>("regions") ?? new List<RegionSeed>()).Where(r => r.ParentId == parent).ToList();
-                if (parent != null && regions.Count == 0 && bank.Section<List<RegionSeed>>("regions")?.Any(r => r.Id == parent) != true)
+                // "0", the app's own «Все регионы», has no regions under it.
+                if (parent != null && parent != AllRegions.Id && regions.Count == 0 && bank.Section<List<RegionSeed>>("regions")?.Any(r => r.Id == parent) != true)
                 {
                     return Erib.Failed<RegionsResponse>("Регион не найден.");
                 }
@@ -102,7 +106,7 @@ namespace BankServer.Erib
 
             Erib.Map(app, bank, "/private/profile/region.do", call =>
             {
-                var region = SessionArea.Regions(bank).FirstOrDefault(r => r.Id == call["regionId"]);
+                var region = SessionArea.Regions(bank).Append(AllRegions).FirstOrDefault(r => r.Id == call["regionId"]);
                 if (region == null)
                 {
                     return Erib.Failed<EmptyResponse>("Выберите регион из списка.", elementId: "regionId");

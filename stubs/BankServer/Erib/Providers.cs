@@ -1,5 +1,5 @@
 // Stands in for the node's dictionaries and service providers: national banks, the card issuer and
-// card currency, the providers of the data file (list, search in the region chosen, services) with
+// card currency, the providers of the data file (list and search in the region chosen, services) with
 // their payment form (RurPayJurSB), and the search of the payments history.
 using System.Text.RegularExpressions;
 using Jaltario.Common.Models;
@@ -110,7 +110,7 @@ namespace BankServer.Erib
             Erib.Map(app, bank, "/private/provider/list.do", call =>
             {
                 var categories = call.Bank.Section<List<ProviderCategory>>("providerCategories");
-                var providers = All(call.Bank).Where(p => call["autoPayment"] != "true" || p.AutoPayment);
+                var providers = All(call.Bank).Where(p => call["autoPayment"] != "true" || p.AutoPayment).Where(p => Serves(p, call.Bank.Customer.RegionId));
                 var elements = string.IsNullOrEmpty(call["categoryId"])
                     ? categories.Where(c => providers.Any(p => p.CategoryId == c.Id)).Select(c => new ServicesPaymentElement { Id = c.Id, Type = ServicesPaymentType.category, Title = c.Title })
                     : providers.Where(p => p.CategoryId == call["categoryId"]).Select(p => new ServicesPaymentElement
@@ -130,10 +130,8 @@ namespace BankServer.Erib
             Erib.Map(app, bank, "/private/provider/search.do", call =>
             {
                 var text = (call["search"] ?? "").Trim();
-                // A region sent ("0": all of them) finds its own providers and those of every region.
-                var region = call["regionId"];
                 var found = All(call.Bank).Where(p => call["autoPayment"] != "true" || p.AutoPayment)
-                    .Where(p => p.Regions == null || string.IsNullOrEmpty(region) || region == "0" || p.Regions.Contains(region))
+                    .Where(p => Serves(p, call["regionId"]))
                     .Where(p => text.Length > 0 && (Contains(p.Name, text) || p.Inn == text || p.Services.Any(s => Contains(s.Name, text))));
                 return new ProviderAndOperationsSearchResponse
                 {
@@ -162,6 +160,12 @@ namespace BankServer.Erib
         public static List<ServiceProvider> All(Bank bank)
         {
             return bank.Section<List<ServiceProvider>>("providers") ?? new List<ServiceProvider>();
+        }
+
+        /// <summary>Whether a provider is paid in a region: one of its own, or any when it names none or the region is "0" (all of them) or none.</summary>
+        private static bool Serves(ServiceProvider provider, string region)
+        {
+            return provider.Regions == null || string.IsNullOrEmpty(region) || region == Profile.AllRegions.Id || provider.Regions.Contains(region);
         }
 
         private static bool Contains(string text, string part)
