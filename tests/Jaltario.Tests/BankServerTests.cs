@@ -183,6 +183,18 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Configuration_LinksTheManualAndTheAnalyticsAgreementToThisServer_WhichAnswersThem()
+        {
+            await using var server = await BankServerHost.Start();
+            var configurations = await Configuration(await server.SignedIn());
+
+            Assert.True(configurations.AnalyticsAgreement);
+            using var http = new HttpClient();
+            Assert.Contains("Руководство пользователя", await http.GetStringAsync(configurations.UserManualLink));
+            Assert.Contains("обезличенных данных", await http.GetStringAsync(configurations.AnalyticsAgreementLink));
+        }
+
+        [Fact]
         public async Task History_AnOperationMadeInTheApp_OpensOnThePaymentScreenWithItsDetails()
         {
             await using var server = await BankServerHost.Start();

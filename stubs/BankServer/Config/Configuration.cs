@@ -3,8 +3,9 @@
 // where "{server}" (scheme, host and port) and "{host}" (host and port) stand for this server's
 // own address, so the UFS host and the push servers it names are this server too. The marketplace
 // (newmarketplace) is on, and its promo file (promo/{node}.promo_2_wp.xml) recommends the data
-// file's provider categories with their providers. The licence agreement the configuration links
-// to is the data file's "licenseAgreement", as a page of this server.
+// file's provider categories with their providers. The licence agreement, the user's manual and the
+// analytics agreement the configuration links to are the data file's "licenseAgreement", "manual" and
+// "analyticsAgreement", as pages of this server.
 using BankServer.Erib;
 using Jaltario.Common.Configuration;
 using Jaltario.Common.Configuration.AppConfigSetting;
@@ -44,12 +45,15 @@ namespace BankServer.Config
                 };
             });
 
-            app.MapGet("/PhizIC-res/licenseAgreement.html", () =>
+            foreach (var name in new[] { "licenseAgreement", "manual", "analyticsAgreement" })
             {
-                var licence = bank.Data["licenseAgreement"];
-                return Results.Content($"<html><head><title>{licence["title"]}</title></head><body><h1>{licence["title"]}</h1><p>{licence["text"]}</p></body></html>",
-                    "text/html; charset=utf-8");
-            });
+                app.MapGet($"/PhizIC-res/{name}.html", () =>
+                {
+                    var page = bank.Data[name];
+                    return Results.Content($"<html><head><title>{page["title"]}</title></head><body><h1>{page["title"]}</h1><p>{page["text"]}</p></body></html>",
+                        "text/html; charset=utf-8");
+                });
+            }
         }
 
         /// <summary>The data file's section with {server} and {host} replaced by the address the request came to.</summary>
