@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using Jaltario.Alf;
+using Jaltario.Common;
 using Jaltario.Common.Configuration;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
@@ -65,6 +66,13 @@ namespace Jaltario.Tests
             await using var server = await BankServerHost.Start();
             server.Bank.Data["telecomPhones"] = new Newtonsoft.Json.Linq.JArray();
             Assert.Empty(await (await server.SignedIn()).GetInstance<ITelecomManager>().GetPhoneList());
+        }
+
+        [Fact]
+        public async Task CustomersPhone_IsTheOneTheITunesPaymentsFirstStepCarries()
+        {
+            await using var server = await BankServerHost.Start();
+            Assert.Equal("9161234567", await (await server.SignedIn()).GetInstance<IProfileManager>().GetPhoneNumber());
         }
 
         [Fact]

@@ -42,6 +42,8 @@ namespace BankServer.Erib
         public string Name;
         public string Title;
         public string Mask;
+        /// <summary>Filled with the customer's phone (the app reads it from the iTunes payment's phone field).</summary>
+        public bool CustomerPhone;
     }
 
     public sealed class ProviderCategory
@@ -218,7 +220,7 @@ namespace BankServer.Erib
         private static InitialData ServiceInit(Call call)
         {
             var (provider, service) = Find(call);
-            var fields = service.Fields.Select(f => Text(FieldName(f), f.Title, null, true)).ToList();
+            var fields = service.Fields.Select(f => Text(FieldName(f), f.Title, f.CustomerPhone ? call.Bank.Customer.Phone : null, true)).ToList();
             var amount = MoneyField("amount", service.AmountTitle ?? "Сумма", null, "RUB", true);
             amount.IsSum = true;
             fields.Add(amount);
