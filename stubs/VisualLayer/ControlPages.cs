@@ -156,7 +156,7 @@ namespace Jaltario.Pages.Payments.DepositOpening
     /// Page of DepositOpeningViewModel: the view of the deposit chosen in its pivot (SelectedItem, the first deposit
     /// when none is), bound to it.
     /// </summary>
-    public sealed class DepositOpeningPage : Page
+    public sealed class DepositOpeningPage : CachedPage
     {
         private readonly ContentControl _pivotItem = new ContentControl();
         private DepositOpeningViewModel _bound;

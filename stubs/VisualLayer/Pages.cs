@@ -1,6 +1,6 @@
 // Plain stand-ins for the XAML pages and tutorial views, which are not in the first commit. ContainerHelper
 // (navigation settings, tutorials) and PushService name them by typeof; each page is the page of the view model of the
-// same stem.
+// same stem. A page whose type info names CachedPage as its base derives from it, so the frame keeps it.
 
 namespace Jaltario.Pages
 {
@@ -15,7 +15,7 @@ namespace Jaltario.Pages
     /// Page of MenuViewModel (main menu after login). Its pivot shows the view of the chosen screen (SelectedItem)
     /// where one is built (the Payments page's list), bound to that screen as cal:View.Model binds it.
     /// </summary>
-    public sealed class MenuPage : Windows.UI.Xaml.Controls.Page
+    public sealed class MenuPage : CachedPage
     {
         private readonly Windows.UI.Xaml.Controls.ContentControl _pivotItem = new Windows.UI.Xaml.Controls.ContentControl();
         private ViewModels.MenuViewModel _menu;
@@ -47,6 +47,26 @@ namespace Jaltario.Pages
             _pivotItem.Content = view;
             view?.RaiseLoaded();
         }
+    }
+}
+
+namespace Jaltario.Pages.Payments.Crowdgifting
+{
+    /// <summary>
+    /// Page of CrowdgiftingViewModel (the money requests).
+    /// </summary>
+    public sealed class CrowdgiftingPage : CachedPage
+    {
+    }
+}
+
+namespace Jaltario.Pages.Payments.Template
+{
+    /// <summary>
+    /// Page of TemplatesListViewModel (the templates).
+    /// </summary>
+    public sealed class TemplatesListPage : CachedPage
+    {
     }
 }
 

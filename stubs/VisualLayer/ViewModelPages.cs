@@ -204,7 +204,7 @@ namespace Jaltario.Pages.Map
     /// Page of MapViewModel: the map control, and over it the list of points (PushpinList), the chosen point's details
     /// (DetailInfo) and the filter (MapFilter), each shown in its page state and bound to the view model.
     /// </summary>
-    public sealed class MapPage : Windows.UI.Xaml.Controls.Page
+    public sealed class MapPage : CachedPage
     {
         private readonly MapControl _mapControl;
         private readonly Controls.PushpinList _list = new Controls.PushpinList();

@@ -807,12 +807,15 @@ namespace Windows.UI.Xaml.Controls
     }
 
     /// <summary>
-    /// Navigates between pages: each navigation makes a new page (pages are not cached here) and keeps
-    /// the back and forward stacks.
+    /// Navigates between pages and keeps the back and forward stacks. A page left keeps or drops its instance as its
+    /// NavigationCacheMode then says: Required is kept whatever CacheSize, Enabled up to CacheSize pages (the oldest
+    /// dropped first), Disabled is dropped; the next navigation to that page type gets the kept instance, else a new one.
     /// </summary>
     public class Frame : ContentControl
     {
+        private readonly List<Page> _cached = new List<Page>();
         private object _parameter;
+        private int _cacheSize = 10;
 
         public IList<PageStackEntry> BackStack { get; } = new List<PageStackEntry>();
 
@@ -824,7 +827,16 @@ namespace Windows.UI.Xaml.Controls
 
         public bool CanGoForward => ForwardStack.Count > 0;
 
-        public int CacheSize { get; set; } = 10;
+        public int CacheSize
+        {
+            get { return _cacheSize; }
+            set
+            {
+                _cacheSize = value;
+                var enabled = _cached.Where(p => p.NavigationCacheMode == NavigationCacheMode.Enabled).ToList();
+                enabled.Take(Math.Max(0, enabled.Count - value)).ToList().ForEach(p => _cached.Remove(p));
+            }
+        }
 
         public Type CurrentSourcePageType { get; private set; }
 
@@ -896,7 +908,7 @@ namespace Windows.UI.Xaml.Controls
             object page;
             try
             {
-                page = CreatePage(type);
+                page = _cached.FirstOrDefault(p => p.GetType() == type) ?? CreatePage(type);
             }
             catch (Exception ex)
             {
@@ -928,6 +940,13 @@ namespace Windows.UI.Xaml.Controls
             }
 
             var from = Content as Page;
+            _cached.Remove(page as Page);
+            if (from != null && from.NavigationCacheMode != NavigationCacheMode.Disabled)
+            {
+                _cached.RemoveAll(p => p.GetType() == from.GetType());
+                _cached.Add(from);
+                CacheSize = _cacheSize;
+            }
             var args = new NavigationEventArgs(page, mode, parameter, type);
             from?.OnNavigatedFrom(args);
             Content = page;

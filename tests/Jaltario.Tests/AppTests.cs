@@ -322,6 +322,24 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public void MapReturnedToFromTheCityListShowsItsPinsOnTheSamePage()
+        {
+            var phone = Phone.Start();
+            var navigation = phone.Navigation;
+            phone.Run(() => IoC.Get<IAppSettings>().MapTypeFilter = ObjType.none);
+            phone.Run(() => navigation.NavigateToViewModel<MapViewModel>());
+            var map = phone.Show<MapViewModel>();
+
+            // A city picked in the list goes back to the map, whose page the frame kept with the pins' map control.
+            phone.Run(() => navigation.NavigateToViewModel<RegionsViewModel>());
+            phone.Show<RegionsViewModel>();
+            phone.Run(() => navigation.GoBack());
+
+            Assert.Same(map, phone.Show<MapViewModel>());
+            Assert.NotEmpty(((MapPage)map.GetView()).GetMapControl().Children);
+        }
+
+        [Fact]
         public void MenuOrMainFollowsLoginState()
         {
             var phone = Phone.Start();
