@@ -267,6 +267,23 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task ServicePayment_RepeatedFromTheHistory_IsPaidToItsProvider()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var operation = (await container.GetInstance<IEribRequestManager>().PaymentsList(DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy"), DateTime.Today.ToString("dd.MM.yyyy"), 10, 0, null, false))
+                .Operations.First(o => o.Form.Value == PaymentFormType.RurPayJurSB);
+            var pay = container.GetInstance<IPayService>();
+            var view = await pay.Start(new HistoryNavigator(container).Tapped(operation));
+
+            // «Повторить» saves what the view shows, and the confirm pays the provider again.
+            var card = server.Bank.Product("2").Balance;
+            Assert.True((await pay.Confirm(await pay.Next(view))).IsSuccess);
+            Assert.Equal(card - 640, server.Bank.Product("2").Balance);
+            Assert.Equal("Мобильная связь", server.Bank.Operations.First().Counterpart);
+        }
+
+        [Fact]
         public async Task Payment_WithAnEmptyRequiredFieldOverTheBalanceOrFromACardInDelivery_IsRefusedAndMovesNothing()
         {
             await using var server = await BankServerHost.Start();

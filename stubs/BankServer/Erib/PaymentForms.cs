@@ -445,18 +445,18 @@ namespace BankServer.Erib
                 "RurPayJurSB" => d => d.RurPayJurSbDocument = new RurPayJurSbDocument
                 {
                     FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
-                    Receiver = new Receiver
+                    // A provider's payment shows its requisites and what it paid, as its own document would: a repeat sends them back.
+                    Receiver = provider != null ? Providers.ReceiverOf(provider, provider.Services.First()) : new Receiver
                     {
                         Name = Text("receiverName", "Получатель", operation.Counterpart, false, false),
-                        ServiceName = Text("serviceName", "Услуга", provider?.Services.First().Name ?? operation.Category, false, false),
+                        ServiceName = Text("serviceName", "Услуга", operation.Category, false, false),
                     },
                     PaymentDetails = new PaymentDetails
                     {
-                        ExternalFields = new[]
-                        {
-                            Text("description", "Назначение", operation.Description, false, false),
-                            MoneyField("amount", "Сумма", amount, from.Currency, true, false),
-                        },
+                        ExternalFields = (operation.Paid ?? new Dictionary<string, string>())
+                            .Select(p => Text($"field({p.Key})", provider?.Services.First().Fields.FirstOrDefault(f => f.Name == p.Key)?.Title ?? p.Key, p.Value, false, false))
+                            .Append(Text("description", "Назначение", operation.Description, false, false))
+                            .Append(MoneyField("amount", "Сумма", amount, from.Currency, true, false)).ToArray(),
                         Commission = Erib.Money(0, from.Currency),
                     },
                 },
@@ -708,10 +708,14 @@ namespace BankServer.Erib
                     check.LoanPaymentCheck = new LoanPaymentCheck { FromAccountSelect = from, AgreementNumber = Text("agreementNumber", "Договор", transfer.To.Number, false, false), Amount = amount };
                     break;
                 case PaymentFormType.RurPayJurSB:
+                    // The provider's fields are titled as the document shows them («Номер телефона»).
+                    var shown = new PaymentDocument();
+                    transfer?.View?.Invoke(shown);
                     check.RurPayJurSbCheck = new RurPayJurSbCheck
                     {
                         FromResource = from, Amount = amount, Comission = commission, AuthCode = authCode, ReceiverName = receiver,
-                        KeyFields = document.Fields.Where(f => f.Key.StartsWith("field(")).Select(f => Text(f.Key, f.Key.Substring(6).TrimEnd(')'), f.Value, false, false)).ToArray(),
+                        KeyFields = document.Fields.Where(f => f.Key.StartsWith("field(")).Select(f => Text(f.Key,
+                            shown.RurPayJurSbDocument?.PaymentDetails.ExternalFields.FirstOrDefault(e => e.Name == f.Key)?.Title ?? f.Key.Substring(6).TrimEnd(')'), f.Value, false, false)).ToArray(),
                     };
                     break;
                 case PaymentFormType.JurPayment:

@@ -194,7 +194,8 @@ namespace BankServer.Erib
 
         /// <summary>
         /// The provider and service a payment names (recipient, service), or those of the template,
-        /// the copied document or the bar code it starts from.
+        /// the copied document or the bar code it starts from, or (a document of the history
+        /// repeated sends back what its view shows) the receiver's INN and account.
         /// </summary>
         public static (ServiceProvider, ProviderService) Find(Call call)
         {
@@ -205,7 +206,8 @@ namespace BankServer.Erib
             var recipient = call["recipient"] ?? values.GetValueOrDefault("recipient");
             var serviceId = call["service"] ?? values.GetValueOrDefault("service");
             var barCode = call["barCode"];
-            var provider = All(call.Bank).FirstOrDefault(p => barCode != null ? barCode.Contains(p.Inn) : p.Id == recipient)
+            var provider = All(call.Bank).FirstOrDefault(p => barCode != null ? barCode.Contains(p.Inn)
+                               : recipient != null ? p.Id == recipient : p.Inn == call["receiverINN"] && p.Account == call["receiverAccount"])
                            ?? throw new Refusal(barCode != null ? "Не удалось найти получателя по штрихкоду." : "Поставщик услуг не найден.");
             var service = provider.Services.FirstOrDefault(s => s.Id == serviceId) ?? provider.Services.First();
             return (provider, service);
