@@ -4,6 +4,7 @@ using Jaltario.Common.Configuration;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
 using Jaltario.Common.Services;
+using Jaltario.Common.Utils;
 using Jaltario.Components.Navigators;
 using Jaltario.Payments;
 using Jaltario.RequestManagers.Erib;
@@ -200,6 +201,17 @@ namespace Jaltario.Tests
                 await ViewModelTests.Until(() => screen.Step != null);
                 Assert.True(screen.Step.IsSuccess);
             });
+        }
+
+        [Fact]
+        public async Task History_TheCashFilter_ListsTheCashWithdrawal_WhichIsNotRepeated()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            await Configuration(container);
+            var cash = Assert.Single(await container.GetInstance<IHistoryManager>().GetHistoryAsync(true, false, FilterType.Cash));
+            Assert.Equal("Выдача наличных", cash.Description);
+            Assert.False(cash.Copyable.Value);
         }
 
         [Fact]

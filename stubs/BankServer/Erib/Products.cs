@@ -194,8 +194,8 @@ namespace BankServer.Erib
                 {
                     // The history is the customer's own payments: money that came in from outside is only in the statements.
                     Operations = bank.Operations.Where(o => o.From != null && o.Date >= from && o.Date < to)
-                        // Recommended operations are picked among those the customer can repeat: a card purchase (paid to no provider) is none.
-                        .Where(o => call["isNextBestAction"] != "true" || o.Form != "RurPayJurSB" || Providers.All(bank).Any(p => p.Name == o.Counterpart))
+                        // Recommended operations are picked among those the customer can repeat: a card purchase, cash or a payment to no provider is none.
+                        .Where(o => call["isNextBestAction"] != "true" || (History(o).Copyable.Value && (o.Form != "RurPayJurSB" || Providers.All(bank).Any(p => p.Name == o.Counterpart))))
                         .Skip(offset).Take(size).Select(o => History(o)).ToArray(),
                 };
             });
@@ -252,7 +252,8 @@ namespace BankServer.Erib
                 Description = operation.Description,
                 OperationAmount = Erib.Money(operation.Amount, operation.Currency),
                 IsMobilePayment = operation.Document != null,
-                Copyable = new BoolHolder(operation.From != null),
+                // Only a payment to a receiver is made again: not a card's purchase or cash taken at a terminal.
+                Copyable = new BoolHolder(operation.From != null && form.CanRepeatHistoryOperation()),
                 Templatable = operation.From != null,
                 Type = new EnumHolder<RepeatPaymentType>(form == PaymentFormType.RurPayJurSB ? RepeatPaymentType.servicePayment
                     : form == PaymentFormType.JurPayment ? RepeatPaymentType.jurPayment : RepeatPaymentType.payment),
