@@ -284,6 +284,21 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task CardPurchase_TappedInTheHistory_ShowsItsCardPlaceAmountAndDate_AndNoRepeat()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var operation = (await container.GetInstance<IEribRequestManager>().PaymentsList(DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy"), DateTime.Today.ToString("dd.MM.yyyy"), 10, 0, null, false))
+                .Operations.First(o => o.Form.Value == PaymentFormType.ExtCardPayment);
+
+            var step = await container.GetInstance<IPayService>().Start(new HistoryNavigator(container).Tapped(operation));
+            Assert.True(step.IsSuccess);
+            Assert.Equal(new[] { "fromResource", "description", "merchantName", "serviceName", "amount", "operationDate" }, step.ResultFields.Select(f => f.Name).Take(6));
+            Assert.Equal("Перекресток", step.ResultFields.Single(f => f.Name == "merchantName").Value);
+            Assert.Empty(step.ResultFields.OfType<FieldButton>());
+        }
+
+        [Fact]
         public async Task ServicePayment_RepeatedFromTheHistory_IsPaidToItsProvider()
         {
             await using var server = await BankServerHost.Start();

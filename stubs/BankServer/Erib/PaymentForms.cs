@@ -460,6 +460,35 @@ namespace BankServer.Erib
                         Commission = Erib.Money(0, from.Currency),
                     },
                 },
+                // A card's purchase or cash taken at a terminal is shown from what the operation holds: its card, place, amount and date.
+                "ExtCardPayment" => d =>
+                {
+                    d.ExternalPaymentsSubDocumentChoiceType = ExternalPaymentsSubDocumentChoiceType.ExtCardPaymentDocument;
+                    d.ExternalSubDocument = new ExtCardPaymentDocument
+                    {
+                        FromResource = Resource("fromResource", "Карта", new[] { from }, from),
+                        MerchantPoint = new Receiver
+                        {
+                            Description = Text("description", "Назначение", operation.Description, false, false),
+                            Name = Text("merchantName", "Торговая точка", operation.Counterpart, false, false),
+                            ServiceName = Text("serviceName", "Категория", operation.Category, false, false),
+                        },
+                        Amount = MoneyField("amount", "Сумма покупки", amount, operation.Currency, true, false),
+                        OperationDate = Claims.Date("operationDate", "Дата операции", operation.Date),
+                    };
+                },
+                "ExtCardCashOut" => d =>
+                {
+                    d.ExternalPaymentsSubDocumentChoiceType = ExternalPaymentsSubDocumentChoiceType.ExtCardCashOutDocument;
+                    d.ExternalSubDocument = new ExtCardCashOutDocument
+                    {
+                        FromResource = Resource("fromResource", "Карта", new[] { from }, from),
+                        Amount = MoneyField("amount", "Сумма выдачи", amount, operation.Currency, true, false),
+                        Description = Text("description", "Назначение", operation.Description, false, false),
+                        OperationDate = Claims.Date("operationDate", "Дата операции", operation.Date),
+                        Location = new Location { Address = Text("address", "Место", operation.Counterpart, false, false) },
+                    };
+                },
                 _ => null,
             };
             return new Document

@@ -28,6 +28,20 @@ namespace Jaltario.Payments.Steps
         protected sealed override List<FieldViewModel> DocumentToList(Document document) => null;
 
         /// <summary>
+        /// The external operation is shown from its sub-document; the null entries the steps yield
+        /// for missing parts are skipped.
+        /// </summary>
+        protected override List<FieldViewModel> RepeatDocumentToList(Document document)
+        {
+            var list = new List<FieldViewModel>();
+            foreach (var field in GetRepeatDocumentFields(document.ExternalSubDocument as T))
+            {
+                AddField(field, list);
+            }
+            return list;
+        }
+
+        /// <summary>
         /// Установка специфического действия для показываемого поля
         /// </summary>
         /// <param name="field">Поле</param>
