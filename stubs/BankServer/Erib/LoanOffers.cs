@@ -1,7 +1,7 @@
 // Stands in for the node's credit offers: the loan and credit card offers the bank has for the
 // customer (the data file's "loanOffers" and "loanCardOffers"), the card offer's options, the
 // offices to collect the card at ("offices") and the card claim (LoanCardOffer): confirmed, the
-// new credit card is issued in the chosen office with the limit chosen.
+// new credit card is issued in the chosen office with the limit chosen; edited before, its form again.
 using System.Globalization;
 using Jaltario.Common.Models;
 using Jaltario.Core;
@@ -125,35 +125,7 @@ namespace BankServer.Erib
                 }
                 var document = Payments.Create(bank, Form);
                 document.Tag = new CardClaim { Offer = offer };
-                var customer = bank.Customer;
-                var office = Ima.Offices(bank).FirstOrDefault() ?? new Jaltario.Ima.Office();
-                return Claims.Init(document, new InitialData
-                {
-                    LoanCardOffer = new LoanCardOfferInitialData
-                    {
-                        PassportNumber = Claims.Text("passportNumber", "Паспорт", bank.Data["customerPassport"]?.ToString(), false),
-                        Loan = Claims.Text("loan", "Предложение", offer.LoanId, false),
-                        OfferId = Claims.Text("offerId", "Предложение", offer.OfferId, false),
-                        IdWay = Claims.Text("idWay", "Способ получения", "office", false),
-                        Tb = Claims.Text("tb", "ТБ", office.Tb, false),
-                        Osb = Claims.Text("osb", "ОСБ", office.Osb, false),
-                        Vsp = Claims.Text("vsp", "ВСП", office.Vsp, false),
-                        Place = Claims.Text("place", "Отделение выдачи", office.Address, false),
-                        OfferType = Claims.Text("offerType", "Тип предложения", nameof(OfferType.newCard), false),
-                        DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id, false),
-                        DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today, false),
-                        CreditCard = Claims.Text("creditCard", "Кредитная карта", offer.Name, false),
-                        InterestRate = Claims.Number("interestRate", "Процентная ставка", offer.Rate, false),
-                        FirstYearPayment = Claims.Money("firstYearPayment", "Обслуживание в первый год", offer.FirstYear, "RUB"),
-                        NextYearPayment = Claims.Money("nextYearPayment", "Обслуживание в следующие годы", offer.NextYear, "RUB"),
-                        Amount = Claims.List("amount", "Кредитный лимит", Limits(offer).Select(l => (l.ToString("0"), l.ToString("N0", new CultureInfo("ru-RU")) + " руб.")), offer.Limit.ToString("0")),
-                        Currency = Claims.Text("currency", "Валюта", "RUB", false),
-                        SurName = Claims.Text("surName", "Фамилия", customer.SurName, false),
-                        FirstName = Claims.Text("firstName", "Имя", customer.FirstName, false),
-                        PatrName = Claims.Text("patrName", "Отчество", customer.PatrName, false),
-                        Duration = Claims.Text("duration", "Срок изготовления", "5 рабочих дней", false),
-                    },
-                });
+                return Claims.Init(document, OfferFields(bank, document, offer));
             });
 
             Payments.OnStep(bank, Form, "save", call =>
@@ -175,6 +147,7 @@ namespace BankServer.Erib
                 }
                 claim.Amount = amount.Value;
                 claim.Place = $"{office.Name}, {office.Address}";
+                document.Fields = new Dictionary<string, string>(call.Fields);
                 document.State = "saved";
                 return Claims.Reply(document, new AppDocument { LoanCardOfferDocument = ClaimDocument(bank, document, claim) });
             });
@@ -182,6 +155,10 @@ namespace BankServer.Erib
             Payments.OnConfirm(bank, Form, (call, document) =>
             {
                 var claim = (CardClaim)document.Tag;
+                if (call.Operation == "edit")
+                {
+                    return Claims.Edit(document, OfferFields(bank, document, claim.Offer));
+                }
                 if (document.State == "saved")
                 {
                     var id = bank.NextId();
@@ -205,6 +182,40 @@ namespace BankServer.Erib
                 }
                 return Claims.Reply(document, new AppDocument { LoanCardOfferDocument = ClaimDocument(bank, document, claim) });
             });
+        }
+
+        /// <summary>The claim's form for an offer, as init gives it and an edit gives it again.</summary>
+        private static InitialData OfferFields(Bank bank, Document document, CardOffer offer)
+        {
+            var customer = bank.Customer;
+            var office = Ima.Offices(bank).FirstOrDefault() ?? new Jaltario.Ima.Office();
+            return new InitialData
+            {
+                LoanCardOffer = new LoanCardOfferInitialData
+                {
+                    PassportNumber = Claims.Text("passportNumber", "Паспорт", bank.Data["customerPassport"]?.ToString(), false),
+                    Loan = Claims.Text("loan", "Предложение", offer.LoanId, false),
+                    OfferId = Claims.Text("offerId", "Предложение", offer.OfferId, false),
+                    IdWay = Claims.Text("idWay", "Способ получения", "office", false),
+                    Tb = Claims.Text("tb", "ТБ", office.Tb, false),
+                    Osb = Claims.Text("osb", "ОСБ", office.Osb, false),
+                    Vsp = Claims.Text("vsp", "ВСП", office.Vsp, false),
+                    Place = Claims.Text("place", "Отделение выдачи", office.Address, false),
+                    OfferType = Claims.Text("offerType", "Тип предложения", nameof(OfferType.newCard), false),
+                    DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id, false),
+                    DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today, false),
+                    CreditCard = Claims.Text("creditCard", "Кредитная карта", offer.Name, false),
+                    InterestRate = Claims.Number("interestRate", "Процентная ставка", offer.Rate, false),
+                    FirstYearPayment = Claims.Money("firstYearPayment", "Обслуживание в первый год", offer.FirstYear, "RUB"),
+                    NextYearPayment = Claims.Money("nextYearPayment", "Обслуживание в следующие годы", offer.NextYear, "RUB"),
+                    Amount = Claims.List("amount", "Кредитный лимит", Limits(offer).Select(l => (l.ToString("0"), l.ToString("N0", new CultureInfo("ru-RU")) + " руб.")), offer.Limit.ToString("0")),
+                    Currency = Claims.Text("currency", "Валюта", "RUB", false),
+                    SurName = Claims.Text("surName", "Фамилия", customer.SurName, false),
+                    FirstName = Claims.Text("firstName", "Имя", customer.FirstName, false),
+                    PatrName = Claims.Text("patrName", "Отчество", customer.PatrName, false),
+                    Duration = Claims.Text("duration", "Срок изготовления", "5 рабочих дней", false),
+                },
+            };
         }
 
         private static LoanCardOfferDocument ClaimDocument(Bank bank, Document document, CardClaim claim)
