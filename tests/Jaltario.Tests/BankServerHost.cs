@@ -23,6 +23,18 @@ namespace Jaltario.Tests
     /// </summary>
     internal sealed class BankServerHost : IAsyncDisposable
     {
+        /// <summary>The configuration, downloaded as the menu downloads it (the call does not wait), waited for until it tells it has come.</summary>
+        public static async Task<IAppConfigurations> Configured(SimpleContainer container, Func<IAppConfigurations, bool> loaded)
+        {
+            var configurations = container.GetInstance<IAppConfigurations>();
+            configurations.LoadConfiguration();
+            for (var i = 0; i < 100 && !loaded(configurations); i++)
+            {
+                await Task.Delay(50);
+            }
+            return configurations;
+        }
+
         private readonly WebApplication _app;
 
         private BankServerHost(WebApplication app, Bank bank)
@@ -85,12 +97,7 @@ namespace Jaltario.Tests
             if (registered)
             {
                 state = await auth.StartAuth("24680");
-                var configurations = container.GetInstance<IAppConfigurations>();
-                configurations.LoadConfiguration();
-                for (var i = 0; i < 100 && !configurations.ExtendedPermissionEnabled; i++)
-                {
-                    await Task.Delay(50);
-                }
+                await Configured(container, c => c.ExtendedPermissionEnabled);
             }
             else
             {

@@ -88,12 +88,7 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var configurations = container.GetInstance<IAppConfigurations>();
-            configurations.LoadConfiguration();
-            for (var i = 0; i < 100 && !configurations.NextBestAction; i++)
-            {
-                await Task.Delay(50);
-            }
+            var configurations = await BankServerHost.Configured(container, c => c.NextBestAction);
             Assert.True(configurations.NextBestAction);
 
             // The group's list: the customer's payment to a provider, repeated as the group's tap repeats it.

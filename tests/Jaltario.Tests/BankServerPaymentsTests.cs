@@ -265,8 +265,16 @@ namespace Jaltario.Tests
 
         private class HistoryNavigator : PaymentNavigator
         {
-            public HistoryNavigator(SimpleContainer c) : base(c.GetInstance<IAdvancedNavigationService>(), c.GetInstance<IStatusMessageService>(), c.GetInstance<IAppConfigurations>()) { }
-            public PayParameters Tapped(HistoryOperation operation) => CreatePayParameter(operation);
+            private readonly SimpleContainer _container;
+            public HistoryNavigator(SimpleContainer c) : base(c.GetInstance<IAdvancedNavigationService>(), c.GetInstance<IStatusMessageService>(), c.GetInstance<IAppConfigurations>()) { _container = c; }
+
+            /// <summary>The month's first history operation of a form, opened on the payment screen as its tap opens it.</summary>
+            public async Task<Jaltario.Payments.Steps.PayStep> Opened(PaymentFormType form)
+            {
+                var operation = (await _container.GetInstance<IEribRequestManager>().PaymentsList(DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy"), DateTime.Today.ToString("dd.MM.yyyy"), 10, 0, null, false))
+                    .Operations.First(o => o.Form.Value == form);
+                return await _container.GetInstance<IPayService>().Start(CreatePayParameter(operation));
+            }
         }
 
         [Fact]
@@ -274,11 +282,8 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var today = DateTime.Today.ToString("dd.MM.yyyy");
-            var operation = (await container.GetInstance<IEribRequestManager>().PaymentsList(DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy"), today, 10, 0, null, false))
-                .Operations.First(o => o.Form.Value == PaymentFormType.InternalPayment);
 
-            var step = await container.GetInstance<IPayService>().Start(new HistoryNavigator(container).Tapped(operation));
+            var step = await new HistoryNavigator(container).Opened(PaymentFormType.InternalPayment);
             Assert.True(step.IsSuccess);
             Assert.Contains(step.ResultFields, f => f.Name == "fromResource");
         }
@@ -288,10 +293,8 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var operation = (await container.GetInstance<IEribRequestManager>().PaymentsList(DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy"), DateTime.Today.ToString("dd.MM.yyyy"), 10, 0, null, false))
-                .Operations.First(o => o.Form.Value == PaymentFormType.ExtCardPayment);
 
-            var step = await container.GetInstance<IPayService>().Start(new HistoryNavigator(container).Tapped(operation));
+            var step = await new HistoryNavigator(container).Opened(PaymentFormType.ExtCardPayment);
             Assert.True(step.IsSuccess);
             Assert.Equal(new[] { "fromResource", "description", "merchantName", "serviceName", "amount", "operationDate" }, step.ResultFields.Select(f => f.Name).Take(6));
             Assert.Equal("Перекресток", step.ResultFields.Single(f => f.Name == "merchantName").Value);
@@ -303,10 +306,8 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var operation = (await container.GetInstance<IEribRequestManager>().PaymentsList(DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy"), DateTime.Today.ToString("dd.MM.yyyy"), 10, 0, null, false))
-                .Operations.First(o => o.Form.Value == PaymentFormType.RurPayJurSB);
             var pay = container.GetInstance<IPayService>();
-            var view = await pay.Start(new HistoryNavigator(container).Tapped(operation));
+            var view = await new HistoryNavigator(container).Opened(PaymentFormType.RurPayJurSB);
 
             // «Повторить» saves what the view shows, and the confirm pays the provider again.
             var card = server.Bank.Product("2").Balance;

@@ -83,12 +83,7 @@ namespace Jaltario.Tests
 
             // The menu has loaded the configuration (which allows promo deposits); the deposits
             // screen opened next offers the promo rate: 7.5% plus the code's 1%.
-            var configurations = container.GetInstance<IAppConfigurations>();
-            configurations.LoadConfiguration();
-            for (var i = 0; i < 100 && !configurations.PromoDepositOpening; i++)
-            {
-                await Task.Delay(50);
-            }
+            await BankServerHost.Configured(container, c => c.PromoDepositOpening);
             var screen = container.GetInstance<DepositOpeningViewModel>();
             // On the UI thread, as the phone runs it: the deposits' details load at once and share one cache.
             ViewModelTests.OnUiThread(() => screen.Load());

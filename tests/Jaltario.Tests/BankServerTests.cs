@@ -27,16 +27,10 @@ namespace Jaltario.Tests
             return server.Bank.State<CsaState>().Registrations.Values.Last().SmsCode;
         }
 
-        /// <summary>The configuration, downloaded as the menu downloads it (the call does not wait).</summary>
-        private static async Task<IAppConfigurations> Configuration(SimpleContainer container)
+        /// <summary>The configuration, downloaded as the menu downloads it, once it names the push servers.</summary>
+        private static Task<IAppConfigurations> Configuration(SimpleContainer container)
         {
-            var configurations = container.GetInstance<IAppConfigurations>();
-            configurations.LoadConfiguration();
-            for (var i = 0; i < 100 && configurations.GetPushPlatforms().Count == 0; i++)
-            {
-                await Task.Delay(50);
-            }
-            return configurations;
+            return BankServerHost.Configured(container, c => c.GetPushPlatforms().Count > 0);
         }
 
         [Fact]
