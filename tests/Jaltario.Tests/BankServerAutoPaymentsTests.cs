@@ -104,6 +104,16 @@ namespace Jaltario.Tests
             return (draft, saved);
         }
 
+        /// <summary>An autotransfer of 350 to a client's phone («Анне»), confirmed: its id in the Автоплатежи list.</summary>
+        private static async Task<string> AutoTransferToAClientConfirmed(SimpleContainer container)
+        {
+            var erib = container.GetInstance<IEribRequestManager>();
+            var (_, saved) = await AutoTransferSaved(erib, new[] { "receiverType", "ph", "receiverSubType", "ourPhone", "externalPhoneNumber", "9031112233" },
+                "sellAmount", "350", "autoSubName", "Анне");
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+            return (await Listed(container)).Single().Id;
+        }
+
         /// <summary>The first step of a form the app starts for an autopayment (its page's forms) or for a document (the autotransfer made of it).</summary>
         private static Task<PayStep> Started(SimpleContainer container, PaymentFormType type, string id)
         {
@@ -143,11 +153,7 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var erib = container.GetInstance<IEribRequestManager>();
-            var (_, saved) = await AutoTransferSaved(erib, new[] { "receiverType", "ph", "receiverSubType", "ourPhone", "externalPhoneNumber", "9031112233" },
-                "sellAmount", "350", "autoSubName", "Анне");
-            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
-            var id = (await Listed(container)).Single().Id;
+            var id = await AutoTransferToAClientConfirmed(container);
 
             await Changed(container, PaymentFormType.AutoPaymentTransferEdit, id, "sellAmount", "500");
             Assert.Equal(500, (await Listed(container)).Single().Amount.Amount);
@@ -222,12 +228,8 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var erib = container.GetInstance<IEribRequestManager>();
-            var (_, saved) = await AutoTransferSaved(erib, new[] { "receiverType", "ph", "receiverSubType", "ourPhone", "externalPhoneNumber", "9031112233" },
-                "sellAmount", "350", "autoSubName", "Анне");
-            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
 
-            var form = await Started(container, PaymentFormType.AutoPaymentTransferEdit, (await Listed(container)).Single().Id);
+            var form = await Started(container, PaymentFormType.AutoPaymentTransferEdit, await AutoTransferToAClientConfirmed(container));
             form.ResultFields.Single(f => f.Name == "longOfferEventType").Value = "ONCE_IN_WEEK";
             var document = await container.GetInstance<IPayService>().Next(form);
             Assert.Equal("ONCE_IN_WEEK", document.ResultFields.Single(f => f.Name == "longOfferEventType").Value);
