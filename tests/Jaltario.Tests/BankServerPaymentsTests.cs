@@ -317,6 +317,21 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task OwnTransfer_RepeatedFromTheHistory_AndEditedOnItsConfirm_IsPaidWithTheNewAmount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var pay = container.GetInstance<IPayService>();
+            var view = await new HistoryNavigator(container).Opened(PaymentFormType.InternalPayment);
+            var edit = await pay.Edit(await pay.Next(view));
+
+            var card = server.Bank.Product("1").Balance;
+            edit.ResultFields.OfType<FieldInternalPayment>().Single().SumValue = "2500";
+            Assert.True((await pay.Confirm(await pay.Next(edit))).IsSuccess);
+            Assert.Equal(card - 2500, server.Bank.Product("1").Balance);
+        }
+
+        [Fact]
         public async Task Payment_WithAnEmptyRequiredFieldOverTheBalanceOrFromACardInDelivery_IsRefusedAndMovesNothing()
         {
             await using var server = await BankServerHost.Start();

@@ -104,7 +104,8 @@ namespace Jaltario.Payments
         UfsStateServicesPensionStatement,
         UfsStateServicesRegistration,
         /// <summary>
-        /// Forms PayStep registers steps for that match no form above; each is a distinct value.
+        /// Forms PayStep registers steps for, or EditStep names, that match no form above; each is a
+        /// distinct value.
         /// </summary>
         CreateLossIPLClaim,
         GetExternalProfile,
@@ -118,6 +119,8 @@ namespace Jaltario.Payments
         ExtDepositRevocationOfTheOffer,
         ExtDepositSetAutomaticPrologationApplication,
         ExtDepositUnsetAutomaticPrologationApplication,
+        PhysicalCashInAgreement,
+        PhysicalCashOutAgreement,
         /// <summary>
         /// Other names the callers use for the forms above. An alias shares its form's value, so
         /// the step registered under either name serves both; the wire name is the form's own
@@ -191,12 +194,10 @@ namespace Jaltario.Payments
         Template = TemplatePayment,
         Standard = TemplatePayment,
         JurTemplate = TemplatePayment,
-        PhysicalCashOutAgreement = TemplatePayment,
         LoadDocumentByTemplate = TemplatePayment,
         HistoryOperation = RepeatPayment,
         Transfer = RepeatPayment,
         ETSM_RePay = RepeatPayment,
-        PhysicalCashInAgreement = RepeatPayment,
         TemplateChargeOffFromDepositaryAccount = RepeatPayment,
         LoadDocumentToRepeatPayment = RepeatPayment,
         AutopaymentByDocument = CreateAutoPaymentFromDocument,
