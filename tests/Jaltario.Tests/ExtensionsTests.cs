@@ -20,6 +20,12 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public void ParseServer_ReadsADecimalCommaAsTyped()
+        {
+            Assert.Equal(250.5, "250,50".ParseServer());
+        }
+
+        [Fact]
         public void Cp1251RefusesWhatItCannotCarry()
         {
             var cyrillic = "Перевод №1";

@@ -12,12 +12,13 @@ namespace Jaltario.Core.Extensions
         public static CultureInfo DisplayCulture { get; } = CreateDisplayCulture();
 
         /// <summary>
-        /// Reads a number written with a decimal point; null or unreadable text gives 0.
+        /// Reads a number written with a decimal point or, as typed, a decimal comma; null or
+        /// unreadable text gives 0.
         /// </summary>
         public static double ParseServer(this string value)
         {
             double result;
-            return double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
+            return double.TryParse(value?.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
 
         /// <summary>
