@@ -113,6 +113,9 @@ namespace Windows.Devices.Geolocation
     {
         private TypedEventHandler<Geolocator, PositionChangedEventArgs> _positionChanged;
 
+        /// <summary>Subscribers not yet handed their first fix.</summary>
+        private readonly List<TypedEventHandler<Geolocator, PositionChangedEventArgs>> _awaitingFix = new List<TypedEventHandler<Geolocator, PositionChangedEventArgs>>();
+
         public PositionAccuracy DesiredAccuracy { get; set; }
 
         public uint? DesiredAccuracyInMeters { get; set; }
@@ -124,21 +127,27 @@ namespace Windows.Devices.Geolocation
         public PositionStatus LocationStatus => Configured().HasValue ? PositionStatus.Ready : PositionStatus.NotAvailable;
 
         /// <summary>
-        /// A new subscriber gets the current position at once, as a device reports its first fix.
+        /// A new subscriber gets the current position soon, as a device reports its first fix, and
+        /// at the latest before a position request completes.
         /// </summary>
         public event TypedEventHandler<Geolocator, PositionChangedEventArgs> PositionChanged
         {
             add
             {
                 _positionChanged += value;
-                var position = Configured();
-                if (position.HasValue)
+                if (Configured().HasValue)
                 {
-                    var args = new PositionChangedEventArgs(Make(position.Value));
-                    Task.Run(() => value(this, args));
+                    lock (_awaitingFix)
+                        _awaitingFix.Add(value);
+                    Task.Run(() => HandFix(value));
                 }
             }
-            remove { _positionChanged -= value; }
+            remove
+            {
+                _positionChanged -= value;
+                lock (_awaitingFix)
+                    _awaitingFix.Remove(value);
+            }
         }
 
         public event TypedEventHandler<Geolocator, StatusChangedEventArgs> StatusChanged;
@@ -150,8 +159,22 @@ namespace Windows.Devices.Geolocation
                 var position = Configured();
                 if (!position.HasValue)
                     throw new UnauthorizedAccessException("Location is not available on this device.");
+                lock (_awaitingFix)
+                    foreach (var subscriber in _awaitingFix.ToArray())
+                        HandFix(subscriber);
                 return Make(position.Value);
             });
+        }
+
+        private void HandFix(TypedEventHandler<Geolocator, PositionChangedEventArgs> subscriber)
+        {
+            // Handed under the lock, so a request waits for a fix being handed to finish.
+            lock (_awaitingFix)
+            {
+                var position = Configured();
+                if (_awaitingFix.Remove(subscriber) && position.HasValue)
+                    subscriber(this, new PositionChangedEventArgs(Make(position.Value)));
+            }
         }
 
         public IAsyncOperation<Geoposition> GetGeopositionAsync(TimeSpan maximumAge, TimeSpan timeout)
