@@ -221,6 +221,20 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task History_OnALaterStart_TheCashFilterStillListsTheCashWithdrawal()
+        {
+            await using var server = await BankServerHost.Start();
+            await server.SignedIn();
+            // A later start reads the extended permissions, as its menu loads them.
+            var container = TestApp.Create();
+            Assert.Equal(AuthState.AuthComplete, await container.GetInstance<IAuthService>().StartAuth("24680"));
+            await BankServerHost.Configured(container, c => c.ExtendedPermissionEnabled);
+            await container.GetInstance<IUserConfigurations>().LoadPermissions();
+            var cash = Assert.Single(await container.GetInstance<IHistoryManager>().GetHistoryAsync(true, false, FilterType.Cash));
+            Assert.Equal("Выдача наличных", cash.Description);
+        }
+
+        [Fact]
         public async Task History_ListsTheSeededOperationsPageByPage_ThenEnds()
         {
             await using var server = await BankServerHost.Start();
