@@ -180,7 +180,7 @@ namespace BankServer.Erib
                 Form = new PaymentFormHolder(form),
                 Status = new EnumHolder<PaymentState>(state),
                 Id = document.Id,
-                CheckAvailable = document.State == "executed",
+                CheckAvailable = document.State == "executed" && Receipted.Contains(form),
             };
             (document.Tag as Transfer)?.View?.Invoke(reply);
             return new PaymentResponse
@@ -703,6 +703,13 @@ namespace BankServer.Erib
         }
 
         // ---- Receipts ----
+
+        /// <summary>The forms whose receipt Check() gives; only their executed documents offer one.</summary>
+        private static readonly PaymentFormType[] Receipted =
+        {
+            PaymentFormType.InternalPayment, PaymentFormType.RurPayment, PaymentFormType.AccountClosingPayment,
+            PaymentFormType.LoanPayment, PaymentFormType.RurPayJurSB, PaymentFormType.JurPayment,
+        };
 
         private static DocumentCheck Check(Bank bank, Document document)
         {
