@@ -317,6 +317,50 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task ServicePayment_Repeated_IsEditedOnItsConfirmStepToAnotherAmount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var pay = container.GetInstance<IPayService>();
+            var saved = await pay.Next(await new HistoryNavigator(container).Opened(PaymentFormType.RurPayJurSB));
+
+            // Edit answers the provider's form with what was paid; the amount changed is paid.
+            var edited = await pay.Edit(saved);
+            Assert.NotSame(saved, edited);
+            Assert.Equal("9161234567", edited.ResultFields.Single(f => f.Name == "field(RecIdentifier)").Value);
+            edited.ResultFields.Single(f => f.Name == "amount").Value = "100";
+            var card = server.Bank.Product("2").Balance;
+            Assert.True((await pay.Confirm(await pay.Next(edited))).IsSuccess);
+            Assert.Equal(card - 100, server.Bank.Product("2").Balance);
+        }
+
+        [Fact]
+        public async Task TransferToAClient_RepeatedFromTheHistory_ReachesTheSameClient()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var pay = container.GetInstance<IPayService>();
+            var view = await new HistoryNavigator(container).Opened(PaymentFormType.RurPayment);
+
+            var client = BankServer.Erib.Clients.ByPhone(server.Bank, "+79031112233");
+            var balance = client.Balance;
+            Assert.True((await pay.Confirm(await pay.Next(view))).IsSuccess);
+            Assert.Equal(balance + 4300, client.Balance);
+        }
+
+        [Fact]
+        public async Task PhoneRefill_TypedOnTheProvidersFormInTenDigits_TopsUpThatPhone()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+            var phone = BankServer.Ufs.MobileBankArea.TelecomPhones(server.Bank).Single(p => p.Phone == "+79161234567");
+            var balance = phone.Balance;
+
+            await Confirmed(erib, await erib.ServicesPaymentsNext("21", "39547", "39547", Fields("fromResource", "card:2", "field(RecIdentifier)", "9161234567", "amount", "300")));
+            Assert.Equal(balance + 300, phone.Balance);
+        }
+
+        [Fact]
         public async Task Payment_WithAnEmptyRequiredFieldOverTheBalanceOrFromACardInDelivery_IsRefusedAndMovesNothing()
         {
             await using var server = await BankServerHost.Start();

@@ -300,7 +300,8 @@ namespace BankServer.Erib
         {
             var bank = call.Bank;
             var from = Source(call, "fromResource");
-            var phone = call["externalPhoneNumber"];
+            // A repeat sends the receiver's phone as the document's view shows it.
+            var phone = string.IsNullOrWhiteSpace(call["externalPhoneNumber"]) ? call["receiverPhone"] : call["externalPhoneNumber"];
             var card = call["externalCardNumber"];
             var account = call["receiverAccountExternal"] ?? call["receiverAccountInternal"];
             Client client;
@@ -430,12 +431,15 @@ namespace BankServer.Erib
                 "LoanPayment" when to != null => d => d.LoanPaymentDocument = LoanView(from, to, amount),
                 "RurPayment" => d =>
                 {
+                    // The bank's client paid is shown by phone, as a transfer by phone shows it: a repeat sends it back.
+                    var client = Clients.All(bank).FirstOrDefault(c => c.Name == operation.Counterpart);
                     d.RurPaymentDocumentChoiceType = RurPaymentDocumentChoiceType.RurPaymentDocument;
                     d.RurPaymentDocument = new RurPaymentDocument
                     {
                         DocumentNumber = Text("documentNumber", "Номер документа", d.Id, true, false),
                         DocumentDate = Text("documentDate", "Дата документа", operation.Date.ToString("dd.MM.yyyy"), true, false),
                         ReceiverName = Text("receiverName", "Получатель", operation.Counterpart, false, false),
+                        ReceiverPhone = client == null ? null : Text("receiverPhone", "Телефон получателя", client.Phone, false, false),
                         FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
                         SellAmount = MoneyField("sellAmount", "Сумма", amount, from.Currency, true, false),
                         BuyAmount = MoneyField("buyAmount", "Сумма зачисления", amount, from.Currency, false, false),

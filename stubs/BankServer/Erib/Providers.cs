@@ -247,6 +247,8 @@ namespace BankServer.Erib
         public static Transfer ServiceSave(Call call)
         {
             var (provider, service) = Find(call);
+            // The document saved keeps its provider and service (a repeat names them only by the operation it copies): its edit opens their form.
+            (call.Fields["recipient"], call.Fields["service"]) = (provider.Id, service.Id);
             var from = Source(call, "fromResource");
             var filled = new List<(ProviderField Field, string Value)>();
             foreach (var field in service.Fields)
@@ -263,9 +265,9 @@ namespace BankServer.Erib
             var amount = Amount(call, "amount");
             CheckBalance(from, amount);
             var requisites = string.Join(", ", filled.Select(f => f.Value));
-            // A payment to the telecom provider tops up the balance of the phone it names.
+            // A payment to the telecom provider tops up the balance of the phone it names (ten digits, with +7 or 8).
             var phone = provider.Id == call.Bank.Data["telecomProviderId"]?.ToString()
-                ? Ufs.MobileBankArea.TelecomPhones(call.Bank).FirstOrDefault(p => filled.Any(f => f.Value == p.Phone))
+                ? Ufs.MobileBankArea.TelecomPhones(call.Bank).FirstOrDefault(p => filled.Any(f => Clients.Phone(f.Value) == Clients.Phone(p.Phone)))
                 : null;
             return new Transfer
             {
