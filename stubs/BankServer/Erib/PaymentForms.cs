@@ -117,7 +117,8 @@ namespace BankServer.Erib
                 var data = init(call);
                 data.Form = new PaymentFormHolder(Enum.Parse<PaymentFormType>(form));
                 var values = edited ?? Templates.Find(call.Bank, call["template"])?.Fields ?? (call["copying"] == "true" ? CopiedFields(call) : null);
-                return new PaymentResponse { InitialData = values == null ? data : Prefill(data, values), TransactionToken = call.Bank.NextId() };
+                // An edit's token names the document edited, whose provider the next step of its form reads.
+                return new PaymentResponse { InitialData = values == null ? data : Prefill(data, values), TransactionToken = edited != null ? call["id"] : call.Bank.NextId() };
             }
             catch (Refusal refusal)
             {

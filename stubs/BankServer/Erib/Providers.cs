@@ -200,14 +200,14 @@ namespace BankServer.Erib
 
         /// <summary>
         /// The provider and service a payment names (recipient, service), or those of the template,
-        /// the copied document or the bar code it starts from, or (a document of the history
+        /// the copied or edited document or the bar code it starts from, or (a document of the history
         /// repeated sends back what its view shows) the receiver's INN and account.
         /// </summary>
         public static (ServiceProvider, ProviderService) Find(Call call)
         {
             var values = Templates.Find(call.Bank, call["template"])?.Fields
                          ?? (call["copying"] == "true" ? CopiedFields(call) : null)
-                         ?? Payments.DocumentOf(call)?.Fields
+                         ?? (Payments.DocumentOf(call) ?? call.Bank.Documents.GetValueOrDefault(call["transactionToken"] ?? ""))?.Fields
                          ?? new Dictionary<string, string>();
             var recipient = call["recipient"] ?? values.GetValueOrDefault("recipient");
             var serviceId = call["service"] ?? values.GetValueOrDefault("service");
