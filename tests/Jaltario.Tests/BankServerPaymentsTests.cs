@@ -236,7 +236,7 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task TransferByCardNumber_OfABankClient_OpensTheCardFormAndIsPaid()
+        public async Task TransferByCardNumber_OfABankClient_OpensTheCardFormAndIsPaid_AndRepeated()
         {
             await using var server = await BankServerHost.Start();
             ViewModelTests.OnUiThread(async () =>
@@ -260,6 +260,13 @@ namespace Jaltario.Tests
                 payment.ButtonClick(Button(FieldButtonType.Confirm));
                 await ViewModelTests.Until(() => server.Bank.Product("1").Balance == card - 700);
                 Assert.Contains(server.Bank.Documents.Values, d => d.Fields.GetValueOrDefault("receiverSubType") == "ourCard" && d.Fields.GetValueOrDefault("externalCardNumber") == "4276380044445555");
+
+                // Its repeat from the history, whose view shows the card masked, reaches the same card.
+                var client = BankServer.Erib.Clients.ByCard(server.Bank, "4276380044445555");
+                var balance = client.Balance;
+                var pay = container.GetInstance<IPayService>();
+                Assert.True((await pay.Confirm(await pay.Next(await new HistoryNavigator(container).Opened(PaymentFormType.RurPayment)))).IsSuccess);
+                Assert.Equal(balance + 700, client.Balance);
             });
         }
 

@@ -300,6 +300,11 @@ namespace BankServer.Erib
         private static Transfer RurSave(Call call)
         {
             var bank = call.Bank;
+            // A repeat names the document it repeats: what its view shows masked (a card) is read from that document.
+            if (bank.Documents.GetValueOrDefault(call["documentNumber"] ?? "") is { State: "executed" } repeated)
+            {
+                foreach (var field in repeated.Fields) call.Fields.TryAdd(field.Key, field.Value);
+            }
             var from = Source(call, "fromResource");
             // A repeat sends the receiver's phone as the document's view shows it.
             var phone = string.IsNullOrWhiteSpace(call["externalPhoneNumber"]) ? call["receiverPhone"] : call["externalPhoneNumber"];
