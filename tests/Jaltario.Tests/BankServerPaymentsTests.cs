@@ -236,6 +236,21 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task OrganisationTransfer_PaidByItsTemplate_KeepsTheTemplatesAmountAndPurpose()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+            var fields = Fields("fromResource", "card:1", "receiverAccount", "40702810900000001234", "receiverINN", "7701234567", "receiverBIC", "044525225", "receiverName", "ООО Вектор");
+            var paid = new Dictionary<string, string>(fields) { ["documentNumber"] = (await erib.JurPaymentFirstSave(fields)).Document.Id, ["buyAmount"] = "1000", ["ground"] = "Оплата по счету 12" };
+            var done = await Confirmed(erib, await erib.JurPaymentFirstSave(paid));
+            Assert.Equal(0, (await erib.EribTemplateCreate(done.Document.Id, "Вектор")).Status.Code);
+
+            var details = (await erib.JurPaymentTemplate(fields, server.Bank.State<BankServer.Erib.TemplatesState>().Templates.Single().Id)).Document.JurPaymentDocument.PaymentDetails;
+            Assert.Equal("1000", details.BuyAmmount.SingleTypeValue.Value);
+            Assert.Equal("Оплата по счету 12", details.Ground.SingleTypeValue.Value);
+        }
+
+        [Fact]
         public async Task TransferByCardNumber_OfABankClient_OpensTheCardFormAndIsPaid_AndRepeated()
         {
             await using var server = await BankServerHost.Start();
