@@ -249,5 +249,18 @@ namespace Jaltario.Tests
             var form = await Started(container, PaymentFormType.Autopayment, transfer.Document.Id);
             Assert.Equal(2000m, decimal.Parse(form.ResultFields.Single(f => f.Name == "sellAmount").Value, System.Globalization.CultureInfo.InvariantCulture));
         }
+
+        [Fact]
+        public async Task AutoPayment_MadeOfAServicePayment_CarriesTheAmountPaid()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var payment = await erib.ServicesPaymentsNext("21", "39547", "39547", Fields("fromResource", "card:2", "field(RecIdentifier)", "9161234567", "amount", "450"));
+            await erib.PaymentConfirm(payment.Document.Id, payment.TransactionToken);
+
+            var form = await Started(container, PaymentFormType.Autopayment, payment.Document.Id);
+            Assert.Equal(450m, decimal.Parse(form.ResultFields.Single(f => f.Name == "sellAmount").Value, System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }

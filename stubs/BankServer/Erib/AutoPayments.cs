@@ -90,7 +90,9 @@ namespace BankServer.Erib
                     throw new Refusal("Автоплатеж по этому документу создать нельзя.");
                 }
                 var values = new Dictionary<string, string>(source.Fields) { ["copying"] = "true" };
-                return Draft(call, FindBy(call.Bank, values), source.Fields);
+                // The autopayment's amount is the one the document paid.
+                values.TryAdd("sellAmount", values.GetValueOrDefault("amount"));
+                return Draft(call, FindBy(call.Bank, values), values);
             });
             Payments.OnStep(bank, Form, "makeLongOffer", makeLongOffer);
             Payments.OnStep(bank, "RurPayJurSB", "makeLongOffer", makeLongOffer);
