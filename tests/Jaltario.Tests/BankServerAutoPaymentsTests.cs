@@ -262,5 +262,17 @@ namespace Jaltario.Tests
             var form = await Started(container, PaymentFormType.Autopayment, payment.Document.Id);
             Assert.Equal(450m, decimal.Parse(form.ResultFields.Single(f => f.Name == "sellAmount").Value, System.Globalization.CultureInfo.InvariantCulture));
         }
+
+        [Fact]
+        public async Task AutoPayment_MadeOfAServicePaymentOfTheHistory_IsTheProvidersWithItsAmount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var operation = server.Bank.Operations.First(o => o.Form == "RurPayJurSB" && o.Counterpart == "Мобильная связь");
+
+            var form = await Started(container, PaymentFormType.Autopayment, operation.Id);
+            Assert.True(form.IsSuccess);
+            Assert.Equal(operation.Amount, decimal.Parse(form.ResultFields.Single(f => f.Name == "sellAmount").Value, System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }

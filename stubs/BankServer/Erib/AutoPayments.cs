@@ -67,7 +67,7 @@ namespace BankServer.Erib
                 : Execute(call.Bank, document));
             Func<Call, object> makeLongOffer = call => Wrap(() =>
             {
-                var source = DocumentOrOperation(call);
+                var source = Viewed(call);
                 if (call["id"] == null)
                 {
                     return call["receiverType"] != null ? TransferDraft(call, call.Fields) : Save(call);
