@@ -342,6 +342,8 @@ namespace BankServer.Erib
                 var first = Required(call, "receiverFirstName", "Укажите имя получателя.");
                 Required(call, "ground", "Укажите назначение платежа.");
                 client = null;
+                // The document keeps the receiver's kind its account names, which its template and repeat open the form of.
+                call.Fields["receiverSubType"] = "externalAccount";
                 (receiverName, description) = ($"{surname} {first} {call["receiverPatrName"]}".Trim(), "Перевод частному лицу по реквизитам");
                 number = Text("receiverAccount", "Счет получателя", account, false, false);
             }
