@@ -61,6 +61,28 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Draft_OpenedFromTheSentLetters_KeepsItsText()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var mail = container.GetInstance<IMailManager>();
+                Assert.True(await mail.SendOrSaveAsync(new Dictionary<string, string>
+                {
+                    { "operation", "save" }, { "type", "CONSULTATION" }, { "themeId", "1" }, { "subject", "Черновик" },
+                    { "body", "Текст черновика" }, { "responseMethod", "eMail" }, { "eMail", "ivanov75@mail.example" },
+                }));
+                var draft = (await mail.GetSentAsync()).Single(m => m.Subject == "Черновик");
+                var form = Opened<NewMailViewModel>(container.GetInstance<IAdvancedNavigationService>(), new MailParametrs { MailListItem = draft, MailListFolder = MailListFolder.send });
+                // The draft's way of answering is the last it fills; then the form's loading ends.
+                await ViewModelTests.Until(() => form.IsAnswerByEmail);
+                await Task.Delay(200);
+                Assert.Equal("Текст черновика", form.Body);
+            });
+        }
+
+        [Fact]
         public async Task Telecom_ACustomerWithoutTelecomPhones_GetsNoPhones()
         {
             await using var server = await BankServerHost.Start();

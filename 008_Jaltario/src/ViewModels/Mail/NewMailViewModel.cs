@@ -259,6 +259,7 @@ namespace Jaltario.ViewModels.Mail
             var ts = await themesTask;
             Themes = ts.ToList();
             SelectedTheme = Themes.FirstOrDefault();
+            Body = "\r\n\r\n\r\n" + LocalizeStrings.Get("Отправлено с мобильного приложения Windows Phone");
             // A mail from the send folder prefills the form as a draft (subject, body,
             // attachment). A mail from the inbox prefills it as a reply.
             if (Parameter?.MailListItem != null
@@ -271,7 +272,6 @@ namespace Jaltario.ViewModels.Mail
             {
                 await AddTask(InitByMail(Parameter.Mail.Id));
             }
-            Body = "\r\n\r\n\r\n" + LocalizeStrings.Get("Отправлено с мобильного приложения Windows Phone");
         }
 
         private async Task InitByMail(string id, bool isDraft = false)
