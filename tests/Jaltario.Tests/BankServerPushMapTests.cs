@@ -6,8 +6,10 @@ using Jaltario.Common.Configuration;
 using Jaltario.Common.Interfaces;
 using Jaltario.Common.Services;
 using Jaltario.Map;
+using Jaltario.Pages.Map.Controls;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.ViewModels.Profile;
+using Windows.UI.Xaml.Controls;
 using Xunit;
 
 namespace Jaltario.Tests
@@ -95,6 +97,20 @@ namespace Jaltario.Tests
             var offices = await map.Cashmachines(nikolskaya, ObjType.branch, 2);
             Assert.Equal(new[] { "ул. Тверская, 12", "ул. Мясницкая, 26" }, offices.Item1.Select(p => p.ObjectsList[0].Address));
             Assert.InRange(offices.Item2, 1.0, 1.5);
+        }
+
+        [Fact]
+        public async Task Office_ItsDetailsShowItsPhoneWithTheTrunkPrefix()
+        {
+            await using var server = await BankServerHost.Start();
+            var map = TestApp.Create().GetInstance<IMapManager>();
+            var office = (await map.Cashmachines(55.7581.CreateGeopoint(37.6231), ObjType.branch, 1)).Item1[0];
+            ViewModelTests.OnUiThread(() =>
+            {
+                var details = new DetailInfo { PushPin = office };
+                Assert.Equal("8(495) 500-55-50", ((HyperlinkButton)details.FindName("TextPhone")).Content);
+                return Task.CompletedTask;
+            });
         }
 
         [Fact]
