@@ -50,6 +50,31 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Deposit_OpenedAfterAnotherIsClosed_HasANumberOfItsOwn()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var screen = container.GetInstance<DepositOpeningViewModel>();
+            ViewModelTests.OnUiThread(() => screen.Load());
+            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Сохраняй");
+            var pay = container.GetInstance<IPayService>();
+            async Task Open()
+            {
+                var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
+                parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
+                Assert.True((await pay.Confirm(await pay.Next(await pay.Start(parameters)))).IsSuccess);
+            }
+
+            // A deposit opened, the dollar deposit closed (its closing takes its account away), another opened.
+            await Open();
+            server.Bank.Products.Remove(server.Bank.Product("5"));
+            await Open();
+
+            var accounts = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Account>().ToList();
+            Assert.Equal(accounts.Count, accounts.Select(a => a.NumberNative).Distinct().Count());
+        }
+
+        [Fact]
         public async Task DepositClaim_EditedBeforeConfirm_OpensNothingUntilConfirmed()
         {
             await using var server = await BankServerHost.Start();

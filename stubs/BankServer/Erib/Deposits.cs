@@ -232,12 +232,13 @@ namespace BankServer.Erib
                 }
                 if (document.State == "saved")
                 {
+                    var id = bank.NextId();
                     var account = new Product
                     {
                         Kind = ProductKinds.Accounts,
-                        Id = bank.NextId(),
+                        Id = id,
                         Name = claim.Offer.Title,
-                        Number = AccountNumber(bank, claim.Currency),
+                        Number = AccountNumber(id, claim.Currency),
                         Currency = claim.Currency,
                         Rate = claim.Rate,
                         OpenDate = DateTime.Today,
@@ -363,10 +364,10 @@ namespace BankServer.Erib
         }
 
         /// <summary>A new account number: the deposit account prefix, the currency's code, then the account's own digits.</summary>
-        private static string AccountNumber(Bank bank, string currency)
+        private static string AccountNumber(string id, string currency)
         {
             var code = currency == "USD" ? "840" : currency == "EUR" ? "978" : "810";
-            return $"42305{code}4380000{bank.Products.Count:00000}";
+            return $"42305{code}438{id.PadLeft(9, '0')}";
         }
 
         private static AccountOpeningClaimInitialData InitialData(Bank bank, Document document, DepositClaim claim, string segment, string usePromoRate)
