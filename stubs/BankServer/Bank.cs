@@ -257,7 +257,7 @@ namespace BankServer
         public string State;
         public DateTime? OpenDate;
         public DateTime? CloseDate;
-        /// <summary>Cards: debit or credit, the account behind it (a loan's too), main card, expiry (MM/yyyy); a renamed deposit: its kind.</summary>
+        /// <summary>Cards: debit or credit, the account behind it (a loan's too), main card, expiry (MM/yyyy); a renamed deposit and a loan: its kind.</summary>
         public string Type;
         public string CardAccount;
         /// <summary>A card being made: its delivery stage (ERIB_IR_DELIVERING, ERIB_IR_CONTACTBANK...); in production when empty.</summary>

@@ -75,6 +75,15 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Loan_Renamed_KeepsItsKindInItsDetails()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+            await erib.EditProductName(ProductType.loans, "7", "Ремонт");
+            Assert.Equal("Потребительский кредит", (await erib.DetailInfoLoan("7")).Detail.Description);
+        }
+
+        [Fact]
         public async Task DepositClaim_EditedBeforeConfirm_OpensNothingUntilConfirmed()
         {
             await using var server = await BankServerHost.Start();

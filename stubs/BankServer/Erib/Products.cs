@@ -92,7 +92,8 @@ namespace BankServer.Erib
             {
                 Detail = new LoanDetail
                 {
-                    Description = loan.Name,
+                    // The loan's kind, which a new name the customer gives it leaves as it was.
+                    Description = loan.Type ?? loan.Name,
                     Rate = loan.Rate?.ToString("0.00", CultureInfo.InvariantCulture),
                     RepaymentMethod = loan.RepaymentMethod,
                     TermStart = Date(loan.OpenDate),
