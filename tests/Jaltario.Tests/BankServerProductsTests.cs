@@ -84,6 +84,16 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Loan_Details_ShowTheLoansAccountNumber()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var loan = (await container.GetInstance<IProductsManager>().GetLoansAsync(true)).Single();
+            var details = await container.GetInstance<IProductDetailsManager>().GetDetails(loan, true);
+            Assert.Contains("Номер счета: 455 07 810 4 3800 0095412", details);
+        }
+
+        [Fact]
         public async Task DepositClaim_EditedBeforeConfirm_OpensNothingUntilConfirmed()
         {
             await using var server = await BankServerHost.Start();

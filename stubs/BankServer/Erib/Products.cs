@@ -103,6 +103,7 @@ namespace BankServer.Erib
                         : null,
                     BorrowerFullName = FullName(bank),
                     AgreementNumber = loan.Number,
+                    AccountNumber = loan.CardAccount,
                     PersonRole = "заемщик",
                     DoneAmount = Erib.Money((loan.Amount ?? 0) - loan.Balance, loan.Currency),
                     BalanceAmount = Erib.Money(loan.Balance, loan.Currency),
