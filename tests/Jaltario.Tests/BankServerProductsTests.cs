@@ -94,6 +94,24 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Deposit_OpenedInEuros_IsAEuroAccount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var screen = container.GetInstance<DepositOpeningViewModel>();
+            ViewModelTests.OnUiThread(() => screen.Load());
+            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Пополняй");
+            screen.SelectedItem.SelectedCurrency = screen.SelectedItem.AvailableCurrencies.Single(c => c.Code == "EUR");
+            screen.StartSum = 200;
+            var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
+            parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
+            var pay = container.GetInstance<IPayService>();
+            Assert.True((await pay.Confirm(await pay.Next(await pay.Start(parameters)))).IsSuccess);
+
+            Assert.Equal("EUR", server.Bank.OfKind(BankServer.ProductKinds.Accounts).Single(a => a.Name == "Пополняй").Currency);
+        }
+
+        [Fact]
         public async Task DepositClaim_EditedBeforeConfirm_OpensNothingUntilConfirmed()
         {
             await using var server = await BankServerHost.Start();

@@ -381,7 +381,8 @@ namespace BankServer.Erib
                 DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
                 DepositName = Claims.Text("depositName", "Вклад", offer.Title),
                 OpenDate = Claims.Date("openDate", "Дата открытия", DateTime.Today),
-                ToResourceCurrency = Claims.Text("toResourceCurrency", "Валюта", first.Currency),
+                // The currencies the deposit is opened in, the one chosen on the deposit screen among them.
+                ToResourceCurrency = Claims.List("toResourceCurrency", "Валюта", offer.Conditions.Select(c => (c.Currency, c.Currency)).Distinct(), first.Currency, false),
                 NeedInitialFee = Claims.Text("needInitialFee", "Первоначальный взнос", "true", false),
                 WithMinimumBalance = Claims.Text("withMinimumBalance", "Неснижаемый остаток", offer.MinimumBalance ? "true" : "false", false),
                 IsPension = Claims.Text("isPension", "Пенсионный", "false", false),
