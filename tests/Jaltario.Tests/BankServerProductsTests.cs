@@ -94,7 +94,7 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task Deposit_OpenedInEuros_IsAEuroAccount()
+        public async Task Deposit_OpenedInEurosFromARoubleCard_IsAEuroAccountHoldingTheAmountChosen()
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
@@ -108,7 +108,9 @@ namespace Jaltario.Tests
             var pay = container.GetInstance<IPayService>();
             Assert.True((await pay.Confirm(await pay.Next(await pay.Start(parameters)))).IsSuccess);
 
-            Assert.Equal("EUR", server.Bank.OfKind(BankServer.ProductKinds.Accounts).Single(a => a.Name == "Пополняй").Currency);
+            // 200 € bought at the bank's 103.20: 20 640 ₽ from the main card's 48 750.35.
+            var deposit = server.Bank.OfKind(BankServer.ProductKinds.Accounts).Single(a => a.Name == "Пополняй");
+            Assert.Equal(("EUR", 200m, 28110.35m), (deposit.Currency, deposit.Balance, server.Bank.Product("1").Balance));
         }
 
         [Fact]

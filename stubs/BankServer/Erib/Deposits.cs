@@ -211,7 +211,7 @@ namespace BankServer.Erib
                 {
                     return Erib.Failed<PaymentResponse>($"Минимальная сумма вклада — {Number(claim.Offer.Conditions.Where(c => c.Currency == claim.Currency).Select(c => c.Amount).DefaultIfEmpty().Min())} {claim.Currency}.", elementId: "buyAmount");
                 }
-                var sellAmount = bank.Convert(claim.Amount, claim.Currency, claim.Source.Currency);
+                var sellAmount = Cost(bank, claim);
                 if (claim.Source.Balance < sellAmount)
                 {
                     return Erib.Failed<PaymentResponse>("Недостаточно средств на счете списания.", elementId: "fromResource");
@@ -244,7 +244,7 @@ namespace BankServer.Erib
                         OpenDate = DateTime.Today,
                         CloseDate = claim.CloseDate,
                     };
-                    var operation = bank.Move(claim.Source, account, bank.Convert(claim.Amount, claim.Currency, claim.Source.Currency),
+                    var operation = bank.Move(claim.Source, account, Cost(bank, claim),
                         $"Открытие вклада {claim.Offer.Title}", Form);
                     if (operation == null)
                     {
@@ -363,6 +363,14 @@ namespace BankServer.Erib
             return value.ToString("0.00", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>What the deposit's amount costs in the source's currency: bought at the bank's selling rate, paid for at its buying rate.</summary>
+        private static decimal Cost(Bank bank, DepositClaim claim)
+        {
+            return claim.Currency == claim.Source.Currency ? claim.Amount
+                : Math.Round((claim.Currency == "RUB" ? claim.Amount : claim.Amount * bank.Rate(claim.Currency).Sell)
+                             / (claim.Source.Currency == "RUB" ? 1 : bank.Rate(claim.Source.Currency).Buy), 2);
+        }
+
         /// <summary>A new account number: the deposit account prefix, the currency's code, then the account's own digits.</summary>
         private static string AccountNumber(string id, string currency)
         {
@@ -452,7 +460,7 @@ namespace BankServer.Erib
                 FromResource = Claims.Resource("fromResource", "Счет списания", new[] { claim.Source }, editable: false),
                 BuyAmount = Claims.Money("buyAmount", "Сумма зачисления", claim.Amount, claim.Currency),
                 SellAmount = claim.Source.Currency == claim.Currency ? null
-                    : Claims.Money("sellAmount", "Сумма списания", bank.Convert(claim.Amount, claim.Currency, claim.Source.Currency), claim.Source.Currency),
+                    : Claims.Money("sellAmount", "Сумма списания", Cost(bank, claim), claim.Source.Currency),
                 InterestRate = Claims.Number("interestRate", "Процентная ставка", claim.Rate),
             };
         }
