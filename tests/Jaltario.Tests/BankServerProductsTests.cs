@@ -50,6 +50,70 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Deposit_OpenedAfterAnotherIsClosed_HasANumberOfItsOwn()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var screen = container.GetInstance<DepositOpeningViewModel>();
+            ViewModelTests.OnUiThread(() => screen.Load());
+            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Сохраняй");
+            var pay = container.GetInstance<IPayService>();
+            async Task Open()
+            {
+                var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
+                parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
+                Assert.True((await pay.Confirm(await pay.Next(await pay.Start(parameters)))).IsSuccess);
+            }
+
+            // A deposit opened, the dollar deposit closed (its closing takes its account away), another opened.
+            await Open();
+            server.Bank.Products.Remove(server.Bank.Product("5"));
+            await Open();
+
+            var accounts = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Account>().ToList();
+            Assert.Equal(accounts.Count, accounts.Select(a => a.NumberNative).Distinct().Count());
+        }
+
+        [Fact]
+        public async Task Loan_Renamed_KeepsItsKindInItsDetails()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+            await erib.EditProductName(ProductType.loans, "7", "Ремонт");
+            Assert.Equal("Потребительский кредит", (await erib.DetailInfoLoan("7")).Detail.Description);
+        }
+
+        [Fact]
+        public async Task Loan_Details_ShowTheLoansAccountNumber()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var loan = (await container.GetInstance<IProductsManager>().GetLoansAsync(true)).Single();
+            var details = await container.GetInstance<IProductDetailsManager>().GetDetails(loan, true);
+            Assert.Contains("Номер счета: 455 07 810 4 3800 0095412", details);
+        }
+
+        [Fact]
+        public async Task Deposit_OpenedInEurosFromARoubleCard_IsAEuroAccountHoldingTheAmountChosen()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var screen = container.GetInstance<DepositOpeningViewModel>();
+            ViewModelTests.OnUiThread(() => screen.Load());
+            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Пополняй");
+            screen.SelectedItem.SelectedCurrency = screen.SelectedItem.AvailableCurrencies.Single(c => c.Code == "EUR");
+            screen.StartSum = 200;
+            var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
+            parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
+            var pay = container.GetInstance<IPayService>();
+            Assert.True((await pay.Confirm(await pay.Next(await pay.Start(parameters)))).IsSuccess);
+
+            // 200 € bought at the bank's 103.20: 20 640 ₽ from the main card's 48 750.35.
+            var deposit = server.Bank.OfKind(BankServer.ProductKinds.Accounts).Single(a => a.Name == "Пополняй");
+            Assert.Equal(("EUR", 200m, 28110.35m), (deposit.Currency, deposit.Balance, server.Bank.Product("1").Balance));
+        }
+
+        [Fact]
         public async Task DepositClaim_EditedBeforeConfirm_OpensNothingUntilConfirmed()
         {
             await using var server = await BankServerHost.Start();

@@ -211,7 +211,7 @@ namespace BankServer.Erib
                 {
                     return Erib.Failed<PaymentResponse>($"Минимальная сумма вклада — {Number(claim.Offer.Conditions.Where(c => c.Currency == claim.Currency).Select(c => c.Amount).DefaultIfEmpty().Min())} {claim.Currency}.", elementId: "buyAmount");
                 }
-                var sellAmount = bank.Convert(claim.Amount, claim.Currency, claim.Source.Currency);
+                var sellAmount = Cost(bank, claim);
                 if (claim.Source.Balance < sellAmount)
                 {
                     return Erib.Failed<PaymentResponse>("Недостаточно средств на счете списания.", elementId: "fromResource");
@@ -232,18 +232,19 @@ namespace BankServer.Erib
                 }
                 if (document.State == "saved")
                 {
+                    var id = bank.NextId();
                     var account = new Product
                     {
                         Kind = ProductKinds.Accounts,
-                        Id = bank.NextId(),
+                        Id = id,
                         Name = claim.Offer.Title,
-                        Number = AccountNumber(bank, claim.Currency),
+                        Number = AccountNumber(id, claim.Currency),
                         Currency = claim.Currency,
                         Rate = claim.Rate,
                         OpenDate = DateTime.Today,
                         CloseDate = claim.CloseDate,
                     };
-                    var operation = bank.Move(claim.Source, account, bank.Convert(claim.Amount, claim.Currency, claim.Source.Currency),
+                    var operation = bank.Move(claim.Source, account, Cost(bank, claim),
                         $"Открытие вклада {claim.Offer.Title}", Form);
                     if (operation == null)
                     {
@@ -362,11 +363,19 @@ namespace BankServer.Erib
             return value.ToString("0.00", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>What the deposit's amount costs in the source's currency: bought at the bank's selling rate, paid for at its buying rate.</summary>
+        private static decimal Cost(Bank bank, DepositClaim claim)
+        {
+            return claim.Currency == claim.Source.Currency ? claim.Amount
+                : Math.Round((claim.Currency == "RUB" ? claim.Amount : claim.Amount * bank.Rate(claim.Currency).Sell)
+                             / (claim.Source.Currency == "RUB" ? 1 : bank.Rate(claim.Source.Currency).Buy), 2);
+        }
+
         /// <summary>A new account number: the deposit account prefix, the currency's code, then the account's own digits.</summary>
-        private static string AccountNumber(Bank bank, string currency)
+        private static string AccountNumber(string id, string currency)
         {
             var code = currency == "USD" ? "840" : currency == "EUR" ? "978" : "810";
-            return $"42305{code}4380000{bank.Products.Count:00000}";
+            return $"42305{code}438{id.PadLeft(9, '0')}";
         }
 
         private static AccountOpeningClaimInitialData InitialData(Bank bank, Document document, DepositClaim claim, string segment, string usePromoRate)
@@ -380,7 +389,8 @@ namespace BankServer.Erib
                 DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
                 DepositName = Claims.Text("depositName", "Вклад", offer.Title),
                 OpenDate = Claims.Date("openDate", "Дата открытия", DateTime.Today),
-                ToResourceCurrency = Claims.Text("toResourceCurrency", "Валюта", first.Currency),
+                // The currencies the deposit is opened in, the one chosen on the deposit screen among them.
+                ToResourceCurrency = Claims.List("toResourceCurrency", "Валюта", offer.Conditions.Select(c => (c.Currency, c.Currency)).Distinct(), first.Currency, false),
                 NeedInitialFee = Claims.Text("needInitialFee", "Первоначальный взнос", "true", false),
                 WithMinimumBalance = Claims.Text("withMinimumBalance", "Неснижаемый остаток", offer.MinimumBalance ? "true" : "false", false),
                 IsPension = Claims.Text("isPension", "Пенсионный", "false", false),
@@ -450,7 +460,7 @@ namespace BankServer.Erib
                 FromResource = Claims.Resource("fromResource", "Счет списания", new[] { claim.Source }, editable: false),
                 BuyAmount = Claims.Money("buyAmount", "Сумма зачисления", claim.Amount, claim.Currency),
                 SellAmount = claim.Source.Currency == claim.Currency ? null
-                    : Claims.Money("sellAmount", "Сумма списания", bank.Convert(claim.Amount, claim.Currency, claim.Source.Currency), claim.Source.Currency),
+                    : Claims.Money("sellAmount", "Сумма списания", Cost(bank, claim), claim.Source.Currency),
                 InterestRate = Claims.Number("interestRate", "Процентная ставка", claim.Rate),
             };
         }

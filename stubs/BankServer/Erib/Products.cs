@@ -92,7 +92,8 @@ namespace BankServer.Erib
             {
                 Detail = new LoanDetail
                 {
-                    Description = loan.Name,
+                    // The loan's kind, which a new name the customer gives it leaves as it was.
+                    Description = loan.Type ?? loan.Name,
                     Rate = loan.Rate?.ToString("0.00", CultureInfo.InvariantCulture),
                     RepaymentMethod = loan.RepaymentMethod,
                     TermStart = Date(loan.OpenDate),
@@ -102,6 +103,7 @@ namespace BankServer.Erib
                         : null,
                     BorrowerFullName = FullName(bank),
                     AgreementNumber = loan.Number,
+                    AccountNumber = loan.CardAccount,
                     PersonRole = "заемщик",
                     DoneAmount = Erib.Money((loan.Amount ?? 0) - loan.Balance, loan.Currency),
                     BalanceAmount = Erib.Money(loan.Balance, loan.Currency),
