@@ -258,6 +258,8 @@ namespace Jaltario.Tests
             {
                 var container = await server.SignedIn();
                 var card = server.Bank.Product("1").Balance;
+                var client = BankServer.Erib.Clients.ByCard(server.Bank, "4276380044445555");
+                var balance = client.Balance;
                 var navigation = container.GetInstance<IAdvancedNavigationService>();
                 var screen = Opened<P2PTransferFirstStepViewModel>(navigation, new P2PTransferParameters { IsOurTransfer = true, PreSelectedFromResource = "card:1" });
                 screen.PaymentType = TextBoxValidationType.CardNumber;
@@ -277,11 +279,9 @@ namespace Jaltario.Tests
                 Assert.Contains(server.Bank.Documents.Values, d => d.Fields.GetValueOrDefault("receiverSubType") == "ourCard" && d.Fields.GetValueOrDefault("externalCardNumber") == "4276380044445555");
 
                 // Its repeat from the history, whose view shows the card masked, reaches the same card.
-                var client = BankServer.Erib.Clients.ByCard(server.Bank, "4276380044445555");
-                var balance = client.Balance;
                 var pay = container.GetInstance<IPayService>();
                 Assert.True((await pay.Confirm(await pay.Next(await new HistoryNavigator(container).Opened(PaymentFormType.RurPayment)))).IsSuccess);
-                Assert.Equal(balance + 700, client.Balance);
+                Assert.Equal(balance + 1400, client.Balance);
             });
         }
 
