@@ -80,6 +80,19 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task PensionTransfer_TheCardsToCreditOffered_LeaveOutACardStillInDelivery()
+        {
+            await using var server = await BankServerHost.Start();
+            var workflow = (await server.SignedIn()).GetInstance<IWorkflowService>();
+            await workflow.StartAsync(FlowType.PensionTransfer, null);
+            var step = await workflow.SendEventAsync("next", Fields("personal:snils", "112-233-445 95", "address:city", "Москва", "address:house", "12"));
+
+            var cards = step.WorkflowStep.References["cards"].Items.Select(i => i.Value).ToList();
+            Assert.Contains("1", cards);
+            Assert.DoesNotContain(server.Bank.OfKind(BankServer.ProductKinds.Cards).Single(c => c.State == "delivery").Id, cards);
+        }
+
+        [Fact]
         public async Task PensionStatement_AnEmptyRequiredField_IsRefusedWithTheWorkflowsError_EvenAfterTheUfsSessionEnded()
         {
             await using var server = await BankServerHost.Start();

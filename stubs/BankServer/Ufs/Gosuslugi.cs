@@ -315,7 +315,7 @@ namespace BankServer.Ufs
         private static Dictionary<string, Reference> References(Bank bank, GosApplication application) => new Dictionary<string, Reference>
         {
             { "funds", new Reference { Items = Data(bank)["funds"]?.ToObject<List<ReferenceItem>>() ?? new List<ReferenceItem>() } },
-            { "cards", new Reference { Items = bank.OfKind(ProductKinds.Cards).Select(c => new ReferenceItem { Title = $"{c.Name} •• {c.Number.Substring(c.Number.Length - 4)}", Value = c.Id }).ToList() } },
+            { "cards", new Reference { Items = bank.OfKind(ProductKinds.Cards).Where(c => c.State != "delivery").Select(c => new ReferenceItem { Title = $"{c.Name} •• {c.Number.Substring(c.Number.Length - 4)}", Value = c.Id }).ToList() } },
             {
                 "documentActions", new Reference { Items = new List<ReferenceItem>
                 {
