@@ -210,6 +210,22 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task History_AMetalPurchase_OpensWithItsAccountsAndAmount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var init = await erib.PaymentInit(PaymentFormType.IMAPayment);
+            var saved = await erib.PaymentSave(new Dictionary<string, string> { ["transactionToken"] = init.TransactionToken, ["fromResource"] = "card:1", ["toResource"] = "im-account:6", ["sellAmount"] = "500" }, PaymentFormType.IMAPayment);
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+            var history = await container.GetInstance<IHistoryManager>().GetHistoryAsync(true, false);
+            // The one made in the app and the data file's.
+            var amounts = history.Where(o => o.Description == "Покупка металла")
+                .Select(o => erib.PaymentRepeatView(o.Id).Result.Document.IMAPaymentDocument.SellAmount.SingleTypeValue.Value);
+            Assert.Equal(new[] { "500.00", "15780.00" }, amounts);
+        }
+
+        [Fact]
         public async Task History_TheCashFilter_ListsTheCashWithdrawal_WhichIsNotRepeated()
         {
             await using var server = await BankServerHost.Start();

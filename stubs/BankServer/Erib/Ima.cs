@@ -330,6 +330,19 @@ namespace BankServer.Erib
             };
         }
 
+        /// <summary>A purchase or sale of metal made in the app, as the history opens it; null for another document.</summary>
+        public static PaymentResponse View(Bank bank, Document document)
+        {
+            return document.Tag is MetalDeal deal ? Claims.Reply(document, new AppDocument { IMAPaymentDocument = PaymentDocument(bank, document, deal) }) : null;
+        }
+
+        /// <summary>A purchase or sale of metal of the history (the data file's has no document), from what the operation moved.</summary>
+        public static IMAPaymentDocument PaymentView(Bank bank, Operation operation)
+        {
+            var deal = new MetalDeal { From = operation.From, To = operation.To, Sell = operation.Amount, Buy = operation.ToAmount };
+            return PaymentDocument(bank, new Document { Id = operation.Id, Date = operation.Date }, deal);
+        }
+
         private static IMAPaymentDocument PaymentDocument(Bank bank, Document document, MetalDeal deal)
         {
             var metal = deal.To.Kind == ProductKinds.Imas ? deal.To.Currency : deal.From.Currency;

@@ -66,7 +66,7 @@ namespace BankServer.Erib
             Erib.Map(app, bank, "/private/payments/view.do", call =>
             {
                 var document = Viewed(call);
-                return document == null ? Erib.Failed<PaymentResponse>("Документ не найден.") : Reply(document);
+                return document == null ? Erib.Failed<PaymentResponse>("Документ не найден.") : Ima.View(call.Bank, document) ?? Reply(document);
             });
             // The terms the document's form is made under (a deposit's, a metal account's...), named by termType.
             Erib.Map(app, bank, "/private/payments/terms.do", call =>
@@ -437,6 +437,7 @@ namespace BankServer.Erib
             {
                 "InternalPayment" when to != null => d => d.InternalPaymentDocument = InternalView(bank, from, to, amount),
                 "LoanPayment" when to != null => d => d.LoanPaymentDocument = LoanView(from, to, amount),
+                "IMAPayment" when to != null => d => d.IMAPaymentDocument = Ima.PaymentView(bank, operation),
                 "RurPayment" => d =>
                 {
                     // The bank's client paid is shown by phone, as a transfer by phone shows it: a repeat sends it back.
