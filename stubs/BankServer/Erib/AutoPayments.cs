@@ -376,7 +376,7 @@ namespace BankServer.Erib
         /// <summary>The draft a step answered, named by its transaction token (or by id).</summary>
         private static Document Draft(Call call)
         {
-            return DocumentOrOperation(call) ?? (call["transactionToken"] is string token && call.Bank.Documents.TryGetValue(token, out var d) ? d : null);
+            return DocumentOrOperation(call) ?? Payments.OfToken(call);
         }
 
         // ---- Autotransfers to the customer's own card or to another client ----

@@ -196,7 +196,7 @@ namespace BankServer.Erib
 
             Payments.OnStep(bank, Form, "save", call =>
             {
-                var document = Payments.DocumentOf(call) ?? (call["transactionToken"] is string token && bank.Documents.TryGetValue(token, out var found) ? found : null);
+                var document = Payments.DocumentOf(call) ?? Payments.OfToken(call);
                 if (!(document?.Tag is DepositClaim claim) || document.State != "draft")
                 {
                     return Erib.Failed<PaymentResponse>("Заявка не найдена. Начните открытие вклада заново.");
@@ -272,7 +272,7 @@ namespace BankServer.Erib
 
             Payments.OnStep(bank, InterestForm, "save", call =>
             {
-                var document = Payments.DocumentOf(call) ?? (call["transactionToken"] is string token && bank.Documents.TryGetValue(token, out var found) ? found : null);
+                var document = Payments.DocumentOf(call) ?? Payments.OfToken(call);
                 if (!(document?.Tag is Product account))
                 {
                     return Erib.Failed<PaymentResponse>("Заявка не найдена.");

@@ -262,7 +262,7 @@ namespace BankServer.Erib
         /// <summary>The document of a save: named by id, else by the transaction token init gave.</summary>
         private static Document Pending(Call call)
         {
-            var document = Payments.DocumentOf(call) ?? (call["transactionToken"] is string token && call.Bank.Documents.TryGetValue(token, out var found) ? found : null);
+            var document = Payments.DocumentOf(call) ?? Payments.OfToken(call);
             return document?.State == "draft" ? document : null;
         }
 

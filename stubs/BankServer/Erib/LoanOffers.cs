@@ -130,7 +130,7 @@ namespace BankServer.Erib
 
             Payments.OnStep(bank, Form, "save", call =>
             {
-                var document = Payments.DocumentOf(call) ?? (call["transactionToken"] is string token && bank.Documents.TryGetValue(token, out var found) ? found : null);
+                var document = Payments.DocumentOf(call) ?? Payments.OfToken(call);
                 if (!(document?.Tag is CardClaim claim) || document.State != "draft")
                 {
                     return Erib.Failed<PaymentResponse>("Заявка не найдена. Начните оформление заново.");

@@ -576,7 +576,7 @@ namespace BankServer.Erib
                 var reply = Reply(document);
                 reply.Document.JurPaymentDocument = JurView(document.Id, from, account, inn, bank, name, null, null, true);
                 // The document edited (its token), the template or the document repeated fills the amount and purpose it had.
-                var filled = (call.Bank.Documents.GetValueOrDefault(call["transactionToken"] ?? "") is { Form: "JurPayment", State: "saved" } edited ? edited.Fields : null)
+                var filled = (Payments.OfToken(call) is { Form: "JurPayment", State: "saved" } edited ? edited.Fields : null)
                              ?? Templates.Find(call.Bank, call["template"])?.Fields ?? (call["copying"] == "true" ? CopiedFields(call) : null);
                 if (filled != null) Prefill(reply.Document.JurPaymentDocument.PaymentDetails, filled);
                 return new JurPaymentSaveResponse { Document = reply.Document, TransactionToken = reply.TransactionToken };

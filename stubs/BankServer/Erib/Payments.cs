@@ -106,5 +106,12 @@ namespace BankServer.Erib
             var id = call["id"];
             return id != null && call.Bank.Documents.TryGetValue(id, out var document) ? document : null;
         }
+
+        /// <summary>The document named by the field "transactionToken" (a step's draft, a document edited), or null.</summary>
+        public static Document OfToken(Call call)
+        {
+            var token = call["transactionToken"];
+            return token != null && call.Bank.Documents.TryGetValue(token, out var document) ? document : null;
+        }
     }
 }

@@ -207,7 +207,7 @@ namespace BankServer.Erib
         {
             var values = Templates.Find(call.Bank, call["template"])?.Fields
                          ?? (call["copying"] == "true" ? CopiedFields(call) : null)
-                         ?? (Payments.DocumentOf(call) ?? call.Bank.Documents.GetValueOrDefault(call["transactionToken"] ?? ""))?.Fields
+                         ?? (Payments.DocumentOf(call) ?? Payments.OfToken(call))?.Fields
                          ?? new Dictionary<string, string>();
             var recipient = call["recipient"] ?? values.GetValueOrDefault("recipient");
             var serviceId = call["service"] ?? values.GetValueOrDefault("service");
