@@ -153,6 +153,15 @@ namespace BankServer
             return Math.Round(to == "RUB" ? rubles : rubles / Rate(to).Sell, 2);
         }
 
+        /// <summary>
+        /// What an amount in one currency costs in the currency paid with: the bank sells the amount's
+        /// currency and buys the one paid with.
+        /// </summary>
+        public decimal Cost(decimal amount, string currency, string paidIn)
+        {
+            return Math.Round((currency == "RUB" ? amount : amount * Rate(currency).Sell) / (paidIn == "RUB" ? 1 : Rate(paidIn).Buy), 2);
+        }
+
         public Rate Rate(string currency)
         {
             return Rates.FirstOrDefault(r => r.Currency == currency)

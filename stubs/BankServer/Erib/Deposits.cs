@@ -366,9 +366,7 @@ namespace BankServer.Erib
         /// <summary>What the deposit's amount costs in the source's currency: bought at the bank's selling rate, paid for at its buying rate.</summary>
         private static decimal Cost(Bank bank, DepositClaim claim)
         {
-            return claim.Currency == claim.Source.Currency ? claim.Amount
-                : Math.Round((claim.Currency == "RUB" ? claim.Amount : claim.Amount * bank.Rate(claim.Currency).Sell)
-                             / (claim.Source.Currency == "RUB" ? 1 : bank.Rate(claim.Source.Currency).Buy), 2);
+            return claim.Currency == claim.Source.Currency ? claim.Amount : bank.Cost(claim.Amount, claim.Currency, claim.Source.Currency);
         }
 
         /// <summary>A new account number: the deposit account prefix, the currency's code, then the account's own digits.</summary>

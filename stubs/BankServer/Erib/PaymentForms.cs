@@ -225,10 +225,7 @@ namespace BankServer.Erib
             // The amount is given on the side the customer fixed (exactAmount).
             var byBuy = call["exactAmount"] == "DestinationFieldExact" || (call["sellAmount"] == null && call["buyAmount"] != null);
             // Bought at the bank's selling rate: the source pays what the amount fixed on the target costs.
-            var amount = byBuy
-                ? Math.Round((to.Currency == "RUB" ? Amount(call, "buyAmount") : Amount(call, "buyAmount") * bank.Rate(to.Currency).Sell)
-                             / (from.Currency == "RUB" ? 1 : bank.Rate(from.Currency).Buy), 2)
-                : Amount(call, "sellAmount");
+            var amount = byBuy ? bank.Cost(Amount(call, "buyAmount"), to.Currency, from.Currency) : Amount(call, "sellAmount");
             CheckBalance(from, amount);
             return new Transfer
             {
