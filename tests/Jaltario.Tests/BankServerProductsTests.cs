@@ -25,20 +25,33 @@ namespace Jaltario.Tests
     [Collection("IoC")]
     public class BankServerProductsTests
     {
+        /// <summary>The deposits screen, loaded on the UI thread as the phone runs it (the deposits' details load at once and share one cache), with a deposit chosen.</summary>
+        private static DepositOpeningViewModel DepositChosen(SimpleContainer container, string title)
+        {
+            var screen = container.GetInstance<DepositOpeningViewModel>();
+            ViewModelTests.OnUiThread(() => screen.Load());
+            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == title);
+            return screen;
+        }
+
+        /// <summary>The opening of the deposit chosen, as the deposit screen's Next starts it.</summary>
+        private static PayParameters Opening(DepositOpeningViewModel screen)
+        {
+            var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
+            parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
+            return parameters;
+        }
+
         [Fact]
         public async Task Deposit_OpenedFromACard_IsANewAccountWithItsAmount()
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var screen = container.GetInstance<DepositOpeningViewModel>();
-            // On the UI thread, as the phone runs it: the deposits' details load at once and share one cache.
-            ViewModelTests.OnUiThread(() => screen.Load());
-            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Сохраняй");
+            var screen = DepositChosen(container, "Сохраняй");
             screen.StartSum = 20000;
 
             // As the deposit screen's Next starts it, then the payment screen's next and confirm.
-            var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
-            parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
+            var parameters = Opening(screen);
             var pay = container.GetInstance<IPayService>();
             var step = await pay.Confirm(await pay.Next(await pay.Start(parameters)));
             Assert.True(step.IsSuccess);
@@ -54,15 +67,11 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var screen = container.GetInstance<DepositOpeningViewModel>();
-            ViewModelTests.OnUiThread(() => screen.Load());
-            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Сохраняй");
+            var screen = DepositChosen(container, "Сохраняй");
             var pay = container.GetInstance<IPayService>();
             async Task Open()
             {
-                var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
-                parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
-                Assert.True((await pay.Confirm(await pay.Next(await pay.Start(parameters)))).IsSuccess);
+                Assert.True((await pay.Confirm(await pay.Next(await pay.Start(Opening(screen))))).IsSuccess);
             }
 
             // A deposit opened, the dollar deposit closed (its closing takes its account away), another opened.
@@ -98,13 +107,10 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var screen = container.GetInstance<DepositOpeningViewModel>();
-            ViewModelTests.OnUiThread(() => screen.Load());
-            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Пополняй");
+            var screen = DepositChosen(container, "Пополняй");
             screen.SelectedItem.SelectedCurrency = screen.SelectedItem.AvailableCurrencies.Single(c => c.Code == "EUR");
             screen.StartSum = 200;
-            var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
-            parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
+            var parameters = Opening(screen);
             var pay = container.GetInstance<IPayService>();
             Assert.True((await pay.Confirm(await pay.Next(await pay.Start(parameters)))).IsSuccess);
 
@@ -118,12 +124,9 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var screen = container.GetInstance<DepositOpeningViewModel>();
-            ViewModelTests.OnUiThread(() => screen.Load());
-            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Пополняй");
+            var screen = DepositChosen(container, "Пополняй");
             screen.StartSum = 20000;
-            var parameters = new PayParameters { PaymentType = PaymentFormType.DepositOpening, Header = "ОТКРЫТИЕ ВКЛАДА" };
-            parameters.AddCustomParameter(new AccountOpeningParams { Deposit = screen.SelectedItem.Deposit, DepositProperties = screen.SelectedItem, Rate = screen.SelectedItem.Rate });
+            var parameters = Opening(screen);
             var pay = container.GetInstance<IPayService>();
             var count = server.Bank.Products.Count;
 
@@ -148,10 +151,7 @@ namespace Jaltario.Tests
             // The menu has loaded the configuration (which allows promo deposits); the deposits
             // screen opened next offers the promo rate: 7.5% plus the code's 1%.
             await BankServerHost.Configured(container, c => c.PromoDepositOpening);
-            var screen = container.GetInstance<DepositOpeningViewModel>();
-            // On the UI thread, as the phone runs it: the deposits' details load at once and share one cache.
-            ViewModelTests.OnUiThread(() => screen.Load());
-            screen.SelectedItem = screen.DepositList.Single(d => d.Deposit.Title == "Сохраняй");
+            var screen = DepositChosen(container, "Сохраняй");
             Assert.True(screen.SelectedItem.Deposit.UsePromoRate);
             Assert.Equal(8.5.ToString("0.##"), screen.SelectedItem.Rate);
         }
