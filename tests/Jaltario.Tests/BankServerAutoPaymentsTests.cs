@@ -114,6 +114,12 @@ namespace Jaltario.Tests
             return (await Listed(container)).Single().Id;
         }
 
+        /// <summary>The amount a form's first step carries (sellAmount).</summary>
+        private static decimal SellAmount(PayStep form)
+        {
+            return decimal.Parse(form.ResultFields.Single(f => f.Name == "sellAmount").Value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         /// <summary>The first step of a form the app starts for an autopayment (its page's forms) or for a document (the autotransfer made of it).</summary>
         private static Task<PayStep> Started(SimpleContainer container, PaymentFormType type, string id)
         {
@@ -247,7 +253,7 @@ namespace Jaltario.Tests
             await erib.PaymentConfirm(transfer.Document.Id, transfer.TransactionToken);
 
             var form = await Started(container, PaymentFormType.Autopayment, transfer.Document.Id);
-            Assert.Equal(2000m, decimal.Parse(form.ResultFields.Single(f => f.Name == "sellAmount").Value, System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal(2000m, SellAmount(form));
         }
 
         [Fact]
@@ -260,7 +266,7 @@ namespace Jaltario.Tests
             await erib.PaymentConfirm(payment.Document.Id, payment.TransactionToken);
 
             var form = await Started(container, PaymentFormType.Autopayment, payment.Document.Id);
-            Assert.Equal(450m, decimal.Parse(form.ResultFields.Single(f => f.Name == "sellAmount").Value, System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal(450m, SellAmount(form));
         }
 
         [Fact]
@@ -272,7 +278,7 @@ namespace Jaltario.Tests
 
             var form = await Started(container, PaymentFormType.Autopayment, operation.Id);
             Assert.True(form.IsSuccess);
-            Assert.Equal(operation.Amount, decimal.Parse(form.ResultFields.Single(f => f.Name == "sellAmount").Value, System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal(operation.Amount, SellAmount(form));
         }
     }
 }
