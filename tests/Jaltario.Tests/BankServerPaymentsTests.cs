@@ -293,7 +293,7 @@ namespace Jaltario.Tests
             /// <summary>The month's first history operation of a form, opened on the payment screen as its tap opens it.</summary>
             public async Task<Jaltario.Payments.Steps.PayStep> Opened(PaymentFormType form)
             {
-                var operation = (await _container.GetInstance<IEribRequestManager>().PaymentsList(DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy"), DateTime.Today.ToString("dd.MM.yyyy"), 10, 0, null, false))
+                var operation = (await _container.GetInstance<IEribRequestManager>().PaymentsList(DateTime.Today.AddDays(-90).ToString("dd.MM.yyyy"), DateTime.Today.ToString("dd.MM.yyyy"), 50, 0, null, false))
                     .Operations.First(o => o.Form.Value == form);
                 return await _container.GetInstance<IPayService>().Start(CreatePayParameter(operation));
             }
@@ -383,6 +383,21 @@ namespace Jaltario.Tests
             var balance = client.Balance;
             Assert.True((await pay.Confirm(await pay.Next(view))).IsSuccess);
             Assert.Equal(balance + 4300, client.Balance);
+        }
+
+        [Fact]
+        public async Task MetalPurchase_RepeatedFromTheHistory_BuysItsMassAgain_AsDoesTheRepeatOfThatRepeat()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var pay = container.GetInstance<IPayService>();
+            var (card, gold) = (server.Bank.Product("1"), server.Bank.Product("6"));
+            var (balance, mass) = (card.Balance, gold.Balance);
+
+            // The data file's purchase of 2 g, then the one its repeat made, each repeated at the bank's rate.
+            Assert.True((await pay.Confirm(await pay.Next(await new HistoryNavigator(container).Opened(PaymentFormType.IMAPayment)))).IsSuccess);
+            Assert.True((await pay.Confirm(await pay.Next(await new HistoryNavigator(container).Opened(PaymentFormType.IMAPayment)))).IsSuccess);
+            Assert.Equal((mass + 4, balance - 4 * server.Bank.Rate("AUR").Sell), (gold.Balance, card.Balance));
         }
 
         [Fact]

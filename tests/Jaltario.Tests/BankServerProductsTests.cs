@@ -4,6 +4,7 @@ using Jaltario.Common.Configuration;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
 using Jaltario.Alf;
+using Jaltario.Common;
 using Jaltario.Api.Common.Managers;
 using Jaltario.Common.Services;
 using Jaltario.Mail;
@@ -12,6 +13,7 @@ using Jaltario.DepositOpening;
 using Jaltario.Payments;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Payments.DepositOpening;
+using Jaltario.ViewModels.Other;
 using Jaltario.ViewModels.Products;
 using Jaltario.ViewModels.Payments.Targets;
 using Xunit;
@@ -60,6 +62,23 @@ namespace Jaltario.Tests
             var deposit = products.OfType<Account>().Single(a => a.Name == "Сохраняй" && a.Id != "4");
             Assert.Equal(20000.00, deposit.Balance.Amount);
             Assert.Equal(28750.35, products.OfType<Card>().Single(c => c.Id == "1").Balance.Amount);
+        }
+
+        [Fact]
+        public async Task Deposit_BelowItsMinimum_IsRefusedWithTheMinimumOnItsAmount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var screen = DepositChosen(container, "Сохраняй");
+            screen.StartSum = 500;
+
+            // The form's Next stays on the form and shows the save's refusal.
+            var pay = container.GetInstance<IPayService>();
+            var form = await pay.Start(Opening(screen));
+            Assert.Same(form, await pay.Next(form));
+            var dialogs = ((WindowManager)container.GetInstance<IWindowManager>()).Dialogs;
+            await ViewModelTests.Until(() => dialogs.OfType<StatusMessageViewModel>().Any());
+            Assert.Equal("Минимальная сумма вклада — 1000.00 RUB.", dialogs.OfType<StatusMessageViewModel>().Single().StatusMessages.Single().Text);
         }
 
         [Fact]

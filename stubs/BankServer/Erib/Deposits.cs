@@ -131,16 +131,17 @@ namespace BankServer.Erib
                 var offer = Offer(bank, call["depositId"]);
                 var promo = call["usePromoRate"] == "true" ? Promo(bank, call["segment"]) : null;
                 var condition = offer == null ? null : Condition(offer, call["toResourceCurrency"], Claims.Amount(call["amount"]), call["period"]);
-                if (condition == null)
+                if (offer == null)
                 {
-                    return Erib.Failed<DepositsProductsTypeInfoResponse>("Вклад на этих условиях не открывается: проверьте сумму и срок.");
+                    return Erib.Failed<DepositsProductsTypeInfoResponse>("Вклад не найден.");
                 }
+                // An amount or term no condition takes gets no rate of its own: the save refuses it with its message.
                 return new DepositsProductsTypeInfoResponse
                 {
-                    InterestRate = Number(condition.Rate + (promo?.Bonus ?? 0)),
+                    InterestRate = condition == null ? null : Number(condition.Rate + (promo?.Bonus ?? 0)),
                     DepositSubType = offer.DepositGroup.ToString(),
-                    MinAdditionalFee = Number(condition.Amount),
-                    MinDepositBalance = offer.MinimumBalance ? Number(condition.Amount) : null,
+                    MinAdditionalFee = condition == null ? null : Number(condition.Amount),
+                    MinDepositBalance = offer.MinimumBalance && condition != null ? Number(condition.Amount) : null,
                 };
             });
 

@@ -42,6 +42,8 @@ namespace BankServer.Erib
         /// <summary>What leaves From, in its currency, and what reaches To, in its own.</summary>
         public decimal Sell;
         public decimal Buy;
+        /// <summary>Repeats an executed deal: it keeps that deal's mass of metal.</summary>
+        public bool Repeat;
     }
 
     public static class Ima
@@ -162,7 +164,7 @@ namespace BankServer.Erib
 
             Payments.OnStep(bank, PaymentForm, "save", call =>
             {
-                var document = Pending(call);
+                var document = Pending(call) ?? Repeat(bank, call);
                 if (!(document?.Tag is MetalDeal deal))
                 {
                     return Erib.Failed<PaymentResponse>("Документ не найден. Начните операцию заново.");
@@ -267,6 +269,25 @@ namespace BankServer.Erib
         }
 
         /// <summary>
+        /// A new purchase or sale repeating the executed one whose view the save's token names
+        /// (the history's «Повторить» sends the viewed page's fields); else null.
+        /// </summary>
+        private static Document Repeat(Bank bank, Call call)
+        {
+            // The token names the document viewed, or an operation of the data file (which has none).
+            var form = Payments.OfToken(call) is { } viewed
+                ? (viewed.State == "executed" ? viewed.Form : null)
+                : bank.Operations.FirstOrDefault(o => o.Id == call["transactionToken"])?.Form;
+            if (form != PaymentForm)
+            {
+                return null;
+            }
+            var document = Payments.Create(bank, PaymentForm);
+            document.Tag = new MetalDeal { Repeat = true };
+            return document;
+        }
+
+        /// <summary>
         /// Prices the deal from the amount the customer fixed (the metal's mass or the money), at
         /// the bank's rates; refuses an empty amount or one over the source's balance.
         /// </summary>
@@ -281,7 +302,8 @@ namespace BankServer.Erib
                 return Erib.Failed<PaymentResponse>("Введите сумму операции.", elementId: "buyAmount");
             }
             // The amount fixed on the side the customer chose; the other follows at the rate.
-            var destinationExact = call["exactAmount"] == "DestinationFieldExact" || !(sell > 0);
+            // A repeat keeps the metal's mass: a purchase fixes what reaches the metal account.
+            var destinationExact = call["exactAmount"] == "DestinationFieldExact" || !(sell > 0) || (deal.Repeat && deal.To.Kind == ProductKinds.Imas);
             if (destinationExact)
             {
                 deal.Buy = buy.Value;
