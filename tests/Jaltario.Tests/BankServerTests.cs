@@ -101,6 +101,24 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task SelfRegistration_ALoginTaken_IsRefused_AndAnotherLoginFinishesIt()
+        {
+            await using var server = await BankServerHost.Start();
+            var requests = TestApp.Create().GetInstance<IEribRequestManager>();
+            var state = server.Bank.State<SelfRegistrationState>();
+            var card = server.Bank.OfKind(BankServer.ProductKinds.Cards).First().Number;
+
+            await requests.SelfRegistrationStart(card);
+            var id = (await requests.SelfRegistrationCheckCaptcha(card, state.Current.Captcha)).ConfirmRegistrationStage.RegistrationId;
+            await requests.SelfRegistrationConfirm(id, state.Attempts[id].SmsCode);
+
+            // The page sends the id of the refusal again with the login typed next.
+            var taken = await requests.SelfRegistrationFinish(id, "Secret2026x", "ivanov75");
+            Assert.NotEqual(0, taken.Status.Code);
+            Assert.Equal(0, (await requests.SelfRegistrationFinish(taken.RegistrationId, "Secret2026x", "petrov2026")).Status.Code);
+        }
+
+        [Fact]
         public async Task SignIn_PassesTheContactsMessage_ThenTheChosenRegionCompletesIt()
         {
             await using var server = await BankServerHost.Start();

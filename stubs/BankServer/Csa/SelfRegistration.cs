@@ -99,7 +99,10 @@ namespace BankServer.Csa
                         var logins = bank.State<CsaState>().Logins;
                         if (string.Equals(login, bank.Customer.Login, StringComparison.OrdinalIgnoreCase) || logins.Contains(login))
                         {
-                            return Erib.Erib.Failed<SelfRegistrationResponse>("Этот логин уже занят. Придумайте другой.");
+                            // The registration stays confirmed: the app sends its id again with another login.
+                            var taken = Erib.Erib.Failed<SelfRegistrationResponse>("Этот логин уже занят. Придумайте другой.");
+                            taken.RegistrationId = attempt.Id;
+                            return taken;
                         }
                         if (login.Length == 0 || string.IsNullOrEmpty(call["password"]))
                         {
