@@ -170,18 +170,19 @@ namespace BankServer
 
         /// <summary>
         /// Moves money: takes amount (in the source's currency) from one product and credits
-        /// the other in its own currency. Either side may be null for money leaving to or coming
-        /// from outside the bank (counterpart names it). The operation goes into the ledger.
+        /// the other in its own currency (credited, when the customer fixed it). Either side may
+        /// be null for money leaving to or coming from outside the bank (counterpart names it).
+        /// The operation goes into the ledger.
         /// Returns null, moving nothing, when the source has less than the amount.
         /// </summary>
         public Operation Move(Product from, Product to, decimal amount, string description, string form,
-            string counterpart = null, string category = null)
+            string counterpart = null, string category = null, decimal? credited = null)
         {
             if (from != null && from.Balance < amount)
             {
                 return null;
             }
-            var toAmount = from != null && to != null ? Convert(amount, from.Currency, to.Currency) : amount;
+            var toAmount = credited ?? (from != null && to != null ? Convert(amount, from.Currency, to.Currency) : amount);
             if (from != null) from.Balance -= amount;
             if (to != null) to.Balance += to.Kind == ProductKinds.Loans ? -toAmount : toAmount;
             var operation = new Operation

@@ -75,6 +75,27 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task OwnTransfer_WithTheCreditedAmountFixed_CreditsExactlyThatAmount()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var card = server.Bank.Product("2").Balance;
+
+            // From the dollar account to a rouble card, the user fixes the roubles credited (the switch on the target).
+            var pay = container.GetInstance<IPayService>();
+            var parameters = new PayParameters { PaymentType = PaymentFormType.InternalPayment };
+            (parameters.FieldPrepareParameters.PreSelectedFromResource, parameters.FieldPrepareParameters.PreSelectedToResource) = ("account:5", "card:2");
+            var form = await pay.Start(parameters);
+            var sum = form.ResultFields.OfType<FieldInternalPayment>().Single();
+            sum.ToCurrencyClick();
+            sum.SumValue = "1000";
+            var document = await pay.Next(form);
+            Assert.Equal(1000m, decimal.Parse(document.ResultFields.Single(f => f.Name == "buyAmount").Value, System.Globalization.CultureInfo.InvariantCulture));
+            Assert.True((await pay.Confirm(document)).IsSuccess);
+            Assert.Equal(card + 1000, server.Bank.Product("2").Balance);
+        }
+
+        [Fact]
         public async Task TransferByPhone_ReachesAnotherClient_AndCurrencyAndMetalAreSoldAtTheBanksRate()
         {
             await using var server = await BankServerHost.Start();

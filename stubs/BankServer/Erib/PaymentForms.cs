@@ -31,6 +31,8 @@ namespace BankServer.Erib
         public Product To;
         /// <summary>In the source's currency (or the receiver's when there is no source).</summary>
         public decimal Amount;
+        /// <summary>What the receiver gets when the customer fixed it (else the amount at the bank's rates).</summary>
+        public decimal? ToAmount;
         public string Counterpart;
         public string Description;
         public string Category;
@@ -156,7 +158,7 @@ namespace BankServer.Erib
                 if (transfer.From != null || transfer.To != null)
                 {
                     var operation = bank.Move(transfer.From, transfer.To, transfer.Amount, transfer.Description, document.Form,
-                        transfer.Counterpart, transfer.Category);
+                        transfer.Counterpart, transfer.Category, transfer.ToAmount);
                     if (operation == null)
                     {
                         return Erib.Failed<PaymentResponse>("Недостаточно средств на счете списания.", 1, "fromResource");
@@ -225,15 +227,17 @@ namespace BankServer.Erib
             // The amount is given on the side the customer fixed (exactAmount).
             var byBuy = call["exactAmount"] == "DestinationFieldExact" || (call["sellAmount"] == null && call["buyAmount"] != null);
             // Bought at the bank's selling rate: the source pays what the amount fixed on the target costs.
-            var amount = byBuy ? bank.Cost(Amount(call, "buyAmount"), to.Currency, from.Currency) : Amount(call, "sellAmount");
+            decimal? credited = byBuy ? Amount(call, "buyAmount") : null;
+            var amount = byBuy ? bank.Cost(credited.Value, to.Currency, from.Currency) : Amount(call, "sellAmount");
             CheckBalance(from, amount);
             return new Transfer
             {
                 From = from,
                 To = to,
                 Amount = amount,
+                ToAmount = credited,
                 Description = from.Currency == to.Currency ? "Перевод между своими счетами" : from.Currency == "RUB" ? "Покупка валюты" : "Продажа валюты",
-                View = d => d.InternalPaymentDocument = InternalView(bank, from, to, amount),
+                View = d => d.InternalPaymentDocument = InternalView(bank, from, to, amount, credited),
             };
         }
 
@@ -392,14 +396,14 @@ namespace BankServer.Erib
             return cardNumber.StartsWith("4") ? "Visa" : cardNumber.StartsWith("5") ? "MasterCard" : cardNumber.StartsWith("2") ? "Мир" : "Maestro";
         }
 
-        private static InternalPaymentDocument InternalView(Bank bank, Product from, Product to, decimal amount)
+        private static InternalPaymentDocument InternalView(Bank bank, Product from, Product to, decimal amount, decimal? credited = null)
         {
             return new InternalPaymentDocument
             {
                 FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
                 ToResource = Resource("toResource", "Зачислить на", new[] { to }, to),
                 SellAmount = MoneyField("sellAmount", "Сумма списания", amount, from.Currency, true, false),
-                BuyAmount = MoneyField("buyAmount", "Сумма зачисления", bank.Convert(amount, from.Currency, to.Currency), to.Currency, false, false),
+                BuyAmount = MoneyField("buyAmount", "Сумма зачисления", credited ?? bank.Convert(amount, from.Currency, to.Currency), to.Currency, false, false),
                 Course = from.Currency == to.Currency ? null
                     : MoneyField("course", "Курс", from.Currency == "RUB" ? bank.Rate(to.Currency).Sell : bank.Rate(from.Currency).Buy, "RUB", false, false),
                 Commission = Erib.Money(0, from.Currency),
