@@ -11,6 +11,7 @@ using Jaltario.Mail;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.DepositOpening;
 using Jaltario.Payments;
+using Jaltario.Payments.ViewModels;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Payments.DepositOpening;
 using Jaltario.ViewModels.Other;
@@ -136,6 +137,16 @@ namespace Jaltario.Tests
             // 200 € bought at the bank's 103.20: 20 640 ₽ from the main card's 48 750.35.
             var deposit = server.Bank.OfKind(BankServer.ProductKinds.Accounts).Single(a => a.Name == "Пополняй");
             Assert.Equal(("EUR", 200m, 28110.35m), (deposit.Currency, deposit.Balance, server.Bank.Product("1").Balance));
+        }
+
+        [Fact]
+        public async Task DepositClaim_OffersNoBlockedCardToPayWith()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            server.Bank.Product("2").State = "blocked";
+            var form = await container.GetInstance<IPayService>().Start(Opening(DepositChosen(container, "Сохраняй")));
+            Assert.DoesNotContain(form.ResultFields.OfType<FieldResource>().Single(f => f.Name == "fromResource").AvailableValues, v => v.Value == "card:2");
         }
 
         [Fact]

@@ -110,11 +110,11 @@ namespace BankServer.Erib
             return value == null ? null : bank.Product(value.Substring(value.IndexOf(':') + 1));
         }
 
-        /// <summary>The products money can be taken from: cards (issued ones, not in delivery), then accounts.</summary>
+        /// <summary>The products money can be taken from: cards (issued ones, not in delivery nor blocked), then accounts.</summary>
         public static IEnumerable<Product> Sources(Bank bank, string currency = null)
         {
             return bank.OfKind(ProductKinds.Cards).Concat(bank.OfKind(ProductKinds.Accounts))
-                .Where(p => p.State != "delivery" && (currency == null || p.Currency == currency));
+                .Where(p => p.State != "delivery" && p.State != "blocked" && (currency == null || p.Currency == currency));
         }
 
         /// <summary>An amount field of the app's forms (a dot or a comma before the kopecks).</summary>
