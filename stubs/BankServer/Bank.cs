@@ -282,6 +282,8 @@ namespace BankServer
         public DateTime? NextPayDate;
         /// <summary>Goals: the goal's type and comment.</summary>
         public string Comment;
+        /// <summary>Cards: the kind issued (its first name), which a new name the customer gives it leaves as it was.</summary>
+        public string Description;
     }
 
     /// <summary>One entry of the ledger; From or To is null for the outside of the bank.</summary>

@@ -113,6 +113,16 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Card_Renamed_KeepsItsKindAsItsDescription()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            await container.GetInstance<IProductDetailsManager>().EditProductName(ProductType.cards, "1", "Зарплатная");
+            var card = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Card>().Single(c => c.Id == "1");
+            Assert.Equal(("Зарплатная", "Visa Classic"), (card.Name, card.Description));
+        }
+
+        [Fact]
         public async Task Loan_Details_ShowTheLoansAccountNumber()
         {
             await using var server = await BankServerHost.Start();

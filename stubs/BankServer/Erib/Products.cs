@@ -162,6 +162,10 @@ namespace BankServer.Erib
                     {
                         product.Type ??= product.Name;
                     }
+                    if (product.Kind == ProductKinds.Cards)
+                    {
+                        product.Description ??= product.Name;
+                    }
                     product.Name = call["name"].Trim();
                     return Erib.Ok();
                 }));
@@ -280,7 +284,7 @@ namespace BankServer.Erib
                 Id = card.Id,
                 Name = card.Name,
                 SmsName = card.Number.Substring(card.Number.Length - 4),
-                Description = card.Name,
+                Description = card.Description ?? card.Name,
                 NumberNative = $"{card.Number.Substring(0, 4)} **** **** {card.Number.Substring(card.Number.Length - 4)}",
                 IsMain = card.IsMain,
                 Type = new EnumHolder<CardType>(State(card.Type, CardType.debit)),
