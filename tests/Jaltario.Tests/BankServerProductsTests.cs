@@ -12,6 +12,7 @@ using Jaltario.RequestManagers.Erib;
 using Jaltario.DepositOpening;
 using Jaltario.Payments;
 using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Payments.DepositOpening;
 using Jaltario.ViewModels.Other;
@@ -157,6 +158,20 @@ namespace Jaltario.Tests
             server.Bank.Product("2").State = "blocked";
             var form = await container.GetInstance<IPayService>().Start(Opening(DepositChosen(container, "Сохраняй")));
             Assert.DoesNotContain(form.ResultFields.OfType<FieldResource>().Single(f => f.Name == "fromResource").AvailableValues, v => v.Value == "card:2");
+        }
+
+        [Fact]
+        public async Task Deposit_OpenedWithItsInterestSentToACard_ShowsThatCardOnItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var pay = container.GetInstance<IPayService>();
+            var form = await pay.Start(Opening(DepositChosen(container, "Сохраняй")));
+            form.ResultFields.OfType<FieldAccountPercentTransfer>().Single().Value = "card:1";
+            Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
+
+            var deposit = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Account>().Single(a => a.Name == "Сохраняй" && a.Id != "4");
+            Assert.Contains(await container.GetInstance<IProductDetailsManager>().GetDetails(deposit, true), d => d.Contains("**** 1234"));
         }
 
         [Fact]

@@ -66,6 +66,8 @@ namespace BankServer.Erib
         public Product Source;
         public DateTime? CloseDate;
         public Product Opened;
+        /// <summary>Where its interest goes (account, or card and the card's id), as chosen on the form.</summary>
+        public (string Source, string CardId) Interest = ("account", null);
     }
 
     public static class Deposits
@@ -218,6 +220,8 @@ namespace BankServer.Erib
                     return Erib.Failed<PaymentResponse>("Недостаточно средств на счете списания.", elementId: "fromResource");
                 }
                 claim.Rate = condition.Rate + (claim.Promo?.Bonus ?? 0);
+                var card = Claims.Chosen(bank, call["percentTransferCardSource"]);
+                claim.Interest = call["percentTransferSource"] == "card" && card != null ? ("card", card.Id) : ("account", null);
                 claim.CloseDate = period == null ? null : AddPeriod(DateTime.Today, period);
                 document.Fields = new Dictionary<string, string>(call.Fields);
                 document.State = "saved";
@@ -252,6 +256,7 @@ namespace BankServer.Erib
                         return Erib.Failed<PaymentResponse>("Недостаточно средств на счете списания.");
                     }
                     bank.Products.Add(account);
+                    bank.State<DepositsState>().InterestDestinations[id] = claim.Interest;
                     operation.Document = document;
                     claim.Opened = account;
                     document.State = "executed";
@@ -461,6 +466,8 @@ namespace BankServer.Erib
                 SellAmount = claim.Source.Currency == claim.Currency ? null
                     : Claims.Money("sellAmount", "Сумма списания", Cost(bank, claim), claim.Source.Currency),
                 InterestRate = Claims.Number("interestRate", "Процентная ставка", claim.Rate),
+                PercentTransferSource = InterestSource(claim.Interest.Source),
+                PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked"), claim.Interest.CardId, false),
             };
         }
 
