@@ -161,6 +161,16 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task DepositClaim_OffersNoBlockedCardForItsInterest()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            server.Bank.Product("2").State = "blocked";
+            var form = await container.GetInstance<IPayService>().Start(Opening(DepositChosen(container, "Сохраняй")));
+            Assert.DoesNotContain(form.ResultFields.OfType<FieldAccountPercentTransfer>().Single().AvailableValues, v => v.Value == "card:2");
+        }
+
+        [Fact]
         public async Task Deposit_OpenedWithItsInterestSentToACard_ShowsThatCardOnItsPage()
         {
             await using var server = await BankServerHost.Start();

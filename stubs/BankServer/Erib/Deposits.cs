@@ -423,7 +423,8 @@ namespace BankServer.Erib
                 DepositSubType = Claims.Integer("depositSubType", "Подвид вклада", offer.DepositGroup, false),
                 MinAdditionalFee = Claims.Money("minAdditionalFee", "Минимальный взнос", first.Amount, first.Currency),
                 PercentTransferSource = InterestSource("account"),
-                PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards)),
+                // A blocked card takes no interest.
+                PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked")),
                 Segment = Claims.Integer("segment", "Сегмент", segment ?? "0", false),
                 UsePromoRate = Claims.Text("usePromoRate", "Промо-ставка", usePromoRate ?? "false", false),
             };
