@@ -11,6 +11,8 @@ using Jaltario.Mail;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.DepositOpening;
 using Jaltario.Payments;
+using Jaltario.Payments.ViewModels;
+using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.Utils;
 using Jaltario.ViewModels.Payments.DepositOpening;
 using Jaltario.ViewModels.Other;
@@ -112,6 +114,16 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Card_Renamed_KeepsItsKindAsItsDescription()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            await container.GetInstance<IProductDetailsManager>().EditProductName(ProductType.cards, "1", "Зарплатная");
+            var card = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Card>().Single(c => c.Id == "1");
+            Assert.Equal(("Зарплатная", "Visa Classic"), (card.Name, card.Description));
+        }
+
+        [Fact]
         public async Task Loan_Details_ShowTheLoansAccountNumber()
         {
             await using var server = await BankServerHost.Start();
@@ -136,6 +148,40 @@ namespace Jaltario.Tests
             // 200 € bought at the bank's 103.20: 20 640 ₽ from the main card's 48 750.35.
             var deposit = server.Bank.OfKind(BankServer.ProductKinds.Accounts).Single(a => a.Name == "Пополняй");
             Assert.Equal(("EUR", 200m, 28110.35m), (deposit.Currency, deposit.Balance, server.Bank.Product("1").Balance));
+        }
+
+        [Fact]
+        public async Task DepositClaim_OffersNoBlockedCardToPayWith()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            server.Bank.Product("2").State = "blocked";
+            var form = await container.GetInstance<IPayService>().Start(Opening(DepositChosen(container, "Сохраняй")));
+            Assert.DoesNotContain(form.ResultFields.OfType<FieldResource>().Single(f => f.Name == "fromResource").AvailableValues, v => v.Value == "card:2");
+        }
+
+        [Fact]
+        public async Task DepositClaim_OffersNoBlockedCardForItsInterest()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            server.Bank.Product("2").State = "blocked";
+            var form = await container.GetInstance<IPayService>().Start(Opening(DepositChosen(container, "Сохраняй")));
+            Assert.DoesNotContain(form.ResultFields.OfType<FieldAccountPercentTransfer>().Single().AvailableValues, v => v.Value == "card:2");
+        }
+
+        [Fact]
+        public async Task Deposit_OpenedWithItsInterestSentToACard_ShowsThatCardOnItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var pay = container.GetInstance<IPayService>();
+            var form = await pay.Start(Opening(DepositChosen(container, "Сохраняй")));
+            form.ResultFields.OfType<FieldAccountPercentTransfer>().Single().Value = "card:1";
+            Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
+
+            var deposit = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Account>().Single(a => a.Name == "Сохраняй" && a.Id != "4");
+            Assert.Contains(await container.GetInstance<IProductDetailsManager>().GetDetails(deposit, true), d => d.Contains("**** 1234"));
         }
 
         [Fact]
