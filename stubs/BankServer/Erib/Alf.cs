@@ -4,7 +4,8 @@
 // customer's cards, income what came to them from outside. The bank's categories are the data
 // file's "alfCategories"; an operation's category is the one its ledger entry names, else the
 // usual one for its kind, until the customer moves it. A part split off an operation is listed and
-// counted in its own category, and the operation keeps the rest.
+// counted in its own category, and the operation keeps the rest; a part is moved, renamed and split
+// as an operation is.
 using System.Globalization;
 using Jaltario.Alf;
 using Jaltario.Common.Models;
@@ -241,7 +242,8 @@ namespace BankServer.Erib
             Erib.Map(app, bank, Path + "operations/edit.do", call =>
             {
                 var state = State(bank);
-                var operation = Operations(bank).FirstOrDefault(o => o.Id == call["id"]);
+                var split = state.Parts.FirstOrDefault(p => p.Id == call["id"]);
+                var operation = Operations(bank).FirstOrDefault(o => o.Id == (split?.OperationId ?? call["id"]));
                 if (operation == null)
                 {
                     return Erib.Failed<EmptyResponse>("Операция не найдена.");
@@ -263,12 +265,21 @@ namespace BankServer.Erib
                     decimal.TryParse(call[$"operations[{i}].sum"], NumberStyles.Number, CultureInfo.InvariantCulture, out var sum);
                     parts.Add(new AlfPart { Id = bank.NextId(), OperationId = operation.Id, CategoryId = partCategory.Id, Title = call[$"operations[{i}].title"], Sum = Math.Abs(sum) });
                 }
-                if (parts.Any(p => p.Sum == 0) || parts.Sum(p => p.Sum) > Rest(bank, operation))
+                if (parts.Any(p => p.Sum == 0) || parts.Sum(p => p.Sum) > (split?.Sum ?? Rest(bank, operation)))
                 {
                     return Erib.Failed<EmptyResponse>("Сумма части должна быть больше нуля и не больше суммы операции.", elementId: "operations[0].sum");
                 }
                 state.Parts.AddRange(parts);
-                state.Edits[operation.Id] = (category.Id, string.IsNullOrWhiteSpace(call["comment"]) ? null : call["comment"].Trim());
+                var comment = string.IsNullOrWhiteSpace(call["comment"]) ? null : call["comment"].Trim();
+                if (split == null)
+                {
+                    state.Edits[operation.Id] = (category.Id, comment);
+                }
+                else
+                {
+                    (split.CategoryId, split.Title, split.Sum) = (category.Id, comment ?? split.Title, split.Sum - parts.Sum(p => p.Sum));
+                    state.Parts.RemoveAll(p => p.Sum == 0);
+                }
                 state.Modified = DateTime.Now;
                 return Erib.Ok();
             });
