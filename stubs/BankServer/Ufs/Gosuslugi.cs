@@ -2,7 +2,8 @@
 // pension transfer and pension statement applications, the workflow gate that walks an
 // application through its screens (cmd=START, then cmd=EVENT next/skip/update/rollback/exit by
 // pid), the address and region suggestions (from the data file's "gosServices") and the finished
-// application's document, which the pension statement also sends to an e-mail typed (sendEmail).
+// application's document, which the pension statement sends to the e-mail typed on its screen or
+// in its action's dialog (sendEmail).
 // The pension statement with no applications lists its promo, whose start begins a new one.
 using System.Text;
 using System.Text.RegularExpressions;
@@ -176,8 +177,7 @@ namespace BankServer.Ufs
                 {
                     return Error(flow, pid, "FIELD_VALIDATION_ERROR", refusal);
                 }
-                application.EmailedTo = email;
-                Console.WriteLine($"e-mail to {email}: {Title(flow)} № {application.Number}, the document attached");
+                Email(application, email);
                 return StepReply(bank, application);
             }
             if (name == "exit" || application.Step == steps.Count - 1)
@@ -227,8 +227,19 @@ namespace BankServer.Ufs
             if (application.Step == steps.Count - 1)
             {
                 application.Number = $"{DateTime.Today:yyMMdd}-{++state.LastNumber:D4}";
+                // The statement goes to the e-mail its screen asked for, when one was typed.
+                if (application.Values.TryGetValue("email:address", out var address) && !string.IsNullOrWhiteSpace(address))
+                {
+                    Email(application, address.Trim());
+                }
             }
             return StepReply(bank, application);
+        }
+
+        private static void Email(GosApplication application, string email)
+        {
+            application.EmailedTo = email;
+            Console.WriteLine($"e-mail to {email}: {Title(application.Flow)} № {application.Number}, the document attached");
         }
 
         /// <summary>The first value that fails its field's validators: the validator's message; null when all pass.</summary>
