@@ -126,6 +126,27 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task AlfOperation_PartSplitOff_MovesToAnotherCategory()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+            var from = DateTime.Today.AddDays(-30);
+            var cinema = (await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today })).Operations.Single(o => o.Comment == "Кинотеатр Октябрь");
+            var health = cinema.AvailableCategories.Single(c => c.Name == "Здоровье");
+            var part = new AlfSimpleOperation { CategoryId = health.Id, Sum = -1000, Title = cinema.Comment };
+            await erib.AlfFinancesOperationsEdit(cinema.Id, cinema.Comment, cinema.CategoryId, new List<AlfSimpleOperation> { part });
+
+            // The part, listed in its category, moved as the operations page moves it.
+            var listed = (await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, categoryId = health.Id })).Operations.Single();
+            var technics = listed.AvailableCategories.Single(c => c.Name == "Техника");
+            Assert.Equal(0, (await erib.AlfFinancesOperationsEdit(listed.Id, listed.Comment, technics.Id)).Status.Code);
+
+            var categories = (await erib.AlfFinancesOperationCategories(from, DateTime.Today, true, true)).Categories;
+            Assert.Equal(1000.00, categories.Single(c => c.Name == "Техника").NationalSum.Amount);
+            Assert.Equal(0.00, categories.Single(c => c.Name == "Здоровье").NationalSum.Amount);
+        }
+
+        [Fact]
         public async Task Budget_CountsTheCashWithdrawnInItsOwnCategory()
         {
             await using var server = await BankServerHost.Start();
@@ -158,6 +179,19 @@ namespace Jaltario.Tests
             Assert.Equal(WorkflowResponseType.ValidationError, (await workflow.SendEventAsync("sendEmail", Fields("sent:inputEmail", " "))).ResponseType);
             step = await workflow.SendEventAsync("sendEmail", Fields("sent:inputEmail", "petr@post.example"));
             Assert.Contains(step.WorkflowStep.Screens[0].Widgets, w => w.Fields[0].Value == "petr@post.example");
+        }
+
+        [Fact]
+        public async Task PensionStatement_IsSentToTheEmailTypedOnItsScreen()
+        {
+            await using var server = await BankServerHost.Start();
+            var workflow = (await server.SignedIn()).GetInstance<IWorkflowService>();
+            object Fields(string id, string value) => new { fields = new Dictionary<string, string> { { id, value } } };
+            await workflow.StartAsync(FlowType.PensionStatement, null);
+            await workflow.SendEventAsync("next", Fields("personal:snils", "112-233-445 95"));
+            await workflow.SendEventAsync("next", Fields("email:address", "petr@post.example"));
+            var step = await workflow.SendEventAsync("next", Fields("confirm:agree", "true"));
+            Assert.Contains(step.WorkflowStep.Screens[0].Widgets, w => w.Fields[0].Title == "Отправлено на e-mail" && w.Fields[0].Value == "petr@post.example");
         }
 
         [Fact]
