@@ -458,6 +458,16 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task ServicePayment_ToAProviderTakingNoAutopayments_OffersNone()
+        {
+            await using var server = await BankServerHost.Start();
+            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
+
+            var paid = await Confirmed(erib, await erib.ServicesPaymentsNext("21", "2502", "2501", Fields("fromResource", "card:1", "field(RecIdentifier)", "41001234567890", "amount", "100")));
+            Assert.False(paid.Autopayable);
+        }
+
+        [Fact]
         public async Task Template_MadeFromADocument_IsListedAndPaid()
         {
             await using var server = await BankServerHost.Start();

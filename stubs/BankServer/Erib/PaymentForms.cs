@@ -41,6 +41,8 @@ namespace BankServer.Erib
         /// <summary>Work other than moving money (a card blocked, an autopayment kept...).</summary>
         public Action Execute;
         public Operation Operation;
+        /// <summary>Whether an autopayment may be made of it once executed (a provider may take none).</summary>
+        public bool Autopayable = true;
     }
 
     public static class PaymentForms
@@ -190,7 +192,7 @@ namespace BankServer.Erib
             {
                 Document = reply,
                 TransactionToken = document.Id,
-                Autopayable = document.State == "executed" && (form == PaymentFormType.RurPayJurSB || form == PaymentFormType.RurPayment || form == PaymentFormType.InternalPayment),
+                Autopayable = document.State == "executed" && (document.Tag as Transfer)?.Autopayable != false && (form == PaymentFormType.RurPayJurSB || form == PaymentFormType.RurPayment || form == PaymentFormType.InternalPayment),
                 ConfirmStage = document.State == "saved"
                     ? new ConfirmStage { ConfirmType = new[] { new Strategy { Type = new EnumHolder<ConfType>(ConfType.none), Order = "1" } } }
                     : null,

@@ -272,6 +272,7 @@ namespace BankServer.Erib
             return new Transfer
             {
                 Execute = phone == null ? null : () => phone.Balance += amount,
+                Autopayable = provider.AutoPayment,
                 From = from,
                 Amount = amount,
                 Counterpart = provider.Name,
