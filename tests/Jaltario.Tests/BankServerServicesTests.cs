@@ -106,7 +106,7 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task AlfOperation_Split_ShowsItsPartInTheOtherCategory_AndKeepsTheRest()
+        public async Task AlfOperation_Split_ShowsItsPartInTheOtherCategory_AndKeepsTheRest_AndThePartMoves()
         {
             await using var server = await BankServerHost.Start();
             var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
@@ -121,29 +121,14 @@ namespace Jaltario.Tests
             var categories = (await erib.AlfFinancesOperationCategories(from, DateTime.Today, true, true)).Categories;
             Assert.Equal(1000.00, categories.Single(c => c.Name == "Здоровье").NationalSum.Amount);
             Assert.Equal(2299.00, categories.Single(c => c.Name == "Развлечения").NationalSum.Amount);
-            var listed = (await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, categoryId = health.Id })).Operations;
-            Assert.Equal(-1000.00, Assert.Single(listed).NationalAmount.Amount);
-        }
+            var listed = Assert.Single((await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, categoryId = health.Id })).Operations);
+            Assert.Equal(-1000.00, listed.NationalAmount.Amount);
 
-        [Fact]
-        public async Task AlfOperation_PartSplitOff_MovesToAnotherCategory()
-        {
-            await using var server = await BankServerHost.Start();
-            var erib = (await server.SignedIn()).GetInstance<IEribRequestManager>();
-            var from = DateTime.Today.AddDays(-30);
-            var cinema = (await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today })).Operations.Single(o => o.Comment == "Кинотеатр Октябрь");
-            var health = cinema.AvailableCategories.Single(c => c.Name == "Здоровье");
-            var part = new AlfSimpleOperation { CategoryId = health.Id, Sum = -1000, Title = cinema.Comment };
-            await erib.AlfFinancesOperationsEdit(cinema.Id, cinema.Comment, cinema.CategoryId, new List<AlfSimpleOperation> { part });
-
-            // The part, listed in its category, moved as the operations page moves it.
-            var listed = (await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, categoryId = health.Id })).Operations.Single();
+            // The part, moved as the operations page moves it.
             var technics = listed.AvailableCategories.Single(c => c.Name == "Техника");
             Assert.Equal(0, (await erib.AlfFinancesOperationsEdit(listed.Id, listed.Comment, technics.Id)).Status.Code);
-
-            var categories = (await erib.AlfFinancesOperationCategories(from, DateTime.Today, true, true)).Categories;
-            Assert.Equal(1000.00, categories.Single(c => c.Name == "Техника").NationalSum.Amount);
-            Assert.Equal(0.00, categories.Single(c => c.Name == "Здоровье").NationalSum.Amount);
+            categories = (await erib.AlfFinancesOperationCategories(from, DateTime.Today, true, true)).Categories;
+            Assert.Equal((1000.00, 0.00), (categories.Single(c => c.Name == "Техника").NationalSum.Amount, categories.Single(c => c.Name == "Здоровье").NationalSum.Amount));
         }
 
         [Fact]
