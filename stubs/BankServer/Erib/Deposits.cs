@@ -423,8 +423,7 @@ namespace BankServer.Erib
                 DepositSubType = Claims.Integer("depositSubType", "Подвид вклада", offer.DepositGroup, false),
                 MinAdditionalFee = Claims.Money("minAdditionalFee", "Минимальный взнос", first.Amount, first.Currency),
                 PercentTransferSource = InterestSource("account"),
-                // A blocked card takes no interest.
-                PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked")),
+                PercentTransferCardSource = InterestCards(bank),
                 Segment = Claims.Integer("segment", "Сегмент", segment ?? "0", false),
                 UsePromoRate = Claims.Text("usePromoRate", "Промо-ставка", usePromoRate ?? "false", false),
             };
@@ -442,8 +441,7 @@ namespace BankServer.Erib
                     DocumentDate = Claims.Date("documentDate", "Дата документа", DateTime.Today),
                     AccountId = Claims.Text("accountId", "Вклад", Claims.ResourceId(account), false),
                     PercentTransferSource = InterestSource(source),
-                    // A blocked card takes no interest.
-                    PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked"), card),
+                    PercentTransferCardSource = InterestCards(bank, card),
                 },
             };
         }
@@ -468,7 +466,7 @@ namespace BankServer.Erib
                     : Claims.Money("sellAmount", "Сумма списания", Cost(bank, claim), claim.Source.Currency),
                 InterestRate = Claims.Number("interestRate", "Процентная ставка", claim.Rate),
                 PercentTransferSource = InterestSource(claim.Interest.Source),
-                PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked"), claim.Interest.CardId, false),
+                PercentTransferCardSource = InterestCards(bank, claim.Interest.CardId, false),
             };
         }
 
@@ -476,6 +474,12 @@ namespace BankServer.Erib
         private static (string Source, string CardId) Destination(Bank bank, Product account)
         {
             return bank.State<DepositsState>().InterestDestinations.TryGetValue(account.Id, out var destination) ? destination : ("account", null);
+        }
+
+        /// <summary>The cards a deposit's interest may go to (a blocked card takes none), the one chosen selected.</summary>
+        private static Field InterestCards(Bank bank, string cardId = null, bool editable = true)
+        {
+            return Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked"), cardId, editable);
         }
 
         private static Field InterestSource(string selected)
@@ -490,7 +494,7 @@ namespace BankServer.Erib
                 DocumentNumber = Claims.Integer("documentNumber", "Номер документа", document.Id),
                 DocumentDate = Claims.Date("documentDate", "Дата документа", document.Date),
                 PercentTransferSource = InterestSource(source),
-                PercentTransferCardSource = Claims.Resource("percentTransferCardSource", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked"), cardId, false),
+                PercentTransferCardSource = InterestCards(bank, cardId, false),
             };
         }
     }
