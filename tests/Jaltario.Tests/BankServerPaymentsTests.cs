@@ -422,6 +422,26 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task MetalPurchase_FromTheDollarAccount_PaysTheGramsRoubleCostInDollars()
+        {
+            await using var server = await BankServerHost.Start();
+            var pay = (await server.SignedIn()).GetInstance<IPayService>();
+            var dollars = server.Bank.Product("5");
+            var balance = dollars.Balance;
+
+            // «Купить» on the gold account's page: the account is the destination and the mass is fixed.
+            var purchase = new PayParameters { PaymentType = PaymentFormType.ImaSellOrBuy };
+            purchase.FieldPrepareParameters.PreSelectedToResource = "im-account:6";
+            purchase.AddCustomParameter(new ImaPaymentParams { AmountType = ExactAmountType.DestinationFieldExact, Metall = Metall.aurum });
+            var form = await pay.Start(purchase);
+            var from = form.ResultFields.OfType<FieldResource>().Single(f => f.Name == "fromResource");
+            from.SelectedItem = from.AvailableValues.Single(v => v.Value == "account:5");
+            form.ResultFields.OfType<FieldImaMass>().Single().Nominal = "1";
+            Assert.True((await pay.Confirm(await pay.Next(form))).IsSuccess);
+            Assert.Equal(balance - Math.Round(server.Bank.Rate("AUR").Sell / server.Bank.Rate("USD").Buy, 2), dollars.Balance);
+        }
+
+        [Fact]
         public async Task PhoneRefill_TypedOnTheProvidersFormInTenDigits_TopsUpThatPhone()
         {
             await using var server = await BankServerHost.Start();

@@ -307,7 +307,7 @@ namespace BankServer.Erib
             if (destinationExact)
             {
                 deal.Buy = buy.Value;
-                deal.Sell = Math.Round(fromCurrency == "RUB" ? buy.Value * bank.Rate(toCurrency).Sell : bank.Convert(buy.Value, toCurrency, fromCurrency), 2);
+                deal.Sell = bank.Cost(buy.Value, toCurrency, fromCurrency);
             }
             else
             {
