@@ -244,14 +244,27 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task History_TheCashFilter_ListsTheCashWithdrawal_WhichIsNotRepeated()
+        public async Task History_TheCashFilter_ListsTheCashWithdrawalUnderItsDay_AlsoAfterARefresh_AndDoesNotRepeatIt()
         {
             await using var server = await BankServerHost.Start();
-            var container = await server.SignedIn();
-            await Configuration(container);
-            var cash = Assert.Single(await container.GetInstance<IHistoryManager>().GetHistoryAsync(true, false, FilterType.Cash));
-            Assert.Equal("Выдача наличных", cash.Description);
-            Assert.False(cash.Copyable.Value);
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                await Configuration(container);
+                var screen = container.GetInstance<HistoryViewModel>();
+                var list = screen.HistoryOperations;
+
+                // The filter loads its page itself; the refresh button clears the list, which loads it again.
+                list.ClickFilter(FilterType.Cash);
+                await ViewModelTests.Until(() => list.Count == 3);
+                screen.AppBarButtonRefreshClick();
+                await ViewModelTests.Until(() => list.Count > 1 && !list.IsLoading);
+
+                Assert.IsType<HistoryOperationSeparator>(list[1]);
+                var cash = Assert.IsType<HistoryOperation>(list[2]);
+                Assert.Equal("Выдача наличных", cash.Description);
+                Assert.False(cash.Copyable.Value);
+            });
         }
 
         [Fact]

@@ -188,6 +188,7 @@ namespace Jaltario.ViewModels
 
             _currentPage = 0;
             _hasMoreItems = true;
+            _lastDate = new DateTimeHolder();
 
             // The null placeholder is put back after clearing, so the list always holds at least
             // one null entry. Code that reads the items has to skip it.
