@@ -442,6 +442,26 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task MetalAccountOpening_TappedInTheHistory_ShowsItsClaim()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var pay = container.GetInstance<IPayService>();
+            var opening = new PayParameters { PaymentType = PaymentFormType.IMAPaymentOpenForm };
+            opening.AddCustomParameter(new ImaOpeningParams { Metall = Metall.argentum, ImaOpenId = "2" });
+            var form = await pay.Start(opening);
+            form.ResultFields.OfType<FieldImaMass>().Single().Nominal = "10";
+            var claim = await pay.Next(form);
+            claim.ResultFields.OfType<FieldAcceptAggreement>().Single().IsChecked = true;
+            Assert.True((await pay.Confirm(claim)).IsSuccess);
+
+            // 10 g of silver at the bank's 96.40, as the claim's own page showed it.
+            var step = await new HistoryNavigator(container).Opened(PaymentFormType.IMAOpeningClaim);
+            Assert.True(step.IsSuccess);
+            Assert.Equal("964", step.ResultFields.Single(f => f.Name == "sellAmount").Value);
+        }
+
+        [Fact]
         public async Task PhoneRefill_TypedOnTheProvidersFormInTenDigits_TopsUpThatPhone()
         {
             await using var server = await BankServerHost.Start();

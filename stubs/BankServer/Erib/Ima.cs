@@ -352,10 +352,12 @@ namespace BankServer.Erib
             };
         }
 
-        /// <summary>A purchase or sale of metal made in the app, as the history opens it; null for another document.</summary>
+        /// <summary>A purchase or sale of metal, or a metal account's opening, made in the app, as the history opens it; null for another document.</summary>
         public static PaymentResponse View(Bank bank, Document document)
         {
-            return document.Tag is MetalDeal deal ? Claims.Reply(document, new AppDocument { IMAPaymentDocument = PaymentDocument(bank, document, deal) }) : null;
+            return !(document.Tag is MetalDeal deal) ? null : Claims.Reply(document, document.Form == OpenForm
+                ? new AppDocument { IMAOpeningClaimDocument = OpeningDocument(bank, document, deal) }
+                : new AppDocument { IMAPaymentDocument = PaymentDocument(bank, document, deal) });
         }
 
         /// <summary>A purchase or sale of metal of the history (the data file's has no document), from what the operation moved.</summary>
