@@ -442,6 +442,25 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task CurrencyExchange_DollarsForEuros_ShowsTheDollarsAEuroCosts()
+        {
+            await using var server = await BankServerHost.Start();
+            var pay = (await server.SignedIn()).GetInstance<IPayService>();
+            server.Bank.Products.Add(new BankServer.Product { Kind = BankServer.ProductKinds.Accounts, Id = "90", Name = "Евро", Number = "42305978438000099999", Currency = "EUR" });
+            var form = await pay.Start(new PayParameters { PaymentType = PaymentFormType.InternalPayment });
+            foreach (var (name, value) in new[] { ("fromResource", "account:5"), ("toResource", "account:90") })
+            {
+                var field = form.ResultFields.OfType<FieldResource>().Single(f => f.Name == name);
+                field.SelectedItem = field.AvailableValues.Single(v => v.Value == value);
+            }
+            form.ResultFields.Single(f => f.Name == "sellAmount").Value = "100";
+
+            // 100 $ buy 89.53 €: a euro (103.20 ₽) paid with dollars the bank buys at 92.40 ₽ costs 1.12 $.
+            var course = (await pay.Next(form)).ResultFields.OfType<FieldCourse>().Single();
+            Assert.Equal(("1.12", "$/€"), (course.Value, course.CurrencyPostfix));
+        }
+
+        [Fact]
         public async Task MetalAccountOpening_TappedInTheHistory_ShowsItsClaim()
         {
             await using var server = await BankServerHost.Start();
