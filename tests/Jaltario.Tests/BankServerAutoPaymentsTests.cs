@@ -155,6 +155,19 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task ServiceAutoPayment_OnALowBalance_IsSavedAndListed()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var saved = await erib.PaymentSave(Fields("receiverINN", "7740000076", "fromResource", "card:1", "field(RecIdentifier)", "9161234567",
+                "sellAmount", "200", "autoPaymentType", "REDUSE_OF_BALANCE", "floorLimit", "50", "autoPaymentName", "Мой телефон"), PaymentFormType.CreateAutoPaymentPayment);
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+
+            Assert.Equal(ExecutionEventType.REDUSE_OF_BALANCE, (await Listed(container)).Single().ExecutionEventType.Value);
+        }
+
+        [Fact]
         public async Task AutoTransfer_ToAClient_IsEditedPausedResumedAndDeleted_FromItsPage()
         {
             await using var server = await BankServerHost.Start();

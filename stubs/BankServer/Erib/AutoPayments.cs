@@ -359,7 +359,7 @@ namespace BankServer.Erib
                 AutoPaymentParameters = new FormAutoPaymentParameters
                 {
                     AutoPaymentType = type,
-                    OnceInMonth = new AutoPaymentDetails
+                    OnceInMonth = filled?.EventType == "REDUSE_OF_BALANCE" ? null : new AutoPaymentDetails
                     {
                         AutoPaymentStartDate = Text("autoPaymentStartDate", "Число месяца", (filled?.Day ?? Math.Min(DateTime.Today.Day, 28)).ToString(), true, editable),
                         FirstPaymentDate = Text("firstPaymentDate", "Дата первого платежа", NextDay(filled?.Day ?? Math.Min(DateTime.Today.Day, 28)).ToString("dd.MM.yyyy"), true, false),
