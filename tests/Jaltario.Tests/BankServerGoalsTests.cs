@@ -86,6 +86,22 @@ namespace Jaltario.Tests
     
 
         [Fact]
+        public async Task Goal_OfAListedType_Edited_KeepsItsTypesName()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var targets = container.GetInstance<ITargetsManager>();
+            var goal = await targets.TargetCreateAsync(TargetType.RENOVATION, null, "Кухня", DateTimeOffset.Now.AddYears(1), "80 000,00", false, "", null);
+            Assert.True(await targets.TargetCreateConfirmAsync(goal.Id));
+            // As the goal's edit screen sends it: the name it shows, which is the comment of a goal of a listed type.
+            Assert.True(await targets.TargetEditAsync(goal.Id, goal.Name, "Кухня", DateTimeOffset.Now.AddYears(1), "90 000,00", null));
+
+            var products = container.GetInstance<IProductsManager>();
+            await products.LoadTargets(true);
+            Assert.Equal("Ремонт", products.GetTargets().Single(t => t.Id == goal.Id).CategoryName);
+        }
+
+        [Fact]
         public async Task CreditCard_DebtHelp_ShowsTheReportsDate_AndThePageTheDebt()
         {
             await using var server = await BankServerHost.Start();

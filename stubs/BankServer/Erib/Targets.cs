@@ -108,7 +108,7 @@ namespace BankServer.Erib
         private static void Fill(Call call, Product goal)
         {
             goal.Type = call["type"] ?? goal.Type;
-            goal.Name = string.IsNullOrWhiteSpace(call["name"]) ? TypeNames[goal.Type] : call["name"].Trim();
+            goal.Name = TypeNames.TryGetValue(goal.Type ?? "", out var typeName) ? typeName : call["name"].Trim();
             goal.Comment = call["comment"];
             goal.Amount = Claims.Amount(call["amount"]);
             goal.CloseDate = Products.ParseDate(call["date"]);
