@@ -270,6 +270,18 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task AutoTransfer_MadeOfATransferToAClientOfTheHistory_IsToThatClientsPhone()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var operation = server.Bank.Operations.First(o => o.Form == "RurPayment" && o.Counterpart == "Анна Сергеевна К.");
+
+            var form = await Started(container, PaymentFormType.Autopayment, operation.Id);
+            Assert.True(form.IsSuccess);
+            Assert.Equal("+79031112233", form.ResultFields.Single(f => f.Name == "externalPhoneNumber").Value);
+        }
+
+        [Fact]
         public async Task AutoPayment_MadeOfAServicePayment_CarriesTheAmountPaid()
         {
             await using var server = await BankServerHost.Start();

@@ -822,6 +822,7 @@ namespace BankServer.Erib
             {
                 fields["toResource"] = fields["loan"] = ResourceValue(operation.To);
             }
+            if (Clients.All(call.Bank).FirstOrDefault(c => c.Name == operation.Counterpart) is Client client) fields["externalPhoneNumber"] = client.Phone;
             var provider = Providers.All(call.Bank).FirstOrDefault(p => p.Name == operation.Counterpart);
             if (provider != null)
             {
