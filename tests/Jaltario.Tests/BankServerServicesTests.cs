@@ -180,6 +180,21 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task PensionStatement_WhoseEmailScreenIsSkippedOnReturn_IsNotEmailed()
+        {
+            await using var server = await BankServerHost.Start();
+            var workflow = (await server.SignedIn()).GetInstance<IWorkflowService>();
+            object Fields(string id, string value) => new { fields = new Dictionary<string, string> { { id, value } } };
+            await workflow.StartAsync(FlowType.PensionStatement, null);
+            await workflow.SendEventAsync("next", Fields("personal:snils", "112-233-445 95"));
+            await workflow.SendEventAsync("next", Fields("email:address", "petr@post.example"));
+            await workflow.RollbackAsync();
+            await workflow.SkipAsync();
+            var step = await workflow.SendEventAsync("next", Fields("confirm:agree", "true"));
+            Assert.DoesNotContain(step.WorkflowStep.Screens[0].Widgets, w => w.Fields.Any(f => f.Value == "petr@post.example"));
+        }
+
+        [Fact]
         public async Task Marketplace_IsOn_AndAProviderPickedThereIsPaid()
         {
             await using var server = await BankServerHost.Start();

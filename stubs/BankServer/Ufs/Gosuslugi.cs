@@ -204,8 +204,10 @@ namespace BankServer.Ufs
             {
                 return Error(flow, pid, "PROCESS_ERROR", "Действие недоступно на этом шаге.");
             }
-            // The values given for the screen's fields are kept, whatever the event, so a draft keeps them.
+            // The values given for the screen's fields are kept, whatever the event, so a draft keeps them;
+            // a screen skipped keeps none.
             var ids = step.Widgets(application).SelectMany(w => w.Fields ?? new List<Field>()).Where(f => f.Readonly != true).Select(f => f.Id).ToList();
+            if (name == "skip") ids.ForEach(id => application.Values.Remove(id));
             foreach (var value in fields?.Properties().Where(p => ids.Contains(p.Name)) ?? Enumerable.Empty<JProperty>())
             {
                 application.Values[value.Name] = value.Value.ToString();
