@@ -62,6 +62,24 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task ClosingADollarDepositIntoEuros_ShowsTheDollarsAEuroCosts()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            server.Bank.Products.Add(new BankServer.Product { Kind = BankServer.ProductKinds.Accounts, Id = "90", Name = "Пополняй", Number = "42305978438000099999", Currency = "EUR" });
+            var pay = container.GetInstance<IPayService>();
+            var parameters = new PayParameters { PaymentType = PaymentFormType.AccountClosing };
+            (parameters.FieldPrepareParameters.PreSelectedFromResource, parameters.FieldPrepareParameters.PrepareAmountDouble) = ("account:5", 2500);
+            var form = await pay.Start(parameters);
+            var to = form.ResultFields.OfType<FieldResource>().Single(f => f.Name == "toResource");
+            to.SelectedItem = to.AvailableValues.Single(v => v.Value == "account:90");
+
+            // A euro (103.20 ₽) paid with dollars the bank buys at 92.40 ₽ costs 1.12 $.
+            var course = (await pay.Next(form)).ResultFields.OfType<FieldCourse>().Single();
+            Assert.Equal(("1.12", "$/€"), (course.Value, course.CurrencyPostfix));
+        }
+
+        [Fact]
         public async Task InterestSentToACard_IsShownOnTheDepositsPage_AndABlockedCardIsNotOffered()
         {
             await using var server = await BankServerHost.Start();
