@@ -276,7 +276,7 @@ namespace BankServer
         public string ExpireDate;
         /// <summary>Accounts and loans: the interest rate, percent.</summary>
         public decimal? Rate;
-        /// <summary>Loans: the amount lent, the next payment; goals: the amount aimed at; credit cards: the limit.</summary>
+        /// <summary>Loans: the amount lent, the next payment; goals: the amount aimed at; credit cards: the limit; deposits: the balance kept.</summary>
         public decimal? Amount;
         public decimal? NextPayAmount;
         public string RepaymentMethod;

@@ -185,6 +185,23 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Deposit_OpenedWithABalanceItKeeps_ShowsThatBalanceOnItsPage()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var screen = DepositChosen(container, "Управляй");
+            screen.StartSum = 40000;
+            var pay = container.GetInstance<IPayService>();
+            Assert.True((await pay.Confirm(await pay.Next(await pay.Start(Opening(screen))))).IsSuccess);
+
+            // Its claim kept 40 000 as the balance that does not go down: none of it is to withdraw.
+            var deposit = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Account>().Single(a => a.Name == "Управляй");
+            var details = await container.GetInstance<IProductDetailsManager>().GetDetails(deposit, true);
+            Assert.Equal(new[] { "Доступно для снятия: 0,", "Неснижаемый остаток: 40 000," },
+                details.Where(d => d.StartsWith("Доступно") || d.StartsWith("Неснижаемый")).Select(d => d.Replace('\u00a0', ' ').Split(',')[0] + ","));
+        }
+
+        [Fact]
         public async Task DepositClaim_EditedBeforeConfirm_OpensNothingUntilConfirmed()
         {
             await using var server = await BankServerHost.Start();

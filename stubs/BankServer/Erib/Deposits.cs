@@ -246,6 +246,7 @@ namespace BankServer.Erib
                         Number = AccountNumber(id, claim.Currency),
                         Currency = claim.Currency,
                         Rate = claim.Rate,
+                        Amount = claim.Offer.MinimumBalance ? claim.Amount : null,
                         OpenDate = DateTime.Today,
                         CloseDate = claim.CloseDate,
                     };

@@ -76,8 +76,9 @@ namespace BankServer.Erib
                         ? new Period(account.OpenDate.Value, account.CloseDate.Value).ToString()
                         : null,
                     InterestRate = account.Rate?.ToString("0.00", CultureInfo.InvariantCulture),
-                    MaxSumWrite = Erib.Money(account.Balance, account.Currency),
-                    IrreducibleAmt = Erib.Money(0, account.Currency),
+                    // A deposit opened with a balance it keeps (its Amount) gives only what is above it.
+                    MaxSumWrite = Erib.Money(Math.Max(0, account.Balance - (account.Kind == ProductKinds.Accounts ? account.Amount ?? 0 : 0)), account.Currency),
+                    IrreducibleAmt = Erib.Money(account.Kind == ProductKinds.Accounts ? account.Amount ?? 0 : 0, account.Currency),
                     Prolongation = account.CloseDate != null,
                     CanChangePercentDestination = account.Kind == ProductKinds.Accounts,
                     // The card the interest goes to, once a change of destination executed.
