@@ -332,5 +332,18 @@ namespace Jaltario.Tests
             var income = await erib.AlfFinancesOperationsList(new AlfFinancesOperationsListRequest { from = from, to = DateTime.Today, income = true });
             Assert.Equal("Зарплата", Assert.Single(income.Operations).CategoryName);
         }
+
+        [Fact]
+        public async Task CardBlocking_OpensWithNoReasonChosen()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+
+            // As the card's «заблокировать» opens the claim: the reason is the customer's to pick.
+            var parameters = new PayParameters { PaymentType = PaymentFormType.BlockPlasticCard };
+            parameters.FieldPrepareParameters.PreSelectedFromResource = "card:2";
+            var form = await container.GetInstance<IPayService>().Start(parameters);
+            Assert.Null(form.ResultFields.OfType<FieldList>().Single().SelectedItem?.Value);
+        }
     }
 }

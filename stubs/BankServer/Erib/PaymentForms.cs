@@ -696,7 +696,7 @@ namespace BankServer.Erib
                 BlockingCardClaim = new BlockingCardClaimInitialData
                 {
                     Card = Resource("card", "Карта", bank.OfKind(ProductKinds.Cards).Where(c => c.State != "blocked")),
-                    Reason = List("reason", "Причина блокировки", ("lost", "Утеряна"), ("stolen", "Украдена"), ("blocking", "Иная причина")),
+                    Reason = Claims.List("reason", "Причина блокировки", new[] { ("lost", "Утеряна"), ("stolen", "Украдена"), ("blocking", "Иная причина") }, null),
                     FullName = Text("fullName", "ФИО", Products.FullName(bank), true, false, false),
                 },
             };
