@@ -360,6 +360,19 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task MobilePayment_RepeatedFromTheHistory_IsCountedInTheBudgetsCommunications()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var pay = container.GetInstance<IPayService>();
+            Assert.True((await pay.Confirm(await pay.Next(await new HistoryNavigator(container).Opened(PaymentFormType.RurPayJurSB)))).IsSuccess);
+
+            // The data file's own mobile payment is counted under «Связь»; the one just paid joins it.
+            var week = await container.GetInstance<IEribRequestManager>().AlfFinancesOperationCategories(DateTime.Today.AddDays(-7), DateTime.Today, true, true);
+            Assert.Equal(1280.00, week.Categories.Single(c => c.Name == "Связь").NationalSum.Amount);
+        }
+
+        [Fact]
         public async Task OwnTransfer_RepeatedFromTheHistory_AndEditedOnItsConfirm_IsPaidWithTheNewAmount()
         {
             await using var server = await BankServerHost.Start();

@@ -50,6 +50,8 @@ namespace BankServer.Erib
     {
         public string Id;
         public string Title;
+        /// <summary>The budget's category its payments are counted in.</summary>
+        public string AlfCategory;
     }
 
     /// <summary>A bank of the data file's "nationalBanks".</summary>
@@ -277,7 +279,7 @@ namespace BankServer.Erib
                 Amount = amount,
                 Counterpart = provider.Name,
                 Description = $"Оплата услуг: {requisites}",
-                Category = call.Bank.Section<List<ProviderCategory>>("providerCategories").FirstOrDefault(c => c.Id == provider.CategoryId)?.Title,
+                Category = call.Bank.Section<List<ProviderCategory>>("providerCategories").FirstOrDefault(c => c.Id == provider.CategoryId) is { } category ? category.AlfCategory ?? category.Title : null,
                 View = d => d.RurPayJurSbDocument = new RurPayJurSbDocument
                 {
                     FromResource = Resource("fromResource", "Списать с", new[] { from }, from),
