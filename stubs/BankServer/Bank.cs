@@ -162,6 +162,16 @@ namespace BankServer
             return Math.Round((currency == "RUB" ? amount : amount * Rate(currency).Sell) / (paidIn == "RUB" ? 1 : Rate(paidIn).Buy), 2);
         }
 
+        /// <summary>
+        /// The rate an exchange shows: roubles a unit of the currency costs or brings, and between two
+        /// currencies the units of the cheaper one a unit of the dearer one goes for, as the app labels it.
+        /// </summary>
+        public decimal Course(string from, string to)
+        {
+            return from == "RUB" ? Rate(to).Sell : to == "RUB" ? Rate(from).Buy
+                : Math.Max(Rate(to).Sell / Rate(from).Buy, Rate(from).Buy / Rate(to).Sell);
+        }
+
         public Rate Rate(string currency)
         {
             return Rates.FirstOrDefault(r => r.Currency == currency)

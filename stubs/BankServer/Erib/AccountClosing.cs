@@ -84,8 +84,7 @@ namespace BankServer.Erib
                     ChargeOffAmount = MoneyField("chargeOffAmount", "Сумма при закрытии", amount, from.Currency, true, false),
                     DestinationAmount = to == null ? null : MoneyField("destinationAmount", "Сумма зачисления", toAmount, to.Currency, true, false),
                     Course = to == null || to.Currency == from.Currency ? null
-                        : MoneyField("course", "Курс", from.Currency == "RUB" ? bank.Rate(to.Currency).Sell : to.Currency == "RUB" ? bank.Rate(from.Currency).Buy
-                            : Math.Max(bank.Rate(to.Currency).Sell / bank.Rate(from.Currency).Buy, bank.Rate(from.Currency).Buy / bank.Rate(to.Currency).Sell), "RUB", false, false),
+                        : MoneyField("course", "Курс", bank.Course(from.Currency, to.Currency), "RUB", false, false),
                 },
             };
         }

@@ -407,9 +407,7 @@ namespace BankServer.Erib
                 SellAmount = MoneyField("sellAmount", "Сумма списания", amount, from.Currency, true, false),
                 BuyAmount = MoneyField("buyAmount", "Сумма зачисления", credited ?? bank.Convert(amount, from.Currency, to.Currency), to.Currency, false, false),
                 Course = from.Currency == to.Currency ? null
-                    : MoneyField("course", "Курс", from.Currency == "RUB" ? bank.Rate(to.Currency).Sell : to.Currency == "RUB" ? bank.Rate(from.Currency).Buy
-                        // Between two currencies: the units of the cheaper one a unit of the dearer one goes for, as the app labels it.
-                        : Math.Max(bank.Rate(to.Currency).Sell / bank.Rate(from.Currency).Buy, bank.Rate(from.Currency).Buy / bank.Rate(to.Currency).Sell), "RUB", false, false),
+                    : MoneyField("course", "Курс", bank.Course(from.Currency, to.Currency), "RUB", false, false),
                 Commission = Erib.Money(0, from.Currency),
             };
         }
