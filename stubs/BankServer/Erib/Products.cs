@@ -76,9 +76,9 @@ namespace BankServer.Erib
                         ? new Period(account.OpenDate.Value, account.CloseDate.Value).ToString()
                         : null,
                     InterestRate = account.Rate?.ToString("0.00", CultureInfo.InvariantCulture),
-                    // A deposit opened with a balance it keeps (its Amount) gives only what is above it.
-                    MaxSumWrite = Erib.Money(Math.Max(0, account.Balance - (account.Kind == ProductKinds.Accounts ? account.Amount ?? 0 : 0)), account.Currency),
-                    IrreducibleAmt = Erib.Money(account.Kind == ProductKinds.Accounts ? account.Amount ?? 0 : 0, account.Currency),
+                    // A deposit opened with a balance it keeps gives only what is above it.
+                    MaxSumWrite = Erib.Money(Math.Max(0, account.Balance - Kept(account)), account.Currency),
+                    IrreducibleAmt = Erib.Money(Kept(account), account.Currency),
                     Prolongation = account.CloseDate != null,
                     CanChangePercentDestination = account.Kind == ProductKinds.Accounts,
                     // The card the interest goes to, once a change of destination executed.
@@ -271,6 +271,12 @@ namespace BankServer.Erib
         public static string Title(Product product)
         {
             return $"{product.Name} {product.Number?.Substring(Math.Max(0, product.Number.Length - 4))}";
+        }
+
+        /// <summary>The balance a deposit keeps (its Amount, when opened with one that does not go down); none for another product.</summary>
+        private static decimal Kept(Product account)
+        {
+            return account.Kind == ProductKinds.Accounts ? account.Amount ?? 0 : 0;
         }
 
         private static DeliveryCardStatus DeliveryStage(DeliveryStatusCode code)
