@@ -114,6 +114,15 @@ namespace Jaltario.Tests
             return (await Listed(container)).Single().Id;
         }
 
+        /// <summary>An autopayment «Мой телефон» topping up 9161234567 from card 1, with the amount and schedule given, confirmed.</summary>
+        private static async Task PhoneAutoPaymentConfirmed(SimpleContainer container, params string[] schedule)
+        {
+            var erib = container.GetInstance<IEribRequestManager>();
+            var saved = await erib.PaymentSave(Fields(new[] { "receiverINN", "7740000076", "fromResource", "card:1", "field(RecIdentifier)", "9161234567",
+                "autoPaymentName", "Мой телефон" }.Concat(schedule).ToArray()), PaymentFormType.CreateAutoPaymentPayment);
+            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+        }
+
         /// <summary>The amount a form's first step carries (sellAmount).</summary>
         private static decimal SellAmount(PayStep form)
         {
@@ -142,10 +151,7 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var erib = container.GetInstance<IEribRequestManager>();
-            var saved = await erib.PaymentSave(Fields("receiverINN", "7740000076", "fromResource", "card:1", "field(RecIdentifier)", "9161234567",
-                "sellAmount", "300", "autoPaymentType", "ONCE_IN_MONTH", "autoPaymentStartDate", "5", "autoPaymentName", "Мой телефон"), PaymentFormType.CreateAutoPaymentPayment);
-            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
+            await PhoneAutoPaymentConfirmed(container, "sellAmount", "300", "autoPaymentType", "ONCE_IN_MONTH", "autoPaymentStartDate", "5");
             var id = (await Listed(container)).Single().Id;
 
             await Changed(container, PaymentFormType.AutoPaymentPhoneEdit, id, "sellAmount", "450");
@@ -159,11 +165,7 @@ namespace Jaltario.Tests
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
-            var erib = container.GetInstance<IEribRequestManager>();
-            var saved = await erib.PaymentSave(Fields("receiverINN", "7740000076", "fromResource", "card:1", "field(RecIdentifier)", "9161234567",
-                "sellAmount", "200", "autoPaymentType", "REDUSE_OF_BALANCE", "floorLimit", "50", "autoPaymentName", "Мой телефон"), PaymentFormType.CreateAutoPaymentPayment);
-            await erib.PaymentConfirm(saved.Document.Id, saved.TransactionToken);
-
+            await PhoneAutoPaymentConfirmed(container, "sellAmount", "200", "autoPaymentType", "REDUSE_OF_BALANCE", "floorLimit", "50");
             Assert.Equal(ExecutionEventType.REDUSE_OF_BALANCE, (await Listed(container)).Single().ExecutionEventType.Value);
         }
 

@@ -167,31 +167,27 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task PensionStatement_IsSentToTheEmailTypedOnItsScreen()
+        public async Task PensionStatement_IsSentToTheEmailTypedOnItsScreen_UnlessThatScreenIsSkippedOnReturn()
         {
             await using var server = await BankServerHost.Start();
             var workflow = (await server.SignedIn()).GetInstance<IWorkflowService>();
             object Fields(string id, string value) => new { fields = new Dictionary<string, string> { { id, value } } };
-            await workflow.StartAsync(FlowType.PensionStatement, null);
-            await workflow.SendEventAsync("next", Fields("personal:snils", "112-233-445 95"));
-            await workflow.SendEventAsync("next", Fields("email:address", "petr@post.example"));
-            var step = await workflow.SendEventAsync("next", Fields("confirm:agree", "true"));
-            Assert.Contains(step.WorkflowStep.Screens[0].Widgets, w => w.Fields[0].Title == "Отправлено на e-mail" && w.Fields[0].Value == "petr@post.example");
-        }
+            // The e-mail typed, then (the first time) the screen gone back to and skipped.
+            async Task<WorkflowResult> Finished(bool skipped)
+            {
+                await workflow.StartAsync(FlowType.PensionStatement, null);
+                await workflow.SendEventAsync("next", Fields("personal:snils", "112-233-445 95"));
+                await workflow.SendEventAsync("next", Fields("email:address", "petr@post.example"));
+                if (skipped)
+                {
+                    await workflow.RollbackAsync();
+                    await workflow.SkipAsync();
+                }
+                return await workflow.SendEventAsync("next", Fields("confirm:agree", "true"));
+            }
 
-        [Fact]
-        public async Task PensionStatement_WhoseEmailScreenIsSkippedOnReturn_IsNotEmailed()
-        {
-            await using var server = await BankServerHost.Start();
-            var workflow = (await server.SignedIn()).GetInstance<IWorkflowService>();
-            object Fields(string id, string value) => new { fields = new Dictionary<string, string> { { id, value } } };
-            await workflow.StartAsync(FlowType.PensionStatement, null);
-            await workflow.SendEventAsync("next", Fields("personal:snils", "112-233-445 95"));
-            await workflow.SendEventAsync("next", Fields("email:address", "petr@post.example"));
-            await workflow.RollbackAsync();
-            await workflow.SkipAsync();
-            var step = await workflow.SendEventAsync("next", Fields("confirm:agree", "true"));
-            Assert.DoesNotContain(step.WorkflowStep.Screens[0].Widgets, w => w.Fields.Any(f => f.Value == "petr@post.example"));
+            Assert.DoesNotContain((await Finished(true)).WorkflowStep.Screens[0].Widgets, w => w.Fields.Any(f => f.Value == "petr@post.example"));
+            Assert.Contains((await Finished(false)).WorkflowStep.Screens[0].Widgets, w => w.Fields[0].Title == "Отправлено на e-mail" && w.Fields[0].Value == "petr@post.example");
         }
 
         [Fact]
