@@ -59,7 +59,7 @@ namespace Jaltario.Common.Utils
             }
             IBuffer keyBuffer = CryptographicBuffer.DecodeFromHexString(sha256HashedPassword);
             IBuffer contentBuffer = CryptographicBuffer.ConvertStringToBinary(content, BinaryStringEncoding.Utf8);
-            IBuffer initialVector = CryptographicBuffer.CreateFromByteArray(new byte[keyBuffer.Length]);
+            IBuffer initialVector = CryptographicBuffer.CreateFromByteArray(new byte[SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithmNames.AesCbcPkcs7).BlockLength]);
             return CryptographicBuffer.EncodeToBase64String(
                 CryptographicEngine.Encrypt(
                     SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithmNames.AesCbcPkcs7).CreateSymmetricKey(keyBuffer),
@@ -76,7 +76,7 @@ namespace Jaltario.Common.Utils
             {
                 IBuffer keyBuffer = CryptographicBuffer.DecodeFromHexString(sha256HashedPassword);
                 IBuffer contentBuffer = CryptographicBuffer.DecodeFromBase64String(content);
-                IBuffer initialVector = CryptographicBuffer.CreateFromByteArray(new byte[keyBuffer.Length]);
+                IBuffer initialVector = CryptographicBuffer.CreateFromByteArray(new byte[SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithmNames.AesCbcPkcs7).BlockLength]);
                 IBuffer encryptedBuffer = CryptographicEngine.Decrypt(
                     SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithmNames.AesCbcPkcs7).CreateSymmetricKey(keyBuffer),
                     contentBuffer, initialVector);
