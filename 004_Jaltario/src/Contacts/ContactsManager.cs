@@ -92,10 +92,12 @@ namespace Jaltario.Contacts
 
                     // The work item lambda is async, so RunAsync finishes at the first await
                     // inside it. The TaskCompletionSource is what tells us the loading has really
-                    // finished. If the body throws before TrySetResult, taskSource is never
-                    // completed and the await below does not return.
+                    // finished. If the body throws, the exception is passed to taskSource so the
+                    // await below rethrows it.
                     await ThreadPool.RunAsync(async workItem =>
                        {
+                           try
+                           {
                            ContactsList = await GetInternalContacts();
 
                            foreach (var item in ContactsList)
@@ -124,6 +126,11 @@ namespace Jaltario.Contacts
                            Sync(token);
 
                            taskSource.TrySetResult(true);
+                           }
+                           catch (Exception e)
+                           {
+                               taskSource.TrySetException(e);
+                           }
                        });
 
                     await taskSource.Task;
@@ -293,9 +300,8 @@ namespace Jaltario.Contacts
 
         private async void SetDataToDb()
         {
-            // Skips everything when the DB list is empty. So on a first run with no stored rows,
-            // nothing is inserted here. New rows then come only from SetItemToDb.
-            if (ContactsIsTransferList.IsEmpty() || _dbPhones.IsEmpty())
+            // Skips everything when there are no transfer contacts or the DB list is not loaded.
+            if (ContactsIsTransferList.IsEmpty() || _dbPhones == null)
                 return;
 
             var toInsertDb = new List<DbPhoneNumber>();
