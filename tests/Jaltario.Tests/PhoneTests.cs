@@ -187,6 +187,23 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task StatisticsKeepAUseCountedAfterTheyWereRead()
+        {
+            var statistics = new StatisticsDataSource(new DatabaseManager(new TempFolder()));
+            await statistics.Increment("card", "Click");
+            Assert.Equal(20, Assert.Single(await statistics.GetAllActions()).Value);
+
+            // A use after the scores were read, then the decrement of the next start.
+            await statistics.Increment("card", "Click");
+            await statistics.Increment("deposit", "Click");
+            await statistics.DecrementAll(5);
+
+            var actions = await statistics.GetAllActions();
+            Assert.Equal(25, actions.Single(a => a.ItemId == "card").Value);
+            Assert.Equal(15, actions.Single(a => a.ItemId == "deposit").Value);
+        }
+
+        [Fact]
         public async Task LogoutCleanDropsTablesWhileAnotherDataSourceReads()
         {
             var database = new DatabaseManager(new TempFolder());

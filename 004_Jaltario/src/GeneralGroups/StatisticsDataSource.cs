@@ -48,8 +48,8 @@ namespace Jaltario.GeneralGroups
         }
 
         /// <summary>
-        /// Increment reads the table directly, not the cache. After it runs, the cached list can
-        /// hold an old value or miss a newly inserted row.
+        /// Increment reads the table directly, not the cache. After it writes, it drops the cached
+        /// list so the next read loads current rows.
         /// </summary>
         public async Task Increment(string itemId, string type)
         {
@@ -76,6 +76,8 @@ namespace Jaltario.GeneralGroups
 
                 await _databaseManager.UpdateAsync(item);
             }
+
+            _allRows = null;
         }
 
         /// <summary>
