@@ -55,6 +55,7 @@ namespace Jaltario.Messenger
         private Dictionary<string, string> _standartMessagesDictionary;
         private ConcurrentQueue<ChatEvent> _sendingMessageQueue = new ConcurrentQueue<ChatEvent>();
         private Guid _timerId;
+        private int _sendLoopRunning;
 
         private IMessengerChatRegistrator _registrator;
         /// <summary>
@@ -203,7 +204,7 @@ namespace Jaltario.Messenger
             {
                 _sendingMessageQueue.Enqueue(message);
             }
-            await SendLoop();
+            await RunSendLoop();
         }
 
         public async Task ReadStart()
@@ -277,8 +278,22 @@ namespace Jaltario.Messenger
         {
             if (!_sendingMessageQueue.IsEmpty)
             {
-                Task.Run(SendLoop);
+                Task.Run(RunSendLoop);
             }
+        }
+
+        private async Task RunSendLoop()
+        {
+            if (Interlocked.CompareExchange(ref _sendLoopRunning, 1, 0) != 0) return;
+            try
+            {
+                await SendLoop();
+            }
+            finally
+            {
+                Interlocked.Exchange(ref _sendLoopRunning, 0);
+            }
+            if (!_sendingMessageQueue.IsEmpty) StartSendLoop();
         }
 
         public async Task<IEnumerable<SendResult>> SendLargeMessage(string messageText, int maxMessageSize)
@@ -472,6 +487,8 @@ namespace Jaltario.Messenger
                 if (!result)
                 {
                     _messengerAnalytics.SendAnalyticsEvent(EventId.MessengerConversation, Behavior.Error);
+                    // Stored messages stay unacknowledged and are queued again by ResendMessages.
+                    _sendingMessageQueue = new ConcurrentQueue<ChatEvent>();
                 }
             }
         }
@@ -642,6 +659,7 @@ namespace Jaltario.Messenger
                 _standartMessagesDictionary = null;
                 _sendingMessageQueue = new ConcurrentQueue<ChatEvent>();
                 _sessionTimer.RemoveTimer(RenewTimerTick);
+                _timerId = default(Guid);
                 _dataSource.DeleteAll();
             }
         }
