@@ -58,7 +58,7 @@ namespace Jaltario.Payments
             }
 
             // A debit card with a positive balance ranks the same as a credit card.
-            if (card.Type.Value == CardType.Debit && card.Balance.Amount > 0)
+            if (card.Type.Value == CardType.Debit && card.Balance?.Amount > 0)
             {
                 return 40;
             }
@@ -75,6 +75,11 @@ namespace Jaltario.Payments
         {
             // Both comparisons are negated, so currencies sort in reverse order and, within one
             // currency, larger amounts come first.
+            if (x == null || y == null)
+            {
+                return (x == null ? 1 : 0) - (y == null ? 1 : 0);
+            }
+
             if (x?.Currency != y?.Currency)
             {
                 return -x.Currency.CompareTo(y.Currency);
