@@ -109,9 +109,11 @@ namespace Jaltario.Payments.Steps
             var paymentData = elModel.GetPaymentData();
             var resultResponse = await EribRequestManager.ServicesPaymentsInit(paymentData.BillingId, paymentData.ServiceId, paymentData.ProviderId);
             ResultResponse = resultResponse;
-            // The status is passed on before the null check below, so a null response is not
-            // guarded here.
-            StatusMessageService.SetDataToShow(resultResponse.Status);
+            // The status is passed on only when a response is present.
+            if (resultResponse != null)
+            {
+                StatusMessageService.SetDataToShow(resultResponse.Status);
+            }
             // A null result gives no fields rather than an empty list.
             return resultResponse != null ? ResponseToList(resultResponse, Params) : null;
         }
