@@ -118,7 +118,7 @@ namespace Jaltario.Payments.Steps
             ResultResponse = await InternalNext(previousResponse, previousFields, dict);
             // The reply is discarded if the user cancelled while the request was running, so no
             // status or fields from it are shown.
-            if (token.IsCancellationRequested)
+            if (token.IsCancellationRequested || ResultResponse == null)
             {
                 IsSuccess = false;
                 return;
@@ -210,7 +210,7 @@ namespace Jaltario.Payments.Steps
         {
             // Editing reuses the document id and the transaction token from the previous reply.
             ResultResponse = await EribRequestManager.PaymentEdit(previousResponse.Document.Id, previousResponse.TransactionToken);
-            if (token.IsCancellationRequested)
+            if (token.IsCancellationRequested || ResultResponse == null)
             {
                 IsSuccess = false;
                 return;
@@ -238,6 +238,11 @@ namespace Jaltario.Payments.Steps
             // status code alone and before the cancellation checks, so a confirmed payment reports
             // success even if the user cancels afterwards.
             ResultResponse = await InternalConfirm(previousResponse);
+            if (ResultResponse == null)
+            {
+                IsSuccess = false;
+                return;
+            }
             StatusMessageService.SetDataToShow(ResultResponse.Status);
             if (ResultResponse.Status.Code == ResultCode.Success)
             {
