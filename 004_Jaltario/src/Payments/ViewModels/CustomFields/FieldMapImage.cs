@@ -81,7 +81,7 @@ namespace Jaltario.Payments.ViewModels.CustomFields
         /// </summary>
         private void GenerateUrl(string mapArea)
         {
-            MapImageUrl = Host + $"/{mapArea}\n/{_bingMapZoom}\n?mapSize={MapWidth},{MapHeight}\n&c=ru\n&key={Key}";
+            MapImageUrl = Host + $"/{mapArea}/{_bingMapZoom}?mapSize={MapWidth},{MapHeight}&c=ru&key={Key}";
             
         }
     }
