@@ -40,6 +40,7 @@ namespace Jaltario.Payments.ViewModels
 
         protected override void SetConvertedAvailableValues(ValueItem[] values)
         {
+            AvailableValues.Clear();
             foreach (var obj in values)
             {
                 AvailableValues.Add(new ListValueItemViewModel(obj));

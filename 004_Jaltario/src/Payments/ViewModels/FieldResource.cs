@@ -147,6 +147,7 @@ namespace Jaltario.Payments.ViewModels
 
         protected override void SetConvertedAvailableValues(ValueItem[] values)
         {
+            AvailableValues.Clear();
             foreach (var obj in values)
             {
                 var item = new ResourceValueItemViewModel(obj);

@@ -30,8 +30,8 @@ namespace Jaltario.Payments.ViewModels.CustomFields
 
         protected override void SetConvertedAvailableValues(ValueItem[] values)
         {
-            // Appends to AvailableValues and does not clear it first; items are kept in server
-            // order.
+            // Replaces AvailableValues; items are kept in server order.
+            AvailableValues.Clear();
             foreach (var item in values)
             {
                 var itemViewModel = new CurrencyValueItemViewModel(item);
