@@ -61,12 +61,15 @@ namespace Jaltario.Push
 			await _databaseManager.UpdateAllAsync(pushes);
 		}
 
-		public async void Reset()
+		public void Reset()
 		{
 			// Deletes every stored push by loading the whole table and removing exactly the rows
 			// it read.
-			var pushes = await GetAllPushes();
-			await _databaseManager.DeleteAllAsync(pushes);
+			Task.Run(async () =>
+			{
+				var pushes = await GetAllPushes();
+				await _databaseManager.DeleteAllAsync(pushes);
+			}).GetAwaiter().GetResult();
 		}
 	}
 

@@ -94,11 +94,13 @@ namespace Jaltario.Common.Db {
         /// <summary>
         /// Remove all records from database.
         /// </summary>
-        public async void Reset() {
+        public void Reset() {
             // Deletes only the rows loaded here; a push inserted between the read and the delete
-            // survives. Callers cannot await this method or observe its exceptions.
-            var pushes = await GetAllPushes();
-            await _databaseManager.DeleteAllAsync(pushes);
+            // survives.
+            Task.Run(async () => {
+                var pushes = await GetAllPushes();
+                await _databaseManager.DeleteAllAsync(pushes);
+            }).GetAwaiter().GetResult();
         }
     }
 }
