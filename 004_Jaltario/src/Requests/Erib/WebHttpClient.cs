@@ -43,6 +43,8 @@ namespace Jaltario.Requests.Erib {
                 throw new HttpEmptyResponseException(webException);
             } catch (Exception exception) {
                 webResponse?.Dispose();
+                if (exception is HttpRequestCanceledException) throw;
+                if (exception is OperationCanceledException) throw new HttpRequestCanceledException();
                 throw new HttpEmptyResponseException(exception);
             }
         }
