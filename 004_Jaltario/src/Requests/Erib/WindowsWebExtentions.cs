@@ -22,8 +22,8 @@ namespace Jaltario.Requests.Erib
 				// CP1251Encoding.CP1251; any other name goes to Encoding.GetEncoding, which throws
 				// for a name it does not know.
 				var encoding = charSet == "windows-1251" ? CP1251Encoding.CP1251 : (string.IsNullOrEmpty(charSet) ? null : Encoding.GetEncoding(charSet));
-				// Skip when the media type or the charset is missing
-				if (!string.IsNullOrEmpty(contentTypeHeader) && !string.IsNullOrEmpty(charSet))
+				// Skip when the media type is missing
+				if (!string.IsNullOrEmpty(contentTypeHeader))
 				{
 					// This is the same object as request, so the request.Content check below sees
 					// the content assigned here.
@@ -31,14 +31,14 @@ namespace Jaltario.Requests.Erib
 					IHttpContent newContent;
 
 					//If the content is text, convert it to a string
-					if (contentTypeHeader.Contains("text") || contentTypeHeader.Contains("x-www-form-urlencoded"))
+					if ((contentTypeHeader.Contains("text") || contentTypeHeader.Contains("x-www-form-urlencoded")) && encoding != null)
 					{
 						newContent = await HttpContentToStringContent(content, encoding);
 					}
 					//If the content is binary, convert to a binary content
 					else
 					{
-						newContent = HttpContentToByteContent();
+						newContent = await HttpContentToByteContent(content);
 					}
 
 					newRequest.Content = newContent;
@@ -46,11 +46,8 @@ namespace Jaltario.Requests.Erib
 					//Copy over the original ContentType header
 					if (request.Content != null)
 					{
-						// This replaces the content type the new string content set, so only the
-						// original media type is sent, without its charset parameter.
-						request.Content.Headers.ContentType = new HttpMediaTypeHeaderValue(contentTypeHeader);
-						// The charset is kept by adding it to the content-encoding header.
-						request.Content.Headers.ContentEncoding.Add(new HttpContentCodingHeaderValue(charSet));
+						// The original content type is copied whole, with its charset and boundary.
+						request.Content.Headers["Content-Type"] = content.Headers.ContentType.ToString();
 					}
 				}
 			}
@@ -59,19 +56,19 @@ namespace Jaltario.Requests.Erib
 		private static async Task<IHttpContent> HttpContentToStringContent(System.Net.Http.HttpContent content, Encoding encoding)
 		{
 			string contentString = string.Empty;
-			// The body is decoded with the declared charset and re-wrapped as a string.
+			// The body is decoded with the declared charset and re-encoded in the same charset.
 			using (var stream = await content.ReadAsStreamAsync())
 			using (var reader = new System.IO.StreamReader(stream, encoding))
 			{
 				contentString = reader.ReadToEnd();
 			}
-			var content1 = new Windows.Web.Http.HttpStringContent(contentString);
+			var content1 = new Windows.Web.Http.HttpBufferContent(encoding.GetBytes(contentString).AsBuffer());
 			return content1;
 		}
 
-		private static IHttpContent HttpContentToByteContent()
+		private static async Task<IHttpContent> HttpContentToByteContent(System.Net.Http.HttpContent content)
 		{
-			return null;
+			return new HttpBufferContent((await content.ReadAsByteArrayAsync()).AsBuffer());
 		}
 	}
 }
