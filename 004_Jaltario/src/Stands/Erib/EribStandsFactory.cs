@@ -104,7 +104,15 @@ namespace Jaltario.Stands.Erib
             if (state >= CleaningState.Authorization)
             {
                 GetCurrentStand().Request.Cancel();
-                _currentEribStand = null;
+                _standLock.EnterWriteLock();
+                try
+                {
+                    _currentEribStand = null;
+                }
+                finally
+                {
+                    _standLock.ExitWriteLock();
+                }
             }
         }
     }
