@@ -107,8 +107,8 @@ namespace Jaltario.Api.Common.Managers {
                 updatedTarget.Image = cachedTarget.Image;
 
                 // The static url is preferred; the dynamic one is used only when the static url is
-                // null.
-                return await this._imageManager.Set(cachedTarget.StaticImageUrl ?? cachedTarget.DynamicImageUrl, imageBytes);
+                // null or empty.
+                return await this._imageManager.Set(!string.IsNullOrEmpty(cachedTarget.StaticImageUrl) ? cachedTarget.StaticImageUrl : cachedTarget.DynamicImageUrl, imageBytes);
             }
 
             return null;
