@@ -48,8 +48,12 @@ namespace Jaltario.Common.Configuration.AppConfigSetting
                 return false;
             }
 
-            // HasDialog and ActionType are read without a null check, so a banner missing either
-            // element fails here.
+            // A banner missing the HasDialog or ActionType element is invalid.
+            if (HasDialog == null || ActionType == null)
+            {
+                return false;
+            }
+
             if (HasDialog.Value && DialogData == null)
             {
                 return false;
