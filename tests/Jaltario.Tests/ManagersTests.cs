@@ -153,6 +153,20 @@ namespace Jaltario.Tests
             Assert.All(stand.Requests, r => Assert.Equal("2", r.Fields["paginationSize"]));
         }
 
+        [Fact]
+        public async Task History_AReloadReplacesTheCachedOperations()
+        {
+            var stand = new XmlEribStand().Answer("/private/payments/list.do", Operations(1, 2));
+            var appConfigurations = Fake.Of<IAppConfigurations>(("get_HistoryPaginationSize", _ => 20));
+            var historyManager = new HistoryManager(new EribRequestManager(new StandsFactory(stand)), Fake.Of<IStatusMessageService>(),
+                appConfigurations, new HistoryFilterService(Fake.Of<IUserConfigurations>(), appConfigurations), Fake.Of<IImageManager>());
+
+            await historyManager.GetHistoryAsync(false, false, FilterType.None);
+            await historyManager.GetHistoryAsync(true, false, FilterType.None);
+
+            Assert.Equal(new[] { "2", "1" }, (await historyManager.GetHistoryAsync(false, false, FilterType.None)).Select(o => o.Id));
+        }
+
         private static string Operations(params int[] ids)
         {
             return "<response>" + Ok + "<operations>" + string.Concat(ids.Select(id =>

@@ -31,6 +31,7 @@ namespace Jaltario.Common.Managers
                     _canLoadMore = true;
 
                     _pageNumber = 0;
+                    _historyOperations = null;
                     historyOperations = await LoadHistoryAsync(_pageNumber, isFromNextBestAction);
                 }
 
