@@ -42,6 +42,7 @@ namespace Jaltario.Common.Models
             {
                 if (string.Equals(_period, value)) return;
                 _period = value;
+                _fromPeriod = null;
                 // Period is derived from this text, so its change is raised too.
                 NotifyOfPropertyChange("Period");
                 NotifyOfPropertyChange("PeriodOrigin");
@@ -57,6 +58,7 @@ namespace Jaltario.Common.Models
             {
                 if (Equals(_open, value)) return;
                 _open = value;
+                _fromPeriod = null;
                 // Period falls back to Open and Close when PeriodOrigin cannot be parsed, so a
                 // change here is raised for Period as well.
                 NotifyOfPropertyChange("Period");
@@ -74,6 +76,7 @@ namespace Jaltario.Common.Models
                 if (Equals(_close, value)) return;
 
                 _close = value;
+                _fromPeriod = null;
                 // Period returns null while Close is null, so a change here is raised for Period
                 // as well.
                 NotifyOfPropertyChange("Period");
@@ -225,7 +228,7 @@ namespace Jaltario.Common.Models
 
         /// <summary>
         /// Worked out on the first read that gives a result, then kept in _fromPeriod and returned
-        /// as is.
+        /// as is until PeriodOrigin, Open or Close changes.
         /// </summary>
         public Period Period
         {
@@ -249,7 +252,7 @@ namespace Jaltario.Common.Models
                 }
                 catch
                 {
-                    _fromPeriod = new Period(Open.Value, Close.Value);
+                    _fromPeriod = Open == null ? null : new Period(Open.Value, Close.Value);
                 }
                 return _fromPeriod;
             }
