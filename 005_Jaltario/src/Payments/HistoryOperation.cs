@@ -66,12 +66,12 @@ namespace Jaltario.Payments
       get => stateField;
       set
       {
-        // Raises notifications for derived properties too, but the cached StateString is not
-        // reset, so bindings reread the first computed text.
+        // Raises notifications for derived properties too.
         if (Equals(stateField, value))
           return;
         
         stateField = value;
+        _stateString = null;
         NotifyOfPropertyChange(nameof (StateString));
         NotifyOfPropertyChange(nameof (IsWarningState));
         NotifyOfPropertyChange(nameof (State));
@@ -239,7 +239,7 @@ namespace Jaltario.Payments
     }
     
     /// <summary>
-    /// Throws when State is null; the text is computed on the first read only.
+    /// Throws when State is null; the text is computed on the first read after State is set.
     /// </summary>
     public string StateString => _stateString ?? (_stateString = State.Value.DocumentStatus());
 

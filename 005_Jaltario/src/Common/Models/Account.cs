@@ -128,7 +128,7 @@ namespace Jaltario.Common.Models
             {
                 if (object.Equals(this.state, value)) return;
                 this.state = value;
-                // StateString keeps its first cached text after State changes.
+                this._stateString = null;
                 NotifyOfPropertyChange("StateString");
                 NotifyOfPropertyChange("State");
             }

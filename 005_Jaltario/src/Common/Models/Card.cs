@@ -187,6 +187,7 @@ namespace Jaltario.Common.Models
             {
                 if (Equals(_state, value)) return;
                 _state = value;
+                _stateString = null;
                 NotifyOfPropertyChange("StateString");
                 NotifyOfPropertyChange("State");
             }
@@ -496,7 +497,7 @@ namespace Jaltario.Common.Models
         {
             get
             {
-                // Looked up once and kept. State must be set before this is read.
+                // Looked up once per state and kept. State must be set before this is read.
                 if (_stateString != null) return _stateString;
                 
                 switch (State.Value)

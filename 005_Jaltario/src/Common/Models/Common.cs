@@ -464,6 +464,7 @@ namespace Jaltario.Common.Models
 					return;
 
 				this._state = value;
+				this._stateString = null;
 				// StateString is derived from State, so its change is raised together with State.
 				NotifyOfPropertyChange("StateString");
 				this.NotifyOfPropertyChange("State");
@@ -518,7 +519,7 @@ namespace Jaltario.Common.Models
 		/// <summary>
 		/// Builds a parenthesised, localized label for the loan state, such as "(открыт)" passed
 		/// through LocalizeStrings.Get, and keeps it in _stateString. Later reads return the stored
-		/// text without looking at State again.
+		/// text until State changes.
 		/// </summary>
 		public string StateString
 		{

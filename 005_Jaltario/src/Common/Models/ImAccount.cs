@@ -150,6 +150,7 @@ namespace Jaltario.Common.Models
                 if (Equals(state, value)) return;
 
                 state = value;
+                _stateString = null;
                 NotifyOfPropertyChange(() => StateString);
                 NotifyOfPropertyChange(() => State);
             }
