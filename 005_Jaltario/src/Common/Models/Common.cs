@@ -528,8 +528,10 @@ namespace Jaltario.Common.Models
 				if (_stateString != null)
 					return _stateString;
 				var state = this.State;
-				// This reads State.Value directly, so a State that was never set throws here
-				// rather than falling to the default label.
+				// A State that was never set gets the undefined-state label, which is not stored so
+				// that a later State can still be shown.
+				if (state == null)
+					return string.Format("({0})", LocalizeStrings.Get("не определен"));
 				switch (state.Value)
 				{
 					case LoanState.open:
