@@ -23,6 +23,7 @@ namespace Jaltario.Common.Models
 				if(Equals(type, value))	return;
 				
 				type = value;
+				_title = null;
 				// The type decides between the category and the comment in Name and Title, and it
 				// picks the Icon file.
 				NotifyOfPropertyChange(() => Name);
@@ -55,6 +56,7 @@ namespace Jaltario.Common.Models
 				
 				categoryName = value;				
 				NotifyOfPropertyChange(() => Name);
+				_title = null;
 				NotifyOfPropertyChange(() => Title);
 				NotifyOfPropertyChange(() => CategoryName);
 			}
@@ -69,6 +71,7 @@ namespace Jaltario.Common.Models
 				if(string.Equals(comment, value)) return;
 			
 				comment = value;
+				_title = null;
 				NotifyOfPropertyChange(() => Name);
 				NotifyOfPropertyChange(() => Title);
 				NotifyOfPropertyChange(()=>Comment);
@@ -99,6 +102,7 @@ namespace Jaltario.Common.Models
 			{
 				if(Equals(amount, value)) return;
 				amount = value;				
+				_percent = -1;
 				// Percent is the account value divided by this target amount.
 				NotifyOfPropertyChange(() => Percent);
 				NotifyOfPropertyChange(()=>Amount);
@@ -140,6 +144,7 @@ namespace Jaltario.Common.Models
 				if(Equals(account, value)) return;
 				
 				account = value;
+				_percent = -1;
 				// ProductId, StatisticId, Balance and Percent all read from the linked account.
 				NotifyOfPropertyChange(()=>ProductId);
                 NotifyOfPropertyChange(() => StatisticId);
@@ -243,6 +248,7 @@ namespace Jaltario.Common.Models
                 if (Account != null)
                 {
                     Account.Value = value;
+                    _percent = -1;
                 }
                 NotifyOfPropertyChange(() => Balance);
             }
