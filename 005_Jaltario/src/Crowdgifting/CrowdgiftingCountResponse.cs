@@ -6,6 +6,7 @@ namespace Jaltario.Crowdgifting
     /// <summary>
     /// The count comes as text and is not parsed here.
     /// </summary>
+    [XmlRoot("response")]
     public class CrowdgiftingCountResponse : EmptyResponse
     {
         [XmlElement("count")]
