@@ -106,7 +106,7 @@ namespace Jaltario.Crowdgifting
             {
                 var itemState = CrowdgiftingItemStateType.Parse(State);
                 var reqState = CrowdgiftingRequestStateType.Parse(RequestState);
-                return itemState.IsActiveState() && reqState.IsActiveState();
+                return (itemState == null || itemState.IsActiveState()) && (reqState == null || reqState.IsActiveState());
             }
         }
 
