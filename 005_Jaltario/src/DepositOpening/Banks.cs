@@ -155,7 +155,7 @@ namespace Jaltario.DepositOpening
 			get
 			{
 				if (!InEnabled)
-					return "#4с000000";
+					return "#4c000000";
 				else
 					return "#35AB1C";
 			}
@@ -180,7 +180,7 @@ namespace Jaltario.DepositOpening
 			get
 			{
 				if (!OutEnabled)
-					return "#4с000000";
+					return "#4c000000";
 				else
 					return "#35AB1C";
 			}
@@ -302,6 +302,7 @@ namespace Jaltario.DepositOpening
 					return;
 
 				@from = value;
+				_fromPeriod = null;
 				// Dependent properties are notified before From itself so bindings on the parsed
 				// views refresh too.
 				NotifyOfPropertyChange(() => FromPeriod);
@@ -329,6 +330,7 @@ namespace Jaltario.DepositOpening
 					return;
 
 				to = value;
+				_toPeriod = null;
 				NotifyOfPropertyChange(() => ToPeriod);
 				NotifyOfPropertyChange(() => ToInt);
 				NotifyOfPropertyChange(() => To);
