@@ -404,7 +404,7 @@ namespace Jaltario.Fraud
         private string GetCurrentTimeISO8601()
         {
             // The quoted 'T' and 'Z' are literal text, and UtcNow makes the Z suffix accurate.
-            return DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
+            return DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ namespace Jaltario.Messenger
 
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Threading.Tasks;
     using Core;
@@ -100,8 +101,8 @@ namespace Jaltario.Messenger
 		{
 			// The "zz" specifier gives only the sign and two-digit hours of the offset. An offset
 			// of +03:00 becomes "+03", and +05:30 becomes "+05", losing the half hour. HH is
-			// 24-hour, and each ':' takes the current culture's time separator.
-			var timeString = time.ToString("yyyy-MM-ddTHH:mm:sszz");
+			// 24-hour.
+			var timeString = time.ToString("yyyy-MM-ddTHH:mm:sszz", CultureInfo.InvariantCulture);
 			// ToList enumerates the fields once here, so the serializer gets a concrete list. A
 			// null fs throws before any request is sent.
 			return this.Post<RegisterResponse>($"{Host}/register", new { captchaId = captchId, channelName = CnannelName, deviceType = DeviceType, clientType = ClientType, fields = fs.ToList(), ufsSession, formTime = timeString });
