@@ -134,6 +134,15 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task CreditCardOffer_Details_ShowItsAdditionalTerms()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var option = (await container.GetInstance<Jaltario.LoanOffers.ILoanCardOfferManager>().GetOptionsAsync(true)).Single();
+            Assert.Contains(option.ListDetails, d => d.Text.StartsWith("Дополнительные условия:") && d.Description == "Льготный период до 50 дней на покупки");
+        }
+
+        [Fact]
         public async Task Deposit_OpenedInEurosFromARoubleCard_IsAEuroAccountHoldingTheAmountChosen()
         {
             await using var server = await BankServerHost.Start();

@@ -118,9 +118,9 @@ namespace Jaltario.LoanOffers
                 strvalue = strvalue + more;
             }
 
-            // Only an empty result is dropped; a label whose value is a blank Terms string still
-            // gets added.
-            if (string.IsNullOrEmpty(strvalue.Trim()))
+            // An empty result is dropped unless it carries help text, so a label whose value is
+            // blank but which has Terms as help text still gets added.
+            if (string.IsNullOrEmpty(strvalue.Trim()) && string.IsNullOrEmpty(helpText))
                 return;
 
             LoanCardOfferOptionDetailItem itemDetails = new LoanCardOfferOptionDetailItem()
