@@ -17,7 +17,7 @@ namespace Jaltario.Mail
             MailListResponse response = await this._eribRequestManager.MailInbox();
 
             // A success code with no list counts as failure and ends in an empty array.
-            if (response != null && response.Status.Code == 0 && response.MailList != null)
+            if (response != null && response.Status != null && response.Status.Code == 0 && response.MailList != null)
             {
                 this._statusMessageService.SetDataToShow(response.Status);
                 return response.MailList;
@@ -39,7 +39,7 @@ namespace Jaltario.Mail
         {
             MailListResponse response = await this._eribRequestManager.MailSent();
 
-            if (response != null && response.Status.Code == 0 && response.MailList != null)
+            if (response != null && response.Status != null && response.Status.Code == 0 && response.MailList != null)
             {
                 return response.MailList;
             }
@@ -55,7 +55,7 @@ namespace Jaltario.Mail
         {
             MailListResponse response = await this._eribRequestManager.MailArchive();
 
-            if (response != null && response.Status.Code == 0 && response.MailList != null)
+            if (response != null && response.Status != null && response.Status.Code == 0 && response.MailList != null)
             {
                 return response.MailList;
             }
@@ -72,7 +72,7 @@ namespace Jaltario.Mail
         {
             MailThemesResponse response = await this._eribRequestManager.MailThemes();
 
-            if (response != null && response.Status.Code == 0 && response.ThemeList != null)
+            if (response != null && response.Status != null && response.Status.Code == 0 && response.ThemeList != null)
             {
                 return response.ThemeList;
             }
@@ -88,7 +88,7 @@ namespace Jaltario.Mail
         {
             MailGetAttachResponse response = await this._eribRequestManager.MailGetAttach(id);
 
-            if (response != null && response.Status.Code == 0 && response.Data != null)
+            if (response != null && response.Status != null && response.Status.Code == 0 && response.Data != null)
             {
                 return response.Data;
             }
@@ -103,7 +103,7 @@ namespace Jaltario.Mail
         {
             MailShowResponse response = await this._eribRequestManager.MailShow(id);
 
-            if (response != null && response.Status.Code == 0 && response.Mail != null)
+            if (response != null && response.Status != null && response.Status.Code == 0 && response.Mail != null)
             {
                 return response.Mail;
             }
@@ -115,7 +115,7 @@ namespace Jaltario.Mail
         {
             MailCorrespondenceResponse response = await this._eribRequestManager.MailCorrespondence(parentId);
 
-            if (response != null && response.Status.Code == 0 && response.ThemeList != null)
+            if (response != null && response.Status != null && response.Status.Code == 0 && response.ThemeList != null)
             {
                 return response.ThemeList;
             }
@@ -134,6 +134,11 @@ namespace Jaltario.Mail
         {
             var response = await this._eribRequestManager.MailSendOrSave(fields);
 
+            if (response == null)
+            {
+                return false;
+            }
+
             if (response.Status.Code == 0)
             {
                 return true;
@@ -150,6 +155,11 @@ namespace Jaltario.Mail
         public async Task<bool> SendOrSaveAsync(Dictionary<string, string> fields, byte[] fileData)
         {
             var response = await this._eribRequestManager.MailSendOrSave(fields, fileData);
+
+            if (response == null)
+            {
+                return false;
+            }
 
             if (response.Status.Code == 0)
             {
@@ -178,6 +188,11 @@ namespace Jaltario.Mail
         public async Task<bool> RollBackAsync(string id)
         {
             MailShowResponse response = await this._eribRequestManager.MailRollback(id);
+
+            if (response == null)
+            {
+                return false;
+            }
 
             if (response.Status.Code == 0)
             {
