@@ -19,11 +19,10 @@ namespace Jaltario.Messenger
 
 
         /// <summary>
-        /// The JSON name differs from the XML name, so the list binds only from a JSON key with
-        /// that name.
+        /// The JSON name matches the XML name, so the list binds from the same key in both forms.
         /// </summary>
         [XmlElement("errors")]
-        [JsonProperty("test")]
+        [JsonProperty("errors")]
         public List<MessengerError> Errors { get; set; }
 
         /// <summary>
