@@ -53,8 +53,8 @@ namespace Jaltario.P2PTransfer
         public async Task<bool> CardBankIssuuer(string number)
         {
             var response = await _eribRequestManager.CardBankIssuuer(number);
-            // The flag is read with Value, which throws when the response leaves it unset.
-            return response.ZentaniaIsIssuer.Value;
+            // An unset flag in the response is read as false.
+            return response.ZentaniaIsIssuer ?? false;
         }
 
         public async Task<Currency> CardsCurrency(RurPaymentReceiverSubType type, string number, bool isAutoTransfer)
