@@ -137,20 +137,20 @@ namespace Jaltario.Payments
 
     /// <summary>
     /// Two payments are equal when their providers share an Id; Service, Category and Billing are
-    /// ignored. Throws if either Provider is null.
+    /// ignored. A missing Provider counts as a null Id.
     /// </summary>
     public override bool Equals(object obj)
     {
-      return obj is Payment && Provider.Id == (obj as Payment).Provider.Id;
+      return obj is Payment && Provider?.Id == (obj as Payment).Provider?.Id;
     }
 
     /// <summary>
-    /// Must stay consistent with Equals: hashes only Provider.Id, so it throws when Provider or its
+    /// Must stay consistent with Equals: hashes only Provider.Id, and returns 0 when Provider or its
     /// Id is null.
     /// </summary>
     public override int GetHashCode()
     {
-      return Provider.Id.GetHashCode();
+      return Provider?.Id?.GetHashCode() ?? 0;
     }
   }
 }
