@@ -63,16 +63,16 @@ namespace Jaltario.Search
 				searchHistoryResult = _historyOperationsSearch
 					.Where(x => x.SearchKey.Contains(searchKey) && x.IsAutopayment | autoPaymentFlag)
 					.Select(x => x.Source).OrderByDescending(x => x.Date.Value).ToList();
-				// SearchKey and RegionId hold §-joined lists, so Contains matches substrings: key
-				// "ga" matches an item stored under "gas", and region "1" matches a stored "12".
+				// SearchKey and RegionId hold §-joined lists; Contains matches SearchKey substrings, so key
+				// "ga" matches an item stored under "gas", while region ids are split and matched whole.
 				searchProvidersResult = _providersSearch.Where(x => x.SearchKey.Contains(searchKey) && x.IsAutopayment |
-					autoPaymentFlag && x.RegionId.Contains(_profileManager.SelectedRegion.Id)).Select(x => x.Source).ToList();
+					autoPaymentFlag && x.RegionId.Split('§').Contains(_profileManager.SelectedRegion.Id)).Select(x => x.Source).ToList();
 			}
 			else
 			{
 				searchProvidersResult = _providersSearch.Where(x => x.SearchKey.Contains(searchKey) &&
 					x.CategoryId == categoryId && x.IsAutopayment | autoPaymentFlag
-					&& x.RegionId.Contains(_profileManager.SelectedRegion.Id)).Select(x => x.Source).ToList();
+					&& x.RegionId.Split('§').Contains(_profileManager.SelectedRegion.Id)).Select(x => x.Source).ToList();
 			}
 			return new Tuple<List<HistoryOperation>, List<ServicePaymentElementViewModel>>(searchHistoryResult,
 				searchProvidersResult);
