@@ -181,13 +181,19 @@ namespace Jaltario.ServicePayment
 			if (_data == null)
 			{
 				await _getRecommendedSyncLock.WaitAsync();
-				if (_data == null)
+				try
 				{
-					_data = await GetRecommendedData();
+					if (_data == null)
+					{
+						_data = await GetRecommendedData();
+					}
 				}
-				// If the request throws, this Release is never reached and the semaphore stays
-				// taken, so later callers with no data wait on it.
-				_getRecommendedSyncLock.Release();
+				finally
+				{
+					// Release runs even if the request throws, so later callers with no data
+					// can take the semaphore.
+					_getRecommendedSyncLock.Release();
+				}
 			}
 
 			// A response that reports errors yields an empty list, and so does a null response,
@@ -201,11 +207,17 @@ namespace Jaltario.ServicePayment
 			if (_data == null)
 			{
 				await _getRecommendedSyncLock.WaitAsync();
-				if (_data == null)
+				try
 				{
-					_data = await GetRecommendedData();
+					if (_data == null)
+					{
+						_data = await GetRecommendedData();
+					}
 				}
-				_getRecommendedSyncLock.Release();
+				finally
+				{
+					_getRecommendedSyncLock.Release();
+				}
 			}
 			
 			// Unlike GetCategoriesRecommended, this does not check HasErrors, and it returns null
@@ -219,11 +231,17 @@ namespace Jaltario.ServicePayment
 			if (_data == null)
 			{
 				await _getRecommendedSyncLock.WaitAsync();
-				if (_data == null)
+				try
 				{
-					_data = await GetRecommendedData();
+					if (_data == null)
+					{
+						_data = await GetRecommendedData();
+					}
 				}
-				_getRecommendedSyncLock.Release();
+				finally
+				{
+					_getRecommendedSyncLock.Release();
+				}
 			}
 
 			// Providers are matched to the category by exact string equality on Category.
