@@ -183,9 +183,9 @@ namespace Jaltario.Telecom
         {
             get
             {
-                // Throws if the title was never set. The localized SMS title is shown under the
+                // Returns null if the title was never set. The localized SMS title is shown under the
                 // longer Messages label.
-                if (title.Equals(LocalizeStrings.Get("СМС" )))
+                if (string.Equals(title, LocalizeStrings.Get("СМС" )))
                     return LocalizeStrings.Get("Сообщения");
                 return title;
             }
@@ -243,7 +243,7 @@ namespace Jaltario.Telecom
         {
             get
             {
-                if (string.IsNullOrEmpty(Tariff?.Value))
+                if (string.IsNullOrEmpty(Tariff?.Value) || Tariff.Type == null)
                     return string.Empty;
                 // The type must split into exactly three words on spaces: currency code first,
                 // unit third, the middle word unused. Any other count yields an empty string.
