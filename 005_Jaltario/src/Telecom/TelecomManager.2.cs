@@ -37,7 +37,7 @@ namespace Jaltario.Telecom
                 return _balanceResponse;
             var phone = telecomPhoneList.ToList().Select(telecomPhone => telecomPhone.EncryptPhoneNumber).ToList();
             var response = await _requestManager.GetClientBalance(phone);
-            _balanceResponse = response.Balance;
+            _balanceResponse = response?.Balance;
             // An empty balance list is stored in the cache but returned as null, and a later call
             // returns the stored empty list.
             return _balanceResponse?.Count == 0 ? null : _balanceResponse;
