@@ -34,6 +34,10 @@ namespace Jaltario.Workflow
         {
             // With fewer than two history entries there is no earlier step to return to, so the
             // process is exited instead.
+            if (_workflowResponse == null)
+            {
+                return new WorkflowResult(WorkflowResponseType.EndProcess);
+            }
             if (_workflowResponse.History == null || _workflowResponse.History.Count < 2)
             {
                 // The exit is started without awaiting, so EndProcess returns at once and any exit
