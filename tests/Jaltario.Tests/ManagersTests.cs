@@ -378,6 +378,22 @@ namespace Jaltario.Tests
             Assert.Equal("f", result.Flow);
         }
 
+        [Fact]
+        public async Task Workflow_RollbackErrorReply_IsReturnedWithItsKind()
+        {
+            var ufsStand = new UfsStand();
+            ufsStand.Answers.Enqueue(new UfsWorkflowResponse { Status = StatusType.Ok, Body = new WorkflowResponse { Pid = "p1", Flow = "f", Step = new WorkflowStep() } });
+            ufsStand.Answers.Enqueue(new UfsWorkflowResponse { Status = StatusType.Error, Error = new UfsError { Code = "FIELD_VALIDATION_ERROR" } });
+            var service = new WorkflowService(new WorkflowRequestManager(new UfsStandsFactoryStub(ufsStand),
+                Fake.Of<IUfsAuthService>(("GetUfsSessionId", _ => Task.FromResult("s"))), null, Fake.Of<IAppInfo>(("get_AppVersion", _ => new Version(1, 0, 0)))));
+
+            await service.StartAsync(FlowType.PensionStatement, new object());
+            var result = await service.RollbackAsync();
+
+            Assert.Equal(WorkflowResponseType.ValidationError, result.ResponseType);
+            Assert.Equal("FIELD_VALIDATION_ERROR", result.UfsError.Code);
+        }
+
         #endregion
 
         #region Test stands

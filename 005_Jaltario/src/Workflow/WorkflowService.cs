@@ -263,12 +263,12 @@ namespace Jaltario.Workflow
         /// <returns>Шаг.</returns>
         public async Task<WorkflowResult> StartAsync(FlowType flowType, object content)
         {
-            // The response is parsed before _workflowResponse is saved, so a hand-off during start
-            // reads the previous value (null on the first start).
+            // _workflowResponse is saved before the response is parsed, so a hand-off during start
+            // reads the current process.
             var ret = await _requestManager.RequestAsync(flowType, content);
+            _workflowResponse = ret.GetResult();
             var response = await ParseResponse(ret);
 
-            _workflowResponse = ret.GetResult();
             return response;
         }
 
@@ -289,12 +289,12 @@ namespace Jaltario.Workflow
         /// <returns>Шаг.</returns>
         public async Task<WorkflowResult> RollbackAsync()
         {
-            // Active history entries are removed before parsing; this needs a non-null result and
-            // History list.
+            // Active history entries are removed before parsing when a result with a History list
+            // is present.
             var ret = await _requestManager.EventAsync("rollback", _workflowResponse.Pid, EmptyObject);
 
             //При ролбеке нужно очистить историю от активной страницы.
-            ret.GetResult().History.RemoveAll(s => s?.Status == HistoryStatusType.Active);
+            ret.GetResult()?.History?.RemoveAll(s => s?.Status == HistoryStatusType.Active);
 
             var response = await ParseResponse(ret);
 
