@@ -22,7 +22,6 @@ namespace Jaltario.Core.MaskedText
 				return false;
 			}
 
-			// With AsciiOnly set, digits fail here too, because IsAscii accepts only letters.
 			if (Parent.AsciiOnly && !IsAscii(currentChar))
 			{
 				resultHint = MaskedTextResultHint.AsciiCharacterExpected;

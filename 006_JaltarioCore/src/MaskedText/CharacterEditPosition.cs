@@ -16,8 +16,6 @@ namespace Jaltario.Core.MaskedText
 
 		protected override bool InternalMatch(char currentChar, bool onlyTest, out MaskedTextResultHint resultHint)
 		{
-			// With AsciiOnly set, digits and punctuation fail this check, because IsAscii accepts
-			// only letters.
 			if (Parent.AsciiOnly && !IsAscii(currentChar))
 			{
 				resultHint = MaskedTextResultHint.LetterExpected;

@@ -142,6 +142,10 @@ namespace Jaltario.Core.MaskedText
 						return Parent.Culture.NumberFormat.CurrencySymbol;
 					case '.':
 						return Parent.Culture.NumberFormat.NumberDecimalSeparator;
+					case ':':
+						return Parent.Culture.DateTimeFormat.TimeSeparator;
+					case '/':
+						return Parent.Culture.DateTimeFormat.DateSeparator;
 					default:
 						// An unfilled position shows the parent's prompt character.
 						var text = FilledIn ? Input : Parent.PromptChar;
@@ -289,8 +293,8 @@ namespace Jaltario.Core.MaskedText
 
 		protected static bool IsAscii(char c)
 		{
-			// Only unaccented English letters count. Digits return false.
-			return (c >= 'a' && c <= 'z' || c >= 'A' && c <= 'Z');
+			// Printable ASCII characters count: letters, digits and punctuation.
+			return (c >= '!' && c <= '~');
 		}
 	}
 }
