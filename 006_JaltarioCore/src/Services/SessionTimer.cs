@@ -19,6 +19,7 @@ namespace Jaltario.Core.Services
 		private int _currentDelay;
 		private readonly Stopwatch _timer = new Stopwatch();
 		private readonly object _syncObject = new object();
+		private bool _isLoopRunning;
 
 		private async void WorkingProcess()
 		{
@@ -32,6 +33,7 @@ namespace Jaltario.Core.Services
 					{
 						_currentDelay = 0;
 						_timer.Reset();
+						_isLoopRunning = false;
 						break;
 					}
 
@@ -100,9 +102,21 @@ namespace Jaltario.Core.Services
 
 				// Callbacks run outside the lock, so a callback can add, remove or reset timers
 				// without deadlocking.
-				foreach (var callback in callbacks)
+				try
 				{
-					callback.Item1(callback.Item2);
+					foreach (var callback in callbacks)
+					{
+						callback.Item1(callback.Item2);
+					}
+				}
+				catch
+				{
+					// A throwing callback ends this loop, so a later timer starts a new one.
+					lock (_syncObject)
+					{
+						_isLoopRunning = false;
+					}
+					throw;
 				}
 			}
 
@@ -114,14 +128,21 @@ namespace Jaltario.Core.Services
 			// subtracted from every item when the wait ends.
 			item.WorkDelay += (int)_timer.ElapsedMilliseconds;
 
+			var startLoop = false;
+
 			lock (_syncObject)
 			{
 				_items.Add(item);
+
+				if (!_isLoopRunning)
+				{
+					_isLoopRunning = true;
+					startLoop = true;
+				}
 			}
 
-			// A stopped stopwatch means the loop has exited (the list was empty), so a new loop is
-			// started.
-			if (!_timer.IsRunning)
+			// When the loop has exited (the list was empty), a new loop is started.
+			if (startLoop)
 			{
 				WorkingProcess();
 				return item.Id;
@@ -181,8 +202,9 @@ namespace Jaltario.Core.Services
 
 				sessionTimerItem.WorkDelay += (int)_timer.ElapsedMilliseconds;
 
-				if (!_timer.IsRunning)
+				if (!_isLoopRunning)
 				{
+					_isLoopRunning = true;
 					WorkingProcess();
 				}
 
@@ -208,8 +230,9 @@ namespace Jaltario.Core.Services
 
 				sessionTimerItem.WorkDelay += (int)_timer.ElapsedMilliseconds;
 
-				if (!_timer.IsRunning)
+				if (!_isLoopRunning)
 				{
+					_isLoopRunning = true;
 					WorkingProcess();
 				}
 
