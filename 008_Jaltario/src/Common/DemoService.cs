@@ -53,7 +53,15 @@ namespace Jaltario.Common
             // Set before signing in, so a second call made while the demo sign-in is still running
             // returns at once instead of signing in again.
             IsDemo = true;
-            await AuthDemo();
+            try
+            {
+                await AuthDemo();
+            }
+            catch
+            {
+                IsDemo = false;
+                throw;
+            }
             // After cancellation the sign-in still stands and IsDemo stays true; only the marker
             // is left hidden.
             if (cancellation.IsCancellationRequested)
