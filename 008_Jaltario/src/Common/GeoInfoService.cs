@@ -83,9 +83,8 @@ namespace Jaltario.Common
         }
 
         /// <summary>
-        /// Waits for either a fresh fix or the first event-driven fix, then returns the cached
-        /// point; this is null if no position event has arrived yet, even when the fresh fix
-        /// succeeded.
+        /// Waits for either a fresh fix or the first event-driven fix, then returns the fresh fix
+        /// if it arrived first, else the cached point; this is null if neither yielded a position.
         /// </summary>
         public async Task<InnerGeopoint> GetPosition()
         {
@@ -94,7 +93,15 @@ namespace Jaltario.Common
             try
             {
                 var geopositionTask = _geolocator.GetGeopositionAsync().AsTask();
-                await Task.WhenAny(geopositionTask, _lastValueCompletion.Task);
+                var completed = await Task.WhenAny(geopositionTask, _lastValueCompletion.Task);
+                if (completed == geopositionTask)
+                {
+                    var point = (await geopositionTask)?.Coordinate?.Point;
+                    if (point != null)
+                    {
+                        return new InnerGeopoint(point.Position.Latitude, point.Position.Longitude);
+                    }
+                }
             }
             catch (Exception e)
             {
