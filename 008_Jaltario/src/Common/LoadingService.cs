@@ -59,7 +59,10 @@ namespace Jaltario.Common
             if (_openedCount > 1 && !_windowManager.HasShow(_loadingViewModel))
             {
                 _openedCount = 1;
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                {
+                    Debugger.Break();
+                }
             }
 
             if (_openedCount == 1)
