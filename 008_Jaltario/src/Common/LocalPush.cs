@@ -109,7 +109,7 @@ namespace Jaltario.Common
             if (string.IsNullOrEmpty(Image))
             {
                 if (!string.IsNullOrEmpty(Text3))
-                    return ToastTemplateType.ToastText03;
+                    return ToastTemplateType.ToastText04;
                 if (!string.IsNullOrEmpty(Text2))
                     return ToastTemplateType.ToastText02;
 
@@ -118,7 +118,7 @@ namespace Jaltario.Common
 
 
             if (!string.IsNullOrEmpty(Text3))
-                return ToastTemplateType.ToastImageAndText03;
+                return ToastTemplateType.ToastImageAndText04;
             if (!string.IsNullOrEmpty(Text2))
                 return ToastTemplateType.ToastImageAndText02;
             return ToastTemplateType.ToastImageAndText01;
