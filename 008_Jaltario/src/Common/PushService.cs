@@ -385,7 +385,7 @@ namespace Jaltario.Common
                 ProcessNavigationsFromPush(dbPush);
                 return;
             }
-            _wrapper.GetMessages();
+            _wrapper?.GetMessages();
 	    }
 
         public void ProcessNavigationsFromPush(IPushViewListItem push)
@@ -558,6 +558,7 @@ namespace Jaltario.Common
 
             _pushDataSource?.Reset();
             _localPushDataSource?.Reset();
+            _allDbPushes = null;
             IsReseting = false;
         }
 
