@@ -53,11 +53,12 @@ namespace Jaltario.Common
 				return;
 
 			var color = ColorFromHex(_statusBarBackgroundColor);
-			// Each channel is halved and rounded by Convert.ToByte, which rounds halves to even: R
+			// Each of R, G and B is halved and rounded by Convert.ToByte, which rounds halves to even: R
 			// 200 becomes 100, and 255 becomes 128 (127.5 rounds to 128). The stored hex string is
 			// left unchanged, so SetFullStatusBarBackgroundColor can restore it.
 			var newColor = new Color
 			{
+				A = color.A,
 				R = Convert.ToByte(color.R * 0.5),
 				G = Convert.ToByte(color.G * 0.5),
 				B = Convert.ToByte(color.B * 0.5)
@@ -174,7 +175,7 @@ namespace Jaltario.Common
 			}
 			else
 			{
-				Launcher.LaunchUriAsync(new Uri($"sms:{phoneNumber}?body={message}"));
+				Launcher.LaunchUriAsync(new Uri($"sms:{phoneNumber}?body={Uri.EscapeDataString(message ?? string.Empty)}"));
 			}
 		}
 
