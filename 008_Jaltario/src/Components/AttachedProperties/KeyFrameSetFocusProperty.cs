@@ -20,7 +20,7 @@ namespace Jaltario.Components.AttachedProperties
         private static void FocusTargetCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var control = (Control) e.NewValue;
-            control.Focus(FocusState.Programmatic);
+            control?.Focus(FocusState.Programmatic);
         }
 
         public static Control GetFocusTarget(DependencyObject obj)
