@@ -243,17 +243,21 @@ namespace Jaltario.Components.Behaviors
             var originalText = AssociatedObject.Text;
             var newText = AssociatedObject.Text;
 
-            // Backspace is left to the TextBox itself, so no length or format rules apply to
-            // deletion.
-            if (e.Key == VirtualKey.Back)
+            // Backspace, Delete and navigation keys are left to the TextBox itself, so no length
+            // or format rules apply to deletion or caret movement.
+            if ((e.Key == VirtualKey.Back) || (e.Key == VirtualKey.Delete) ||
+                (e.Key == VirtualKey.Left) || (e.Key == VirtualKey.Right) ||
+                (e.Key == VirtualKey.Up) || (e.Key == VirtualKey.Down) ||
+                (e.Key == VirtualKey.Tab) || (e.Key == VirtualKey.Home) || (e.Key == VirtualKey.End))
             {
                 e.Handled = false;
                 return;
             }
 
-            if (((int)e.Key >= (int)VirtualKey.Number0) && ((int)e.Key <= (int)VirtualKey.Number9))
+            var isNumberPad = ((int)e.Key >= (int)VirtualKey.NumberPad0) && ((int)e.Key <= (int)VirtualKey.NumberPad9);
+            if (isNumberPad || (((int)e.Key >= (int)VirtualKey.Number0) && ((int)e.Key <= (int)VirtualKey.Number9)))
             {
-                const VirtualKey zero = VirtualKey.Number0;
+                var zero = isNumberPad ? VirtualKey.NumberPad0 : VirtualKey.Number0;
                 // Digit value taken from the key code offset, e.g. Number7 − Number0 = 7.
                 var currentNumber = (int)e.Key - (int)zero;
                 newText = NumberInput(originalText, currentNumber, selectionStart, ref selected, selectionLength);
@@ -294,7 +298,7 @@ namespace Jaltario.Components.Behaviors
                 AssociatedObject.SelectionStart = Math.Min(selected, newText.Length);
             }
 
-            // Always handled, so the TextBox never inserts the key itself. The text set above is
+            // Handled here, so the TextBox never inserts the key itself. The text set above is
             // the only change.
             e.Handled = true;
         }
@@ -349,6 +353,12 @@ namespace Jaltario.Components.Behaviors
 
             // Without AllowDecimal, separator keys change nothing.
             if (!AllowDecimal)
+            {
+                return newText;
+            }
+
+            // A separator typed before an existing comma is ignored as well.
+            if (originalText.IndexOf(',') > selectionStart)
             {
                 return newText;
             }
@@ -467,6 +477,7 @@ namespace Jaltario.Components.Behaviors
                 if (EmptyValue)
                 {
                     AssociatedObject.Text = string.Empty;
+                    return;
                 }
                 else
                 {
