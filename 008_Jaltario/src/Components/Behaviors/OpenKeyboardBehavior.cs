@@ -24,9 +24,21 @@ namespace Jaltario.Components.Behaviors
             base.OnAttached();
 
             var inputPane = InputPane.GetForCurrentView();
-            // Subscribes to the keyboard of the current view for as long as the app runs.
+            // Subscribes to the keyboard of the current view until the behavior is detached.
             inputPane.Showing += ShowingHandler;
             inputPane.Hiding += HidingHandler;
+        }
+
+        /// <summary>
+        /// Обработка отключения поведения
+        /// </summary>
+        protected override void OnDetaching()
+        {
+            var inputPane = InputPane.GetForCurrentView();
+            inputPane.Showing -= ShowingHandler;
+            inputPane.Hiding -= HidingHandler;
+
+            base.OnDetaching();
         }
 
         /// <summary>
@@ -38,7 +50,7 @@ namespace Jaltario.Components.Behaviors
         {
             // Resets the vertical shift when the keyboard hides.
             var transform1 = new TranslateTransform { Y = 0 };
-            RenderTransform = transform1;
+            AssociatedObject.RenderTransform = transform1;
             args.EnsuredFocusedElementInView = false;
         }
 
@@ -55,7 +67,7 @@ namespace Jaltario.Components.Behaviors
             // The system is asked to keep the focused element visible as well.
             args.EnsuredFocusedElementInView = true;
             var transform1 = new TranslateTransform { Y = -_offSet };
-            RenderTransform = transform1;
+            AssociatedObject.RenderTransform = transform1;
         }
     }
 }
