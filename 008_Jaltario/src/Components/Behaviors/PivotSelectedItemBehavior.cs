@@ -26,9 +26,10 @@ namespace Jaltario.Components.Behaviors
         /// <param name="e">Параметры события</param>
         private void Loaded(object sender, Windows.UI.Xaml.RoutedEventArgs e)
         {
-            // Once loaded, the item at the current SelectedIndex is assigned to SelectedItem, so
-            // the two agree.
-            AssociatedObject.SelectedItem = AssociatedObject.Items[AssociatedObject.SelectedIndex];
+            // Once loaded, if an index is selected, the item at the current SelectedIndex is assigned
+            // to SelectedItem, so the two agree.
+            if (AssociatedObject.SelectedIndex >= 0)
+                AssociatedObject.SelectedItem = AssociatedObject.Items[AssociatedObject.SelectedIndex];
         }
     }
 }
