@@ -264,7 +264,7 @@ namespace Jaltario.Components.Behaviors
         /// </summary>
         private void CheckCardSubType(TextBox tb)
         {
-            var text = tb.Text;
+            var text = ClearCardAccountNumberFormat(tb.Text);
             _autoSubType = CardSubType.None;
 
             if (text.Length == 0)
