@@ -70,6 +70,7 @@ namespace Jaltario.Components.Controls
 
 		private void OnItemsSourceChanged(CollectionViewSource newValue)
 		{
+			ObserveCollection(null);
 			_state = ListViewState.None;
 			_originalList = new List<LiveSearchContainer>();
 			_displayedSearchList = new ObservableCollection<IScannableModel>();
