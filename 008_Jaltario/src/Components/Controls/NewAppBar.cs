@@ -11,9 +11,9 @@ namespace Jaltario.Components.Controls
     /// </summary>
     public class NewAppBar : ListView
     {
-        private bool _isCompact;
+        private bool _isCompact = true;
         private Button _dots;
-        private List<NewAppBarButton> _buttons;
+        private List<NewAppBarButton> _buttons = new List<NewAppBarButton>();
         private FrameworkElement _rect;
         protected override async void OnApplyTemplate()
         {
