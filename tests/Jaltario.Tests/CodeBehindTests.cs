@@ -74,6 +74,19 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public void PaymentsList_LoadedWithNoSettingChanged_ListsItsGroups()
+        {
+            CreateApp();
+            var control = new PaymentsListControl();
+            control.RaiseLoaded();
+
+            var list = (ListView)control.Content;
+            var groups = ((Windows.UI.Xaml.Data.ICollectionView)list.ItemsSource).CollectionGroups.Cast<PaymentGroup>();
+            Assert.Equal(new[] { PaymentGroupType.Transfers, PaymentGroupType.Payments, PaymentGroupType.Other },
+                groups.Select(g => g.Type));
+        }
+
+        [Fact]
         public void DepositTerm_TheChosenDepositsPeriods_BoundTheTermPicked()
         {
             CreateApp();

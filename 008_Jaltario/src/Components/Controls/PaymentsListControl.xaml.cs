@@ -47,7 +47,7 @@ namespace Jaltario.Components.Controls
         /// </summary>
         private const string SbBlackColor3 = "#B2000000";
         private bool _isLoaded;
-        private bool _needUpdate;
+        private bool _needUpdate = true;
 
         public PaymentsListControl()
         {
