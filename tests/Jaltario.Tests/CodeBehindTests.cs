@@ -87,6 +87,17 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public void SumSelector_FixedSumsSetAfterTheList_TheSliderPicksAListedSum()
+        {
+            CreateApp();
+            var selector = new SumSelector { ListSums = new List<int> { 100, 500, 1000 } };
+            selector.IsFixSums = true;
+
+            ((SliderSelectorAdvanced)selector.FindName("SumSlider")).Value = 1;
+            Assert.Equal(500, selector.Sum);
+        }
+
+        [Fact]
         public void DepositTerm_TheChosenDepositsPeriods_BoundTheTermPicked()
         {
             CreateApp();

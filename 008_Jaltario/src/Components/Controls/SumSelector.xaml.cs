@@ -80,6 +80,8 @@ namespace Jaltario.Components.Controls
             // With fixed sums only listed amounts are valid, so typing is disabled and the slider
             // picks by index.
             SumTextBox.IsEnabled = !newValue;
+            // Reapply the slider range and value for the current mode.
+            SumChanged();
         }
 
         public static readonly DependencyProperty IsSumSliderEnableProperty = DependencyProperty.Register(
