@@ -172,7 +172,7 @@ namespace Jaltario.Core
                     // The directory name is always taken as relative to the local folder.
                     var directoryItem = await StorageFolder.GetFolderFromPathAsync(string.Format("{0}\\{1}", _localFolder.Path, directory));
                     if (directoryItem != null)
-                        directoryItem.DeleteAsync(StorageDeleteOption.PermanentDelete);
+                        await directoryItem.DeleteAsync(StorageDeleteOption.PermanentDelete);
                 }
                 catch (FileNotFoundException)
                 {
