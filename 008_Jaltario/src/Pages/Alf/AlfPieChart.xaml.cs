@@ -66,6 +66,8 @@ namespace Jaltario.Pages.Alf
 
         private void InitPieSegments()
         {
+            PredictionText.Visibility = Visibility.Collapsed;
+            Prediction.Visibility = Visibility.Collapsed;
             // A null month, a null category list or an empty one all show the rotating clock
             // instead of the pie.
             if (Data?.CategoriesList == null || Data.CategoriesList.Count == 0)
@@ -270,9 +272,9 @@ namespace Jaltario.Pages.Alf
                         // gives 20% (80 left), 30 gives 30% (50 left), and the first gets 50%.
                         // Dividing by allAmount/percent rescales the rest of the amount to the
                         // rest of the percent.
-                        int newPercent = (int) Math.Round(Data.CategoriesList[i].AmountNew/(allAmount/percent));
+                        int newPercent = (int) Math.Round(Math.Abs(Data.CategoriesList[i].AmountNew)/(allAmount/percent));
                         percent -= newPercent;
-                        allAmount -= Data.CategoriesList[i].AmountNew;
+                        allAmount -= Math.Abs(Data.CategoriesList[i].AmountNew);
                         Data.CategoriesList[i].Percent = $"{newPercent:0}%";
                     }
                     else
