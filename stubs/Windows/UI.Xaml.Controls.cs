@@ -817,6 +817,8 @@ namespace Windows.UI.Xaml.Input
     public sealed class Pointer
     {
         public uint PointerId { get; set; }
+
+        public bool IsInContact { get; set; }
     }
 
     public sealed class PointerPoint

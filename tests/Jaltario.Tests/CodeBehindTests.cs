@@ -208,6 +208,28 @@ namespace Jaltario.Tests
             });
         }
 
+        [Fact]
+        public void MyFinances_TheChartDrawnAgainForTheSameProducts_ShowsTheSameTotal()
+        {
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await ViewModelTests.StartDemo();
+                var finances = ViewModelTests.Open<MyFinancesViewModel>(container);
+                var page = new MyFinancesPage { DataContext = finances };
+                page.RaiseLoaded();
+                var chart = page.FindChild<PieChart>(null);
+                await ViewModelTests.Until(() => chart.CurrentItem != null);
+                var total = chart.TotalAmountString;
+                var drawn = chart.List;
+
+                finances.MiniProducts = new System.Collections.ObjectModel.ObservableCollection<ProductMini>(finances.MiniProducts);
+                await ViewModelTests.Until(() => chart.List != drawn);
+
+                Assert.Equal(total, chart.TotalAmountString);
+                Assert.Equal(drawn.Count, chart.List.Count);
+            });
+        }
+
         /// <summary>
         /// An ERIB stand that records each request and answers it (by default with a status that stops the flow).
         /// </summary>

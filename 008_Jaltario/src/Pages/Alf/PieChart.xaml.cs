@@ -178,6 +178,9 @@ namespace Jaltario.Pages.Alf
 
             var listProduct = await IoC.Get<IProductsManager>().GetProductsAsync();
 
+            ShowProducts = new List<ProductSegment>();
+            ShowProductsWithCredits = new List<ProductSegment>();
+
             int i = 0;
              
             // i counts every position in ItemsSource, including skipped products, so a segment's
@@ -769,6 +772,8 @@ namespace Jaltario.Pages.Alf
         {
             try
             {
+                if (_sr == null || !e.Pointer.IsInContact)
+                    return;
                 var p = e.GetCurrentPoint(main).Position;
                 var curAngle = Math.Atan2(p.Y - _center.Y, p.X - _center.X) / Math.PI * 180;
                 var delt = curAngle - _startAngle;
@@ -803,6 +808,8 @@ namespace Jaltario.Pages.Alf
         {
             try
             {
+                if (_sr == null)
+                    return;
                 var p = e.GetCurrentPoint(main).Position;
 
                 var curAngle = Math.Atan2(p.Y - _center.Y, p.X - _center.X) / Math.PI * 180;
@@ -990,6 +997,12 @@ namespace Jaltario.Pages.Alf
                 Convert.ToByte(hexaColor.Substring(5, 2), 16)));
         }
 
+        private string GetSavedColor(int index)
+        {
+            string color;
+            return _savedColors.TryGetValue(index, out color) ? color : null;
+        }
+
         /// <summary>
         /// Returns one colour per item, in order, and remembers the colour given to each Index in
         /// _savedColors.
@@ -1012,9 +1025,9 @@ namespace Jaltario.Pages.Alf
                     // Neighbours wrap around: the first item's left neighbour is the last item.
                     var second = i == 0 ? products[(products.Count - 1)] : products[i - 1];
 
-                    var firstColor = _savedColors[first.Index];
-                    var secondColor = _savedColors[second.Index];
-                    var curColor = _savedColors[products[i].Index];
+                    var firstColor = GetSavedColor(first.Index);
+                    var secondColor = GetSavedColor(second.Index);
+                    var curColor = GetSavedColor(products[i].Index);
 
                     if (curColor != null && !curColor.Equals(firstColor) && !curColor.Equals(secondColor))
                     {
