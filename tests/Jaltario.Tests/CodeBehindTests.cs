@@ -130,6 +130,18 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public void SelfRegistration_ARepeatedPasswordDifferingOnlyInCase_IsNotAccepted()
+        {
+            CreateApp();
+            var page = new SelfRegistrationPage();
+
+            ((PasswordBox)page.FindName("PasswordTb")).Password = "Gold7rain";
+            ((PasswordBox)page.FindName("PasswordRepeatTb")).Password = "gold7rain";
+
+            Assert.False(((Button)page.FindName("PasswordRepeatButton")).IsEnabled);
+        }
+
+        [Fact]
         public async Task P2PTransfer_AContactPickedFromTheAddressBook_StartsTheTransferToItsNumber()
         {
             var dataRoot = Environment.GetEnvironmentVariable("JALTARIO_DATA");

@@ -615,7 +615,7 @@ namespace Jaltario.Pages.Auth
 
             // Only the repeat field checks this rule. On the first password field it always
             // evaluates to false, which hides the hint.
-            error = isRepeat && !text.ToLower().Equals(PasswordTb.Password.ToLower());
+            error = isRepeat && !text.Equals(PasswordTb.Password);
             hasErrors = hasErrors || error;
             AddInlineString(hints, panel, LocalizeStrings.Get("введенный пароль не совпадает"), error);
 
