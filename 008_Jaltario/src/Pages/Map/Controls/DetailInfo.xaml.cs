@@ -231,7 +231,7 @@ namespace Jaltario.Pages.Map.Controls
             ListGrid.Visibility = Visibility.Visible;
             VisualStateManager.GoToState(this, "StandartState", true);
             _pinCoordinate = pushPin.Location;
-            ListTextAddress.Text = pushPin.ObjectsList.First().Address.ToUpper();
+            ListTextAddress.Text = (pushPin.ObjectsList.First().Address ?? "").ToUpper();
             // Each object is wrapped in its own pin so that a click reports a pin with a single
             // object, which then opens in detail view.
             LbCashpoints.ItemsSource = pushPin.ObjectsList.Select(x => new MapPushPin(x.Coordinate.Latitude, x.Coordinate.Longitude, x));
