@@ -44,13 +44,13 @@ namespace Jaltario.Pages.Menu
             get
             {
                 // The getter always rereads the stored value and overwrites the cache, so the
-                // setter compares against the last read, not the last set.
+                // setter compares against the stored value.
                 _isEmpty = _generalGroupSettings.GetGroupIsEmpty(this, false);
                 return _isEmpty;
             }
             set
             {
-                if (_isEmpty == value) return;
+                if (IsEmpty == value) return;
 
                 _generalGroupSettings.SetGroupIsEmpty(this, value);
                 if (_isEmpty != value)
