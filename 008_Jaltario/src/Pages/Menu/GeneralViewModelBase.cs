@@ -204,6 +204,7 @@ namespace Jaltario.Pages.Menu
 			// list.
 			group.Items.CollectionChanged -= GroupCollectionChanged;
 
+			Groups.Remove(group);
 			Items.Remove(group.Header);
 			foreach (var item in group.Items)
 			{
