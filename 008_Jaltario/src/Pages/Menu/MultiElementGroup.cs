@@ -181,13 +181,14 @@ namespace Jaltario.Pages.Menu
                 return;
             }
 
-            // Once the short list is full, an item ranked inside it replaces the entry at its
-            // index and the rest are only counted on the show more button.
+            // Once the short list is full, an item ranked inside it is inserted at its index and
+            // pushes the last shown entry out; the rest are only counted on the show more button.
             if (State == GroupState.CollapsedOnPanel && Items.Count == ShortStateListSize)
             {
                 if (index < ShortStateListSize)
                 {
-                    Items[index] = listItem;
+                    Items.Insert(index, listItem);
+                    Items.RemoveAt(ShortStateListSize);
                 }
                 ++_showMoreButtonContent.Count;
                 return;
@@ -296,7 +297,7 @@ namespace Jaltario.Pages.Menu
             // as viewed.
             foreach (var item in _innerList.Skip(ShortStateListSize))
             {
-                _generalGroupsStatisticsManager.SaveAction(GeneralGroupsStatisticActionType.ItemViewOnPage, item as IStatisticItem);
+                _generalGroupsStatisticsManager.SaveAction(GeneralGroupsStatisticActionType.ItemViewOnPage, item.Content as IStatisticItem);
             }
         }
 
