@@ -56,6 +56,18 @@ namespace Jaltario.Pages.Messenger
             viewModel.MessagesAdded += OnMessagesAdded;
         }
 
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            base.OnNavigatedFrom(e);
+            var inputPane = InputPane.GetForCurrentView();
+            inputPane.Showing -= ShowingHandler;
+            inputPane.Hiding -= HidingHandler;
+            var viewModel = DataContext as MessengerViewModel;
+            if (viewModel == null)
+            { return; }
+            viewModel.MessagesAdded -= OnMessagesAdded;
+        }
+
         private void OnMessagesAdded(object sender, EventArgs e)
         {
             // With an empty list this is -1, so nothing is selected or scrolled.
