@@ -117,7 +117,7 @@ namespace Jaltario.Pages.Partners.Controls {
 
 			this.TextName.Text = officePointTag.PartnerName.ToUpper();
             this.TextAddress.Text = officePointTag.FullAddress.TrimEnd(',');
-            this.TextInfo.Text = officePointTag.Discounts.FirstOrDefault().DiscountString;
+            this.TextInfo.Text = officePointTag.Discounts.FirstOrDefault()?.DiscountString ?? string.Empty;
 			this.Repaint(this._location);
 		}
 
