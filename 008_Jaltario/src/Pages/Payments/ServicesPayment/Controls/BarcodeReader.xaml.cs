@@ -122,14 +122,21 @@ namespace Jaltario.Pages.Payments.ServicesPayment.Controls
         {
             if (_mediaCapture == null)
             {
-                // Reset so a barcode can be reported again after a restart.
-                _resultDisplayed = false;
-                _mediaCapture = await Initialize(new BitmapVideoAnalyzer(AnalyzeBitmap)); 
-                CaptureElement.Source = _mediaCapture;
-                await _mediaCapture.StartPreviewAsync();
+                try
+                {
+                    // Reset so a barcode can be reported again after a restart.
+                    _resultDisplayed = false;
+                    _mediaCapture = await Initialize(new BitmapVideoAnalyzer(AnalyzeBitmap)); 
+                    CaptureElement.Source = _mediaCapture;
+                    await _mediaCapture.StartPreviewAsync();
 
-                // First focus after one second, then every two seconds while previewing.
-                _focusTimer.Change(TimeSpan.FromSeconds(1.0), TimeSpan.FromSeconds(2.0));
+                    // First focus after one second, then every two seconds while previewing.
+                    _focusTimer.Change(TimeSpan.FromSeconds(1.0), TimeSpan.FromSeconds(2.0));
+                }
+                catch (Exception e)
+                {
+                    IoC.Get<IAnalyticsManager>().SendError("Failed start camera capture", e);
+                }
             }
         }
 
