@@ -28,6 +28,12 @@ namespace Jaltario.Pages.Products
             set { SetValue(TypeProperty, value); }
         }
 
+        protected override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            OnTypeChanged(Type);
+        }
+
         protected override void OnContentChanged(object oldContent, object newContent)
         {
             base.OnContentChanged(oldContent, newContent);
