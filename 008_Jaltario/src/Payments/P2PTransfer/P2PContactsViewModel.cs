@@ -74,12 +74,12 @@ namespace Jaltario.Payments.P2PTransfer
         }
 
         /// <summary>
-        /// Loads contacts at most once per instance. After IsLoaded becomes true, every later call
-        /// returns at once without fetching again.
+        /// Loads contacts once per instance. After IsLoaded becomes true, a later call returns at once
+        /// without fetching again, unless isMustUpdate is true.
         /// </summary>
         public async Task Load(bool isMustUpdate = false)
         {
-            if (IsLoaded)
+            if (IsLoaded && !isMustUpdate)
             {
                 return;
             }
