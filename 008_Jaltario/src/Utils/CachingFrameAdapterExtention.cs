@@ -86,7 +86,8 @@ namespace Jaltario.Utils
 
             // The view model type decides access, so PreLogin and Demo attributes belong on view
             // models, not on pages.
-            var viewModelType = ViewModelLocatorEx.LocateForViewType(viewType, key, _isLogined).GetType();
+            var viewModelType = ViewModelLocatorEx.LocateForViewType(viewType, key, _isLogined)?.GetType()
+                                ?? ViewModelLocator.LocateTypeForViewType.Invoke(viewType, false) ?? viewType;
 
             // In demo mode this throws for pages marked as not allowed, before any navigation
             // starts.
