@@ -24,7 +24,7 @@ namespace Jaltario.Utils
                 picker.DateChanged += DatePicker_DateChanged;
             }
             // Pushes the new value into the picker; on other objects this does nothing.
-            SetDate(d, (DateTimeOffset) e.NewValue);
+            if (picker != null) picker.Date = (DateTimeOffset) e.NewValue;
         }
 
         private static void DatePicker_DateChanged(object sender, DatePickerValueChangedEventArgs e)
@@ -42,8 +42,7 @@ namespace Jaltario.Utils
 
         public static void SetDate(DependencyObject d, DateTimeOffset value)
         {
-            var picker = d as DatePicker;
-            if (picker != null) picker.Date = value;
+            d.SetValue(DateProperty, value);
         }
     }
 }
