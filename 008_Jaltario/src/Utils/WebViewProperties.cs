@@ -14,8 +14,9 @@ namespace Jaltario.Utils
 
         private static void NavigateToUrlChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
-            // A null value makes the Uri constructor throw, so clearing the binding to null is not
-            // supported here.
+            // A null value leaves the current page in place.
+            if (dependencyPropertyChangedEventArgs.NewValue == null)
+                return;
             var source = new System.Uri((string)dependencyPropertyChangedEventArgs.NewValue, System.UriKind.RelativeOrAbsolute);
             var webView = dependencyObject as WebView;
             webView?.Navigate(source);
@@ -56,7 +57,7 @@ namespace Jaltario.Utils
                 // Every "##" in the markup becomes the current attached FontSize, e.g.
                 // "font-size:##px" with FontSize 14 gives "font-size:14px".
                 var currentFontSize = (int)element.GetValue(FontSizeProperty);
-                value = value.Replace("##", currentFontSize.ToString());
+                value = (value ?? string.Empty).Replace("##", currentFontSize.ToString());
 
                 // Non-ASCII characters are turned into numeric entities before NavigateToString,
                 // e.g. 'ж' (1078) becomes "&#1078;".
