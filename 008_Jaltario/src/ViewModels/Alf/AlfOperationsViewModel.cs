@@ -352,6 +352,7 @@ namespace Jaltario.ViewModels.Alf
         }
 
         private bool flagTransfer;
+        private int _transferVersion;
 
         private bool _applyDivideButtonIsEnabled;
         public bool ApplyDivideButtonIsEnabled
@@ -737,9 +738,10 @@ namespace Jaltario.ViewModels.Alf
         /// </summary>
         private async void Transfer(AlfCategory category)
         {
+            var version = ++_transferVersion;
             await Task.Delay(1500);
 
-            if (flagTransfer)
+            if (flagTransfer && version == _transferVersion)
             {
                 if (_lastSelected != null)
                 {
