@@ -78,8 +78,8 @@ namespace Jaltario.ViewModels.Alf
 
             MiniProducts = new ObservableCollection<ProductMini>(task.Result);
             IsCreditsShowing = _userSettings.AlfShowCreditCards;
-            // The app bar appears only when the user has at least one deposit card.
-            AppBarIsVisible = _productsManager.GetCards().Any(x => x.Type.Value == CardType.DepositCard);
+            // The app bar appears only when the user has at least one credit card.
+            AppBarIsVisible = _productsManager.GetCards().Any(x => x.Type.Value == CardType.CrediCard);
         }
 
         public void ProductOnTap(IProduct product)
