@@ -38,7 +38,7 @@ namespace Jaltario.ViewModels
         private readonly IAppSettings _appSettings;
         /// <summary>
         /// One-shot debounce timer. Every center or zoom change restarts it, so MapStateChanged
-        /// runs once, 500 ms after the last change, on a thread-pool thread.
+        /// runs once, 500 ms after the last change, passed from a thread-pool thread to the UI thread.
         /// </summary>
         private readonly Timer _mapUpdateTimer;
         protected readonly IMessageDialogService _messageDialogService;
@@ -60,6 +60,7 @@ namespace Jaltario.ViewModels
         protected BitmapCache CacheMode;
         private Image _userPositionImage;
         private bool _isPinsLoading;
+        private bool _isReloadPending;
 
         protected abstract MapControl GetMapControl();
         protected abstract void UpdateMapPins(List<T> pins);
@@ -260,15 +261,18 @@ namespace Jaltario.ViewModels
 
         private void UpdateTimerCallback(object timerState)
         {
-            try
+            Execute.OnUIThread(() =>
             {
-                // Runs off the UI thread. Exceptions are swallowed so that a failure here does not
-                // end the process.
-                MapStateChanged();
-            }
-            catch
-            {
-            }
+                try
+                {
+                    // Runs on the UI thread, where the map control can be read. Exceptions are
+                    // swallowed so that a failure here does not end the process.
+                    MapStateChanged();
+                }
+                catch
+                {
+                }
+            });
         }
 
         private void MapStateChanged()
@@ -407,24 +411,30 @@ namespace Jaltario.ViewModels
 
         async void InternalLoad()
         {
-            // Only one load runs at a time. A call made while loading is dropped rather than
-            // queued.
+            // Only one load runs at a time. A call made while loading queues one more load that
+            // runs after the current one.
             if (IsPinsLoading)
             {
+                _isReloadPending = true;
                 return;
             }
             IsPinsLoading = true;
 
+            // Copies MapCenter as it is when the load begins.
+            var center = MapCenter.Position.Latitude.CreateGeopoint(MapCenter.Position.Longitude);
             var pins = await LoadPins();
 
-            // Copies MapCenter as it is when the load finishes, which may differ from where the
-            // load began.
-            _lastCenter = MapCenter.Position.Latitude.CreateGeopoint(MapCenter.Position.Longitude);
+            _lastCenter = center;
             _lastZoomLevel = 0;
             Pushpins = pins;
             // Schedules hiding and merging of the new set through the same debounced path.
             DelayMapStateChanged();
             IsPinsLoading = false;
+            if (_isReloadPending)
+            {
+                _isReloadPending = false;
+                InternalLoad();
+            }
         }
     }
 }
