@@ -69,18 +69,18 @@ namespace Jaltario.ViewModels
             var tcs = new TaskCompletionSource<bool>();
             // Only the first of several overlapping loads raises the flag; later ones just bump
             // the counter, so the flag stays on until the last finishes.
-            _loadingCount++;
-            if (_loadingCount == 1)
+            if (Interlocked.Increment(ref _loadingCount) == 1)
                 SetIsLoading(true);
 
+            var token = _cancellationTokenSource.Token;
             Task.Run(() =>
             {
                 var isAdd = false;
                 try
                 {
-                    // Waits on the token captured when the work runs, so StopLoad ends the wait
+                    // Waits on the token captured when the load is added, so StopLoad ends the wait
                     // without stopping the task itself; the caller then gets false.
-                    task.Wait(_cancellationTokenSource.Token);
+                    task.Wait(token);
                     isAdd = true;
                 }
                 catch (OperationCanceledException)
@@ -97,15 +97,14 @@ namespace Jaltario.ViewModels
                 {
                     // Runs on a worker thread, so the counter change and the flag reset happen off
                     // the UI thread.
-                    _loadingCount--;
-                    if (_loadingCount == 0)
+                    if (Interlocked.Decrement(ref _loadingCount) == 0)
                         SetIsLoading(false);
                     // Keeps a fault set above from being overwritten; cancellation and success
                     // both end as a plain result.
                     if (!tcs.Task.IsFaulted)
                         tcs.TrySetResult(isAdd);
                 }
-            }, _cancellationTokenSource.Token);
+            });
             return await tcs.Task;
 
         }
