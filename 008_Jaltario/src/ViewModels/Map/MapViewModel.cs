@@ -137,6 +137,7 @@ namespace Jaltario.ViewModels.Map
                 AppBarVisibility = Visibility.Collapsed;
                 PageState = MapPageState.SearchAddressState;
             }
+            _isNavigateToRegions = false;
         }
 
         protected override void OnDeactivate(bool close)
