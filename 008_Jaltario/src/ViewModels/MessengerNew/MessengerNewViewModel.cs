@@ -323,9 +323,9 @@ namespace Jaltario.ViewModels.MessengerNew
                     break;
 
                 default:
-                    // For any unhandled message type this throws, so UpdateMessageStatus below is
+                    // Any unhandled message type is ignored, so UpdateMessageStatus below is
                     // not called for it.
-                    throw new ArgumentException("Message type not valid");
+                    return;
             }
 
             // Runs for every handled type, marking the incoming message's status on the server.
