@@ -126,8 +126,8 @@ namespace Jaltario.ViewModels.Partners
         private async Task PrepareToView()
         {
             var position = await _geoService.GetPosition();
-            // With no position, UserPosition and Partners stay null. ShowMap and PushpinSelected
-            // read UserPosition without a check, so they assume a position was found.
+            // With no position, UserPosition and Partners stay null. ShowMap returns early then;
+            // PushpinSelected reads UserPosition without a check, so it assumes a position was found.
             if (position != null)
             {
                 UserPosition = position.CreateGeopoint();
@@ -147,6 +147,7 @@ namespace Jaltario.ViewModels.Partners
         {
             // Both coordinate pairs are the user's position, so the map opens centred on the user.
             // No partner list is passed, unlike PushpinSelected.
+            if (UserPosition == null) return;
             PartnerMapParameter mapParameter = new PartnerMapParameter(
                 UserPosition.Position.Latitude, UserPosition.Position.Longitude,
                 UserPosition.Position.Latitude, UserPosition.Position.Longitude);
