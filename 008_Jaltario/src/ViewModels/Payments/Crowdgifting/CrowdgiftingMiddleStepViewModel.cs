@@ -72,7 +72,7 @@ namespace Jaltario.ViewModels.Payments.Crowdgifting
         {
             // Continues only if some full-app recipient remains; with none, the tap does nothing
             // and the user can only go back.
-            if (Parameter?.ProVersionsContactList.Count > 0)
+            if (Parameter?.ProVersionsContactList?.Count > 0)
             {
                 NavigationService.NavigateToViewModel<CreateCrowdgiftingSecondViewModel>(
                     new CrowdgiftingSecondStepParameter() {ContactList = Parameter?.ProVersionsContactList});
