@@ -161,8 +161,8 @@ namespace Jaltario.ViewModels.Payments.Crowdgifting
 			var leftColumnWidth = Item.AccumulatedSum;
 			// Remaining share of the progress bar; e.g. 300 required and 120 collected gives stars
 			// 120 and 180, so the filled column takes 40%. A collected sum above the required one
-			// makes this negative.
-			var rightColumnWidth = Item.RequiredSum - Item.AccumulatedSum;
+			// gives zero here.
+			var rightColumnWidth = Math.Max(0, Item.RequiredSum - Item.AccumulatedSum);
 			LeftSumColumnWidth = new GridLength(leftColumnWidth, GridUnitType.Star);
 			RightSumColumnWidth = new GridLength(rightColumnWidth, GridUnitType.Star);
 			SendersList = sendersList;
