@@ -230,6 +230,24 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task DepositInfo_ListsHowOftenTheDepositCanBeToppedUp()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var deposit = DepositChosen(container, "Сохраняй").SelectedItem.Deposit;
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                navigation.NavigateToViewModel<DepositInfoViewModel>(deposit);
+                Assert.True(navigation.AuthComplete());
+                var screen = Assert.IsType<DepositInfoViewModel>(navigation.CurrentViewModel());
+                await ViewModelTests.Until(() => screen.InfoList.Count > 0);
+
+                Assert.Contains(screen.InfoList, row => row.Val2 == ViewModelTests.Text("Периодичность внесения дополнительных взносов"));
+            });
+        }
+
+        [Fact]
         public async Task PromoCode_AWrongOneIsRefused_AValidOneRaisesTheRate()
         {
             await using var server = await BankServerHost.Start();

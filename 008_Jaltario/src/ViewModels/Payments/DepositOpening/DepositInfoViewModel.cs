@@ -227,9 +227,9 @@ namespace Jaltario.ViewModels.Payments.DepositOpening
                 }
                 AddToList(ClearFromHtml(str.ToString()), LocalizeStrings.Get("Минимальный размер дополнительного взноса, вносимого наличными деньгами"), InfoList);
             }
-            // Cast only changes the static type: list still refers to the same objects, so rows
-            // added through it end up in InfoList after the rows added earlier.
-            var list = InfoList.Cast<DepositFullInfoContent>().ToList();
+            // list refers to InfoList itself, so rows added through it end up in InfoList after
+            // the rows added earlier.
+            var list = InfoList;
 
             AddToList(ToUpper(ClearFromHtml(depositInfo.FrequencyAdd)), LocalizeStrings.Get("Периодичность внесения дополнительных взносов"), list);
             AddToList(ToUpper(ClearFromHtml(depositInfo.DebitTransactions)), LocalizeStrings.Get("Расходные операции по вкладу"), list);
