@@ -160,6 +160,16 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Deposits_LoadedAgain_KeepNoChoiceFromTheOldList()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var screen = DepositChosen(container, "Сохраняй");
+            ViewModelTests.OnUiThread(() => screen.Load(true));
+            Assert.Null(screen.SelectedItem);
+        }
+
+        [Fact]
         public async Task DepositClaim_OffersNoBlockedCardToPayWith()
         {
             await using var server = await BankServerHost.Start();

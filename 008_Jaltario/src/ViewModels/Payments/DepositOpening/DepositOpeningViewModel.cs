@@ -281,6 +281,8 @@ namespace Jaltario.ViewModels.Payments.DepositOpening
 		    }
         
             DepositList = new BindableCollection<DepositViewModel>(depositList);
+            _selectedItem = null;
+            NotifyOfPropertyChange(() => SelectedItem);
 		}
 
 		public void Next()
