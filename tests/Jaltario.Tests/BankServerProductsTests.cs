@@ -160,6 +160,16 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Deposit_WithTwoRatesInRoubles_OffersRoublesOnce()
+        {
+            await using var server = await BankServerHost.Start();
+            ((Newtonsoft.Json.Linq.JArray)server.Bank.Data["deposits"][0]["conditions"]).Add(Newtonsoft.Json.Linq.JObject.Parse("{\"currency\": \"RUB\", \"amount\": 100000, \"from\": \"0-1-0\", \"to\": \"3-0-1\", \"rate\": 8.0}"));
+            var container = await server.SignedIn();
+            var screen = DepositChosen(container, "Сохраняй");
+            Assert.Equal(new[] { "RUB", "USD" }, screen.SelectedItem.AvailableCurrencies.Select(c => c.Code));
+        }
+
+        [Fact]
         public async Task Deposits_LoadedAgain_KeepNoChoiceFromTheOldList()
         {
             await using var server = await BankServerHost.Start();

@@ -390,11 +390,13 @@ namespace Jaltario.ViewModels.Payments.DepositOpening
             var currentCurrenciesValues = Deposit.Unlimited
                 ? CurrenciesDictionary.Values()
                 : CurrenciesDictionary.RestrictedValues();
-            // Only currencies allowed for this deposit kind are kept. A currency appears once per
-            // condition, so repeats are possible.
+            // Only currencies allowed for this deposit kind are kept. Each currency appears once,
+            // even when several conditions share it.
             return Deposit.ConditionsList
                 .Where(condition => currentCurrenciesValues.Any(c => c == condition.Currency))
-                .Select(condition => condition.Currency);
+                .Select(condition => condition.Currency)
+                .GroupBy(currency => currency.Code)
+                .Select(group => group.First());
         }
 
         public void UpdateSelectedDeposit()
