@@ -140,17 +140,18 @@ namespace Jaltario.ViewModels.Payments.Ima
                 TypeAnalyticsName = "CoursesMetal"
             };
             PayStep step = await this._payService.Start(this._param, token);
-            this._payStep = step;
             // Cancellation is checked after each await so that a page left mid-load does not
             // populate its fields.
             if (token.IsCancellationRequested)
             {
                 return;
             }
+            this._payStep = step;
             List<ImaProduct> openingTypes = await this._imaManager.GetImaOpeningTypesAsync();
             this.ImaList = openingTypes;
             if (token.IsCancellationRequested)
             {
+                this._payStep = null;
                 return;
             }
             IMAPaymentInitialData imaResultData = this._payStep.ResultResponse.InitialData.IMAPayment;
@@ -204,9 +205,8 @@ namespace Jaltario.ViewModels.Payments.Ima
                 this.ImaMass.PaymentDirection = ExactAmountType.ChargeOffFieldExact;
                 this.ImaOperation = ImaOperation.Sell;
                 // Keeps the metal selection in step with the source account's currency. If no
-                // listed metal matches, SelectedItem becomes null and the later
-                // MetalFromSelectedIndex call dereferences it.
-                SelectedItem = ImaList.FirstOrDefault(m => m.Currency == selectedFromResource.Currency);
+                // listed metal matches, the previous selection is kept.
+                SelectedItem = ImaList.FirstOrDefault(m => m.Currency == selectedFromResource.Currency) ?? SelectedItem;
             }
             else if (SelectedItem?.Currency != null && _avalibleValuesToResource.Any(i => i.Currency == SelectedItem.Currency))
             {
@@ -223,8 +223,7 @@ namespace Jaltario.ViewModels.Payments.Ima
                 this.ImaOperation = ImaOperation.OpenImaAccount;
             }
             // The previous target is kept only if it is still among the filtered values. Otherwise
-            // the first one is taken; First() throws on an empty list, so the Sell branch expects
-            // at least one non-metal account.
+            // the first one is taken, or none if the filtered list is empty.
             if (this.ImaOperation != ImaOperation.OpenImaAccount)
             {
                 if ((itemToSelect != null) && (this.ToResourse.AvailableValues.Contains(itemToSelect)))
@@ -233,7 +232,7 @@ namespace Jaltario.ViewModels.Payments.Ima
                 }
                 else
                 {
-                    this.ToResourse.SelectedItem = this.ToResourse.AvailableValues.First();
+                    this.ToResourse.SelectedItem = this.ToResourse.AvailableValues.FirstOrDefault();
                 }
             }
             // Runs for every operation, so the mass field always carries the currently selected
