@@ -490,6 +490,13 @@ namespace Jaltario.ViewModels.Payments.P2PTransfer
 
             if (resultModel == null)
             {
+                // In edit mode an accepted receiver has already been written back, so return to
+                // the previous page.
+                if (Parameter.IsAutoTransfer && Parameter.IsEditAutoTransfer && (receiverType == RurPaymentReceiverSubType.Card || receiverType == RurPaymentReceiverSubType.PhoneBan))
+                {
+                    NavigationService.SafeGoBack(this);
+                    return;
+                }
                 _statusMessageService.SetDataToShow(LocalizeStrings.Get("Во время выполнения операции произошла ошибка."));
                 return;
             }
