@@ -169,7 +169,8 @@ namespace Jaltario.ViewModels.Products
             if (checkResult != null)
             {
                 _statusMessageService.SetDataToShow(checkResult);
-                NewProductName = _productName;
+                NotifyOfPropertyChange("IsSaveButtonEnable");
+                NotifyOfPropertyChange("NewProductName");
                 return;
             }
 
