@@ -249,10 +249,16 @@ namespace Jaltario.ViewModels.Profile
         {
             base.OnActivate();
 
-            // Handlers are added on each activation. Nothing in this class removes them, so
-            // repeated activations add further subscriptions.
+            // Handlers are added on each activation and removed again on deactivation.
             Windows.UI.Xaml.Application.Current.Resuming += AppResuming;
             _geoInfoService.StatusChanged += GpsStatusChanged;
+        }
+
+        protected override void OnDeactivate(bool close)
+        {
+            Windows.UI.Xaml.Application.Current.Resuming -= AppResuming;
+            _geoInfoService.StatusChanged -= GpsStatusChanged;
+            base.OnDeactivate(close);
         }
         
 
