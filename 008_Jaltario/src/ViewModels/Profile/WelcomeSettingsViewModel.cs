@@ -160,7 +160,7 @@ namespace Jaltario.ViewModels.Profile
             }
 
             //Отключать открытки, если обе стороны отсутствуют
-            if (string.IsNullOrEmpty(Postcard.BackPath) && string.IsNullOrEmpty(Postcard.CoverPath))
+            if (Postcard != null && string.IsNullOrEmpty(Postcard.BackPath) && string.IsNullOrEmpty(Postcard.CoverPath))
             {
                 // Only switches postcards off; a postcard is never switched back on here.
                 _userSettings.IsPostcardEnabled = false;
