@@ -132,6 +132,9 @@ namespace Jaltario.ViewModels.Telecom
         /// </summary>
         protected override void FillFields(PayStep initStep)
         {
+            if (initStep == null)
+                return;
+
             var card = initStep.ResultFields.FirstOrDefault(p => p is FieldServicePaymentElement);
             if (card != null)
             {

@@ -129,6 +129,9 @@ namespace Jaltario.ViewModels.Telecom
         /// </summary>
         protected override void FillFields(PayStep initStep)
         {
+            if (initStep == null)
+                return;
+
             // An empty result still assigns a new empty collection, so the view never keeps fields
             // from an earlier step.
             if (initStep.ResultFields.IsEmpty())
