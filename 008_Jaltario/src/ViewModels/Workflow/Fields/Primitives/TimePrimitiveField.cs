@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Jaltario.ViewModels.Workflow.Fields.Primitives
 {
@@ -39,7 +40,8 @@ namespace Jaltario.ViewModels.Workflow.Fields.Primitives
         {
             DateTimeOffset result;
             // Failed parsing leaves default(DateTimeOffset) without throwing.
-            DateTimeOffset.TryParse(value, out result);
+            if (!DateTimeOffset.TryParseExact(value, "HH:mm:ss:ffzzz", CultureInfo.CurrentCulture, DateTimeStyles.None, out result))
+                DateTimeOffset.TryParse(value, out result);
             return result;
         }
     }
