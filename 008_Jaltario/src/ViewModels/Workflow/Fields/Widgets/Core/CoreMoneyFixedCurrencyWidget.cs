@@ -74,7 +74,7 @@ namespace Jaltario.ViewModels.Workflow.Fields.Widgets.Core
 
             string currencyIsoCode = string.Empty;
             // A missing key is not an error; the lookup below then finds no currency.
-            widget.Properties.TryGetString(CurrencyPropertyKey, out currencyIsoCode);
+            widget.Properties?.TryGetString(CurrencyPropertyKey, out currencyIsoCode);
 
             // An unknown or absent code leaves an empty postfix, and the amount shows without a
             // symbol. A known code shows its symbol, or the ISO code when it has none.
