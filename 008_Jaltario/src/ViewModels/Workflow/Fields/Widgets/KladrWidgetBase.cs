@@ -142,8 +142,17 @@ namespace Jaltario.ViewModels.Workflow.Fields.Widgets
                 return;
             }
 
-            var result = await predicateItems();
-            if (result != null)
+            List<T> result;
+            try
+            {
+                result = await predicateItems();
+            }
+            catch (Exception)
+            {
+                model.Loading = false;
+                throw;
+            }
+            if (result != null && query == _oldQuery)
             {
                 // Null results and null conversions are dropped, and items already in the list are
                 // not added again.
