@@ -1,6 +1,6 @@
 // PhoneHost: the host's part of the app's start, as Windows Phone does it. It runs one UI thread with its message loop
-// (the window's dispatcher posts to it), sets the phone's ru-RU culture, creates the app's own App (008_Jaltario/
-// src/App.xaml.cs) and raises its launch, then the back button, suspend and resume; an exception that reaches the UI
+// (the window's dispatcher posts to it), sets the phone's ru-RU culture, creates the app's own App (Jaltario/App.xaml.cs)
+// and raises its launch, then the back button, suspend and resume; an exception that reaches the UI
 // thread goes to App's UnhandledException handler as the phone's runtime routes it, and ends the program only when App
 // does not handle it. It shows the screens as text and taps their buttons for the user.
 //

@@ -1,4 +1,4 @@
-// The XAML-generated part of App (008_Jaltario/src/App.xaml), written as the XAML compiler generates App.g.i.cs:
+// The XAML-generated part of App (Jaltario/App.xaml), written as the XAML compiler generates App.g.i.cs:
 // InitializeComponent loads App.xaml (embedded in the assembly) into the application, and in a DEBUG build an
 // unhandled exception breaks into an attached debugger. The phone's Main (Application.Start) is the host's part.
 namespace Jaltario

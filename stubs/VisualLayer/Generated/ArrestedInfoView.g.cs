@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Pages/Products/Controls/ArrestedInfoView.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Pages/Products/Controls/ArrestedInfoView.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the button the .xaml declares (the work of the XAML loader) and hooks up its event.
 using Windows.UI.Xaml.Controls;
 

@@ -1,4 +1,4 @@
-// Generated part of the page 008_Jaltario/src/Pages/Menu/Controls/BannerInfoView.xaml.cs, as the XAML compiler writes
+// Generated part of the page Jaltario/Pages/Menu/Controls/BannerInfoView.xaml.cs, as the XAML compiler writes
 // it. Its .xaml is not in the first commit; the code names no element or event, so InitializeComponent loads an
 // empty page.
 namespace Jaltario.Pages.Menu.Controls

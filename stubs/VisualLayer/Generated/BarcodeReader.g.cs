@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Pages/Payments/ServicesPayment/Controls/BarcodeReader.xaml, as the XAML compiler
+// Generated part of Jaltario/Pages/Payments/ServicesPayment/Controls/BarcodeReader.xaml, as the XAML compiler
 // writes it: InitializeComponent builds the preview element the .xaml declares (the work of the XAML loader), sets
 // its x:Name field and hooks up the event the .xaml names.
 using Windows.UI.Xaml.Controls;

@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Components/Controls/CalculatorInputPane.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Components/Controls/CalculatorInputPane.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the keys the .xaml declares (the work of the XAML loader) and hooks up the events it
 // names.
 using Windows.UI.Xaml;

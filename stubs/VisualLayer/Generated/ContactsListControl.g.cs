@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Components/Controls/ContactsListControl.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Components/Controls/ContactsListControl.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the resources, visual states and elements the .xaml declares (the work of the XAML
 // loader), sets the x:Name fields, applies the x:Uid entries and hooks up the events it names.
 using Windows.ApplicationModel.Resources;

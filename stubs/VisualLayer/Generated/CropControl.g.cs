@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Components/Controls/Crop/CropControl.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Components/Controls/Crop/CropControl.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the elements the .xaml declares (the work of the XAML loader), sets the x:Name fields
 // and keeps the image's Source bound to the control's ImageSource.
 using Windows.UI.Xaml;

@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Pages/Products/DeliveryControl.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Pages/Products/DeliveryControl.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the visual states and elements the .xaml declares (the work of the XAML loader), sets
 // the x:Name fields and hooks up the events it names.
 using Windows.UI.Xaml;

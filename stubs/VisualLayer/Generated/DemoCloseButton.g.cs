@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Components/Controls/DemoCloseButton.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Components/Controls/DemoCloseButton.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the button the .xaml declares (the work of the XAML loader) and hooks up its event.
 using Windows.UI.Xaml.Controls;
 

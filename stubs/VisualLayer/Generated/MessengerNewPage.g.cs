@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Pages/MessengerNew/MessengerPage.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Pages/MessengerNew/MessengerPage.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the elements the .xaml declares (the work of the XAML loader) and sets the x:Name fields.
 // Its two resources (a converter the first commit does not hold and an empty style) serve only the markup's bindings
 // and are not built.

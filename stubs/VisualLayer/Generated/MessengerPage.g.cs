@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Pages/Messenger/MessengerPage.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Pages/Messenger/MessengerPage.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the elements the .xaml declares (the work of the XAML loader) and sets the x:Name fields.
 using Windows.UI.Xaml.Controls;
 using Jaltario.Components.Controls;

@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Pages/Partners/Controls/PartnersPushpinList.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Pages/Partners/Controls/PartnersPushpinList.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the resources and the list the .xaml declares (the work of the XAML loader), sets the
 // x:Name fields and hooks up the event it names.
 using Windows.UI.Xaml;

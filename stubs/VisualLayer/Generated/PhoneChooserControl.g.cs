@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Components/Controls/PhoneChooserControl.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Components/Controls/PhoneChooserControl.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the resources and elements the .xaml declares (the work of the XAML loader) and sets
 // the x:Name fields.
 namespace Jaltario.Components.Controls

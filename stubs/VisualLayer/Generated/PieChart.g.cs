@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Pages/Alf/PieChart.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Pages/Alf/PieChart.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the resources and elements the .xaml declares (the work of the XAML loader), sets the
 // x:Name fields, keeps the total's text bound to the control's TotalAmountString and hooks up the events it names.
 using Windows.UI.Xaml;

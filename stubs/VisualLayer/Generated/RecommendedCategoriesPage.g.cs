@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Pages/Payments/ServicesPaymentRecommended/RecommendedCategoriesPage.xaml, as the XAML compiler writes it: the .xaml declares an empty page, so
+// Generated part of Jaltario/Pages/Payments/ServicesPaymentRecommended/RecommendedCategoriesPage.xaml, as the XAML compiler writes it: the .xaml declares an empty page, so
 // InitializeComponent loads nothing.
 namespace Jaltario.Pages.Payments.ServicesPaymentRecommended
 {

@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Components/Controls/SumSelector.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Components/Controls/SumSelector.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the elements the .xaml declares (the work of the XAML loader), sets the x:Name fields
 // and hooks up the events it names.
 using Windows.UI.Xaml.Controls;

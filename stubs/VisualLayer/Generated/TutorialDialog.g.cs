@@ -1,4 +1,4 @@
-// Generated part of 008_Jaltario/src/Components/Controls/TutorialDialog.xaml, as the XAML compiler writes it:
+// Generated part of Jaltario/Components/Controls/TutorialDialog.xaml, as the XAML compiler writes it:
 // InitializeComponent builds the elements the .xaml declares (the work of the XAML loader), sets the x:Name fields,
 // keeps the dots' SelectedIndex bound to the pivot's and hooks up the events it names.
 using Windows.UI.Xaml;
