@@ -99,11 +99,11 @@ namespace Jaltario.Alf
         /// <returns>Баланс по бонусам Thanks.</returns>
         public async Task<string> GetThanksBalanceHtml()
         {
-            string text2 = "0 Б";
-            string text = await this._eribRequestManager.GetThanksHtml() ?? "";
-            if (text.Contains(LocalizeStrings.Get("Пройдите регистрацию")))
+            string balance = "0 Б";
+            string html = await this._eribRequestManager.GetThanksHtml() ?? "";
+            if (html.Contains(LocalizeStrings.Get("Пройдите регистрацию")))
             {
-                text2 = LocalizeStrings.Get("Зарегистрироваться");
+                balance = LocalizeStrings.Get("Зарегистрироваться");
             }
             else
             {
@@ -111,10 +111,10 @@ namespace Jaltario.Alf
                 // digits after a dot. For example, "1234.50" becomes "1234 Б". Without the banner
                 // span, the result stays "0 Б".
                 Regex regex = new Regex("span\\s+class\\s*=\\s*\\S?balance__thanks-count\\S?\\s*id=\\S?balance-banner\\S?>(\\d+(\\.\\d{1,2})?)</span>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                MatchCollection matchCollection = regex.Matches(text);
+                MatchCollection matchCollection = regex.Matches(html);
                 if (matchCollection.Count == 0)
                 {
-                    text2 = "0 Б";
+                    balance = "0 Б";
                 }
                 else if (matchCollection.Count > 0 && matchCollection[0].Groups.Count >= 2)
                 {
@@ -122,10 +122,10 @@ namespace Jaltario.Alf
                     {
                         '.'
                     });
-                    text2 = array[0] + " Б";
+                    balance = array[0] + " Б";
                 }
             }
-            return text2;
+            return balance;
         }
 
         /// <summary>
