@@ -152,7 +152,7 @@ namespace Jaltario.RequestManagers.Erib
                 }
                 try
                 {
-                    await ((IEribRequest)stand).SendRequest<EmptyResponse>($"{stand.CsaUrl}{CsaRegisterPath}",
+                    await stand.SendRequest<EmptyResponse>($"{stand.CsaUrl}{CsaRegisterPath}",
                         Fields("operation", "unregister", "mGUID", mGuid));
                 }
                 catch (Exception ex)
@@ -169,7 +169,7 @@ namespace Jaltario.RequestManagers.Erib
         {
             try
             {
-                await ((IEribRequest)stand).SendRequest<EmptyResponse>("/logoff.do");
+                await stand.SendRequest<EmptyResponse>("/logoff.do");
             }
             catch (Exception ex)
             {

@@ -39,14 +39,14 @@ namespace Jaltario.RequestManagers.Erib
         /// </summary>
         private Task<T> Send<T>(string path, Dictionary<string, string> postData = null)
         {
-            return ((IEribRequest)_currentStand).SendRequest<T>(path, postData);
+            return _currentStand.SendRequest<T>(path, postData);
         }
 
         private Task<T> SendFile<T>(string path, Dictionary<string, string> postData, string filePropertyName, byte[] fileData)
         {
             return fileData == null
                 ? Send<T>(path, postData)
-                : ((IEribRequest)_currentStand).SendRequest<T>(path, postData, filePropertyName, fileData);
+                : _currentStand.SendRequest<T>(path, postData, filePropertyName, fileData);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Jaltario.RequestManagers.Erib
         {
             try
             {
-                await ((IEribRequest)_currentStand).SendRequest<EmptyResponse>("/logoff.do");
+                await _currentStand.SendRequest<EmptyResponse>("/logoff.do");
             }
             catch (Exception ex)
             {
@@ -35,7 +35,7 @@ namespace Jaltario.RequestManagers.Erib
             {
                 return null;
             }
-            return await ((IEribRequest)_currentStand).SendRequest<string>(thanksBonusResponse.Url);
+            return await _currentStand.SendRequest<string>(thanksBonusResponse.Url);
         }
     }
 }

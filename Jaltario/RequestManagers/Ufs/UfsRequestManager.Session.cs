@@ -27,7 +27,7 @@ namespace Jaltario.RequestManagers.Ufs
             // current stand.
             SetHost(response.Host);
 
-            var res = await ((IUfsRequest)_currentStand).Post<UfsContainer<SessionCreate>>(_currentStand.SessionUrl, new { Token = response.Token });
+            var res = await _currentStand.Post<UfsContainer<SessionCreate>>(_currentStand.SessionUrl, new { Token = response.Token });
             var result = res.Result;
 
             return result;

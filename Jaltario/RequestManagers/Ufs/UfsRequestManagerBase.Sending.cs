@@ -15,7 +15,7 @@ namespace Jaltario.RequestManagers.Ufs
         /// </summary>
         protected async Task<TOut> SendGetRequest<TOut>(string path, Dictionary<string, string> parameters = null, Dictionary<string, string> customHeaders = null) where TOut : class
         {
-            var response = await ((IUfsRequest)CurrentStand).Get<TOut>(path, parameters, UpdateHeaders(customHeaders));
+            var response = await CurrentStand.Get<TOut>(path, parameters, UpdateHeaders(customHeaders));
             if (response.Error == UfsResponseError.ServiceUnavailable || response.Error == UfsResponseError.Unauthorized)
             {
                 throw new ServiceUnavailableUfsException().OnUI();
@@ -25,7 +25,7 @@ namespace Jaltario.RequestManagers.Ufs
 
         protected async Task<TOut> SendPostRequest<TOut>(string path, object content, Dictionary<string, string> customHeaders = null) where TOut : class
         {
-            var response = await ((IUfsRequest)CurrentStand).Post<TOut>(path, content, UpdateHeaders(customHeaders));
+            var response = await CurrentStand.Post<TOut>(path, content, UpdateHeaders(customHeaders));
             if (response.Error == UfsResponseError.ServiceUnavailable || response.Error == UfsResponseError.Unauthorized)
             {
                 throw new ServiceUnavailableUfsException().OnUI();
