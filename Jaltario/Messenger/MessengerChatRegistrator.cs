@@ -52,7 +52,7 @@ namespace Jaltario.Messenger
 
         public async Task<bool> InitializeFieldsAsync()
         {
-            var result = (InitializeFieldsResponse)await _messengerRequestManager.InitializeFieldsAsync(_ufsSessionId);
+            var result = await _messengerRequestManager.InitializeFieldsAsync(_ufsSessionId);
 
             // A null response also lands here, because null != 0 is true in lifted comparison, so
             // the ?. reads below never see null.
@@ -140,7 +140,7 @@ namespace Jaltario.Messenger
 
             // Sends the captcha id from the last InitializeFieldsAsync call, so the captcha text
             // must come from that same form load.
-            var result = (RegisterResponse)await _messengerRequestManager.RegisterAsync(_currentCaptchaId, DateTimeOffset.Now, _currentFields.Where(f => f.Required), _ufsSessionId);
+            var result = await _messengerRequestManager.RegisterAsync(_currentCaptchaId, DateTimeOffset.Now, _currentFields.Where(f => f.Required), _ufsSessionId);
             // A null response also counts as failure here, so result.SessionId below is only read
             // on a non-null response with ErrorCode 0.
             if (result?.ErrorCode != 0)

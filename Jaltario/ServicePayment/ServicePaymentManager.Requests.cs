@@ -31,7 +31,7 @@ namespace Jaltario.ServicePayment
             // type, so both fit one list.
             List<CategoryPaymentElementViewModel> result =
                 response.Elements?.Select(e => e.Type == ServicesPaymentType.provider
-                    ? (CategoryPaymentElementViewModel)new ProviderPaymentElementViewModel(e)
+                    ? new ProviderPaymentElementViewModel(e)
                     : new CategoryPaymentElementViewModel(e)).ToList();
 
             // This also covers a null list when the response has no elements.

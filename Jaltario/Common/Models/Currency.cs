@@ -41,7 +41,7 @@ namespace Jaltario.Common.Models
                 Name = currency?.Name ?? string.Empty;
                 NumericIsoCode = currency?.NumericIsoCode ?? string.Empty;
                 IsoCodes = currency?.IsoCodes ?? new List<string>();
-                this._priority = (currency as Currency)?._priority ?? 0;
+                this._priority = currency?._priority ?? 0;
             }
         }
         /// <summary>

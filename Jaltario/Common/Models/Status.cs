@@ -77,7 +77,7 @@ namespace Jaltario.Common.Models
                 {
                     // Union drops duplicates with default equality, here reference identity, so
                     // two messages with the same text both stay.
-                    var errors = (IEnumerable<IStatusMessage>)Errors.Cast<IStatusMessage>();
+                    var errors = Errors.Cast<IStatusMessage>();
                     var warnings = Warnings.Cast<IStatusMessage>();
                     _allMessages = new List<IStatusMessage>(errors.Union(warnings));
                 }

@@ -146,9 +146,9 @@ namespace Jaltario.Payments.Steps
 			// message unbound to a field (ElementId null), and the checkbox is ticked. A status 1
 			// message pointing at an element means a field was rejected, so its value is not
 			// stored as a hint.
-			if ((((EmptyResponse)obj).Status.Code == 0
-                        || (((EmptyResponse)obj).Status.Code == 1
-				        && ((EmptyResponse)obj).Status.AllMessages.All(x => x.ElementId == null)))
+			if ((obj.Status.Code == 0
+                        || (obj.Status.Code == 1
+				        && obj.Status.AllMessages.All(x => x.ElementId == null)))
                                 && _checkboxForAutocompletion.IsChecked)
 			{
 				foreach (var storableField in _storableFields)

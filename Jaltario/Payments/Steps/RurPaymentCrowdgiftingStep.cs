@@ -58,7 +58,7 @@ namespace Jaltario.Payments.Steps
             // turned off either way.
             if (obj.Status.Code == 0)
             {
-                _crowdgiftingManager.LastAcceptedIncomingRequestId = ((CrowdgiftingRequest)InnerParam.IncomingCrowdgifting).Id;
+                _crowdgiftingManager.LastAcceptedIncomingRequestId = InnerParam.IncomingCrowdgifting.Id;
             }
             obj.Autopayable = false;
             obj.Document.TemplateNotAvailable = true;

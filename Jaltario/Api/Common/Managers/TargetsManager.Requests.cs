@@ -115,7 +115,7 @@ namespace Jaltario.Api.Common.Managers {
         }
 
         public async Task<string> GetTargetImage(Target target) {
-            return await this._imageManager.Get((IImageUrlsProvider)target, (string)null);
+            return await this._imageManager.Get(target, null);
         }
 
         /// <summary>
