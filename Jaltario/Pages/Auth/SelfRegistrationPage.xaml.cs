@@ -193,7 +193,7 @@ namespace Jaltario.Pages.Auth
             // are read right to left, every second one is doubled, and two-digit results are
             // folded by adding their digits. For "4539 1488 0343 6467" the total is 80, and 80 %
             // 10 == 0, so it passes.
-            var array = CardNumberTb.Text.Where(c => c >= '0' && c <= '9').Reverse().Select((c, i) => (int)(c - 48) * (i % 2 == 0 ? 1 : 2)).Select(c => (int)(c / 10 + c % 10)).Sum();
+            var array = CardNumberTb.Text.Where(c => c >= '0' && c <= '9').Reverse().Select((c, i) => (c - 48) * (i % 2 == 0 ? 1 : 2)).Select(c => c / 10 + c % 10).Sum();
             if (array % 10 != 0)
             {
                 CardHints.Children.Clear();

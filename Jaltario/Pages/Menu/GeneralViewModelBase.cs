@@ -321,7 +321,7 @@ namespace Jaltario.Pages.Menu
 			var tasks = new List<Task>();
 			foreach (IGeneralGroup group in this.Groups)
 			{
-				var task = (group as IGeneralGroup).Load(isMustUpdate, token);
+				var task = group.Load(isMustUpdate, token);
 				if (task != null)
 					tasks.Add(task);
 			}
@@ -334,7 +334,7 @@ namespace Jaltario.Pages.Menu
 		public async void AppBarButtonMapClick()
 		{
 			await _capabilitiesService.CheckGpsAccess();
-			NavigationService.NavigateToViewModel<MapViewModel>((object) null, MapViewModelNavigationType.Base.ToString());
+			NavigationService.NavigateToViewModel<MapViewModel>(null, MapViewModelNavigationType.Base.ToString());
 		}
 
 		public async void AppBarButtonAlfClick()

@@ -105,7 +105,7 @@ namespace Jaltario.Pages.MessengerNew
 
             // Converts the typed message to Message<object> so it can share the retry queue with
             // other payload types.
-            return SafeForvardingMessage((Message<object>) WebsocketDefaultTypeMessage.GetDefaultTypeMessage(request));
+            return SafeForvardingMessage(WebsocketDefaultTypeMessage.GetDefaultTypeMessage(request));
         }
 
         private async Task<bool> SafeForvardingMessage(Message<object> request)

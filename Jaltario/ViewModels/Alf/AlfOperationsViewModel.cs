@@ -487,7 +487,7 @@ namespace Jaltario.ViewModels.Alf
                 {
                     //Фильтр от null, такие операции приходят без даты
                     var activeOperations =
-                        response.Operations.Where(x => (object) x.Date != null).ToList();
+                        response.Operations.Where(x => x.Date != null).ToList();
 
                     // Spending amounts are negative, so the absolute value of the sum is shown as
                     // a positive total in roubles.

@@ -53,7 +53,7 @@ namespace Jaltario.ViewModels.Workflow
             }
             set
             {
-                if (object.Equals((object)_parameter, (object)value))
+                if (object.Equals(_parameter, value))
                 {
                     return;
                 }
@@ -137,7 +137,7 @@ namespace Jaltario.ViewModels.Workflow
             }
             set
             {
-                if (object.Equals((object)_hiddenUpdate, (object)value)) return;
+                if (object.Equals(_hiddenUpdate, value)) return;
 
                 _hiddenUpdate = value;
 
@@ -154,7 +154,7 @@ namespace Jaltario.ViewModels.Workflow
             }
             set
             {
-                if (object.Equals((object)_hiddenBack, (object)value))
+                if (object.Equals(_hiddenBack, value))
                 {
                     return;
                 }
@@ -171,7 +171,7 @@ namespace Jaltario.ViewModels.Workflow
             }
             protected set
             {
-                if (object.Equals((object)_buttons, (object)value))
+                if (object.Equals(_buttons, value))
                 {
                     return;
                 }
@@ -916,7 +916,7 @@ namespace Jaltario.ViewModels.Workflow
 
         private void ShowScreen(WorkflowScreenViewModel screen)
         {
-            _analyticsManagerWithTimeSpent = ((IAnalyticsEventManager)AnalyticsManager).WithTimeSpent();
+            _analyticsManagerWithTimeSpent = AnalyticsManager.WithTimeSpent();
             SendEventForAnalytics(screen, "Show");
         }
 

@@ -174,8 +174,8 @@ namespace Jaltario.Pages.Map.Controls
                 // Status with OpCode 1 is drawn opaque green; any other code uses 60% black (alpha
                 // 153 of 255).
                 TextState.Foreground = point.State.OpCode == 1
-                    ? new SolidColorBrush(Color.FromArgb((byte)255, (byte)53, (byte)171, (byte)28))
-                    : new SolidColorBrush(Color.FromArgb((byte)153, (byte)0, (byte)0, (byte)0));
+                    ? new SolidColorBrush(Color.FromArgb(255, 53, 171, 28))
+                    : new SolidColorBrush(Color.FromArgb(153, 0, 0, 0));
             }
             else
                 PanelState.Visibility = Visibility.Collapsed;

@@ -247,7 +247,7 @@ namespace Jaltario.ViewModels.Payments.Ima
         {
             // The analytics type comes from the step's parameters, which CreateParam may already
             // have overwritten with the buy or sell name.
-            IAnalyticsEventManager analyticsEventManager = ((IAnalyticsEventManager)this.AnalyticsManager).WithParam("Type", this._payStep.Params.TypeAnalyticsName);
+            IAnalyticsEventManager analyticsEventManager = this.AnalyticsManager.WithParam("Type", this._payStep.Params.TypeAnalyticsName);
             if (this.ImaOperation == ImaOperation.OpenImaAccount)
             {
                 analyticsEventManager.SendEvent("Payment Init Open Click");
