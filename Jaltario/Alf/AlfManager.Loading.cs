@@ -151,22 +151,13 @@ namespace Jaltario.Alf
                 // unchanged.
                 string endpointUrl = uri.Scheme + "://" + uri.Host + "/sbrf-mobile/api/participant/info" + uri.Query;
                 ThanksBalanceResponse thanksBalanceResponse = await this._thanksRequestManager.ThanksAmount(endpointUrl);
-                string text;
-                if (thanksBalanceResponse == null)
-                {
-                    text = null;
-                }
-                else
-                {
-                    text = thanksBalanceResponse.Balance;
-                }
-                string text2 = text;
-                if (text2?.Length > 2)
+                string balanceText = thanksBalanceResponse?.Balance;
+                if (balanceText?.Length > 2)
                 {
                     // The last two characters are dropped from the balance string. For example,
                     // "12345" becomes "123 Б". A string of two characters or fewer, or a null
                     // response, leaves the result empty.
-                    balance = text2.Remove(text2.Length - 2) + " Б";
+                    balance = balanceText.Remove(balanceText.Length - 2) + " Б";
                 }
             }
             catch

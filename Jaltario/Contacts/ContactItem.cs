@@ -254,9 +254,7 @@ namespace Jaltario.Contacts
                 if (this.IsFavorite)
                 {
                     // Unicode 9733 is the filled star, so all favourites land in one star group.
-                    int num = 9733;
-                    ch = (char) num;
-                    return (char) num;
+                    return (char) 9733;
                 }
                 if (!string.IsNullOrEmpty(this.Name))
                 {

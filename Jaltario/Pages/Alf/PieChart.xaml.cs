@@ -1115,7 +1115,7 @@ namespace Jaltario.Pages.Alf
         private async void InfoOnTap(object sender, TappedRoutedEventArgs tappedRoutedEventArgs)
         {
             var str = LocalizeStrings.Get("Мы суммируем остатки на Ваших дебетовых картах, вкладах и счетах. Для металлических и валютных карт и счетов, мы делаем пересчет по курсу Центрального банка России и добавляем получившуюся сумму в общий баланс всего.");
-            var dialogResult = await IoC.Get<IMessageDialogService>().ShowMessage(str);
+            await IoC.Get<IMessageDialogService>().ShowMessage(str);
         }
     }
 }

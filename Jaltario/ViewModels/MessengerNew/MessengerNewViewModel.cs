@@ -110,7 +110,7 @@ namespace Jaltario.ViewModels.MessengerNew
         {
             // SafeGoBack runs only after the dialog task completes, so the user sees the error
             // before leaving.
-            var result = await _messageDialogService.ShowMessage(_errorMessage, LocalizeStrings.Get("Ошибка"));
+            await _messageDialogService.ShowMessage(_errorMessage, LocalizeStrings.Get("Ошибка"));
 
             NavigationService.SafeGoBack(this);
         }

@@ -221,7 +221,7 @@ namespace Jaltario.ViewModels.Workflow
 
         private async Task<WorkflowResult> StartWorkflowAsync()
         {
-            var products = await _productsManager.GetProductsAsync(false);
+            await _productsManager.GetProductsAsync(false);
             return await _service.StartAsync(
                 Parameter.FlowType,
                 Parameter.StartContent);
