@@ -59,10 +59,11 @@ namespace Jaltario.Common.Utils
             }
             IBuffer keyBuffer = CryptographicBuffer.DecodeFromHexString(sha256HashedPassword);
             IBuffer contentBuffer = CryptographicBuffer.ConvertStringToBinary(content, BinaryStringEncoding.Utf8);
-            IBuffer initialVector = CryptographicBuffer.CreateFromByteArray(new byte[SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithmNames.AesCbcPkcs7).BlockLength]);
+            SymmetricKeyAlgorithmProvider aes = SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithmNames.AesCbcPkcs7);
+            IBuffer initialVector = CryptographicBuffer.CreateFromByteArray(new byte[aes.BlockLength]);
             return CryptographicBuffer.EncodeToBase64String(
                 CryptographicEngine.Encrypt(
-                    SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithmNames.AesCbcPkcs7).CreateSymmetricKey(keyBuffer),
+                    aes.CreateSymmetricKey(keyBuffer),
                     contentBuffer, initialVector ));
         }
 
@@ -76,9 +77,10 @@ namespace Jaltario.Common.Utils
             {
                 IBuffer keyBuffer = CryptographicBuffer.DecodeFromHexString(sha256HashedPassword);
                 IBuffer contentBuffer = CryptographicBuffer.DecodeFromBase64String(content);
-                IBuffer initialVector = CryptographicBuffer.CreateFromByteArray(new byte[SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithmNames.AesCbcPkcs7).BlockLength]);
+                SymmetricKeyAlgorithmProvider aes = SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithmNames.AesCbcPkcs7);
+                IBuffer initialVector = CryptographicBuffer.CreateFromByteArray(new byte[aes.BlockLength]);
                 IBuffer encryptedBuffer = CryptographicEngine.Decrypt(
-                    SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithmNames.AesCbcPkcs7).CreateSymmetricKey(keyBuffer),
+                    aes.CreateSymmetricKey(keyBuffer),
                     contentBuffer, initialVector);
 
                 return CryptographicBuffer.ConvertBinaryToString(BinaryStringEncoding.Utf8, encryptedBuffer);
