@@ -174,10 +174,12 @@ namespace Jaltario.ServicePayment
 		}  
 		#endregion
 
-		public async Task<List<CategoryRecommended>> GetCategoriesRecommended()
+		/// <summary>
+		/// Double-checked load: the outer test skips the semaphore once data exists, and the inner
+		/// test stops callers that waited on the lock from sending a second request.
+		/// </summary>
+		private async Task LoadData()
 		{
-			// Double-checked load: the outer test skips the semaphore once data exists, and the
-			// inner test stops callers that waited on the lock from sending a second request.
 			if (_data == null)
 			{
 				await _getRecommendedSyncLock.WaitAsync();
@@ -195,6 +197,11 @@ namespace Jaltario.ServicePayment
 					_getRecommendedSyncLock.Release();
 				}
 			}
+		}
+
+		public async Task<List<CategoryRecommended>> GetCategoriesRecommended()
+		{
+			await LoadData();
 
 			// A response that reports errors yields an empty list, and so does a null response,
 			// which also leaves _data null so the next call requests again.
@@ -204,21 +211,7 @@ namespace Jaltario.ServicePayment
 
 		public async Task<CategoryRecommended> GetCategory(string categoryId)
 		{
-			if (_data == null)
-			{
-				await _getRecommendedSyncLock.WaitAsync();
-				try
-				{
-					if (_data == null)
-					{
-						_data = await GetRecommendedData();
-					}
-				}
-				finally
-				{
-					_getRecommendedSyncLock.Release();
-				}
-			}
+			await LoadData();
 			
 			// Unlike GetCategoriesRecommended, this does not check HasErrors, and it returns null
 			// when no category has the given id.
@@ -228,21 +221,7 @@ namespace Jaltario.ServicePayment
 
 		public async Task<List<ProviderRecommended>> GetProviders(string categoryId)
 		{
-			if (_data == null)
-			{
-				await _getRecommendedSyncLock.WaitAsync();
-				try
-				{
-					if (_data == null)
-					{
-						_data = await GetRecommendedData();
-					}
-				}
-				finally
-				{
-					_getRecommendedSyncLock.Release();
-				}
-			}
+			await LoadData();
 
 			// Providers are matched to the category by exact string equality on Category.
 			var providers = _data?.Providers.Where(p => p.Category == categoryId).ToList() ?? new List<ProviderRecommended>();
