@@ -287,7 +287,7 @@ namespace Jaltario.Components.Behaviors
                     return;
                 }
 
-                _notFormatedText = _notFormatedText.Remove(position);
+                _notFormatedText = _notFormatedText.Remove(position, 1);
 
                 RefreshText(AssociatedObject.SelectionStart);
                 return;
