@@ -51,6 +51,13 @@ namespace Jaltario.Tests
             new ButtonAutomationPeer(button).Invoke();
         }
 
+        private static void PressKey(TextBox box, Windows.System.VirtualKey key)
+        {
+            var keyDown = (Windows.UI.Xaml.Input.KeyEventHandler)typeof(UIElement)
+                .GetField("KeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(box);
+            keyDown(box, new Windows.UI.Xaml.Input.KeyRoutedEventArgs(key));
+        }
+
         [Fact]
         public async Task PaymentsMenu_ListsItsGroups_AndATappedItemOpensItsPaymentScreen()
         {
@@ -175,6 +182,22 @@ namespace Jaltario.Tests
             var start = stand.Requests.Single(r => r.Path.EndsWith("/private/payments/payment.do"));
             Assert.Equal("RurPayment", start.Fields["form"]);
             Assert.Equal("init", start.Fields["operation"]);
+        }
+
+        [Fact]
+        public void P2PTransfer_DeleteAndBackspaceInTheMiddleOfATypedName_RemoveOneCharacterEach()
+        {
+            CreateApp();
+            var box = (TextBox)new P2PTransferControl().FindName("MagicAutoBox");
+            box.Text = "Maria";
+
+            // A name has no mask: Delete removes the character after the caret, Backspace the one before it.
+            box.Select(2, 0);
+            PressKey(box, Windows.System.VirtualKey.Delete);
+            Assert.Equal("Maia", box.Text);
+            PressKey(box, Windows.System.VirtualKey.Back);
+            Assert.Equal("Mia", box.Text);
+            Assert.Equal(1, box.SelectionStart);
         }
 
         [Fact]

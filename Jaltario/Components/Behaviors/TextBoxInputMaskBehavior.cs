@@ -331,9 +331,9 @@ namespace Jaltario.Components.Behaviors
                     position = _notFormatedText.Length - 1;
                 }
 
-                _notFormatedText = _notFormatedText.Remove(position);
+                _notFormatedText = _notFormatedText.Remove(position, 1);
 
-                RefreshText(AssociatedObject.SelectionStart);
+                RefreshText(position);
                 return;
             }
 
