@@ -201,6 +201,25 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public void P2PTransfer_BackspaceAtTheStartOfTheBox_ChangesNothing()
+        {
+            CreateApp();
+            var box = (TextBox)new P2PTransferControl().FindName("MagicAutoBox");
+
+            box.Text = "Maria";
+            box.Select(0, 0);
+            PressKey(box, Windows.System.VirtualKey.Back);
+            Assert.Equal("Maria", box.Text);
+
+            // A card number is shown in the card mask.
+            box.Text = "4276380044445555";
+            Assert.Equal("4276 3800 4444 5555", box.Text);
+            box.Select(0, 0);
+            PressKey(box, Windows.System.VirtualKey.Back);
+            Assert.Equal("4276 3800 4444 5555", box.Text);
+        }
+
+        [Fact]
         public void MyFinances_ACardTappedOnTheChart_OpensItsDetails()
         {
             ViewModelTests.OnUiThread(async () =>

@@ -315,8 +315,13 @@ namespace Jaltario.Components.Behaviors
             }
             
             // On Windows 10 the caret already sits on the character to remove, otherwise it is one
-            // past it; clamped at 0 so Backspace at the start does not go negative.
-            int position = PlatformHelper.IsWP10() ? AssociatedObject.SelectionStart : Math.Max(AssociatedObject.SelectionStart - 1, 0);
+            // past it; at the start there is nothing before the caret to remove.
+            int position = PlatformHelper.IsWP10() ? AssociatedObject.SelectionStart : AssociatedObject.SelectionStart - 1;
+
+            if (position < 0)
+            {
+                return;
+            }
 
             if (Provider == null)
             {
