@@ -41,6 +41,18 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public void RegistrationReply_ReadsTheMinimumPinLengthOfItsParameters()
+        {
+            const string xml = "<response><status><code>0</code></status>" +
+                               "<registrationParameters><minimumPINLength>5</minimumPINLength></registrationParameters>" +
+                               "</response>";
+
+            var response = XmlUtility.XmlStr2Obj<RegisterAppResponse>(xml);
+
+            Assert.Equal(5, response.RegistrationParameters.MinimumPinLength);
+        }
+
+        [Fact]
         public void EnumHolder_ReadsAKnownName_AndAnUnknownOneAsMemberZeroKeepingItsText()
         {
             var operations = ReadOperations(

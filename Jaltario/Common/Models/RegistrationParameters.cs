@@ -10,10 +10,9 @@ namespace Jaltario.Common.Models
         private int _minimumPinLength;
 
         /// <summary>
-        /// The element name includes a trailing space, exactly as written; an element without that
-        /// space does not bind here and the length stays 0.
+        /// The shortest PIN the reply allows; 0 when the reply does not give one.
         /// </summary>
-        [XmlElement("minimumPINLength ")]
+        [XmlElement("minimumPINLength")]
         public int MinimumPinLength
         {
             get { return _minimumPinLength; }
