@@ -11,6 +11,7 @@ using Jaltario.Mail;
 using Jaltario.RequestManagers.Erib;
 using Jaltario.DepositOpening;
 using Jaltario.Payments;
+using Jaltario.Payments.Steps;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
 using Jaltario.Utils;
@@ -102,6 +103,30 @@ namespace Jaltario.Tests
 
             var accounts = (await container.GetInstance<IProductsManager>().GetProductsAsync(true)).OfType<Account>().ToList();
             Assert.Equal(accounts.Count, accounts.Select(a => a.NumberNative).Distinct().Count());
+        }
+
+        /// <summary>The opening step, showing a claim document as it shows the bank's reply to the form's Next.</summary>
+        private sealed class OpeningShown : AccountOpeningStep
+        {
+            public List<FieldViewModel> Show(PayParameters parameters, Document document)
+            {
+                OnInitialize(parameters);
+                return DocumentToList(document);
+            }
+        }
+
+        [Fact]
+        public async Task DepositClaim_SavedBeforeTheBankGivesItsOpenDate_ShowsNoClosingDate()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var parameters = Opening(DepositChosen(container, "Сохраняй"));
+            var pay = container.GetInstance<IPayService>();
+
+            // The saved claim as the bank sends it before it has given the deposit its open date.
+            var document = (await pay.Next(await pay.Start(parameters))).ResultResponse.Document;
+            document.AccountOpeningClaimDocument.OpenDate.SingleTypeValue.Value = null;
+            Assert.False(new OpeningShown().Show(parameters, document).Single(f => f.Name == "closingDate").Visible);
         }
 
         [Fact]

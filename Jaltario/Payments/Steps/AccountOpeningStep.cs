@@ -410,7 +410,12 @@ namespace Jaltario.Payments.Steps
             {
                 field.Visible = !string.IsNullOrEmpty(openDateField.Value);
                 field.Title = LocalizeStrings.Get("Дата закрытия");
-                // This parse runs before the perpetual check, so the open date must be in
+                // With no open date yet the field stays hidden and nothing is counted.
+                if (string.IsNullOrEmpty(openDateField.Value))
+                {
+                    return;
+                }
+                // This parse runs before the perpetual check, so a given open date must be in
                 // dd.MM.yyyy form even for a perpetual deposit.
                 DateTimeOffset dateTimeOffset = DateTimeOffset.ParseExact(openDateField.Value, DateFormat, new CultureInfo("ru-RU"));
                 // "Perpetual" is shown when the deposit is marked unlimited or the server sends no
