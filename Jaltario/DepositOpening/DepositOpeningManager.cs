@@ -108,9 +108,9 @@ namespace Jaltario.DepositOpening
                     return null;
                 }
 
-                // Dictionary.Add throws if the key already exists, so the ContainsKey check above
-                // must stay ahead of it under the same lock.
-                _depositFullInfoCached.Add(deposit.ToString(), depositInfo);
+                // GetDepositInfoFull fills the same cache under another lock and may have stored
+                // this deposit meanwhile, so the entry is set rather than added.
+                _depositFullInfoCached[deposit.ToString()] = depositInfo;
                 return _depositFullInfoCached[deposit.ToString()].ConditionsList.ToList();
             }
             finally
@@ -143,7 +143,7 @@ namespace Jaltario.DepositOpening
                     return null;
                 }
 
-                _depositFullInfoCached.Add(deposit.ToString(), depositInfo);
+                _depositFullInfoCached[deposit.ToString()] = depositInfo;
 
                 return _depositFullInfoCached[deposit.ToString()];
             }

@@ -130,6 +130,21 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task DepositConditions_AskedWhileItsInfoPageLoadsIt_BothCome()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var deposits = container.GetInstance<IDepositOpeningManager>();
+            var deposit = (await deposits.GetDepositsList()).Single(d => d.Title == "Пополняй");
+
+            // As the deposits screen loads a deposit's conditions while its info page is opened.
+            var conditions = deposits.GetConditionsList(deposit);
+            var info = deposits.GetDepositInfoFull(deposit);
+            Assert.NotEmpty(await conditions);
+            Assert.NotNull(await info);
+        }
+
+        [Fact]
         public async Task Loan_Renamed_KeepsItsKindInItsDetails()
         {
             await using var server = await BankServerHost.Start();
