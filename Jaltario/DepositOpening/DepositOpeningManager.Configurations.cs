@@ -165,9 +165,8 @@ namespace Jaltario.DepositOpening
                     if (depositItem != null)
                     {
                         depositItem.InEnabled = confItem.IncomingTransactions == 1;
-                        // Debit counts as enabled only when the value is above 1, unlike incoming
-                        // transactions, which need exactly 1.
-                        depositItem.OutEnabled = confItem.DebitTransactions > 1;
+                        // Each flag is enabled by exactly 1, as the configuration writes it.
+                        depositItem.OutEnabled = confItem.DebitTransactions == 1;
                         depositItem.WithMinBalance = confItem.WithMinimumBalance == 1;
                         depositItem.WithStartSum = true;
                         // Throws if ConditionsList is null at this point.

@@ -145,6 +145,15 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Deposit_ThatAllowsWithdrawals_IsListedWithThemAllowed()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var deposits = (await container.GetInstance<IDepositOpeningManager>().GetDepositsList()).ToList();
+            Assert.Equal(new[] { ("Сохраняй", false), ("Пополняй", false), ("Управляй", true) }, deposits.Select(d => (d.Title, d.OutEnabled)));
+        }
+
+        [Fact]
         public async Task Loan_Renamed_KeepsItsKindInItsDetails()
         {
             await using var server = await BankServerHost.Start();

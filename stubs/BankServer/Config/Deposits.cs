@@ -19,8 +19,7 @@ namespace BankServer.Config
                     DepositGroup = d.DepositGroup,
                     EnabledSinceVersion = new[] { "1.0.0" },
                     IncomingTransactions = d.Incoming ? 1 : 0,
-                    // The app counts withdrawals as allowed from 2 up.
-                    DebitTransactions = d.Debit ? 2 : 0,
+                    DebitTransactions = d.Debit ? 1 : 0,
                     DepositBegin = "01.01.2020",
                     WithMinimumBalance = d.MinimumBalance ? 1 : 0,
                 }).ToArray(),
