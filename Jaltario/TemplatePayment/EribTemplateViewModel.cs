@@ -77,9 +77,9 @@ namespace Jaltario.TemplatePayment
                 switch (Status.Value)
                 {
                     case PaymentState.WAIT_CONFIRM_TEMPLATE:
-                        return LocalizeStrings.Get("Активный");
-                    case PaymentState.TEMPLATE:
                         return LocalizeStrings.Get("Сверхлимитный");
+                    case PaymentState.TEMPLATE:
+                        return LocalizeStrings.Get("Активный");
                     case PaymentState.SAVED_TEMPLATE:
                         return LocalizeStrings.Get("Сохраненный, но не подтвержденный шаблон");
                     case PaymentState.DRAFTTEMPLATE:

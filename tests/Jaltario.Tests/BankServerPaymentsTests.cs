@@ -572,6 +572,20 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task TransferByAccount_ItsConfirmedTemplate_ReadsActive()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            var erib = container.GetInstance<IEribRequestManager>();
+            var done = await Confirmed(erib, await erib.PaymentSave(Fields("fromResource", "card:1", "receiverSubType", "ourCard", "receiverAccountExternal", "40817810500001234567",
+                "receiverSurname", "Петров", "receiverFirstName", "Иван", "receiverBIC", "044525974", "ground", "Аренда", "sellAmount", "2000"), PaymentFormType.RurPayment));
+            Assert.Equal(0, (await erib.EribTemplateCreate(done.Document.Id, "Аренда")).Status.Code);
+
+            var template = (await container.GetInstance<ITemplatesManager>().GetEribTemplatesAsync(true)).Single();
+            Assert.Equal("Активный", template.StatusString);
+        }
+
+        [Fact]
         public async Task AutoPayment_CreatedForAProvider_IsListed()
         {
             await using var server = await BankServerHost.Start();
