@@ -61,6 +61,31 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task ArchivedLetter_AnsweredThenBack_IsRestored()
+        {
+            await using var server = await BankServerHost.Start();
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedIn();
+                var mail = container.GetInstance<IMailManager>();
+                Assert.True(await mail.RemoveAsync((await mail.GetInboxAsync()).Single(m => m.Subject == "Новые условия по вкладам").Id));
+                var letter = (await mail.GetArchiveAsync()).Single();
+                var navigation = container.GetInstance<IAdvancedNavigationService>();
+                var view = Opened<ViewMailViewModel>(navigation, new MailParametrs { MailListItem = letter, MailListFolder = MailListFolder.archive });
+                await ViewModelTests.Until(() => view.Mail != null);
+
+                // The answer's form is left unsent; the letter is still the archive's.
+                view.ClickRespondButton();
+                var answer = Assert.IsType<NewMailViewModel>(navigation.CurrentViewModel());
+                await ViewModelTests.Until(() => answer.EmailAddress != null);
+                navigation.GoBack();
+                Assert.Same(view, navigation.CurrentViewModel());
+                view.ClickRestoreButton();
+                await ViewModelTests.Until(() => server.Bank.State<BankServer.Erib.MailBox>().Letters.All(l => !l.Archived));
+            });
+        }
+
+        [Fact]
         public async Task Draft_OpenedFromTheSentLetters_KeepsItsText()
         {
             await using var server = await BankServerHost.Start();

@@ -211,20 +211,20 @@ namespace Jaltario.ViewModels.Mail
         }
 
         /// <summary>
-        /// The reply reuses Parameter. It carries the current message and is switched to the inbox
-        /// folder before NewMailViewModel receives it.
+        /// The reply gets its own parameters: a copy of Parameter carrying the current message in
+        /// the inbox folder, so this view's Parameter keeps the folder it was opened from.
         /// </summary>
         public async void ClickRespondButton()
         {
+            var parameter = Parameter;
             if (Parameter != null && Mail != null)
             {
-                Parameter.Mail = Mail;
-                Parameter.MailListFolder = MailListFolder.inbox;
+                parameter = new MailParametrs { MailListItem = Parameter.MailListItem, Mail = Mail, MailListFolder = MailListFolder.inbox };
             }
 
             //перейти  на "Написать письмо"  (NewMailView)
-            if (Parameter != null)
-                NavigationService.NavigateToViewModel<NewMailViewModel>(Parameter);
+            if (parameter != null)
+                NavigationService.NavigateToViewModel<NewMailViewModel>(parameter);
         }
 
         /// <summary>
