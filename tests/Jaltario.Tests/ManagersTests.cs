@@ -258,6 +258,21 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task PushIsTurnedOn_TheDeviceTokenRefused_ReportsAFailure()
+        {
+            var stand = new XmlEribStand()
+                .Answer("/private/notificationSettings.do", "<response>" + Ok + "<login><code>sms</code></login><operations><code>sms</code></operations></response>")
+                .Answer("/private/notificationSettings.do", "<response>" + Ok + "</response>")
+                .Answer("/private/notificationSettings.do", "<response>" + Ok + "</response>")
+                .Answer("/private/push/enable.do", "<response><status><code>1</code></status></response>");
+            var userSettings = Fake.Of<IUserSettings>(("get_WasPushNotificationsEnabled", _ => true), ("get_PushSecurityToken", _ => "push-token"));
+            IPushManager pushManager = new PushManager(new EribRequestManager(new StandsFactory(stand)), userSettings, Fake.Of<IProfileManager>(),
+                Fake.Of<IAppConfigurations>(), Fake.Of<IUserConfigurations>(), Fake.Of<IStatusMessageService>());
+
+            Assert.False(await pushManager.SetupNotificationsChannelToPush());
+        }
+
+        [Fact]
         public async Task PushIsNotTouched_WithoutThePushPermissions()
         {
             var stand = new XmlEribStand();

@@ -175,10 +175,12 @@ namespace Jaltario.Common.Managers
             }
 
             // The device is registered with the stored security token only when every channel
-            // change succeeded.
+            // change succeeded; a refused registration is a failure. With no token stored yet the
+            // device is registered later, when TryUpdateTokenAsync gets the token.
             if (isSuccessSet)
             {
-                _eribRequestManager.PushEnable(_userSettings.PushSecurityToken);
+                var enablePushResponse = await _eribRequestManager.PushEnable(_userSettings.PushSecurityToken);
+                isSuccessSet &= string.IsNullOrEmpty(_userSettings.PushSecurityToken) || enablePushResponse.Status.Code == Code.Success;
             }
 
             _userSettings.WasPushNotificationsEnabled = isSuccessSet;
