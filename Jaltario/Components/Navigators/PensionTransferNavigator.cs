@@ -32,7 +32,7 @@ namespace Jaltario.Components.Navigators
             }
         }
 
-        protected override FlowType FlowType { get; }
+        protected override FlowType FlowType { get; } = FlowType.PensionTransfer;
 
         public PensionTransferNavigator(IAdvancedNavigationService navigationService, IStatusMessageService statusMessageServise, IAppConfigurations appConfigurations, IUserConfigurations userConfigurations, IProfileManager profileManager)
             : base(navigationService, statusMessageServise, appConfigurations, userConfigurations, profileManager)
