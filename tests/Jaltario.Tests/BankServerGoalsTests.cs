@@ -1,13 +1,18 @@
 using Caliburn.Micro;
 using Jaltario.Api.Common.Managers;
+using Jaltario.Common;
 using Jaltario.Common.Manager;
 using Jaltario.Common.Managers;
 using Jaltario.Common.Models;
 using Jaltario.Common.Services;
+using Jaltario.Core.Interfaces;
 using Jaltario.Payments;
 using Jaltario.Payments.ViewModels;
 using Jaltario.Payments.ViewModels.CustomFields;
+using Jaltario.Pages.Products;
 using Jaltario.Utils;
+using Jaltario.ViewModels;
+using Jaltario.ViewModels.Other;
 using Jaltario.ViewModels.Products;
 using Windows.UI;
 using Windows.UI.Xaml;
@@ -84,6 +89,35 @@ namespace Jaltario.Tests
             Assert.EndsWith("/images/goals/8.png", products.GetTargets().Single(t => t.Id == "8").StaticImageUrl);
         }
     
+
+        [Fact]
+        public async Task Goal_PhotoRefusedByTheServer_KeepsTheOldPhoto()
+        {
+            await using var server = await BankServerHost.Start();
+            // A goal whose date has come: the server refuses its edit, the new photo's too.
+            server.Bank.Product("8").CloseDate = DateTime.Today;
+            ViewModelTests.OnUiThread(async () =>
+            {
+                var container = await server.SignedInFromTheStartScreen();
+                var products = container.GetInstance<IProductsManager>();
+                await products.LoadTargets();
+                // As the goal's page header: its photo shown, «изменить» chosen, a photo picked and cropped.
+                var header = new TargetDetailsHeaderViewModel(products.GetTargets().Single(t => t.Id == "8"), container.GetInstance<ITargetsManager>(),
+                    ManagersTests.Fake.Of<IMessageDialogService>(("ShowDialog", a => Task.FromResult(DialogResult.Option1))),
+                    ManagersTests.Fake.Of<ICapabilitiesService>(),
+                    ManagersTests.Fake.Of<IExtendedFilePickerService>(("OpenImageAndCrop", a => Task.FromResult(new byte[] { 1, 2, 3 }))));
+                await ViewModelTests.Until(() => header.ImageSource != null);
+                var photo = header.ImageSource;
+                header.ImageBlockTapped();
+                var windows = (WindowManager)container.GetInstance<IWindowManager>();
+                await ViewModelTests.Until(() => windows.Dialogs.OfType<StatusMessageViewModel>().Any() && !windows.Dialogs.OfType<LoadingViewModel>().Any());
+                // The header takes the refused edit's answer after its loading has closed.
+                await Task.Delay(200);
+
+                Assert.Equal("Дата достижения цели должна быть позже сегодняшней.", windows.Dialogs.OfType<StatusMessageViewModel>().Single().StatusMessages.Single().Text);
+                Assert.Equal(photo, header.ImageSource);
+            });
+        }
 
         [Fact]
         public async Task Goal_OfAListedType_Edited_KeepsItsTypesName()

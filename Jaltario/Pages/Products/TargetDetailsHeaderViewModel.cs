@@ -159,7 +159,7 @@ namespace Jaltario.Pages.Products
             // The server edit must succeed before the local image is updated, so a failed edit
             // leaves the shown photo unchanged.
             var changeResult = await AddTask(token => ChangeTargetImage(selectedFile, token));
-            if (changeResult.IsCanceled)
+            if (changeResult.IsCanceled || changeResult.Result == null)
                 return;
 
             ImageSource = changeResult.Result;
@@ -179,8 +179,8 @@ namespace Jaltario.Pages.Products
                 _target.Amount.Amount.ToString(),
                 imageBytes);
 
-            // A null result means the edit was cancelled or rejected, and the caller then assigns
-            // null to ImageSource, which clears the displayed photo.
+            // A null result means the edit was cancelled or rejected, and the caller then keeps
+            // the displayed photo and sends no event.
             if (token.IsCancellationRequested || !result)
                 return null;
 
