@@ -120,6 +120,20 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Goal_ItsNameShown_ThenItsCategoryChanged_ShowsTheNewName()
+        {
+            await using var server = await BankServerHost.Start();
+            var products = (await server.SignedIn()).GetInstance<IProductsManager>();
+            await products.LoadTargets();
+            var goal = products.GetTargets().Single(t => t.Id == "8");
+            Assert.Equal("Отпуск", goal.Name);
+
+            goal.CategoryName = "Отдых";
+
+            Assert.Equal("Отдых", goal.Name);
+        }
+
+        [Fact]
         public async Task Goal_OfAListedType_Edited_KeepsItsTypesName()
         {
             await using var server = await BankServerHost.Start();

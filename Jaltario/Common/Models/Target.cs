@@ -23,6 +23,7 @@ namespace Jaltario.Common.Models
 				if(Equals(type, value))	return;
 				
 				type = value;
+				_name = null;
 				_title = null;
 				// The type decides between the category and the comment in Name and Title, and it
 				// picks the Icon file.
@@ -55,6 +56,7 @@ namespace Jaltario.Common.Models
 				if(string.Equals(categoryName, value)) return;
 				
 				categoryName = value;				
+				_name = null;
 				NotifyOfPropertyChange(() => Name);
 				_title = null;
 				NotifyOfPropertyChange(() => Title);
@@ -71,6 +73,7 @@ namespace Jaltario.Common.Models
 				if(string.Equals(comment, value)) return;
 			
 				comment = value;
+				_name = null;
 				_title = null;
 				NotifyOfPropertyChange(() => Name);
 				NotifyOfPropertyChange(() => Title);
@@ -209,7 +212,7 @@ namespace Jaltario.Common.Models
 		/// <summary>
 		/// For the OTHER type with a non-empty category, the category is used. Otherwise the
 		/// comment is used when it is non-empty, with the category as fallback. The result is kept
-		/// after the first read.
+		/// after the first read until the type, category or comment changes.
 		/// </summary>
 		public string Name 
 		{
