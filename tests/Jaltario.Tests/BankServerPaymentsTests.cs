@@ -557,22 +557,7 @@ namespace Jaltario.Tests
         }
 
         [Fact]
-        public async Task TransferByAccount_ItsTemplate_OpensTheAccountForm()
-        {
-            await using var server = await BankServerHost.Start();
-            var container = await server.SignedIn();
-            var erib = container.GetInstance<IEribRequestManager>();
-            var done = await Confirmed(erib, await erib.PaymentSave(Fields("fromResource", "card:1", "receiverSubType", "ourCard", "receiverAccountExternal", "40817810500001234567",
-                "receiverSurname", "Петров", "receiverFirstName", "Иван", "receiverBIC", "044525974", "ground", "Аренда", "sellAmount", "2000"), PaymentFormType.RurPayment));
-            Assert.Equal(0, (await erib.EribTemplateCreate(done.Document.Id, "Аренда")).Status.Code);
-
-            var template = (await container.GetInstance<ITemplatesManager>().GetEribTemplatesAsync(true)).Single();
-            var form = await container.GetInstance<IPayService>().Start(template.PaymentParameters);
-            Assert.Equal("40817810500001234567", form.ResultFields.Single(f => f.Name == "receiverAccountExternal").Value);
-        }
-
-        [Fact]
-        public async Task TransferByAccount_ItsConfirmedTemplate_ReadsActive()
+        public async Task TransferByAccount_ItsTemplate_ReadsActiveAndOpensTheAccountForm()
         {
             await using var server = await BankServerHost.Start();
             var container = await server.SignedIn();
@@ -583,6 +568,8 @@ namespace Jaltario.Tests
 
             var template = (await container.GetInstance<ITemplatesManager>().GetEribTemplatesAsync(true)).Single();
             Assert.Equal("Активный", template.StatusString);
+            var form = await container.GetInstance<IPayService>().Start(template.PaymentParameters);
+            Assert.Equal("40817810500001234567", form.ResultFields.Single(f => f.Name == "receiverAccountExternal").Value);
         }
 
         [Fact]
