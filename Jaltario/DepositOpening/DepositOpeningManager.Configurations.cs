@@ -184,9 +184,9 @@ namespace Jaltario.DepositOpening
         /// </summary>
         private bool CheckVersion(DepositConfigurations config)
         {
-            // Strict comparison, so the app version equal to the start version is not yet enabled;
-            // versions in the disable list are excluded only on an exact match.
-            var isEnabled = _appInfo.AppVersion > config.StartVersion;
+            // Enabled from the start version on; versions in the disable list are excluded only on
+            // an exact match.
+            var isEnabled = _appInfo.AppVersion >= config.StartVersion;
             var isDisabled = config.DisableVersions.Any(disableVersion => _appInfo.AppVersion == disableVersion);
 
             return isEnabled && !isDisabled;

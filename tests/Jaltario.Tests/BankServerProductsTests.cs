@@ -154,6 +154,16 @@ namespace Jaltario.Tests
         }
 
         [Fact]
+        public async Task Deposit_OfferedFromThisAppVersion_IsListed()
+        {
+            await using var server = await BankServerHost.Start();
+            var container = await server.SignedIn();
+            server.Bank.Data["deposits"][0]["enabledSince"] = container.GetInstance<Jaltario.Core.IAppInfo>().AppVersion.ToString();
+            var deposits = await container.GetInstance<IDepositOpeningManager>().GetDepositsList();
+            Assert.Contains("Сохраняй", deposits.Select(d => d.Title));
+        }
+
+        [Fact]
         public async Task Loan_Renamed_KeepsItsKindInItsDetails()
         {
             await using var server = await BankServerHost.Start();

@@ -1,6 +1,6 @@
 // Stands in for the bank's deposits configuration file (https://stat.bank.example/PhizIC-res/
 // mapicfg/deposit_windows.xml): which of the data file's "deposits" the app offers, in order,
-// and whether each takes top-ups and withdrawals and keeps a minimum balance.
+// the app version each is offered from, and whether each takes top-ups and withdrawals and keeps a minimum balance.
 using BankServer.Erib;
 using Jaltario.DepositOpening;
 
@@ -17,7 +17,7 @@ namespace BankServer.Config
                     Title = d.Title,
                     DepositType = d.DepositType,
                     DepositGroup = d.DepositGroup,
-                    EnabledSinceVersion = new[] { "1.0.0" },
+                    EnabledSinceVersion = new[] { d.EnabledSince },
                     IncomingTransactions = d.Incoming ? 1 : 0,
                     DebitTransactions = d.Debit ? 1 : 0,
                     DepositBegin = "01.01.2020",

@@ -23,6 +23,7 @@ namespace BankServer.Erib
         public bool Incoming;
         public bool Debit;
         public bool MinimumBalance;
+        public string EnabledSince = "1.0.0";
         public List<DepositCondition> Conditions = new List<DepositCondition>();
     }
 
