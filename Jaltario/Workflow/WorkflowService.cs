@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Jaltario.Etsms.AuxiliaryFunctions;
 using Jaltario.RequestManagers.Ufs;
 using Jaltario.Stands.Ufs;
+using Newtonsoft.Json;
 
 namespace Jaltario.Workflow
 {
@@ -131,10 +132,10 @@ namespace Jaltario.Workflow
                     }
                     catch (Exception ex)
                     {
-                        // Any other failure rewrites the saved step in place; it needs a
-                        // "completed" event, since Single throws when there are none or several,
-                        // and at least one screen.
-                        var outStep = _workflowResponse.Step;
+                        // Any other failure rewrites a copy of the saved step, which stays for a
+                        // later Done hand-off; it needs a "completed" event, since Single throws
+                        // when there are none or several, and at least one screen.
+                        var outStep = JsonConvert.DeserializeObject<WorkflowStep>(JsonConvert.SerializeObject(_workflowResponse.Step));
                         var event0 = outStep.Events.Single(e => e.Name == "completed");
                         var fieldMessage = new Field
                         {

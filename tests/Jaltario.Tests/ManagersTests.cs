@@ -28,6 +28,7 @@ namespace Jaltario.Tests
     /// The managers' jobs run through the real EribRequestManager / UFS request managers against
     /// stands that answer from XML / objects given by the test (no server).
     /// </summary>
+    [Collection("IoC")]
     public class ManagersTests
     {
         private const string Ok = "<status><code>0</code></status>";
@@ -409,6 +410,35 @@ namespace Jaltario.Tests
             Assert.Equal("FIELD_VALIDATION_ERROR", result.UfsError.Code);
         }
 
+        [Fact]
+        public async Task Workflow_HandOffFailedThenDoneInTheSameFlow_ShowsTheStepSavedAtStart()
+        {
+            var ufsStand = new UfsStand();
+            var step = new WorkflowStep
+            {
+                Screens = new List<Screen> { new Screen { Widgets = new List<Widget> { new Widget { Title = "СНИЛС" } } } },
+                Events = new List<Event> { new Event { Name = "completed", Title = "Готово" } }
+            };
+            var handOff = new UfsWorkflowResponse { Status = StatusType.External, Body = new WorkflowResponse { Url = "https://bank.example/external" } };
+            ufsStand.Answers.Enqueue(new UfsWorkflowResponse { Status = StatusType.Ok, Body = new WorkflowResponse { Pid = "p1", Flow = "f", Step = step } });
+            ufsStand.Answers.Enqueue(handOff);
+            ufsStand.Answers.Enqueue(new InvalidOperationException("Сервис недоступен"));
+            ufsStand.Answers.Enqueue(handOff);
+            ufsStand.Answers.Enqueue(new UfsWorkflowResponse { Status = StatusType.Done, Body = new WorkflowResponse { Flow = "f" } });
+            var appInfo = Fake.Of<IAppInfo>(("get_AppVersion", _ => new Version(1, 0, 0)));
+            var factory = new UfsStandsFactoryStub(ufsStand);
+            Caliburn.Micro.IoC.GetInstance = (service, key) => service == typeof(IUfsStandsFactory) ? factory : appInfo;
+            var service = new WorkflowService(new WorkflowRequestManager(factory, Fake.Of<IUfsAuthService>(("GetUfsSessionId", _ => Task.FromResult("s"))), null, appInfo));
+
+            await service.StartAsync(FlowType.PensionStatement, new object());
+            var failed = await service.NextAsync(new object());
+            var done = await service.NextAsync(new object());
+
+            Assert.Equal("Сервис недоступен", failed.WorkflowStep.Events.Single().Description);
+            Assert.Equal(new[] { "completed" }, done.WorkflowStep.Events.Select(e => e.Name));
+            Assert.Equal("СНИЛС", done.WorkflowStep.Screens.Single().Widgets.Single().Title);
+        }
+
         #endregion
 
         #region Test stands
@@ -486,7 +516,8 @@ namespace Jaltario.Tests
 
         /// <summary>
         /// A UFS stand that answers posts with the queued results, in order (a queued
-        /// UfsResponseError is answered as that error), and records every post.
+        /// UfsResponseError is answered as that error, a queued exception is thrown), and records
+        /// every post.
         /// </summary>
         private class UfsStand : IUfsStand
         {
@@ -502,6 +533,10 @@ namespace Jaltario.Tests
             {
                 Posts.Add((path, content, customHeaders ?? new Dictionary<string, string>()));
                 var answer = Answers.Dequeue();
+                if (answer is Exception exception)
+                {
+                    throw exception;
+                }
                 return Task.FromResult(answer is UfsResponseError
                     ? new UfsResponse<TOut> { Error = (UfsResponseError)answer }
                     : new UfsResponse<TOut> { Result = (TOut)answer });
