@@ -115,8 +115,9 @@ namespace Jaltario.Components.Behaviors
 
         private void AssociatedObjectLoaded(object sender, RoutedEventArgs routedEventArgs)
         {
-            // The original brush is kept so focus can restore it after it was made transparent.
-            _foreground = AssociatedObject.Foreground;
+            // The original brush is kept once, so focus can restore it after it was made
+            // transparent, and a later Loaded does not keep the transparent one.
+            _foreground = _foreground ?? AssociatedObject.Foreground;
             InitProvider(AssociatedObject.Text);
 
             if (!ShowMaskOnFocusOnly)
@@ -218,7 +219,7 @@ namespace Jaltario.Components.Behaviors
 
             if (Provider == null)
             {
-                _notFormatedText = AssociatedObject.Text;
+                _notFormatedText = Regex?.Replace(AssociatedObject.Text, string.Empty) ?? AssociatedObject.Text;
             }
             else
             {
