@@ -231,8 +231,8 @@ namespace Jaltario.Common.Managers {
       }
 
       // Matches when the given number contains a card's native number, so a longer string that
-      // holds the card number still finds it. This relies on _cards having been loaded.
-      return _cards.FirstOrDefault(card => numberNative.Contains(card.NumberNative));
+      // holds the card number still finds it. Before the cards are loaded nothing is found.
+      return GetCards().FirstOrDefault(card => numberNative.Contains(card.NumberNative));
     }
 
     /// <summary>
