@@ -34,13 +34,13 @@ namespace Jaltario.Telecom
             // Balances are cached after the first call, and later calls ignore the phone list
             // passed in.
             if (_balanceResponse != null)
-                return _balanceResponse;
+                return _balanceResponse.Balance;
             var phone = telecomPhoneList.ToList().Select(telecomPhone => telecomPhone.EncryptPhoneNumber).ToList();
             var response = await _requestManager.GetClientBalance(phone);
-            _balanceResponse = response?.Balance;
+            _balanceResponse = response;
             // An empty balance list is stored in the cache but returned as null, and a later call
             // returns the stored empty list.
-            return _balanceResponse?.Count == 0 ? null : _balanceResponse;
+            return _balanceResponse?.Balance?.Count == 0 ? null : _balanceResponse?.Balance;
         }
         #endregion
     }
