@@ -239,17 +239,27 @@ namespace Jaltario.Tests
 
         #region Push and goals
 
-        [Fact]
-        public async Task PushIsTurnedOn_LoginAndOperationsMoveToPush_AndTheDeviceTokenIsRegistered()
+        /// <summary>
+        /// A stand that moves login and operations from SMS to push and answers the device's
+        /// registration with <paramref name="enableReply"/>, and a push manager over it whose
+        /// settings hold the device token.
+        /// </summary>
+        private static (XmlEribStand Stand, IPushManager PushManager) PushSwitchedOn(string enableReply)
         {
             var stand = new XmlEribStand()
                 .Answer("/private/notificationSettings.do", "<response>" + Ok + "<login><code>sms</code></login><operations><code>sms</code></operations></response>")
                 .Answer("/private/notificationSettings.do", "<response>" + Ok + "</response>")
                 .Answer("/private/notificationSettings.do", "<response>" + Ok + "</response>")
-                .Answer("/private/push/enable.do", "<response>" + Ok + "</response>");
+                .Answer("/private/push/enable.do", enableReply);
             var userSettings = Fake.Of<IUserSettings>(("get_WasPushNotificationsEnabled", _ => true), ("get_PushSecurityToken", _ => "push-token"));
-            IPushManager pushManager = new PushManager(new EribRequestManager(new StandsFactory(stand)), userSettings, Fake.Of<IProfileManager>(),
-                Fake.Of<IAppConfigurations>(), Fake.Of<IUserConfigurations>(), Fake.Of<IStatusMessageService>());
+            return (stand, new PushManager(new EribRequestManager(new StandsFactory(stand)), userSettings, Fake.Of<IProfileManager>(),
+                Fake.Of<IAppConfigurations>(), Fake.Of<IUserConfigurations>(), Fake.Of<IStatusMessageService>()));
+        }
+
+        [Fact]
+        public async Task PushIsTurnedOn_LoginAndOperationsMoveToPush_AndTheDeviceTokenIsRegistered()
+        {
+            var (stand, pushManager) = PushSwitchedOn("<response>" + Ok + "</response>");
 
             Assert.True(await pushManager.SetupNotificationsChannelToPush());
 
@@ -261,14 +271,7 @@ namespace Jaltario.Tests
         [Fact]
         public async Task PushIsTurnedOn_TheDeviceTokenRefused_ReportsAFailure()
         {
-            var stand = new XmlEribStand()
-                .Answer("/private/notificationSettings.do", "<response>" + Ok + "<login><code>sms</code></login><operations><code>sms</code></operations></response>")
-                .Answer("/private/notificationSettings.do", "<response>" + Ok + "</response>")
-                .Answer("/private/notificationSettings.do", "<response>" + Ok + "</response>")
-                .Answer("/private/push/enable.do", "<response><status><code>1</code></status></response>");
-            var userSettings = Fake.Of<IUserSettings>(("get_WasPushNotificationsEnabled", _ => true), ("get_PushSecurityToken", _ => "push-token"));
-            IPushManager pushManager = new PushManager(new EribRequestManager(new StandsFactory(stand)), userSettings, Fake.Of<IProfileManager>(),
-                Fake.Of<IAppConfigurations>(), Fake.Of<IUserConfigurations>(), Fake.Of<IStatusMessageService>());
+            var (_, pushManager) = PushSwitchedOn("<response><status><code>1</code></status></response>");
 
             Assert.False(await pushManager.SetupNotificationsChannelToPush());
         }
